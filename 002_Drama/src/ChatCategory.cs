@@ -1,0 +1,12 @@
+/// <summary>
+/// Members count from System = 0. Max equals 4, the number of real categories, and can size arrays
+/// indexed by category.
+/// </summary>
+public enum ChatCategory
+{
+    System,
+    Channel,
+    All,
+    Alliance,
+    Max,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// シミュレーション用ドック
+public class SimDock : MonoBehaviour
+{
+}
