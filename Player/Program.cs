@@ -1,0 +1,84 @@
+// The start: runs the game on the engine stand-in and does the device's part. It holds no game logic.
+//   dotnet run --project Player [-- --data DIR] [--fresh] [--scene NAME] [--frames N]
+// Commands on standard input, one a line:
+//   tap <path>               a tap on an active object ("screen" shows the paths; "*" marks tappable ones)
+//   drag <path> <dx> <dy>    a drag from an object by dx, dy screen pixels
+//   press <text>             a press of the IMGUI button with this text (debug menus)
+//   key back                 the device's back key
+//   screen [path]            the active object tree with the texts it shows
+//   frames <n>               run n frames (30 a second)
+//   quit
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+static class Program
+{
+    static string FindProjectRoot()
+    {
+        for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            if (File.Exists(Path.Combine(d.FullName, "Assembly-CSharp.csproj"))) return d.FullName;
+        return Directory.GetCurrentDirectory();
+    }
+
+    static int Main(string[] args)
+    {
+        string root = FindProjectRoot();
+        string data = Path.Combine(root, ".data", "player");
+        string scene = null;
+        int startFrames = 30;
+        bool fresh = false;
+        for (int i = 0; i < args.Length; i++)
+        {
+            switch (args[i])
+            {
+                case "--data": data = Path.GetFullPath(args[++i]); break;
+                case "--fresh": fresh = true; break;
+                case "--scene": scene = args[++i]; break;
+                case "--frames": startFrames = int.Parse(args[++i]); break;
+                default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
+            }
+        }
+        if (fresh && Directory.Exists(data)) Directory.Delete(data, true);
+
+        EngineHost.Start(root, data);
+        if (scene != null) EngineHost.LoadScene(scene);
+        EngineHost.Frames(startFrames);
+        Console.WriteLine("ready (frame " + UnityEngine.Time.frameCount + ")");
+
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            string[] parts = line.Split(new[] { ' ' }, 2);
+            string arg = parts.Length > 1 ? parts[1].Trim() : "";
+            try
+            {
+                switch (parts[0])
+                {
+                    case "quit": return 0;
+                    case "screen": Console.Write(EngineHost.ReadScreen(arg)); break;
+                    case "frames": EngineHost.Frames(int.Parse(arg)); break;
+                    case "tap": EngineHost.Tap(arg); break;
+                    case "press": EngineHost.PressGUI(arg); break;
+                    case "key": EngineHost.Key(arg == "back" ? KeyCode.Escape : (KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
+                    case "drag":
+                        string[] d = arg.Split(' ');
+                        GameObject go = EngineHost.Find(string.Join(" ", d.Take(d.Length - 2)));
+                        if (go == null) throw new ArgumentException("no active object '" + string.Join(" ", d.Take(d.Length - 2)) + "'");
+                        EngineHost.Drag(go, new Vector2(float.Parse(d[d.Length - 2]), float.Parse(d[d.Length - 1])), 10);
+                        break;
+                    default: Console.WriteLine("commands: tap <path> | drag <path> <dx> <dy> | press <text> | key back | screen [path] | frames <n> | quit"); break;
+                }
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("! " + e.Message);
+            }
+        }
+        return 0;
+    }
+}
