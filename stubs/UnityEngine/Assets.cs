@@ -228,7 +228,9 @@ namespace UnityEngine
         {
             get
             {
-                if (m_main == null && m_bytes != null) m_main = AssetStore.Build(m_file_name, m_bytes, null);
+                // A stored bundle carries ".unity3d" after the name of the asset it holds.
+                string file = m_file_name.EndsWith(".unity3d") ? m_file_name.Substring(0, m_file_name.Length - 8) : m_file_name;
+                if (m_main == null && m_bytes != null) m_main = AssetStore.Build(file, m_bytes, null);
                 return m_main;
             }
         }
