@@ -9,7 +9,7 @@ public class SpecialQuestTrigger
 		this.dat = dat;
 		DramaDataManager mgr = SingletonBase<DramaDataManager>.Instance;
 		// Loaded up front with force so the drama is ready when play is requested.
-		mgr.Load( dat.drama_name, isForce:true );
+		mgr.Load( dat.drama_name, auto_instantiate:true );
 	}
 	
 	public SvQuestSpecial QuestData

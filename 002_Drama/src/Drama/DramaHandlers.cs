@@ -353,7 +353,7 @@ namespace Drama
 						m_bg.mainTexture = change_to;
 						m_prop.fade.SetDoneDelegate(delegate
 						{
-							m_prop.fade.SetDoneDelegate();
+							m_prop.fade.SetDoneDelegate(null);
 							m_waiting_for_fade = false;
 						});
 						m_prop.fade.Begin(Color.clear, 0.8f, 0f);
@@ -450,7 +450,7 @@ namespace Drama
 			TalkCommand cmd = (TalkCommand)command;
 			TALKER nextTalker = GetNextTalker(cmd);
 			CHARA_POS pos = ToPosition(nextTalker);
-			m_hdl_put_chara.PutCharacter(pos, cmd.IdCharacter, no_change: true);
+			m_hdl_put_chara.PutCharacter(pos, cmd.IdCharacter, immediate: true);
 			m_crnt_talker = nextTalker;
 			if (nextTalker == TALKER.LEFT || nextTalker == TALKER.RIGHT)
 			{

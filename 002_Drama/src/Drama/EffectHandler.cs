@@ -30,7 +30,7 @@ namespace Drama
 			{
 				// 新たに生成する。
 				Object obj = m_prop.effects[cmd.EffectName];
-				prefab = (GameObject)Instantiate(obj);
+				prefab = (GameObject)Object.Instantiate(obj);
 				UIManager.SetParent( prefab.transform, m_prop.position );
 
 				Transform node = m_prop.alignment_nodes[cmd.id_pos];
@@ -90,7 +90,7 @@ namespace Drama
 			// 消滅。
 			if( prefab != null )
 			{
-				Destroy( prefab );
+				Object.Destroy( prefab );
 			}
 		}
 		public override bool ExecuteSkip(ICommand command)
