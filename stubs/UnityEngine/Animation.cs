@@ -126,9 +126,9 @@ namespace UnityEngine
 
         public bool Play(PlayMode mode)
         {
-            if (clip != null) { if (Existing(clip.name) == null) AddClip(clip, clip.name); return Play(clip.name, mode); }
-            AnimationState first = m_states.FirstOrDefault();
-            return first != null && Play(first.name, mode);
+            if (clip != null && Existing(clip.name) == null) AddClip(clip, clip.name);
+            AnimationState s = clip != null ? Existing(clip.name) : m_states.FirstOrDefault();
+            return s != null && PlayState(s, mode);
         }
 
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
@@ -136,7 +136,11 @@ namespace UnityEngine
         public bool Play(string animation, PlayMode mode)
         {
             if (string.IsNullOrEmpty(animation)) return Play(mode);
-            AnimationState s = StateFor(animation);
+            return PlayState(StateFor(animation), mode);
+        }
+
+        bool PlayState(AnimationState s, PlayMode mode)
+        {
             foreach (AnimationState o in m_states)
                 if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) { o.m_enabled = false; o.time = 0f; }
             if (!s.m_enabled) s.time = s.speed < 0f ? s.length : 0f;

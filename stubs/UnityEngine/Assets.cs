@@ -127,6 +127,7 @@ namespace UnityEngine
         public static Object Missing(string path, Type type)
         {
             if (type == typeof(TextAsset)) return null;
+            if (type == null || type == typeof(Object)) type = GuessArtType(Path.GetExtension(path).ToLowerInvariant());
             Debug.LogWarning("Asset '" + path + "' is not in the project: a blank placeholder stands in for it");
             string key = "missing:" + path + "|" + (type == null ? "" : type.FullName);
             Object cached;

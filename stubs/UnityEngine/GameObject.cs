@@ -39,7 +39,6 @@ namespace UnityEngine
             m_is_asset = asset;
             m_transform = new Transform();
             m_transform.m_game_object = this;
-            m_transform.name = name;
             m_components.Add(m_transform);
             if (!asset) s_scene.Add(this);
         }
@@ -93,10 +92,13 @@ namespace UnityEngine
             if (componentType == typeof(Transform)) return m_transform;
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (r != null && GetComponent(r) == null) AddComponent(r);
+                {
+                    if (r == null || GetComponent(r) != null) continue;
+                    if (r.IsAbstract) Debug.LogWarning("Adding " + componentType.Name + ": add a component of required type " + r.Name + " first");
+                    else AddComponent(r);
+                }
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_game_object = this;
-            c.name = name;
             m_components.Add(c);
             PlayerLoop.OnComponentAdded(c);
             return c;

@@ -301,14 +301,38 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) { return mask.m_mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_mask = intVal; return m; }
 
-        static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        // Layer names: Unity's built-in ones, then the project's (ProjectSettings/layers.txt: "index name" lines).
+        static string[] s_names;
+        static string s_names_from;
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_names.Length ? s_names[layer] : ""; }
+        static string[] Names
+        {
+            get
+            {
+                string file = System.IO.Path.Combine(Application.projectPath, "ProjectSettings", "layers.txt");
+                if (s_names != null && s_names_from == file) return s_names;
+                s_names_from = file;
+                s_names = new string[32];
+                s_names[0] = "Default"; s_names[1] = "TransparentFX"; s_names[2] = "Ignore Raycast"; s_names[4] = "Water"; s_names[5] = "UI";
+                if (System.IO.File.Exists(file))
+                    foreach (string line in System.IO.File.ReadAllLines(file))
+                    {
+                        string l = line.Trim();
+                        int sp = l.IndexOf(' ');
+                        int index;
+                        if (l.StartsWith("#") || sp < 0 || !int.TryParse(l.Substring(0, sp), out index) || index < 0 || index >= 32) continue;
+                        s_names[index] = l.Substring(sp + 1).Trim();
+                    }
+                return s_names;
+            }
+        }
+
+        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? Names[layer] ?? "" : ""; }
 
         public static int NameToLayer(string layerName)
         {
-            int i = Array.IndexOf(s_names, layerName);
-            return string.IsNullOrEmpty(layerName) ? -1 : i;
+            if (string.IsNullOrEmpty(layerName)) return -1;
+            return Array.IndexOf(Names, layerName);
         }
 
         public static int GetMask(params string[] layerNames)

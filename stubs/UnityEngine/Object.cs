@@ -15,10 +15,11 @@ namespace UnityEngine
         internal bool m_destroyed;
         string m_name = "";
 
+        // A component's name is its object's name, as in Unity.
         public string name
         {
-            get { return m_name; }
-            set { m_name = value ?? ""; }
+            get { Component c = this as Component; return c != null && c.m_game_object != null ? c.m_game_object.name : m_name; }
+            set { Component c = this as Component; if (c != null && c.m_game_object != null) c.m_game_object.name = value; else m_name = value ?? ""; }
         }
 
         public HideFlags hideFlags { get; set; }

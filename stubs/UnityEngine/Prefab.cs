@@ -4,7 +4,8 @@
 //   ClassName                          a component on the root object
 //   child a/b : ClassA ClassB          a named child (a path; parents are made as needed) with components
 //   Class.field = value                a value for a field of the first such component (root first);
-//   a/b:Class.field = value            the same on a child. Values: a number, true/false, an enum name, text,
+//   a/b:Class.field = value            the same on a child; a public settable property works as a field, and
+//   a/b:GameObject.layer = 22          sets an object's layer (also .tag, .active). Values: a number, true/false, an enum name, text,
 //                                      a prefab path ("Assets/….prefab"), "child a/b" (that child or its
 //                                      component), or for an array/list a count or a comma-separated list.
 //   # comment
@@ -153,6 +154,14 @@ namespace UnityEngine
                 left = left.Substring(colon + 1).Trim();
             }
             string[] parts = left.Split('.');
+            if (parts[0] == "GameObject" && parts.Length == 2)
+            {
+                if (parts[1] == "layer") target.layer = int.Parse(value);
+                else if (parts[1] == "tag") target.tag = value;
+                else if (parts[1] == "active") target.m_active_self = bool.Parse(value);
+                else Debug.LogError("Prefab " + fileName + ": GameObject has no '" + parts[1] + "'");
+                return;
+            }
             Type t = TypeFinder.Find(parts[0]);
             Component comp = t == null ? null : colon >= 0 ? target.GetComponent(t) : root.GetComponentsInChildren(t, true).FirstOrDefault();
             if (comp == null)
@@ -164,6 +173,12 @@ namespace UnityEngine
             for (int i = 1; i < parts.Length; i++)
             {
                 FieldInfo f = FindField(owner.GetType(), parts[i]);
+                PropertyInfo prop = f == null && i == parts.Length - 1 ? owner.GetType().GetProperty(parts[i], BindingFlags.Instance | BindingFlags.Public) : null;
+                if (prop != null && prop.CanWrite)
+                {
+                    prop.SetValue(owner, Parse(prop.PropertyType, value, root, prop.Name));
+                    return;
+                }
                 if (f == null)
                 {
                     Debug.LogError("Prefab " + fileName + ": no field '" + parts[i] + "' in " + owner.GetType().Name);
@@ -382,7 +397,6 @@ namespace UnityEngine
                 if (c is Transform || c.m_destroyed) continue;
                 Component n = (Component)Activator.CreateInstance(c.GetType(), true);
                 n.m_game_object = dst;
-                n.name = src.name;
                 Behaviour b = c as Behaviour;
                 if (b != null) ((Behaviour)n).m_enabled = b.m_enabled;
                 dst.m_components.Add(n);
