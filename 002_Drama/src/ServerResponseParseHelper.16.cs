@@ -4,8 +4,6 @@ using System.Text;
 using UnityEngine;
 using Valletor.Scripts.Trackers;
 
-using SOCIAL_TYPE = Product.SocialUserLocalData.SOCIAL_TYPE;
-
 public partial class ServerResponseParseHelper
 {
 	/// <summary>
