@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// Asks for the gacha packs on offer.
+/// </summary>
+public class GameGachaRequest : ServerWebRequestFunctions
+{
+	/// <summary>
+	/// Private constructor; callers go through Create, which also wires the factory delegates.
+	/// </summary>
+	private GameGachaRequest()
+		: base()
+	{
+		base.ReqFactoryDelegate = new ServerWebRequestFunctions.ServerWebRequestFactoryDelegate(this.RequestFactory);
+		base.RespFactoryDelegate = new ServerWebRequestFunctions.ServerResponseFactoryDelegate(ResponseFactory);
+	}
+
+	public static GameGachaRequest Create()
+	{
+		return new GameGachaRequest();
+	}
+
+	public ServerWebRequest RequestFactory_Common(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs, string stBaseURL)
+	{
+		string url		= stBaseURL + "game/Gacha.do";
+
+		WWWForm wwwform = new WWWForm();
+
+		ServerWebRequest serverWebRequest = new ServerWebRequest(url, wwwform, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameGacha", funcs);
+
+		serverWebRequest.sessionExist = true;
+
+		serverWebRequest.ServerType = SERVER_TYPE.SIM;
+
+		return serverWebRequest;
+	}
+
+	public ServerWebRequest RequestFactory(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs)
+	{
+		return this.RequestFactory_Common(rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, funcs, NetworkContext.commonURL);
+	}
+
+	public static ServerWebResponse ResponseFactory()
+	{
+		return new GameGachaResponse();
+	}
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// Asks for today's login bonus and the bonus calendar.
+/// </summary>
+public class GameGetLoginBonusRequest : ServerWebRequestFunctions
+{
+	/// <summary>
+	/// Private constructor; callers go through Create, which also wires the factory delegates.
+	/// </summary>
+	private GameGetLoginBonusRequest()
+		: base()
+	{
+		base.ReqFactoryDelegate = new ServerWebRequestFunctions.ServerWebRequestFactoryDelegate(this.RequestFactory);
+		base.RespFactoryDelegate = new ServerWebRequestFunctions.ServerResponseFactoryDelegate(ResponseFactory);
+	}
+
+	public static GameGetLoginBonusRequest Create()
+	{
+		return new GameGetLoginBonusRequest();
+	}
+
+	public ServerWebRequest RequestFactory_Common(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs, string stBaseURL)
+	{
+		string url		= stBaseURL + "game/GetLoginBonus.do";
+
+		WWWForm wwwform = new WWWForm();
+
+		ServerWebRequest serverWebRequest = new ServerWebRequest(url, wwwform, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameGetLoginBonus", funcs);
+
+		serverWebRequest.sessionExist = true;
+
+		serverWebRequest.ServerType = SERVER_TYPE.SIM;
+
+		return serverWebRequest;
+	}
+
+	public ServerWebRequest RequestFactory(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs)
+	{
+		return this.RequestFactory_Common(rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, funcs, NetworkContext.commonURL);
+	}
+
+	public static ServerWebResponse ResponseFactory()
+	{
+		return new GameGetLoginBonusResponse();
+	}
+}

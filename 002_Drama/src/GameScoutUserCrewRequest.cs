@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/// <summary>
+/// Scouts the crew in one slot of the scout line-up.
+/// </summary>
+public class GameScoutUserCrewRequest : ServerWebRequestFunctions
+{
+	public int index;
+
+	public int campaign_id;
+
+	/// <summary>
+	/// Private constructor; callers go through Create, which also wires the factory delegates.
+	/// </summary>
+	private GameScoutUserCrewRequest(int index, int campaign_id)
+		: base()
+	{
+		base.ReqFactoryDelegate = new ServerWebRequestFunctions.ServerWebRequestFactoryDelegate(this.RequestFactory);
+		base.RespFactoryDelegate = new ServerWebRequestFunctions.ServerResponseFactoryDelegate(ResponseFactory);
+		this.index = index;
+		this.campaign_id = campaign_id;
+	}
+
+	public static GameScoutUserCrewRequest Create(int index, int campaign_id)
+	{
+		return new GameScoutUserCrewRequest(index, campaign_id);
+	}
+
+	public ServerWebRequest RequestFactory_Common(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs, string stBaseURL)
+	{
+		string url		= stBaseURL + "game/ScoutUserCrew.do";
+
+		WWWForm wwwform = new WWWForm();
+		wwwform.AddField("index", this.index.ToString());
+		wwwform.AddField("campaign_id", this.campaign_id.ToString());
+
+		ServerWebRequest serverWebRequest = new ServerWebRequest(url, wwwform, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameScoutUserCrew", funcs);
+
+		serverWebRequest.sessionExist = true;
+
+		serverWebRequest.ServerType = SERVER_TYPE.SIM;
+
+		return serverWebRequest;
+	}
+
+	public ServerWebRequest RequestFactory(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs)
+	{
+		return this.RequestFactory_Common(rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, funcs, NetworkContext.commonURL);
+	}
+
+	public static ServerWebResponse ResponseFactory()
+	{
+		return new GameScoutUserCrewResponse();
+	}
+}
