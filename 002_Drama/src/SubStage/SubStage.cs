@@ -1,0 +1,5 @@
+// The namespace SubStage. The first commit names it in using directives but uses none of its types,
+// so it is declared here, empty, for those directives to resolve.
+namespace SubStage
+{
+}
