@@ -1,0 +1,20 @@
+/// <summary>
+/// The system constants of the base data: each name is the key of an SvDefine record
+/// (BaseDataManager.GetDefineData reads the value by the name).
+/// </summary>
+public enum DefineDataType
+{
+	HERO_MAX_LEVEL,
+	CREW_MAX_LEVEL,
+	CREW_PLUS_PARAM_COEFFICIENT,
+	HERO_CANNON_ATK_COEFFICIENT,
+	HERO_CANNON_ATK_SPD_COEFFICIENT,
+	GREAT_SUCCESS_COEFFICIENT,
+	MATERIAL_BASIC_EXP,
+	MATERIAL_TOTALEXP_COEFFICIENT,
+	BASIC_COST_COEFFICIENT,
+	MATERIAL_BASIC_COST_CONSTANT,
+	MATERIAL_COST_COEFFICIENT,
+	SHIP_PLACEMENT_MAX,
+	SHARE_QUEST_APPEAR_TIME,
+}
