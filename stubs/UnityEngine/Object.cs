@@ -131,6 +131,13 @@ namespace UnityEngine
                     found.Add(c);
                 }
             }
+            // As in Unity, the array is of the requested type, so callers may cast it (as T[]).
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+                found.CopyTo(typed);
+                return typed;
+            }
             return found.ToArray();
         }
 
