@@ -1,0 +1,7 @@
+/// <summary>
+/// Kinds of the player's unlock records (UserDataManager.GetUnlockData).
+/// </summary>
+public enum ADVENTURE_SYSTEM_KIND_TYPE
+{
+	HERO = 6,
+}
