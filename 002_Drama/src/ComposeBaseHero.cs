@@ -229,7 +229,7 @@ public class ComposeBaseHero : MonoBehaviour
 		}
 	}
 
-	public void SetButtonEnable(bool b, Action<Compose.ComposeIconBase> hero_list_callback)
+	public void SetButtonEnable(bool b, Action<Compose.ComposeIconBase> hero_list_callback = null)
 	{
 		this.m_icon.SetButtonStyle(b);
 		if (b)

@@ -823,7 +823,7 @@ public class ComposeSelect : MonoBehaviour, IComposeComponent
 			// Deltas use m_base_hero, which still holds the pre-compose data when this runs. For
 			// example, going from level 10 to 14 shows +4.
 			m_result.SetDisplayWidgets(m_base_hero.hero_id,
-			                           is_great_success ? ComposeResult.Type.TrainingLvResult_GreateSuccess : ComposeResult.Type.TrainingLvResult_Success,
+			                           is_great_success ? ComposeResult.Type.GreatTraining : ComposeResult.Type.Training,
 			                           after_data.level - m_base_hero.level,
 			                           after_data.slot_num - m_base_hero.slot_num,
 			                           0,
@@ -968,7 +968,7 @@ public class ComposeSelect : MonoBehaviour, IComposeComponent
 	/**
 	 * 指定したHeroIconをtargetまで移動するTweenPositionを作成
 	 */
-	public static void AutoMoveIcon(IconBase icon, Vector3 target, bool inverse, System.Action callback)
+	public static void AutoMoveIcon(IconBase icon, Vector3 target, bool inverse = false, System.Action callback = null)
 	{
 		Transform parent = icon.transform;
 		TweenPosition op_tween = TweenPosition.Begin(icon.gameObject, 0.2f, target);
