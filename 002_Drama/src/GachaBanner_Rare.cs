@@ -125,7 +125,7 @@ public class GachaBanner_Rare : GachaBanner {
 			hero_texture.mainTexture = ResourceLoader.Load( HeroUtil.GetTexturePath(hero_id, CharacterData.CHARA_TEX_SIZE.L_SIZE) ) as Texture2D;
 
 			// アイコンの色を設定
-			ClHeroListData clHero = BaseDataManager.GetBaseData().heroList[ hero_id ];
+			SvHeroData clHero = BaseDataManager.GetBaseData().heroList[ hero_id ];
 			// A color outside the four handled cases leaves the frame sprites as they were.
 			SetColor( clHero.color );
 		}

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SHTEXT = ServerHolderText;
 
 /// <summary>
 /// Tab for the draw paid with free points; it uses only the first pack.

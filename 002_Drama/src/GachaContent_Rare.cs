@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SHTEXT = ServerHolderText;
-using SHSE = ServerHolderSE;
-using SHTEX = ServerHolderTEX;
 
 /// <summary>
 /// Premium tab; packs are sorted by id so the first is the single draw and the second the bulk

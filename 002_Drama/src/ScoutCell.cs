@@ -149,7 +149,7 @@ public class ScoutCell : MonoBehaviour
 
 			this.data = data;
 
-			if (data.PurchaseCategory == Scout.PurchaceCategory.ScoutLineup)
+			if (data.PurchaseCategory == Scout.PurchaceCategory.Scout)
 			{
 				var line_up_data = (Scout.ScoutItem_Lineup)data;
 
