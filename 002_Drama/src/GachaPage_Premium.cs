@@ -1,0 +1,7 @@
+/// <summary>
+/// Tab of the paid gachas.
+/// </summary>
+public class GachaPage_Premium : GachaPageBase
+{
+	public override GachaTypeDef PageType { get { return GachaTypeDef.Premium; } }
+}
