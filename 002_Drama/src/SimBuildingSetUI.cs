@@ -355,7 +355,7 @@ public class SimBuildingSetUI : MonoBehaviour {
         // after the menu closes.
         m_selected_sim_building.Cancel();
 
-        SimLandmarkInfoWindow.Open(m_landmark_user_id, m_selected_sim_building.gameObject);
+        SimLandmarkInfoWindow.Open(m_landmark_user_id, m_selected_sim_building.gameObject, delegate { });
     }
 
     /// <summary>

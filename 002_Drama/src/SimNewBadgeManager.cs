@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Shows or hides the new-content badges from bit flags held in UserDataManager.
 /// </summary>
-public class SimNewBadgeManager : SingletonBase<SimNewBadgeManager>
+public partial class SimNewBadgeManager : SingletonBase<SimNewBadgeManager>
 {
     [SerializeField]
     private GameObject m_misison_badge;
