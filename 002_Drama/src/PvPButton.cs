@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// The PvP button of the island's and the map's menus: usable while PvP is switched on for the
+/// game, it opens the sortie selection with the PvP menu.
+/// </summary>
+public class PvPButton : MonoBehaviour
+{
+	public UIButton m_pvp_button;
+
+	void Awake()
+	{
+		UIEventListener.Get(m_pvp_button.gameObject).onClick += OnClick;
+	}
+
+	void OnEnable()
+	{
+		m_pvp_button.isEnabled = GameFunction.IsEnabled(GameFunction.EnableType.PVP);
+	}
+
+	private void OnClick(GameObject go)
+	{
+		SeManager.PlaySelect();
+		SortieSelectWindow.OpenPvP();
+	}
+}
