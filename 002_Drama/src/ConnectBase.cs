@@ -1,0 +1,81 @@
+using System;
+
+/// <summary>
+/// One caller's line to the game server: sends a request through the facade, and when the reply is
+/// in, merges the reply's user data into UserDataManager and calls back with (success, reply). One
+/// request at a time: Request answers false while one is under way. indicator shows the connecting
+/// spinner and lock_touch holds touches until the reply. During the intro tutorial the running
+/// tutorial phase may answer a request itself, from bundled data.
+/// </summary>
+public class ConnectBase
+{
+	private ServerWebRequest m_request = null;
+	private Action<bool, ServerWebResponse> m_callback = null;
+	private bool m_connecting = false;
+	private bool m_indicator = false;
+	private bool m_lock_touch = false;
+
+	public bool IsConnecting { get { return m_connecting; } }
+
+	public bool Request(ServerWebRequestFunctions funcs, Action<bool, ServerWebResponse> callback, bool indicator = true, bool lock_touch = true, ServerWebAccessManager.ErrorMessageHandler errmsgHandler = null, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal = null)
+	{
+		if (m_connecting || funcs == null) return false;
+		if (TutorialManager.Instance != null && TutorialManager.DummyCommunication(funcs, callback)) return true;
+
+		m_connecting = true;
+		m_callback = callback;
+		m_indicator = indicator;
+		m_lock_touch = lock_touch;
+		if (m_indicator) SystemFunction.ShowIndicator(true, Spinner.Msg.Connecting);
+		if (m_lock_touch) UIManager.LockTouch();
+		m_request = ServerWebRequestFacade.Request(OnSuccess, OnError, funcs, errmsgHandler, errmsgHandlerFatal);
+		return true;
+	}
+
+	public bool Request<TReq, TResp>(TReq request, Action<bool, ServerWebResponse> callback, bool indicator = true, bool lock_touch = true, ServerWebAccessManager.ErrorMessageHandler errmsgHandler = null, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal = null)
+		where TReq : ServerWebRequestFunctions
+		where TResp : ServerWebResponse
+	{
+		return Request((ServerWebRequestFunctions)request, callback, indicator, lock_touch, errmsgHandler, errmsgHandlerFatal);
+	}
+
+	private void Finish()
+	{
+		m_connecting = false;
+		m_request = null;
+		if (m_indicator) SystemFunction.ShowIndicator(false, Spinner.Msg.Connecting);
+		if (m_lock_touch) UIManager.UnlockTouch();
+		m_indicator = m_lock_touch = false;
+	}
+
+	private void OnSuccess(SERVER_TYPE type)
+	{
+		ServerWebResponse response = ServerWebAccessManager.Instance(type).GetResponseData();
+		Action<bool, ServerWebResponse> callback = m_callback;
+		Finish();
+		if (response != null && response.user_data != null) UserDataManager.SetUserData(response.user_data, false);
+		if (callback != null) callback(true, response);
+	}
+
+	private void OnError(SERVER_TYPE type)
+	{
+		ServerWebResponse response = ServerWebAccessManager.Instance(type).GetResponseData();
+		Action<bool, ServerWebResponse> callback = m_callback;
+		Finish();
+		if (callback != null) callback(false, response);
+	}
+
+	public void Abort()
+	{
+		if (m_request != null) ServerWebRequestFacade.Abort(m_request);
+		Finish();
+	}
+
+	/// <summary>
+	/// The values joined with "_", as the server reads a list parameter: {1, 2, 3} gives "1_2_3".
+	/// </summary>
+	public string GetUnderScoreString<T>(T[] values)
+	{
+		return values == null ? string.Empty : string.Join("_", Array.ConvertAll(values, v => v.ToString()));
+	}
+}

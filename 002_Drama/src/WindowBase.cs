@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the window contents, and their maker: Create builds a content prefab on a UI layer, closed
+/// (Open shows it).
+/// </summary>
+public abstract class WindowBase : MonoBehaviour
+{
+	public static T Create<T>(string path, PANEL_TYPE panel = PANEL_TYPE.UI_DIALOG, UIAnchor.Side sideOverwrite = UIAnchor.Side.Center, string name = null) where T : WindowContentBase
+	{
+		GameObject go = UIManager.Create(path, panel, sideOverwrite, name);
+		if (go == null) return null;
+		T content = go.GetComponentInChildren<T>(true);
+		go.SetActive(false);
+		return content;
+	}
+}
