@@ -4,7 +4,7 @@
 /// </summary>
 public enum ChatCategory
 {
-    System,
+    SYSTEM,
     Channel,
     All,
     Alliance,

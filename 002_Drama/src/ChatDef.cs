@@ -38,8 +38,8 @@ public static class ChatCategoryName
 	};
 	public readonly static string SYSTEM    = NAMES[(int)ChatCategory.SYSTEM];
 	public readonly static string CHANNEL   = NAMES[(int)ChatCategory.Channel];
-	public readonly static string ALL       = NAMES[(int)ChatCategory.ALL];
-	public readonly static string ALLIANCE  = NAMES[(int)ChatCategory.ALLIANCE];
+	public readonly static string ALL       = NAMES[(int)ChatCategory.All];
+	public readonly static string ALLIANCE  = NAMES[(int)ChatCategory.Alliance];
 
 	public static string TypeToName(ChatCategory type)
 	{

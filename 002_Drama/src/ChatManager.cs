@@ -464,7 +464,7 @@ public class ChatManager : SingletonBase<ChatManager>
 	/// <param name="delg">リクエスト受付完了デリゲート.</param>
 	/// <param name="anotherRoomDelg">別ルーム入室しているときのデリゲート.</param>
 	/// <returns>リクエストを受け付けることができたらtrue.受け付けていなければfalse.</returns>
-	public bool RequestGroupRoomJoin(int channel, string password, System.Action<bool> delg, System.Action<int> anotherRoomDelg)
+	public bool RequestGroupRoomJoin(int channel, string password, System.Action<bool> delg, System.Action<int> anotherRoomDelg = null)
 	{
 		//今の接続状態がチャットルームに入っていないといけない
 		if (m_ConnState < ConnectState.ESTABLISH)

@@ -158,7 +158,7 @@ public class FriendWindow : MonoBehaviour
 		UpdateNewCount();
 		if(SimNewBadgeManager.Instance != null)
 		{
-			SimNewBadgeManager.Instance.InvalidateBadge((int)SimNewBadgeManager.BadgeType.FriendName);
+			SimNewBadgeManager.Instance.InvalidateBadge(GmDefBadge.FRIEND);
 		}
 		UIManager.DestroyUIObject(m_window.m_full_window.gameObject);
 	}
