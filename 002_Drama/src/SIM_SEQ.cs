@@ -1,6 +1,5 @@
 /// <summary>
-/// Steps of the island scenes (SimMain, FriendSimMain), run in declaration order: NONE, table load,
-/// asset load, init, then play.
+/// Start-up sequence of the home island and a friend's island, stepped in this order.
 /// </summary>
 public enum SIM_SEQ
 {

@@ -1,7 +1,5 @@
-/// <summary>
-/// The Dialog namespace FriendUtil imports. Nothing the game calls lives in it (DialogMessage,
-/// UIDialogData and DialogBase are global), so it only has to exist.
-/// </summary>
+// The namespace Dialog. The first commit names it in a using directive (FriendUtil) but uses none of
+// its types, so it is declared here, empty, for that directive to resolve.
 namespace Dialog
 {
 }

@@ -4,11 +4,10 @@ using System.Collections.Generic;
 namespace LinqWrapper
 {
 	/// <summary>
-	/// The few LINQ operators the game uses, as extension methods in their own namespace (files import
-	/// LinqWrapper instead of System.Linq); each one hands on to System.Linq.Enumerable.
-	/// Also called in the static form, e.g. Linq.ToArray&lt;T&gt;(values).
+	/// The query helpers of the files that open LinqWrapper instead of System.Linq; each does what the
+	/// System.Linq method of the same name does.
 	/// </summary>
-	public static class Linq
+	public static class LinqWrapperExtensions
 	{
 		public static IEnumerable<T> Where<T>(this IEnumerable<T> source, Func<T, bool> predicate)
 		{
@@ -35,14 +34,14 @@ namespace LinqWrapper
 			return System.Linq.Enumerable.Count(source);
 		}
 
-		public static T[] ToArray<T>(this IEnumerable<T> source)
-		{
-			return System.Linq.Enumerable.ToArray(source);
-		}
-
 		public static List<T> ToList<T>(this IEnumerable<T> source)
 		{
 			return System.Linq.Enumerable.ToList(source);
+		}
+
+		public static T[] ToArray<T>(this IEnumerable<T> source)
+		{
+			return System.Linq.Enumerable.ToArray(source);
 		}
 	}
 }
