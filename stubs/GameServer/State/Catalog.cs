@@ -1,0 +1,37 @@
+// Stand-in for the game server's shared content: the other players a reply needs (friend search, battle
+// helpers, rankings, PvP opponents, chat), the gacha packs with their lineups, the scout and shop lineups,
+// the gem products, the login bonus calendar and the ranking rewards. Read from Data/catalog.json.
+using System.Collections.Generic;
+using GameServer.Models;
+
+namespace GameServer.State;
+
+public sealed class Catalog
+{
+    /// <summary>Other players; their profiles' hero_* fields show their leader hero.</summary>
+    public List<OtherPlayer> Players = new();
+    public List<SSvChatRoom> ChatRooms = new();
+    public List<SvGachaPack> GachaPacks = new();
+    public string GachaExplanation = "";
+    /// <summary>The heroes the intro tutorial's gacha hands out, one each draw.</summary>
+    public List<int> TutorialGachaHeroes = new();
+    public List<SvUserScoutItemData> ScoutItems = new();
+    /// <summary>The crews offered by the scout lineup (the scout items of type crew point at them by param_id).</summary>
+    public List<SvUserCrewData> ScoutCrews = new();
+    public List<SvUserPremiumItemData> PremiumItems = new();
+    public List<SvUserDecoPointShopItem> DecoShopItems = new();
+    public int ScoutResetCp = 10;
+    public int ScoutRefreshHours = 8;
+    public List<SvProductID> CpProducts = new();
+    public List<SvLoginBonus> LoginBonusCalendar = new();
+    public List<SvRankingReward> RankingRewards = new();
+    /// <summary>The hero an enemy ship carries in a quest battle.</summary>
+    public int EnemyHeroId = 1002;
+}
+
+/// <summary>Another player: the friend code they are searched by and their profile (status 0).</summary>
+public sealed class OtherPlayer
+{
+    public int FriendCode;
+    public SvFriendProfileData Profile = new();
+}

@@ -1,0 +1,94 @@
+// Stand-in for the game server's storage as a whole: the player's state, the master data, the shared
+// catalog, the clock and the chat log, with the rules that change them (Wallet, Roster, Timers).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameServer.Models;
+using GameServer.Protocol;
+
+namespace GameServer.State;
+
+public sealed class World
+{
+    readonly string m_dataFolder;
+
+    /// <param name="newAccount">Seed a new account (intro tutorial at 0) instead of the player who finished it.</param>
+    public World(string dataFolder, bool newAccount)
+    {
+        m_dataFolder = dataFolder;
+        Master = new MasterData(Path.Combine(dataFolder, "basedata"));
+        Catalog = Json.ReadFile<Catalog>(Path.Combine(dataFolder, "catalog.json"));
+        Clock = new GameClock();
+        Wallet = new Wallet(this);
+        Roster = new Roster(this);
+        Timers = new Timers(this);
+        Seed(newAccount);
+    }
+
+    public PlayerState State { get; private set; }
+    public MasterData Master { get; }
+    public Catalog Catalog { get; }
+    public GameClock Clock { get; }
+    public Wallet Wallet { get; }
+    public Roster Roster { get; }
+    public Timers Timers { get; }
+
+    /// <summary>Chat messages said since the seed, oldest first.</summary>
+    public List<ChatLine> ChatLog { get; } = new List<ChatLine>();
+
+    /// <summary>The key the last chat entry handed out (the chat server accepts only it).</summary>
+    public string ChatKey { get; set; } = "";
+
+    /// <summary>Group chat rooms made since the seed.</summary>
+    public List<SSvChatGroupRoom> GroupRooms { get; } = new List<SSvChatGroupRoom>();
+
+    public long Now
+    {
+        get { return Clock.NowMs; }
+    }
+
+    /// <summary>
+    /// Puts the seeded state in place: Data/player.json (intro tutorial finished, a ship with a hero) or
+    /// Data/new_account.json (intro tutorial at 0). Times the seed leaves at 0 start from now.
+    /// </summary>
+    public void Seed(bool newAccount)
+    {
+        State = Json.ReadFile<PlayerState>(Path.Combine(m_dataFolder, newAccount ? "new_account.json" : "player.json"));
+        ChatLog.Clear();
+        GroupRooms.Clear();
+        long now = Now;
+        foreach (SvProductAllData product in State.Products)
+        {
+            if (product.max_time == 0)
+            {
+                product.max_time = now;
+            }
+        }
+        foreach (SvPresent present in State.Presents)
+        {
+            if (present.received_time == 0)
+            {
+                present.received_time = now;
+            }
+            if (present.limit_time == 0)
+            {
+                present.limit_time = now + (long)TimeSpan.FromDays(30).TotalMilliseconds;
+            }
+        }
+        // Hero and crew figures follow from the master data, so the seed needs only ids and levels.
+        foreach (SvUserHeroData hero in State.Heroes)
+        {
+            Roster.UpdateStats(hero);
+        }
+        foreach (SvUserCrewData crew in State.Crews)
+        {
+            Roster.UpdateStats(crew);
+        }
+        Timers.Tick();
+    }
+
+    public long NewId()
+    {
+        return State.NextId++;
+    }
+}
