@@ -1,0 +1,138 @@
+// Stand-in for the game server's account APIs: the server addresses (GetRootUrls, GetUrl: every URL points
+// at this server), registering and logging in (one player: any device registering gets that account),
+// the terms, the A/B group, the player's name, account transfer, and the server's date and codes.
+using System;
+using System.Globalization;
+using GameServer.Models;
+using GameServer.Protocol;
+
+namespace GameServer.Apis;
+
+static class AccountApis
+{
+    const string kRegion = "NA1";
+    const int kMaxNameLength = 10;
+
+    public static void Register(ApiRouter router, Server server)
+    {
+        router.Add("common/GetRootUrls", call => GetRootUrls(call, server));
+        router.Add("common/GetUrl", call => GetUrl(call, server));
+        router.Add("common/AccountTransfer", AccountTransfer);
+        router.Add("common/AccountTransferPasswordRegist", AccountTransferPasswordRegist);
+        router.Add("game/RegistAccount", RegistAccount);
+        router.Add("game/Login", Login);
+        router.Add("game/ConcentToKiyaku", ConcentToKiyaku);
+        router.Add("game/SetAbGroup", SetAbGroup);
+        router.Add("game/InputUserName", InputUserName);
+        router.Add("game/GetDatetime", GetDatetime);
+        router.Add("game/GetResCode", call => { });
+    }
+
+    static void GetRootUrls(ApiCall call, Server server)
+    {
+        call.Set("region_id", kRegion);
+        call.Set("root_url", server.RootUrl);
+        call.Reply["servers"] = Json.ToNode(new[] { new { region_id = kRegion, root_url = server.RootUrl } });
+    }
+
+    /// <summary>The other servers' addresses; update_url stays empty (a value there means "update the app").</summary>
+    static void GetUrl(ApiCall call, Server server)
+    {
+        call.Set("functions", UserApis.Functions());
+        call.Set("asset_bundle_url", server.AssetUrl);
+        call.Set("base_data_url", server.RootUrl);
+        call.Set("notice_url", server.WebUrl + "notice");
+        call.Set("help_url", server.WebUrl + "help");
+        call.Set("chat_url", server.ChatUrl);
+        call.Set("banner_web_url", server.WebUrl + "banner");
+        call.Set("banner_asset_url", server.WebUrl + "banner_assets/");
+        call.Set("tokushou_url", server.WebUrl + "tokushou");
+        call.Set("kiyaku_url", server.WebUrl + "kiyaku");
+        call.Set("picture_book_url", server.WebUrl + "picture_book");
+        call.Set("invite_url", server.WebUrl + "invite");
+        call.Set("contact_url", server.WebUrl + "contact");
+        call.Set("update_url", "");
+        call.Set("credit_url", server.WebUrl + "credit");
+    }
+
+    /// <summary>Hands the device the player's account (there is one player; a second registration gets the same one).</summary>
+    static void RegistAccount(ApiCall call)
+    {
+        if (call.State.AccountId.Length == 0)
+        {
+            call.State.AccountId = "acc" + call.State.UserId;
+        }
+        call.State.Uuid = call.Request.Str("uuid");
+        call.Set("account_id", call.State.AccountId);
+    }
+
+    /// <summary>Logs in as the player (whatever account id came: the stand-in has one); tells the tutorial progress and the terms state.</summary>
+    static void Login(ApiCall call)
+    {
+        string account = call.Request.Str("account_id");
+        if (account.Length > 0 && account != call.State.AccountId)
+        {
+            // A client that kept an account id from another run of the server takes over the one player.
+            call.State.AccountId = account;
+        }
+        call.Set("intro_tutorial", call.State.IntroTutorial);
+        call.Set("ingame_tutorial", call.State.IngameTutorial);
+        call.Set("borrowed_num", call.State.BorrowedNum);
+        call.Set("kiyaku_consent", call.State.KiyakuConsent);
+        call.Set("server_time", call.World.Now);
+        call.Set("item_reward_list", Array.Empty<SvItemData>());
+        // Empty: the analytics service is not started and the default A/B group is used.
+        call.Set("ddna_app_key", "");
+        call.State.BorrowedNum = 0;
+    }
+
+    static void ConcentToKiyaku(ApiCall call)
+    {
+        call.State.KiyakuConsent = 1;
+    }
+
+    static void SetAbGroup(ApiCall call)
+    {
+        call.State.AbGroup = call.Request.Str("ab_group");
+    }
+
+    static void InputUserName(ApiCall call)
+    {
+        string name = call.Request.Str("name").Trim();
+        if (name.Length == 0 || name.Length > kMaxNameLength)
+        {
+            throw ResCodes.Fail(ResCodes.INVALID_USER_NAME, "the name must have 1 to " + kMaxNameLength + " characters");
+        }
+        call.State.Param.name = name;
+        call.Changes(UserSection.Param);
+    }
+
+    /// <summary>Takes the account over on this device when the account id and the transfer password's hash match.</summary>
+    static void AccountTransfer(ApiCall call)
+    {
+        string account = call.Request.Str("account_id");
+        string hash = call.Request.Str("hash");
+        if (account != call.State.AccountId || call.State.TransferHash.Length == 0 || hash != call.State.TransferHash)
+        {
+            throw ResCodes.Fail(ResCodes.DATA_NOT_EXIST, "no account with this id and password");
+        }
+        call.State.Uuid = call.Request.Str("uuid");
+    }
+
+    static void AccountTransferPasswordRegist(ApiCall call)
+    {
+        string hash = call.Request.Str(call.Request.First("hash", "password"));
+        if (hash.Length == 0)
+        {
+            throw ResCodes.Fail(ResCodes.PARAMETER, "no password");
+        }
+        call.State.TransferHash = hash;
+    }
+
+    /// <summary>The server's date and time in game time (UTC+9).</summary>
+    static void GetDatetime(ApiCall call)
+    {
+        DateTime gameTime = DateTimeOffset.FromUnixTimeMilliseconds(call.World.Now).UtcDateTime.AddHours(9);
+        call.Set("datetime", gameTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
+    }
+}

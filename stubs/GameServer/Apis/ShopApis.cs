@@ -1,0 +1,349 @@
+// Stand-in for the game server's gacha, scout and shop APIs: the gacha packs and draws from a pack's
+// lineup (paid in gems, free gacha points or tickets by the state's point_type), the scout lineup
+// (heroes, crews and items for their price, renewed after some hours or for gems), the decoration-point
+// shop, premium items, and gem products (stamina or PvP cost refills).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using GameServer.Models;
+using GameServer.Protocol;
+using GameServer.State;
+
+namespace GameServer.Apis;
+
+static class ShopApis
+{
+    // SvGachaState.point_type, as the client's GachaContentBase reads it.
+    const int kPayGems = 1;
+    const int kPayFreePoints = 2;
+    const int kPayTickets = 3;
+    const int kTicketCategory = 10;
+    const int kWantedPosterCategory = 18;
+    // SvScoutLineupData.scout_category_type (the client's ScoutCategoryDef): what a lineup entry gives.
+    const int kScoutHero = 1;
+    const int kScoutCrew = 2;
+    const int kScoutItem = 3;
+    const int kScoutStayHero = 4;
+    // SvScoutLineupData.resource_type (the client's ReqResource): what it costs.
+    const int kCostGold = 1;
+    const int kCostFood = 2;
+    const int kCostGem = 3;
+    const int kCostGachaPoint = 4;
+    const int kCostDecoPoint = 5;
+    /// <summary>The lineup_id of an entry already bought (the client's ScoutItem_Lineup.PURCHASED_ID).</summary>
+    const int kPurchasedLineupId = -1;
+    // Gem products (shopProductList item categories) the stand-in knows.
+    const int kStaminaFullCategory = 19;
+    const int kPvPCostFullCategory = 25;
+
+    public static void Register(ApiRouter router)
+    {
+        router.Add("game/Gacha", Gacha);
+        router.Add("game/GachaExec", GachaExec);
+        router.Add("game/GetUserScoutLineup", GetUserScoutLineup);
+        router.Add("game/ResetUserScoutLineup", ResetUserScoutLineup);
+        router.Add("game/ScoutUserHero", ScoutUserHero);
+        router.Add("game/ScoutUserCrew", ScoutUserCrew);
+        router.Add("game/ScoutUserItem", ScoutUserItem);
+        router.Add("game/ScoutUseWantedPoster", ScoutUseWantedPoster);
+        router.Add("game/GetUserDecorationPointShopLineup", GetUserDecorationPointShopLineup);
+        router.Add("game/PurchaseDecorationPointShopItem", PurchaseDecorationPointShopItem);
+        router.Add("game/PurchasePremiumItem", PurchasePremiumItem);
+        router.Add("game/PurchaseProduct", PurchaseProduct);
+    }
+
+    static int Tickets(PlayerState state)
+    {
+        return state.Items.Where(i => i.category == kTicketCategory).Sum(i => i.num);
+    }
+
+    static void Gacha(ApiCall call)
+    {
+        call.Set("packs", call.World.Catalog.GachaPacks);
+        call.Set("cp_num", call.State.Cp.cp_total);
+        call.Set("ticket_num", Tickets(call.State));
+        call.Set("lineup_explanation", call.World.Catalog.GachaExplanation);
+    }
+
+    /// <summary>
+    /// Draws count times from a pack (gacha_id): the multi price (state_2) when count reaches its multi_num,
+    /// else the single price (state_1) each. Draws go round the lineup in order; a hero entry makes a new
+    /// hero, an item entry gives the item.
+    /// </summary>
+    static void GachaExec(ApiCall call)
+    {
+        World world = call.World;
+        ApiRequest request = call.Request;
+        int packId = request.Int(request.First("gacha_id", "pack_id", "id"));
+        SvGachaPack pack = world.Catalog.GachaPacks.FirstOrDefault(p => p.id == packId)
+            ?? throw ResCodes.Fail(ResCodes.GACHA_ERROR, "no gacha " + packId);
+        if (pack.lineup_list.Length == 0)
+        {
+            throw ResCodes.Fail(ResCodes.GACHA_ERROR, "the gacha has no lineup");
+        }
+        int count = Math.Max(1, request.Int(request.First("count", "num", "exec_num"), 1));
+        bool multi = pack.state_2.multi_num > 1 && count >= pack.state_2.multi_num;
+        SvGachaState state = multi ? pack.state_2 : pack.state_1;
+        if (multi)
+        {
+            count = state.multi_num;
+        }
+        int price = (state.discounted_point >= 0 ? state.discounted_point : state.point) * (multi ? 1 : count);
+        Pay(world, state, price);
+
+        List<SvUserHeroData> heroes = new List<SvUserHeroData>();
+        List<SvItemData> items = new List<SvItemData>();
+        for (int i = 0; i < count; i++)
+        {
+            SvGachaLineup entry = pack.lineup_list[(int)(call.State.GachaDraws++ % pack.lineup_list.Length)];
+            if (entry.hero_data.hero_id != 0)
+            {
+                heroes.Add(world.Roster.NewHero(entry.hero_data.hero_id, entry.hero_data.rarity));
+            }
+            else
+            {
+                items.Add(Json.Copy(entry.item_data));
+                world.Wallet.GiveReward(entry.item_data);
+            }
+        }
+        if (pack.limit_count > 0)
+        {
+            pack.left_count = Math.Max(0, pack.left_count - 1);
+        }
+
+        call.Set("cp_num", call.State.Cp.cp_total);
+        call.Set("ticket_num", Tickets(call.State));
+        call.Set("is_present_box", 0);
+        call.Set("got_bonus", 0);
+        call.Set("items", items);
+        call.Set("heroes", heroes);
+        call.Set("packs", world.Catalog.GachaPacks);
+        call.Changes(UserSection.Soldiers | UserSection.Param | UserSection.Cp | UserSection.Items);
+    }
+
+    static void Pay(World world, SvGachaState state, int price)
+    {
+        switch (state.point_type)
+        {
+            case kPayGems:
+                world.Wallet.SpendCp(price);
+                break;
+            case kPayFreePoints:
+                if (world.State.Param.free_gacha_point < price)
+                {
+                    throw ResCodes.Fail(ResCodes.LESS_FREE_GACHA_POINT, "not enough free gacha points");
+                }
+                world.State.Param.free_gacha_point -= price;
+                break;
+            case kPayTickets:
+                world.Wallet.TakeItem(kTicketCategory, state.ticket_id, price);
+                break;
+        }
+    }
+
+    // --- scout ---
+
+    /// <summary>Renews the scout lineup when its time is up (or when asked): everything is on offer again.</summary>
+    static bool RenewScout(World world, bool force)
+    {
+        ScoutState scout = world.State.Scout;
+        if (!force && scout.RefreshTime > world.Now)
+        {
+            return false;
+        }
+        scout.Bought.Clear();
+        scout.RefreshTime = world.Now + (long)TimeSpan.FromHours(world.Catalog.ScoutRefreshHours).TotalMilliseconds;
+        return true;
+    }
+
+    /// <summary>The lineup as shown: entries bought since the renewal carry lineup_id -1.</summary>
+    static SvUserScoutItemData[] ScoutOffer(World world)
+    {
+        return world.Catalog.ScoutItems.Select(item =>
+        {
+            SvUserScoutItemData shown = Json.Copy(item);
+            if (world.State.Scout.Bought.Contains(item.index))
+            {
+                shown.lineup_id = kPurchasedLineupId;
+            }
+            return shown;
+        }).ToArray();
+    }
+
+    static void GetUserScoutLineup(ApiCall call)
+    {
+        World world = call.World;
+        bool renewed = RenewScout(world, false);
+        call.Set("refresh_unix_time", world.State.Scout.RefreshTime);
+        call.Set("scout_items", ScoutOffer(world));
+        call.Set("scout_crew_datas", world.Catalog.ScoutCrews);
+        call.Set("premium_items", world.Catalog.PremiumItems);
+        call.Set("is_renewed", renewed ? 1 : 0);
+        call.Set("reset_cp", world.Catalog.ScoutResetCp);
+    }
+
+    static void ResetUserScoutLineup(ApiCall call)
+    {
+        World world = call.World;
+        world.Wallet.SpendCp(world.Catalog.ScoutResetCp);
+        RenewScout(world, true);
+        call.Set("scout_items", ScoutOffer(world));
+        call.Set("scout_crew_datas", world.Catalog.ScoutCrews);
+        call.Set("reset_cp", world.Catalog.ScoutResetCp);
+        call.Changes(UserSection.Cp);
+    }
+
+    /// <summary>Buys the lineup entry at index for its price (scoutLineupList: price and resource_type); it is then shown as bought.</summary>
+    static SvUserScoutItemData BuyScout(ApiCall call, params int[] categories)
+    {
+        World world = call.World;
+        int index = call.Request.Int("index");
+        SvUserScoutItemData item = world.Catalog.ScoutItems.FirstOrDefault(i => i.index == index && !world.State.Scout.Bought.Contains(i.index))
+            ?? throw ResCodes.Fail(ResCodes.SHOP_CATALOG_NOT_FOUND, "nothing on offer at " + index);
+        JsonNode lineup = world.Master.ScoutLineup(item.lineup_id) ?? throw ResCodes.Fail(ResCodes.BASE_DATA_NOT_EXIST, "no scout lineup " + item.lineup_id);
+        if (!categories.Contains(lineup.Int("scout_category_type")))
+        {
+            throw ResCodes.Fail(ResCodes.PARAMETER, "the entry at " + index + " is another kind");
+        }
+        int price = lineup.Int("price");
+        switch (lineup.Int("resource_type"))
+        {
+            case kCostGold:
+                world.Wallet.SpendGold(price);
+                break;
+            case kCostFood:
+                world.Wallet.SpendFood(price);
+                break;
+            case kCostGem:
+                world.Wallet.SpendCp(price);
+                break;
+            case kCostGachaPoint:
+                if (world.State.Param.free_gacha_point < price)
+                {
+                    throw ResCodes.Fail(ResCodes.LESS_FREE_GACHA_POINT, "not enough free gacha points");
+                }
+                world.State.Param.free_gacha_point -= price;
+                break;
+            case kCostDecoPoint:
+                world.Wallet.SpendDecoPoint(price);
+                break;
+        }
+        world.State.Scout.Bought.Add(index);
+        call.Changes(UserSection.Param | UserSection.Cp);
+        return item;
+    }
+
+    static void ScoutUserHero(ApiCall call)
+    {
+        SvUserScoutItemData item = BuyScout(call, kScoutHero, kScoutStayHero);
+        call.Set("hero", call.World.Roster.NewHero((int)item.param_id));
+        call.Changes(UserSection.Soldiers);
+    }
+
+    /// <summary>Hires the crew the entry points at (param_id: a user_crew_id of the scout crews).</summary>
+    static void ScoutUserCrew(ApiCall call)
+    {
+        SvUserScoutItemData item = BuyScout(call, kScoutCrew);
+        SvUserCrewData offered = call.World.Catalog.ScoutCrews.FirstOrDefault(c => c.user_crew_id == item.param_id)
+            ?? throw ResCodes.Fail(ResCodes.SHOP_CATALOG_NOT_FOUND, "no scout crew " + item.param_id);
+        SvUserCrewData crew = call.World.Roster.NewCrew(offered.crew_id, Math.Max(1, offered.rarity));
+        call.Set("crew", crew);
+        call.Changes(UserSection.Soldiers);
+    }
+
+    /// <summary>An item entry: item_type is the item's category, param_id its id.</summary>
+    static void ScoutUserItem(ApiCall call)
+    {
+        SvUserScoutItemData item = BuyScout(call, kScoutItem);
+        call.World.Wallet.GiveItem(item.item_type, (int)item.param_id, Math.Max(1, item.num));
+        call.Changes(UserSection.Items);
+    }
+
+    /// <summary>Turns a hero's wanted posters (item 18/hero_id, as many as its wanted_poster) into that hero.</summary>
+    static void ScoutUseWantedPoster(ApiCall call)
+    {
+        World world = call.World;
+        int heroId = call.Request.Int("item_id");
+        int needed = Math.Max(1, world.Master.Hero(heroId).Int("wanted_poster"));
+        world.Wallet.TakeItem(kWantedPosterCategory, heroId, needed);
+        call.Set("hero", world.Roster.NewHero(heroId));
+        call.Set("used_item", world.Wallet.Item(kWantedPosterCategory, heroId));
+        call.Changes(UserSection.Soldiers | UserSection.Items);
+    }
+
+    // --- decoration-point shop and premium items ---
+
+    static void GetUserDecorationPointShopLineup(ApiCall call)
+    {
+        World world = call.World;
+        bool renewed = RenewScout(world, false);
+        if (renewed)
+        {
+            world.State.Scout.DecoBought.Clear();
+        }
+        call.Set("shop_items", world.Catalog.DecoShopItems.Where(i => !world.State.Scout.DecoBought.Contains(i.index)).ToArray());
+        call.Set("premium_items", world.Catalog.PremiumItems);
+        call.Set("refresh_unix_time", world.State.Scout.RefreshTime);
+        call.Set("is_renewed", renewed ? 1 : 0);
+    }
+
+    /// <summary>Buys a decoration-point shop entry (index) for its price in decoration points.</summary>
+    static void PurchaseDecorationPointShopItem(ApiCall call)
+    {
+        World world = call.World;
+        int index = call.Request.Int("index");
+        SvUserDecoPointShopItem item = world.Catalog.DecoShopItems.FirstOrDefault(i => i.index == index && !world.State.Scout.DecoBought.Contains(i.index))
+            ?? throw ResCodes.Fail(ResCodes.SHOP_CATALOG_NOT_FOUND, "nothing on offer at " + index);
+        world.Wallet.SpendDecoPoint(item.price);
+        world.Wallet.GiveItem(item.item_type, item.item_id, item.item_num);
+        world.State.Scout.DecoBought.Add(index);
+        call.Changes(UserSection.Param | UserSection.Items);
+    }
+
+    /// <summary>Buys a premium item (lineup_id) for its price: point_type 1 gems, else decoration points.</summary>
+    static void PurchasePremiumItem(ApiCall call)
+    {
+        World world = call.World;
+        int lineupId = call.Request.Int("lineup_id");
+        SvUserPremiumItemData item = world.Catalog.PremiumItems.FirstOrDefault(i => i.lineup_id == lineupId)
+            ?? throw ResCodes.Fail(ResCodes.SHOP_CATALOG_NOT_FOUND, "no premium item " + lineupId);
+        if (item.tm_restock > world.Now)
+        {
+            throw ResCodes.Fail(ResCodes.PREMIUM_ITEM_RESTOCK_NOT_YET, "sold out until restocked");
+        }
+        if (item.point_type == kPayGems)
+        {
+            world.Wallet.SpendCp(item.price);
+        }
+        else
+        {
+            world.Wallet.SpendDecoPoint(item.price);
+        }
+        world.Wallet.GiveItem(item.item_type, item.item_id, item.item_num);
+        call.Set("result", item);
+        call.Changes(UserSection.Param | UserSection.Cp | UserSection.Items);
+    }
+
+    /// <summary>A gem product of shopProductList (product_id): the stamina or PvP cost refills fill up, others give their item.</summary>
+    static void PurchaseProduct(ApiCall call)
+    {
+        World world = call.World;
+        JsonNode product = world.Master.ShopProduct(call.Request.Int("product_id"));
+        JsonNode item = product["item"];
+        world.Wallet.SpendCp(product.Int("req_gem"));
+        if (item.Int("category") == kStaminaFullCategory)
+        {
+            world.Wallet.FillStamina();
+        }
+        else if (item.Int("category") == kPvPCostFullCategory)
+        {
+            world.Wallet.FillPvPCost();
+        }
+        else
+        {
+            world.Wallet.GiveItem(item.Int("category"), item.Int("id"), item.Int("num"));
+        }
+        call.Changes(UserSection.Param | UserSection.Cp | UserSection.Items);
+    }
+}
