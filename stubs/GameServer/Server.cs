@@ -136,10 +136,13 @@ public sealed class Server : IDisposable
         }
     }
 
-    /// <summary>The API ("game/Login") answers with this res code (times: how many calls; -1 until cleared).</summary>
-    public void FailApi(string api, int resCode, string message = null, int times = -1)
+    /// <summary>
+    /// The API ("game/Login") answers with this res code (times: how many calls; -1 until cleared). For
+    /// maintenance (-4) url is the page the client offers to open.
+    /// </summary>
+    public void FailApi(string api, int resCode, string message = null, int times = -1, string url = "")
     {
-        Faults.Fail(api, resCode, message, times);
+        Faults.Fail(api, resCode, message, times, url);
     }
 
     /// <summary>The API holds its reply back this long (longer than the client's time-out makes it time out; Timeout.InfiniteTimeSpan: until Stop).</summary>
