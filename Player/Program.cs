@@ -1,5 +1,6 @@
-// The start: runs the game on the engine stand-in and does the device's part. It holds no game logic.
-//   dotnet run --project Player [-- --data DIR] [--fresh] [--scene NAME] [--frames N]
+// The start: runs the game on the engine stand-in and does the device's part, with the game server's
+// stand-in on this machine. It holds no game logic.
+//   dotnet run --project Player [-- --data DIR] [--fresh] [--new-account] [--server URL] [--scene NAME] [--frames N]
 // Commands on standard input, one a line:
 //   tap <path>               a tap on an active object ("screen" shows the paths; "*" marks tappable ones)
 //   drag <path> <dx> <dy>    a drag from an object by dx, dy screen pixels
@@ -26,15 +27,19 @@ static class Program
     {
         string root = FindProjectRoot();
         string data = Path.Combine(root, ".data", "player");
-        string scene = null;
+        string scene = "start";
+        string serverUrl = null;
         int startFrames = 30;
         bool fresh = false;
+        bool newAccount = false;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
             {
                 case "--data": data = Path.GetFullPath(args[++i]); break;
                 case "--fresh": fresh = true; break;
+                case "--new-account": newAccount = true; break;
+                case "--server": serverUrl = args[++i]; break;
                 case "--scene": scene = args[++i]; break;
                 case "--frames": startFrames = int.Parse(args[++i]); break;
                 default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
@@ -43,7 +48,19 @@ static class Program
         if (fresh && Directory.Exists(data)) Directory.Delete(data, true);
 
         EngineHost.Start(root, data);
-        if (scene != null) EngineHost.LoadScene(scene);
+
+        // The game server: the stand-in on a loopback port (its player kept in the data folder), unless
+        // another server is named. The game finds it through its saved root URL.
+        GameServer.Server server = null;
+        if (serverUrl == null)
+        {
+            server = new GameServer.Server(new GameServer.ServerOptions { NewAccount = newAccount, StateFile = Path.Combine(data, "server_state.json") });
+            server.Start(0, root);
+            serverUrl = server.RootUrl;
+        }
+        PlayerPrefs.SetString("server_url_pref", serverUrl);
+
+        EngineHost.LoadScene(scene);
         EngineHost.Frames(startFrames);
         Console.WriteLine("ready (frame " + UnityEngine.Time.frameCount + ")");
 
@@ -59,7 +76,7 @@ static class Program
             {
                 switch (parts[0])
                 {
-                    case "quit": return 0;
+                    case "quit": server?.Stop(); return 0;
                     case "screen": Console.Write(EngineHost.ReadScreen(arg)); break;
                     case "frames": EngineHost.Frames(int.Parse(arg)); break;
                     case "tap": EngineHost.Tap(arg); break;
@@ -79,6 +96,7 @@ static class Program
                 Console.WriteLine("! " + e.Message);
             }
         }
+        server?.Stop();
         return 0;
     }
 }

@@ -31,7 +31,7 @@ public sealed class Server : IDisposable
     public Server(ServerOptions options = null)
     {
         Options = options ?? new ServerOptions();
-        World = new World(Options.DataFolder, Options.NewAccount);
+        World = new World(Options.DataFolder, Options.NewAccount, Options.StateFile);
         m_host = new HttpHost(Handle);
         m_assets = new AssetRoute(Options.ProjectRoot, Options.AssetVersion);
         ApiGroups.RegisterAll(m_router, this);
@@ -234,6 +234,7 @@ public sealed class Server : IDisposable
                 return ErrorReply(e.ResCode, e.Message, "");
             }
             Log(request + " -> 0");
+            World.Save();
             JsonObject reply = new JsonObject
             {
                 ["res"] = ResCodes.OK,

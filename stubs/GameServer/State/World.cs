@@ -11,10 +11,12 @@ namespace GameServer.State;
 public sealed class World
 {
     readonly string m_dataFolder;
+    readonly string m_stateFile;
 
     /// <param name="newAccount">Seed a new account (intro tutorial at 0) instead of the player who finished it.</param>
-    public World(string dataFolder, bool newAccount)
+    public World(string dataFolder, bool newAccount, string stateFile = null)
     {
+        m_stateFile = stateFile;
         m_dataFolder = dataFolder;
         Master = new MasterData(Path.Combine(dataFolder, "basedata"));
         Catalog = Json.ReadFile<Catalog>(Path.Combine(dataFolder, "catalog.json"));
@@ -22,7 +24,16 @@ public sealed class World
         Wallet = new Wallet(this);
         Roster = new Roster(this);
         Timers = new Timers(this);
-        Seed(newAccount);
+        if (m_stateFile != null && File.Exists(m_stateFile)) State = Json.ReadFile<PlayerState>(m_stateFile);
+        else Seed(newAccount);
+    }
+
+    /// <summary>Writes the player's state to the state file, if there is one.</summary>
+    public void Save()
+    {
+        if (m_stateFile == null) return;
+        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(m_stateFile)));
+        File.WriteAllText(m_stateFile, Json.Write(Json.ToNode(State)));
     }
 
     public PlayerState State { get; private set; }
