@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
-using DALTETEC.Ships;
 using Valletor.Scripts.Heroes;
 using Valletor.Scripts.Trackers;
 
@@ -956,7 +955,7 @@ public class TutorialManager : SingletonBase<TutorialManager>
 					{
 						var ship_param = DataTableManager.GetData<ClShipData>( ship_data.ship_id );
 						if( ship_param != null ){
-							if( ship_param.ship_type == DALTETEC.Ships.BTL_SHIP_TYPE.RESOURCE_GOLD ){
+							if( ship_param.ship_type == BTL_SHIP_TYPE.RESOURCE_GOLD ){
 								if( ship_data.level == 0 ){
 									do_tutorial = true;
 									break;
@@ -975,7 +974,7 @@ public class TutorialManager : SingletonBase<TutorialManager>
 						foreach( var ship_data in UserDataManager.Ships.Values )
 						{
 							var ship_param = DataTableManager.GetData<ClShipData>( ship_data.ship_id );
-							if( ship_param.ship_type == DALTETEC.Ships.BTL_SHIP_TYPE.RESOURCE_GOLD ){
+							if( ship_param.ship_type == BTL_SHIP_TYPE.RESOURCE_GOLD ){
 								do_tutorial = true;
 							}
 						}
@@ -991,7 +990,7 @@ public class TutorialManager : SingletonBase<TutorialManager>
 						foreach( var ship_data in UserDataManager.Ships.Values )
 						{
 							var ship_param = DataTableManager.GetData<ClShipData>( ship_data.ship_id );
-							if( ship_param.ship_type == DALTETEC.Ships.BTL_SHIP_TYPE.RESOURCE_GOLD ){
+							if( ship_param.ship_type == BTL_SHIP_TYPE.RESOURCE_GOLD ){
 								if( ship_data.level == 1 ){
 									do_tutorial = true;
 								}
