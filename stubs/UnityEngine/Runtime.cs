@@ -1,6 +1,6 @@
 // Stand-in for Unity's runtime statics: Time (a fixed 1/30 s frame, so runs repeat), Debug (standard output,
 // one line each), Application (Android, not the editor), Screen, SystemInfo, PlayerPrefs (a file in the
-// persistent data folder), and the small enums the game names.
+// persistent data folder), Handheld's movie player (logs only), and the small enums the game names.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -234,6 +234,25 @@ namespace UnityEngine
     {
         public const int NeverSleep = -1;
         public const int SystemSetting = -2;
+    }
+
+    public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
+
+    public enum FullScreenMovieScalingMode { None = 0, AspectFit = 1, AspectFill = 2, Fill = 3 }
+
+    // The device's full screen movie player. No video plays here: the call is logged and the movie
+    // counts as over at once.
+    public static class Handheld
+    {
+        public static bool PlayFullScreenMovie(string path) { return PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.Full, FullScreenMovieScalingMode.AspectFit); }
+        public static bool PlayFullScreenMovie(string path, Color bgColor) { return PlayFullScreenMovie(path, bgColor, FullScreenMovieControlMode.Full, FullScreenMovieScalingMode.AspectFit); }
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return PlayFullScreenMovie(path, bgColor, controlMode, FullScreenMovieScalingMode.AspectFit); }
+
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+        {
+            Debug.Log("Handheld.PlayFullScreenMovie(" + path + ", " + controlMode + ")");
+            return true;
+        }
     }
 
     public static class SystemInfo
