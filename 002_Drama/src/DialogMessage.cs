@@ -10,8 +10,8 @@ public class DialogMessage : DialogBase
 	/// ダイアログを開く
 	/// </summary>
 	public static DialogBase Open (DIALOG_KIND kind,
-								   System.Action opened, 
-                                   System.Action<WindowResponse.Reply> closed) {
+								   System.Action opened = null, 
+                                   System.Action<WindowResponse.Reply> closed = null) {
 
         // Looks up the dialog text by its kind id. An unknown kind returns null and opens nothing.
         UIDialogData data = DataTableManager.GetData<UIDialogData>( (int)kind );
