@@ -6,7 +6,7 @@ using UnityEngine;
 /// 十字航マルチが辻回避を押して最初の船の所定の場所に
 /// 到達しているかを確認するテスト
 /// </summary>
-public class ShipManagerJusoukouMulti : ShipManagerTestUtil
+public class ShipManagerJusoukouMulti : ShipManagerTestBase
 {
 	public BTL_SORTIE_LINE_TYPE check_line;// 各船が格納されているライン
 	/// <summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 ///船の動く処理が動いているかを調べるテスト
 /// </summary>
-public class ShipManagerTest : ShipManagerTestUtil
+public class ShipManagerTest : ShipManagerTestBase
 {
 	public BTL_SORTIE_LINE_TYPE check_line;// 各船が格納されているライン
 	public int check_position_x;			// いつ開始を探すかのX座標
