@@ -1,0 +1,6 @@
+/// <summary>
+/// A row of the victory condition list: one condition's name.
+/// </summary>
+public class EditVictoryCondListPart : EditListPart
+{
+}
