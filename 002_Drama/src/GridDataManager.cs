@@ -15,7 +15,7 @@ public class GridDataManager : SingletonBase<GridDataManager>
 	// データの入ってるファイルのパス
 	private const string GRID_DATA_PATH = "Assets/Download/Data/Grid/";
 	// 変換したCSVデータの保存場所
-	private static readonly string SAVE_CSV_DATA_PATH = "../../../../tools/Convert/Tool/csv/grid_id_map.csv";
+	private static readonly string SAVE_CSV_DATA_PATH = "/../tools/Convert/Tool/csv/grid_id_map.csv";
 
 	// グリッドデータ
 	private static Dictionary<int, ShipGridData> s_datas = new Dictionary<int, ShipGridData>();
