@@ -68,7 +68,7 @@ namespace SimpleAI
             get { return m_cellSize; }
         }
 
-        internal bool IsInBounds(int index)
+        public bool IsInBounds(int index)
         {
             return index >= 0 && index < m_numberOfRows * m_numberOfColumns;
         }
