@@ -28,6 +28,11 @@ public class WindowSystem : MonoBehaviour
 
 	public bool IsOpen { get { return m_is_open; } }
 
+	/// <summary>
+	/// True while the window is opening (its open runs within Open here).
+	/// </summary>
+	public bool IsOpening { get; private set; }
+
 	public string TitleText
 	{
 		get { return m_title_label == null ? string.Empty : m_title_label.text; }
@@ -86,6 +91,7 @@ public class WindowSystem : MonoBehaviour
 	public virtual void Open()
 	{
 		if (m_is_open) return;
+		IsOpening = true;
 		GameObject target = m_content != null ? m_content.gameObject : gameObject;
 		target.SetActive(true);
 		gameObject.SetActive(true);
@@ -94,6 +100,7 @@ public class WindowSystem : MonoBehaviour
 		s_open.Add(this);
 		OnOpen();
 		if (OpenedDelegate != null) OpenedDelegate();
+		IsOpening = false;
 	}
 
 	public virtual void Close()
