@@ -441,6 +441,7 @@ public class DataTableManager : SingletonBase<DataTableManager>
 		case "event_map":		DataTableManager.UnloadMap();			break;
 		case "expedition_map":	DataTableManager.UnloadMap();			break;
 		case "map":		    DataTableManager.UnloadMap();           break;
+		case "edit":		DataTableManager.UnloadEdit();			break;
 		}
 	}
 	
