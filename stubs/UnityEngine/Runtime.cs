@@ -156,8 +156,19 @@ namespace UnityEngine
         public static void RegisterLogCallback(LogCallback handler) { s_log_callback = handler; }
         public static void RegisterLogCallbackThreaded(LogCallback handler) { s_log_callback = handler; }
 
+        // Every listener hears each log line (unlike RegisterLogCallback, which keeps only the last handler).
+        public static event LogCallback logMessageReceived;
+        [ThreadStatic] static bool s_raising_event;
+
         internal static void RaiseLog(string condition, string stack, LogType type)
         {
+            LogCallback ev = logMessageReceived;
+            if (ev != null && !s_raising_event)
+            {
+                s_raising_event = true; // no recursion through a listener that logs
+                try { ev(condition, stack, type); }
+                finally { s_raising_event = false; }
+            }
             LogCallback cb = s_log_callback;
             if (cb == null) return;
             s_log_callback = null; // no recursion through a handler that logs
@@ -208,6 +219,7 @@ namespace UnityEngine
             s_pending_level = null;
             s_loads.Clear();
             s_log_callback = null;
+            logMessageReceived = null;
             quitRequested = false;
             loadedLevelName = "";
         }
