@@ -41,7 +41,7 @@ public class DebugAccountMain : SceneObject
 	private void RegisterID()
 	{
 		if( NetworkContext.commonURL == string.Empty ) return;
-		m_loginInfo = new LoginUtil.LoginInfo();
+		m_loginInfo = new LoginUtil.LoginInfo(string.Empty);
 
         // デバッグ用
         int a = 2;

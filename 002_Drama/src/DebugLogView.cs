@@ -155,6 +155,7 @@ public class DebugLogView : SingletonBase<DebugLogView>
 
       GUILayout.BeginVertical();
       {
+        DebugDisplay debugDisplay;
         // デバッグ選択横並び
         GUILayout.BeginHorizontal(GUILayout.Width(screen_w));
         {
@@ -186,7 +187,7 @@ public class DebugLogView : SingletonBase<DebugLogView>
           {
             m_DebugDisplayIndex = 0;
           }
-          DebugDisplay debugDisplay = m_DebugDisplayList[m_DebugDisplayIndex];
+          debugDisplay = m_DebugDisplayList[m_DebugDisplayIndex];
 
           bool view_collider = GetCollider();
           string view_collider_str = string.Format("Block\n[{0}]", view_collider ? "ON" : "OFF");

@@ -61,7 +61,7 @@ public class Mantis4164 : MonoBehaviour {
 
 		DramaPlayer drama_0 = dramas[0];
 		// The skip button is a private field, so it is read through reflection.
-		UIEventListener skip_btn = (UIEventListener)TestUtil.GetValue(drama_0, "m_skip_btn");
+		UIEventListener skip_btn = (UIEventListener)TestUtil.GetValue<DramaPlayer>(drama_0, "m_skip_btn");
 		if(TestUtil.TryClick( skip_btn.gameObject.transform.position ) == null ) {
 			IntegrationTest.Fail( this.gameObject, "スキップ押せてない" );
 			yield break;

@@ -166,7 +166,7 @@ public class PathFindCheck : MonoBehaviour
                 CampaignTypeDef.QUEST_ITEM_DROP_RATE,
                 CampaignTypeDef.QUEST_CREW_DROP_RATE
             };
-        CampaignUtil.StartBattle(campaign_filter);
+        CampaignUtil.StartBattle(campaign_filter, false);
         SceneManager.ChangeScene(
 			"battle", SceneManager.Type.Object,
 			false, true, false, true, true, true);

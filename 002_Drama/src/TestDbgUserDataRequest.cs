@@ -31,7 +31,7 @@ public class TestDbgUserDataRequest : ServerWebRequestFunctions
 		: base()
 	{
 		this.ReqFactoryDelegate = this.RequestFactory;
-		this.RespFactoryDelegate = this.ResponseFactory;
+		this.RespFactoryDelegate = ResponseFactory;
 		this.col = col.ToString();
 		this.val1 = val1;
 	}

@@ -25,7 +25,7 @@ public class TestGameRegistAccountRequest : ServerWebRequestFunctions
         : base()
     {
         this.ReqFactoryDelegate = this.RequestFactory;
-        this.RespFactoryDelegate = this.ResponseFactory;
+        this.RespFactoryDelegate = ResponseFactory;
 		this.account_name = account_name;
         this.uuid = uuid;
         this.language = language;
