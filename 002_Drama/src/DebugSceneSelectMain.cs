@@ -66,7 +66,7 @@ public class DebugSceneSelectMain : MonoBehaviour
 		"https://valletor-stg1.game.example/socialsv/",
 		"https://valletor-stg1.de.game.example/socialsv/",
 		"https://valletor-stg1.sg.game.example/socialsv/",
-		"http://192.168.54.35:8080/socialsv/",
+		ServerDef.getSavedRootUrl() ?? "http://192.168.54.35:8080/socialsv/",
 		"http://localhost:8080/socialsv/",
 		"http://xxx.xxx.xxx.xxx/socialsv/",
 	};

@@ -7,7 +7,7 @@ using UnityTest;
 public class TestNetWorkAccessor : MonoBehaviour
 {
 	// デフォ接続先IPアドレス
-	public static string DefaultTestServerIPAddress = "10.25.161.24";
+	public static string DefaultTestServerIPAddress = new Uri(NetworkContext.rootURL ?? "http://10.25.161.24/").Authority;
 	/// <summary>
 	/// Static and shared by every test; Awake resets it, and Update sets it once initialization
 	/// finishes.

@@ -10,7 +10,7 @@ public class TestNetWorkAccessor_Tutorial : MonoBehaviour
     /// <summary>
     /// Unlike TestNetWorkAccessor, there is no inspector override applied to this address.
     /// </summary>
-    private string DefaultTestServerIPAddress = "10.25.161.24";
+    private string DefaultTestServerIPAddress = new Uri(NetworkContext.rootURL ?? "http://10.25.161.24/").Authority;
 	/// <summary>
 	/// Set as soon as registration succeeds, before the boot scene or policy dialog are handled.
 	/// </summary>
