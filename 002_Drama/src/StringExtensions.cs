@@ -12,4 +12,13 @@ public static class StringExtensions
 		int.TryParse(str, out value);
 		return value;
 	}
+
+	/// <summary>
+	/// The number the text holds, or default_value when it holds none ("abc".ToInt(-1) is -1).
+	/// </summary>
+	public static int ToInt(this string str, int default_value)
+	{
+		int value;
+		return int.TryParse(str, out value) ? value : default_value;
+	}
 }
