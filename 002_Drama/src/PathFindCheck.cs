@@ -93,7 +93,7 @@ public class PathFindCheck : MonoBehaviour
     public virtual IEnumerator CheckAttack(IdKey key)
     {
         CharaHero hero = (CharaHero)BtlMain.GetBtlMain().m_player[0].m_soldier[SKILL_USE_CHARA_IDX];
-        BtlUI.Instance.touchOperator.TapChara(hero);
+        BtlUI.Instance.touchOperator.TapChara(hero, true);
 
         ClHeroSkillData skill_data = hero.m_skill_controller.m_soldier_skill_data[0];
         string skill_name = BaseDataManager.GetBaseData().heroSkillList[skill_data.key.id].name;

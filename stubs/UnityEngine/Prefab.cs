@@ -4,6 +4,8 @@
 //   ClassName                          a component on the root object
 //   child a/b : ClassA ClassB          a named child (a path; parents are made as needed) with components
 //   Class.field = value                a value for a field of the first such component (root first);
+//   Class.field.sub.2.x = value        a field inside a [Serializable] field, or of an array's element (by index,
+//                                      after a line that sets the array's count);
 //   a/b:Class.field = value            the same on a child; a public settable property works as a field, and
 //   a/b:GameObject.layer = 22          sets an object's layer (also .tag, .active). Values: a number, true/false, an enum name, text,
 //                                      a prefab path ("Assets/….prefab"), "child a/b" (that child or its
@@ -172,6 +174,26 @@ namespace UnityEngine
             object owner = comp;
             for (int i = 1; i < parts.Length; i++)
             {
+                // A number after an array or list field picks its element (set the count first).
+                IList list = owner as IList;
+                int index;
+                if (list != null && int.TryParse(parts[i], out index))
+                {
+                    Type et = owner.GetType().IsArray ? owner.GetType().GetElementType() : owner.GetType().GetGenericArguments()[0];
+                    if (index < 0 || index >= list.Count)
+                    {
+                        Debug.LogError("Prefab " + fileName + ": no element " + index + " in '" + line + "'");
+                        return;
+                    }
+                    if (i == parts.Length - 1)
+                    {
+                        list[index] = Parse(et, value, root, parts[i - 1]);
+                        return;
+                    }
+                    if (list[index] == null) list[index] = Activator.CreateInstance(et, true);
+                    owner = list[index];
+                    continue;
+                }
                 FieldInfo f = FindField(owner.GetType(), parts[i]);
                 PropertyInfo prop = f == null && i == parts.Length - 1 ? owner.GetType().GetProperty(parts[i], BindingFlags.Instance | BindingFlags.Public) : null;
                 if (prop != null && prop.CanWrite)
