@@ -251,6 +251,7 @@ public class TestNetWorkAccessor : MonoBehaviour
 
 			// 全てのユーザーデータを削除し、新規ユーザーのみの情報を登録する
 			PlayerPrefs.DeleteAll();
+			PlayerPrefs.SetString(ServerDef.SERVER_URL_PLAYER_PREF, NetworkContext.rootURL); // boot reads the server from here
 			PlayerPrefs.SetString("account_id", this.m_account_id); // local
 
 			// テストのため親クラスで呼び出し (テストの終了監視のため)
