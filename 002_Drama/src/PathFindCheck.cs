@@ -93,7 +93,7 @@ public class PathFindCheck : MonoBehaviour
     public virtual IEnumerator CheckAttack(IdKey key)
     {
         CharaHero hero = (CharaHero)BtlMain.GetBtlMain().m_player[0].m_soldier[SKILL_USE_CHARA_IDX];
-        BtlUI.Instance.touchOperator.TapChara(hero);
+        BtlUI.Instance.touchOperator.TapChara(hero, true);
 
         ClHeroSkillData skill_data = hero.m_skill_controller.m_soldier_skill_data[0];
         string skill_name = BaseDataManager.GetBaseData().heroSkillList[skill_data.key.id].name;
@@ -166,7 +166,7 @@ public class PathFindCheck : MonoBehaviour
                 CampaignTypeDef.QUEST_ITEM_DROP_RATE,
                 CampaignTypeDef.QUEST_CREW_DROP_RATE
             };
-        CampaignUtil.StartBattle(campaign_filter);
+        CampaignUtil.StartBattle(campaign_filter, false);
         SceneManager.ChangeScene(
 			"battle", SceneManager.Type.Object,
 			false, true, false, true, true, true);
