@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 // The unit talk lookup of BaseDataManager, apart because it takes the sim's UNIT_COMMU_TYPE.
-public static partial class BaseDataManager
+public partial class BaseDataManager
 {
 	/// <summary>
 	/// The lines of one serif set and talk kind (commu_type is the kind's number), in progress

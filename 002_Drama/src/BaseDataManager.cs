@@ -5,7 +5,7 @@ using UnityEngine;
 /// Holds the master data the server sends (BaseData) and looks records up in it. A lookup that
 /// finds nothing returns null (a define that is missing returns 0).
 /// </summary>
-public static partial class BaseDataManager
+public partial class BaseDataManager
 {
 	private static BaseData s_base_data;
 
@@ -23,6 +23,14 @@ public static partial class BaseDataManager
 	public static BaseData GetBaseData()
 	{
 		return s_base_data;
+	}
+
+	/// <summary>
+	/// Forgets the base data (the test accessors clear it before logging in again).
+	/// </summary>
+	private static void Clear()
+	{
+		SetBaseData(null);
 	}
 
 	/// <summary>The value of the SvDefine whose key is the type's name.</summary>

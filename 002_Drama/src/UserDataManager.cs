@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// heroes and crews taken from the soldier teams. A reply's user_data holds only the sections it
 /// sends; SetUserData merges those into what is held.
 /// </summary>
-public static class UserDataManager
+public class UserDataManager : SingletonBase<UserDataManager>
 {
 	private static UserDataDictionary s_data = new UserDataDictionary();
 
