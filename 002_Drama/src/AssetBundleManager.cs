@@ -122,7 +122,7 @@ public static class AssetBundleManager
 	/// <summary>
 	/// Loads one asset; the enumerator runs while it loads and then holds the asset as Current.
 	/// </summary>
-	public static IEnumerator<T> LoadAsset<T>(string path, bool immediate) where T : Object
+	public static IEnumerator<T> LoadAsset<T>(string path, bool immediate = false) where T : Object
 	{
 		return new AssetLoader<T>(path, immediate);
 	}

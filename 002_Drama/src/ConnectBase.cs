@@ -17,7 +17,7 @@ public class ConnectBase
 
 	public bool IsConnecting { get { return m_connecting; } }
 
-	public bool Request(ServerWebRequestFunctions funcs, Action<bool, ServerWebResponse> callback, bool indicator = true, bool lock_touch = true, ServerWebAccessManager.ErrorMessageHandler errmsgHandler = null, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal = null)
+	public bool Request(ServerWebRequestFunctions funcs, Action<bool, ServerWebResponse> callback = null, bool indicator = true, bool lock_touch = true, ServerWebAccessManager.ErrorMessageHandler errorMessageHandler = null, ServerWebAccessManager.ErrorMessageHandler errorMessageHandlerFatal = null)
 	{
 		if (m_connecting || funcs == null) return false;
 		if (TutorialManager.Instance != null && TutorialManager.DummyCommunication(funcs, callback)) return true;
@@ -28,15 +28,15 @@ public class ConnectBase
 		m_lock_touch = lock_touch;
 		if (m_indicator) SystemFunction.ShowIndicator(true, Spinner.Msg.Connecting);
 		if (m_lock_touch) UIManager.LockTouch();
-		m_request = ServerWebRequestFacade.Request(OnSuccess, OnError, funcs, errmsgHandler, errmsgHandlerFatal);
+		m_request = ServerWebRequestFacade.Request(OnSuccess, OnError, funcs, errorMessageHandler, errorMessageHandlerFatal);
 		return true;
 	}
 
-	public bool Request<TReq, TResp>(TReq request, Action<bool, ServerWebResponse> callback, bool indicator = true, bool lock_touch = true, ServerWebAccessManager.ErrorMessageHandler errmsgHandler = null, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal = null)
+	public bool Request<TReq, TResp>(TReq request, Action<bool, ServerWebResponse> callback, bool indicator = true, bool lock_touch = true, ServerWebAccessManager.ErrorMessageHandler errorMessageHandler = null, ServerWebAccessManager.ErrorMessageHandler errorMessageHandlerFatal = null)
 		where TReq : ServerWebRequestFunctions
 		where TResp : ServerWebResponse
 	{
-		return Request((ServerWebRequestFunctions)request, callback, indicator, lock_touch, errmsgHandler, errmsgHandlerFatal);
+		return Request((ServerWebRequestFunctions)request, callback, indicator, lock_touch, errorMessageHandler, errorMessageHandlerFatal);
 	}
 
 	private void Finish()

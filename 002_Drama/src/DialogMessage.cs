@@ -24,7 +24,7 @@ public class DialogMessage : DialogBase
     }
 
     public static DialogBase Open( UIDialogData dialog_data, 
-                                   System.Action opened, System.Action<WindowResponse.Reply> closed,
+                                   System.Action opened = null, System.Action<WindowResponse.Reply> closed = null,
                                    bool localize = true, 
                                    UIAnchor.Side side = UIAnchor.Side.Center, 
                                    PANEL_TYPE panel = PANEL_TYPE.UI_DIALOG, bool open_default = true)

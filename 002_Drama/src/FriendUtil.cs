@@ -140,9 +140,9 @@ public class FriendUtil
                 if (SimMain.GetSimMain() != null)
                 {
                     // The caller's UI is hidden before the scene changes.
-                    UIPlayerParameter.SetActive(is_active: false);
+                    UIPlayerParameter.SetActive(active: false);
                     // フレンドの提督室に移動
-                    SimMain.ChangeSceneFromSim("sim_friend", is_sequential_load: true);
+                    SimMain.ChangeSceneFromSim("sim_friend", SceneManager.Type.Object, false, false);
                 }
                 else
                 {

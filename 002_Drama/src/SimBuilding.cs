@@ -7,6 +7,9 @@ using UnityEngine;
 public class SimBuilding : SimTapObject
 {
     private const int BUILDING_EFFECT_NUM = 112;
+    // The landmark types the code names; m_sim_building_type holds one of these numbers.
+    public enum TYPE { TRAINING = 4 }
+
     public int m_sim_building_type;
     public SimIcon m_sim_icon;
     private SimBuildingSetUI m_building_set_ui;

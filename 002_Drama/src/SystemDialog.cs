@@ -1,30 +1,30 @@
 /// <summary>
 /// The system's own dialog on the top layer (network errors, maintenance, a required update): a
-/// message with one or two buttons, each with its action; a button without a label is not shown. With
-/// stay_on_second, the second button's action runs and the dialog stays (a link the player must follow
-/// before going on).
+/// message with an OK and a cancel button, each with its action; a button without a text is not
+/// shown. closed runs after either. With stay_on_cancel, the cancel button's action runs and the dialog
+/// comes back (a link the player must follow before going on).
 /// </summary>
 public static class SystemDialog
 {
-	public static DialogBase Open(string context, string title, System.Action opened, System.Action first_action, string first_label, System.Action second_action, string second_label, bool stay_on_second)
+	public static DialogBase Open(string context, System.Action opened, System.Action closed, System.Action ok_action, string ok_text, System.Action cancel_action, string cancel_text, bool stay_on_cancel)
 	{
-		bool has_first = !string.IsNullOrEmpty(first_label);
-		bool has_second = !string.IsNullOrEmpty(second_label);
+		bool has_ok = !string.IsNullOrEmpty(ok_text);
+		bool has_cancel = !string.IsNullOrEmpty(cancel_text);
 		DialogBase dialog = DialogMessage.Open(
-			has_first && has_second ? DialogBase.Type.YesNo : DialogBase.Type.Confirm,
+			has_ok && has_cancel ? DialogBase.Type.YesNo : DialogBase.Type.Confirm,
 			context,
-			title ?? string.Empty,
-			has_first ? first_label : has_second ? second_label : Localization.Get("DIALOG_BUTTON_OK"),
-			has_first && has_second ? second_label : string.Empty,
+			string.Empty,
+			has_ok ? ok_text : has_cancel ? cancel_text : Localization.Get("DIALOG_BUTTON_OK"),
+			has_ok && has_cancel ? cancel_text : string.Empty,
 			opened,
 			(WindowResponse.Reply rep) =>
 			{
-				if (rep == WindowResponse.Reply.Cancel) return;
-				bool second = rep == WindowResponse.Reply.Deny || !has_first;
-				System.Action action = second ? second_action : first_action;
+				bool cancel = rep == WindowResponse.Reply.Deny || (!has_ok && rep == WindowResponse.Reply.Accept);
+				System.Action action = cancel ? cancel_action : rep == WindowResponse.Reply.Accept ? ok_action : null;
 				if (action != null) action();
-				if (second && has_second && stay_on_second)
-					Open(context, title, opened, first_action, first_label, second_action, second_label, stay_on_second);
+				if (closed != null) closed();
+				if (cancel && stay_on_cancel)
+					Open(context, opened, closed, ok_action, ok_text, cancel_action, cancel_text, stay_on_cancel);
 			},
 			NGUIText.Alignment.Center,
 			UIAnchor.Side.Center,

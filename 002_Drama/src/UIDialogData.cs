@@ -13,7 +13,7 @@ public class UIDialogData : BinaryData
 
 	public UIDialogData() { }
 
-	public UIDialogData(string title, string context, DialogBase.Type dialog_type, string btn_txt_accept, string btn_txt_deny)
+	public UIDialogData(string title, string context, DialogBase.Type dialog_type, string btn_txt_accept, string btn_txt_deny = "")
 	{
 		this.title = title;
 		this.context = context;

@@ -7,6 +7,11 @@ public class UIIcon : MonoBehaviour
 {
 	public UISprite m_sprite = null;
 
+	public void SetDepth(int depth)
+	{
+		m_sprite.depth = depth;
+	}
+
 	public void SetIcon(string icon_name)
 	{
 		m_sprite.spriteName = icon_name;

@@ -26,6 +26,34 @@ public class WindowSystem : MonoBehaviour
 	public System.Action ClosedDelegate { get; set; }
 	public System.Action AndroidBackKeyDelegate { get; set; }
 
+	/// <summary>
+	/// Runs when the close button closes the window.
+	/// </summary>
+	public System.Action<GameObject> CloseButtonDelegate { get; set; }
+
+	/// <summary>
+	/// The wall behind the window: shown dimming what is behind, and taking the touches meant for it.
+	/// </summary>
+	public GameObject m_wall = null;
+
+	public bool VisibleWall
+	{
+		set
+		{
+			UIWidget widget = m_wall == null ? null : m_wall.GetComponent<UIWidget>();
+			if (widget != null) widget.enabled = value;
+		}
+	}
+
+	public bool EnableWall
+	{
+		set
+		{
+			Collider col = m_wall == null ? null : m_wall.GetComponent<Collider>();
+			if (col != null) col.enabled = value;
+		}
+	}
+
 	public bool IsOpen { get { return m_is_open; } }
 
 	/// <summary>
@@ -135,6 +163,7 @@ public class WindowSystem : MonoBehaviour
 		if (!m_enable_close_button) return;
 		SeManager.PlayCancel();
 		Close();
+		if (CloseButtonDelegate != null) CloseButtonDelegate(go);
 	}
 
 	protected virtual void OnAndroidBackKey_DefaultAction()

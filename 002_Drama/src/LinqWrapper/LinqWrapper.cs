@@ -7,7 +7,7 @@ namespace LinqWrapper
 	/// The query helpers of the files that open LinqWrapper instead of System.Linq; each does what the
 	/// System.Linq method of the same name does.
 	/// </summary>
-	public static class LinqWrapperExtensions
+	public static class Linq
 	{
 		public static IEnumerable<T> Where<T>(this IEnumerable<T> source, Func<T, bool> predicate)
 		{

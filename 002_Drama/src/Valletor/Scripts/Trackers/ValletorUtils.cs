@@ -14,7 +14,7 @@ namespace Valletor.Scripts.Trackers {
         public static int getCurrentBattleStrength() {
             BtlStartPlayerData battlestartplayerdata = GameWork.s_btl_start_data.player_data[0];
             List<SvShipAllData> list = new List<SvShipAllData>();
-            for (int i = 0; i < battlestartplayerdata.ship_data.Count; i++) {
+            for (int i = 0; i < battlestartplayerdata.ship_data.Length; i++) {
                 list.Add(battlestartplayerdata.ship_data [i].ship_all_data);
             }
             return FightingPower.CalcFightingPowerShipAll(list.ToArray());
@@ -27,7 +27,7 @@ namespace Valletor.Scripts.Trackers {
         public static int getCurrentPvpEnemyStrength() {
             BtlStartPlayerData battlestartplayerdata = GameWork.s_btl_start_data.player_data[1];
             List<SvShipAllData> list = new List<SvShipAllData>();
-            for (int i = 0; i < battlestartplayerdata.ship_data.Count; i++) {
+            for (int i = 0; i < battlestartplayerdata.ship_data.Length; i++) {
                 list.Add(battlestartplayerdata.ship_data [i].ship_all_data);
             }
             return FightingPower.CalcFightingPowerShipAll(list.ToArray());
