@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The record tables the battle uses.
+/// The record tables the battle uses; the battle scene waits on the one loader (Instance).
 /// </summary>
 public class BtlTblLoad : DataTableLoader
 {
@@ -10,5 +10,19 @@ public class BtlTblLoad : DataTableLoader
 	{
 	};
 
+	public static BtlTblLoad Instance { get; private set; }
+
 	public override Dictionary<string, Type> DataDefine { get { return s_define; } }
+
+	protected override void Awake()
+	{
+		base.Awake();
+		Instance = this;
+	}
+
+	protected override void OnDestroy()
+	{
+		if (Instance == this) Instance = null;
+		base.OnDestroy();
+	}
 }
