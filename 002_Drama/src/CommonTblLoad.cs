@@ -8,6 +8,17 @@ public class CommonTblLoad : DataTableLoader
 {
 	private static readonly Dictionary<string, Type> s_define = new Dictionary<string, Type>
 	{
+		{ "UIDialogData", typeof(UIDialogData) },
+		{ "CharacterData", typeof(CharacterData) },
+		{ "VoiceData", typeof(VoiceData) },
+		{ "ClItemData", typeof(ClItemData) },
+		{ "ClCrewData", typeof(ClCrewData) },
+		{ "CrewVisualData", typeof(CrewVisualData) },
+		{ "ClLandmarkData", typeof(ClLandmarkData) },
+		{ "ClLandmarkLevelData", typeof(ClLandmarkLevelData) },
+		{ "MapArea", typeof(MapArea) },
+		{ "MapSeries", typeof(MapSeries) },
+		{ "HelpExplainTex", typeof(HelpExplainTex) },
 	};
 
 	public override Dictionary<string, Type> DataDefine { get { return s_define; } }

@@ -9,9 +9,10 @@ using UnityEngine;
 /// Loads record tables: DataDefine names each table file (Assets/Download/Data/Tables/&lt;name&gt;.txt)
 /// and its record type. A table file is tab-separated text: a header line of column names, then one
 /// record a line. The key columns are "id" (BinaryData), "id_1"/"id_2" (PairIdRecord) or "id"/"level"
-/// (LevelRecord); the other columns are the record's public fields by name. Array cells are
-/// comma-separated, "\n" in a text cell is a line break, an empty cell keeps the default, and lines
-/// starting with "#" are comments.
+/// (LevelRecord); the other columns are the record's public fields by name, a path for a field of a
+/// nested record ("place.ship_id", "one[0].file_id": the array grows to hold the index). Array cells
+/// are comma-separated, "\n" in a text cell is a line break, an empty cell keeps the default, and
+/// lines starting with "#" are comments.
 /// </summary>
 public abstract class DataTableLoader : DataLoaderBase
 {
@@ -82,9 +83,8 @@ public abstract class DataTableLoader : DataLoaderBase
 				{
 					string column = header[i].Trim();
 					values[column] = cells[i];
-					FieldInfo f = type.GetField(column, BindingFlags.Instance | BindingFlags.Public);
-					if (f == null || f.Name == "key" || cells[i].Length == 0) continue;
-					f.SetValue(record, ParseValue(f.FieldType, cells[i], type.Name + " line " + line_no));
+					if (column == "key" || cells[i].Length == 0) continue;
+					SetPath(record, column, cells[i], type.Name + " line " + line_no);
 				}
 				IPrimaryKey key = MakeKey(record, values, type.Name + " line " + line_no);
 				if (table.ContainsKey(key)) throw new FormatException(type.Name + " line " + line_no + ": key " + key + " repeats");
@@ -92,6 +92,48 @@ public abstract class DataTableLoader : DataLoaderBase
 			}
 		}
 		return table;
+	}
+
+	// Sets the field a column path names ("a", "a.b", "a[2].b"), making nested records and growing
+	// arrays on the way; a path the record does not have is left alone.
+	private static void SetPath(object owner, string path, string cell, string where)
+	{
+		string[] parts = path.Split('.');
+		for (int p = 0; p < parts.Length; p++)
+		{
+			string name = parts[p];
+			int index = -1;
+			int br = name.IndexOf('[');
+			if (br > 0 && name.EndsWith("]"))
+			{
+				index = int.Parse(name.Substring(br + 1, name.Length - br - 2), CultureInfo.InvariantCulture);
+				name = name.Substring(0, br);
+			}
+			FieldInfo f = owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public);
+			if (f == null) return;
+			bool last = p == parts.Length - 1;
+			if (index < 0)
+			{
+				if (last) { f.SetValue(owner, ParseValue(f.FieldType, cell, where)); return; }
+				object inner = f.GetValue(owner);
+				if (inner == null) { inner = Activator.CreateInstance(f.FieldType, true); f.SetValue(owner, inner); }
+				owner = inner;
+				continue;
+			}
+			Type et = f.FieldType.GetElementType();
+			Array arr = f.GetValue(owner) as Array;
+			if (arr == null || arr.Length <= index)
+			{
+				Array grown = Array.CreateInstance(et, index + 1);
+				if (arr != null) Array.Copy(arr, grown, arr.Length);
+				arr = grown;
+				f.SetValue(owner, arr);
+			}
+			if (last) { arr.SetValue(ParseValue(et, cell, where), index); return; }
+			object element = arr.GetValue(index);
+			if (element == null) { element = Activator.CreateInstance(et, true); arr.SetValue(element, index); }
+			owner = element;
+		}
 	}
 
 	private static int KeyInt(Dictionary<string, string> values, string column, string where)
