@@ -440,7 +440,7 @@ public class Ship : ShipBase
 			// Force remove chara
 			foreach(var brk in m_barrack)
 			{
-				brk.GoShip(stop_ai: true);
+				brk.GoShip(true);
 			}
 		}
 	}
@@ -588,7 +588,7 @@ public class Ship : ShipBase
 				if(obj.IsLive() == true)
 				{
 					obj.m_param.hp = 0;
-					obj.Dead();
+					obj.Dead(null);
 				}
 			}
 		}
@@ -955,7 +955,7 @@ public class Ship : ShipBase
 		foreach(var brk in m_barrack)
 		{
 			// 船から出て行かせるのを開始
-			brk.GoShip(stop_ai:relase_chara_ai_stop);
+			brk.GoShip(relase_chara_ai_stop);
 		}
 	}
 
@@ -1530,7 +1530,7 @@ public class Ship : ShipBase
 		{
 			BtlUI.Instance.shipSelector.SetShipDead(m_index);
 		}
-		else if(m_cl_ship_data.ship_type == SHIP_TYPE.MOTHERSHIP)
+		else if(m_cl_ship_data.ship_type == BTL_SHIP_TYPE.MOTHER)
 		{
 			BtlMain.GetBtlMain().m_game_param.DestroyMast(this.m_pl_idx);
 		}

@@ -152,7 +152,7 @@ public class ShipClashPattern
         // Throws if this index was not added before Calc.
         int pat_index = m_pattern_dict[en_ship_index];
 
-        var patterns = m_owner.GetShipType() != SHIP_TYPE.MOTHER
+        var patterns = m_owner.GetShipType() != BTL_SHIP_TYPE.MOTHER
             ? CLASH_PATTERN
             : CLASH_PATTERN_MOTHER;
 

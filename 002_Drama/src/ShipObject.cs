@@ -50,7 +50,7 @@ public class ShipObject : BtlObject
 
     #region 初期化
 
-    public virtual void Load(Ship owner, int ship_obj_id, int pl_idx, int idx, int mast_idx, int mast_yard_idx, int level, int hp, int atk)
+    public virtual void Load(Ship owner, int ship_obj_id, int pl_idx, int idx, int mast_idx, int mast_yard_idx, int level, int hp = 0, int atk = 0)
     {
         //プレイヤー情報の退避
         BtlPlayer my_player = (owner != null) ? owner.m_my_player : null;
@@ -120,7 +120,7 @@ public class ShipObject : BtlObject
         {
             //マストのとき
             m_obj_mast_data.Init();
-            m_obj_mast_data.mast_state = MAST_STATE.WAIT;
+            m_obj_mast_data.mast_state = BTL_MAST_STATE.WAIT;
             m_obj_mast_data.mast_idx = mast_idx;
             m_obj_mast_data.yard_idx = mast_yard_idx;
         }
