@@ -1,0 +1,9 @@
+/// <summary>
+/// Resource a facility holds; NONE (-1) holds none.
+/// </summary>
+public enum SHIP_OBJ_RESOURCE_ID
+{
+	NONE = -1,
+	GOLD = 0,
+	FOOD = 1,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// State of a sprite display request.
+/// </summary>
+public enum SPRITE_DISP_STATE
+{
+	NONE,
+	READY,
+	PLAY,
+}
