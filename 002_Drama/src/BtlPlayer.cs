@@ -14,14 +14,14 @@ public class BtlPlayer
 	public Ship[] m_ship = new Ship[0];
 	public BtlLineManager m_line_manager;
 	public int m_mother_ship_index;
-	public List<CharaBase> m_soldier = new List<CharaBase>();
+	public CharaBase[] m_soldier = new CharaBase[0];
 	public CharaHero[] m_hero = new CharaHero[0];
 	public bool m_ai_stop;					// every character of the side stops (the battle is over)
 	public bool m_auto;						// heroes fire their skills on their own
 
 	public int m_soldier_count
 	{
-		get { return m_soldier.Count; }
+		get { return m_soldier.Length; }
 	}
 
 	public BtlPlayer(int idx)
@@ -60,7 +60,7 @@ public class BtlPlayer
 		m_line_manager = new BtlLineManager(InitPos());
 		m_line_manager.CreateSortieLine(m_ship);
 
-		m_soldier.Clear();
+		m_soldier = new CharaBase[0];
 		m_ship_manager.SetChara();
 		List<CharaHero> heroes = new List<CharaHero>();
 		foreach (CharaBase c in m_soldier)
@@ -109,7 +109,7 @@ public class BtlPlayer
 			return null;
 		}
 		BtlMain btl_main = BtlMain.GetBtlMain();
-		int idx = m_soldier.Count;
+		int idx = m_soldier.Length;
 		GameObject obj = new GameObject(string.Format("chara_{0}_{1}", pl_idx, idx));
 		if (btl_main.m_btl_world != null)
 		{
@@ -134,13 +134,14 @@ public class BtlPlayer
 		setup.item_drop = item_drop;
 		hero.Setup(setup);
 
-		m_soldier.Add(hero);
+		System.Array.Resize(ref m_soldier, idx + 1);
+		m_soldier[idx] = hero;
 		return hero;
 	}
 
 	public int GetTotalBtlObjectCount()
 	{
-		int count = m_soldier.Count;
+		int count = m_soldier.Length;
 		foreach (Ship ship in m_ship)
 		{
 			if (ship != null) { count += ship.GetShipObjectCount(); }
@@ -236,7 +237,7 @@ public class BtlPlayer
 	public void Exec()
 	{
 		m_ship_manager.Exec();
-		for (int i = 0; i < m_soldier.Count; ++i)
+		for (int i = 0; i < m_soldier.Length; ++i)
 		{
 			m_soldier[i].Exec();
 		}

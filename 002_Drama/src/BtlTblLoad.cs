@@ -8,6 +8,17 @@ public class BtlTblLoad : DataTableLoader
 {
 	private static readonly Dictionary<string, Type> s_define = new Dictionary<string, Type>
 	{
+		{ "AttackData", typeof(AttackData) },
+		{ "AttackHitData", typeof(AttackHitData) },
+		{ "AttackFlyData", typeof(AttackFlyData) },
+		{ "EffectPlayData", typeof(EffectPlayData) },
+		{ "BtlCameraData", typeof(BtlCameraData) },
+		{ "BtlMotionData", typeof(BtlMotionData) },
+		{ "StatusChangeData", typeof(StatusChangeData) },
+		{ "RecoverData", typeof(RecoverData) },
+		{ "ShipObjectTrapData", typeof(ShipObjectTrapData) },
+		{ "ShipObjectRamData", typeof(ShipObjectRamData) },
+		{ "ClShipCannonData", typeof(ClShipCannonData) },
 	};
 
 	public static BtlTblLoad Instance { get; private set; }

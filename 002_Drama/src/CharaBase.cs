@@ -32,6 +32,11 @@ public class CharaBase : BtlObject
 
 	// parts
 	public CModelBase m_model_base;
+	// Skill controller of a hero; other characters have none.
+	public CharaSkillController m_skill_controller
+	{
+		get { CharaHero hero = this as CharaHero; return (hero != null) ? hero.m_skill_controller : null; }
+	}
 	public CharaMoveController m_move_controller;
 	public CharaShadow m_shadow;
 

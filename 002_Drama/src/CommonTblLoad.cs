@@ -19,6 +19,15 @@ public class CommonTblLoad : DataTableLoader
 		{ "MapArea", typeof(MapArea) },
 		{ "MapSeries", typeof(MapSeries) },
 		{ "HelpExplainTex", typeof(HelpExplainTex) },
+		{ "ClShipData", typeof(ClShipData) },
+		{ "ClShipLevelData", typeof(ClShipLevelData) },
+		{ "ClShipObjectData", typeof(ClShipObjectData) },
+		{ "ClShipObjectLevelData", typeof(ClShipObjectLevelData) },
+		{ "ClHeroData", typeof(ClHeroData) },
+		{ "ClHeroSkillData", typeof(ClHeroSkillData) },
+		{ "ClUnitTypeData", typeof(ClUnitTypeData) },
+		{ "ColorTypeData", typeof(ColorTypeData) },
+		{ "ShipObjectWeaponData", typeof(ShipObjectWeaponData) },
 	};
 
 	public override Dictionary<string, Type> DataDefine { get { return s_define; } }

@@ -85,7 +85,7 @@ public class DataTransferWindow : WindowContentBase
 			dial.m_closed_delegate = closed;
 
 		dial.Set();
-		dial.Open();
+		((WindowContentBase)dial).Open();
 		return dial;
 	}
 

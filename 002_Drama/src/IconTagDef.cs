@@ -41,9 +41,9 @@ public static class IconTagDef
 	/// <summary>
 	/// Tag of a unit type's icon in the hero's colour, awakened or not.
 	/// </summary>
-	public static string Get_24(int unit_type, ColorTypeDef color, bool awoken)
+	public static string Get_24(UNIT_TYPE unit_type, ColorTypeDef color, bool awoken)
 	{
-		string name = "unit_type_" + unit_type + GetColorSuffix(color);
+		string name = "unit_type_" + (int)unit_type + GetColorSuffix(color);
 		if (awoken)
 		{
 			name += "_s";

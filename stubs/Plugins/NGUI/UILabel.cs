@@ -44,6 +44,12 @@ public class UILabel : UIWidget
         set { if (mAlignment != value) { mAlignment = value; MarkAsChanged(); } }
     }
 
+    public int fontSize
+    {
+        get { return mFontSize; }
+        set { if (mFontSize != value) { mFontSize = value; MarkAsChanged(); } }
+    }
+
     public Effect effectStyle
     {
         get { return mEffectStyle; }
