@@ -7,6 +7,6 @@ public class StartMain : MonoBehaviour
 {
 	void Start()
 	{
-		SceneManager.ChangeScene("boot", SceneManager.Type.Object, false, false, false, false, true, true);
+		SceneManager.ChangeScene("boot", SceneManager.Type.Object, false, false, false, true, true, true);
 	}
 }

@@ -79,7 +79,15 @@ namespace UnityEngine
         readonly Queue<string> m_queue = new Queue<string>();
         bool m_auto_done;
 
-        public AnimationClip clip { get; set; }
+        AnimationClip m_clip;
+
+        // The default clip. One the editor's wiring would give, whose art is missing here, is a blank
+        // clip named after the object.
+        public AnimationClip clip
+        {
+            get { if (m_clip == null) m_clip = m_states.Count > 0 ? m_states[0].clip : new AnimationClip { name = gameObject.name }; return m_clip; }
+            set { m_clip = value; }
+        }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public bool animatePhysics { get; set; }

@@ -77,7 +77,10 @@ namespace UnityEngine
                 int index = 0;
                 int br = raw.LastIndexOf('[');
                 if (br > 0 && raw.EndsWith("]") && int.TryParse(raw.Substring(br + 1, raw.Length - br - 2), out index)) part = raw.Substring(0, br);
-                found = level.Where(t => !t.m_destroyed && t.gameObject.activeInHierarchy && t.gameObject.name == part).Skip(index).FirstOrDefault();
+                // "name*" matches the names that begin with name (objects named after their instance).
+                bool prefix = part.EndsWith("*");
+                if (prefix) part = part.TrimEnd('*');
+                found = level.Where(t => !t.m_destroyed && t.gameObject.activeInHierarchy && (prefix ? t.gameObject.name.StartsWith(part) : t.gameObject.name == part)).Skip(index).FirstOrDefault();
                 if (found == null) return null;
                 level = found.m_children.ToList();
             }

@@ -339,6 +339,10 @@ namespace UnityEngine
                     f.SetValue(owner, comp);
                     if (made)
                     {
+                        // A wired component that takes taps (it has an OnClick or OnPress handler)
+                        // sits on an object with a collider, as a button in the editor does.
+                        if ((ft.GetMethod("OnClick", kAll) != null || ft.GetMethod("OnPress", kAll) != null) && child.GetComponent<Collider>() == null)
+                            child.AddComponent<BoxCollider>();
                         path.Add(ft);
                         FillObject(comp, child, child, path);
                         path.RemoveAt(path.Count - 1);

@@ -63,6 +63,8 @@ namespace UnityEngine
         {
             string text = message == null ? "Null" : message.ToString();
             string prefix = type == LogType.Log ? "[Log] " : type == LogType.Warning ? "[Warning] " : type == LogType.Exception ? "[Exception] " : type == LogType.Assert ? "[Assert] " : "[Error] ";
+            // An exception names where it was thrown, as the editor's console does.
+            if (type == LogType.Exception && !string.IsNullOrEmpty(stack)) text += " (" + stack.Split('\n')[0].Trim() + ")";
             lock (Output) Output.WriteLine(prefix + text.Replace("\r", "").Replace("\n", "\\n"));
             Application.RaiseLog(text, stack ?? "", type);
         }

@@ -2,7 +2,7 @@
 // text of its key). The table is read from an NGUI-style CSV: the first row is "KEY,Lang1,Lang2,...",
 // each further row a key and its text per language; fields may be quoted (holding commas, line breaks
 // and doubled quotes), and a literal \n in a field is a line break. Get returns the key itself when
-// the key is missing. The chosen language is kept in PlayerPrefs "Language", as NGUI does.
+// the key is missing; until the game loads a table, the Resources "Localization" table is read. The chosen language is kept in PlayerPrefs "Language", as NGUI does.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -160,6 +160,12 @@ public static class Localization
     public static string Get(string key)
     {
         if (string.IsNullOrEmpty(key)) return key;
+        // Until a table is loaded, the one the build carries (Resources "Localization") is read.
+        if (mLanguages == null)
+        {
+            TextAsset asset = Resources.Load("Localization", typeof(TextAsset)) as TextAsset;
+            if (asset != null && !string.IsNullOrEmpty(asset.text)) LoadCSV(asset.bytes, false);
+        }
         string[] vals;
         if (mLanguages != null && mDictionary.TryGetValue(key, out vals))
         {
