@@ -1,6 +1,7 @@
 // Drives the game on the engine stand-in the way Player does: a fresh world and data folder, frames, taps,
 // the screen. Tests share one engine, so they run one at a time.
 using System;
+using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -37,5 +38,26 @@ static class GameDriver
             File.WriteAllText(full, text);
         }
         return root;
+    }
+
+    // Runs the start (Player) in its own process on a fresh data folder, feeding it a script of
+    // commands, and gives back everything it printed. The data folder can be passed on to a later run.
+    public static string RunPlayer(string script, string data = null, params string[] options)
+    {
+        string dll = Path.Combine(AppContext.BaseDirectory, "Player.dll");
+        ProcessStartInfo info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+        info.ArgumentList.Add(dll);
+        info.ArgumentList.Add("--data");
+        info.ArgumentList.Add(data ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+        foreach (string o in options) info.ArgumentList.Add(o);
+        using (Process p = Process.Start(info))
+        {
+            var err = p.StandardError.ReadToEndAsync();
+            p.StandardInput.Write(script.Replace("\r", "") + "\nquit\n");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return output + err.Result;
+        }
     }
 }
