@@ -2,6 +2,7 @@
 // above is finished), the in-game tutorials done (one bit per phase, Login's ingame_tutorial), and the
 // intro's gacha.
 using System.Linq;
+using GameServer.Models;
 using GameServer.Protocol;
 
 namespace GameServer.Apis;
@@ -15,10 +16,22 @@ static class TutorialApis
         router.Add("game/GachaTutorial", GachaTutorial);
     }
 
-    /// <summary>The phase to resume at (the client sends the phase after the one it finished).</summary>
+    // The intro's battles (answered on the client from its tutorial data) and the quests they win: a phase
+    // reported past a battle (the phase after it) clears that battle's quest.
+    static readonly (int phase, int quest)[] s_introBattles = { (4, 101), (8, 102) };
+
+    /// <summary>The phase to resume at (the client sends the phase after the one it finished); the intro's won battles clear their quests.</summary>
     static void NotifyTutorialPhase(ApiCall call)
     {
-        call.State.IntroTutorial = call.Request.Int("phase");
+        int phase = call.Request.Int("phase");
+        call.State.IntroTutorial = phase;
+        foreach (var (after, questId) in s_introBattles.Where(b => phase >= b.phase))
+        {
+            SvQuestAllData quest = QuestApis.OfferQuest(call.World, questId);
+            quest.is_cleared = 1;
+            quest.is_new = 0;
+        }
+        QuestApis.OfferOpenQuests(call.World);
     }
 
     static void NotifyIngameTutorial(ApiCall call)
