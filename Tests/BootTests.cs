@@ -22,12 +22,42 @@ public class BootTests
     [Fact]
     public void ReturningDeviceLogsInWithoutRegistering()
     {
-        string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+        string data = NewData();
         GameDriver.RunPlayer("frames 1500", data);
 
         string output = GameDriver.RunPlayer("frames 1500", data);
 
         Assert.DoesNotContain("game/RegistAccount(", output);
         Assert.Contains("game/Login(account_id=acc", output);
+    }
+
+    // The download dialog's replies: "Download now" fetches the content, "Later" and the back key
+    // (the window's close) do not; "don't ask again" with "Later" skips the dialog from then on.
+    [Fact]
+    public void DownloadDialogRepliesDecideTheDownload()
+    {
+        const string Dialog = "start/ui/ui_root/ui_dialog/anc_center/dialog_*";
+        foreach (var (script, fetched) in new[] {
+            (Dialog + "/m_buttons/no_yes_deny", true),
+            (Dialog + "/m_buttons/no_yes_accept", false) })
+        {
+            string data = NewData();
+            GameDriver.RunPlayer("frames 1500\ntap " + script + "\nframes 2500", data);
+            Assert.Equal(fetched, System.IO.File.Exists(System.IO.Path.Combine(data, "Downloads", "Assets", "Download", "Data", "Localization_AssetBundle.txt.unity3d")));
+        }
+
+        string back = NewData();
+        string output = GameDriver.RunPlayer("frames 1500\nkey back\nframes 100", back);
+        Assert.Contains("Localization_AssetBundle.txt is not downloaded", output);
+
+        string noMore = NewData();
+        GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "/m_check_box\ntap " + Dialog + "/m_buttons/no_yes_accept\nframes 300", noMore);
+        string again = GameDriver.RunPlayer("frames 1500\nscreen", noMore);
+        Assert.DoesNotContain("Download now", again);
+    }
+
+    static string NewData()
+    {
+        return System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
     }
 }
