@@ -1,0 +1,70 @@
+// The story job: dramas played from their triggers through taps to their end, and the intro tutorial of a
+// new player; then the rules the drama player rests on (branches, skip).
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StoryTests
+{
+    // Rows tagged with a choice run only when it was chosen; skip runs through to a choice the player must
+    // make and waits there, and a skip past the last choice ends the drama.
+    [Fact]
+    public void ChoicesPickTheirBranchAndSkipStopsAtAChoice()
+    {
+        string root = GameDriver.TempProject(
+            Real("Assets/Resources/Prefabs/Interfaces/drama.prefab"), Real("Assets/Resources/Prefabs/System/ui_root.prefab"),
+            ("Assets/Download/Data/Drama/English/s/c_txt/t.txt", "1\nFirst line\n2\nWhich way?\n3\nLeft\n4\nRight\n5\nWent left\n6\nWent right\n7\nThe end\n"));
+        GameDriver.Start(root);
+        new GameObject("scene").AddComponent<SceneManager>();
+        Object.Instantiate(Resources.Load("Prefabs/System/ui_root"));
+        DramaDataManager.s_Story = "s";
+        DramaDataManager.s_Chapter = "c";
+        string script = ",INIT,t,,,,,,,,\n,NARRATION,1,,,,,,,,\n,SELECTION_SET,l,3,,,,,,,\n,SELECTION_SET,r,4,,,,,,,\n,SELECTION,0,2,,,,,,,\n"
+            + "l,NARRATION,5,,,,,,,,\nr,NARRATION,6,,,,,,,,\n,NARRATION,7,,,,,,,,\n";
+
+        DramaPlayer player = Play(script);
+        EngineHost.Frames(30);
+        Assert.Contains("First line", EngineHost.ReadScreen());
+        EngineHost.Tap(player.transform.Find("m_scaling_node/m_tap").gameObject);
+        EngineHost.Frames(10);
+        EngineHost.Tap(Choice(player, 2));
+        EngineHost.Frames(10);
+        string screen = EngineHost.ReadScreen();
+        Assert.Contains("Went right", screen);
+        Assert.DoesNotContain("Went left", screen);
+
+        // Skip from the first line: it stops at the choice the player must make, then runs on to the end.
+        bool finished = false;
+        player = Play(script);
+        player.eventFinished += () => finished = true;
+        EngineHost.Frames(30);
+        EngineHost.Tap(player.transform.Find("m_buttons/m_skip_btn").gameObject);
+        EngineHost.Frames(30);
+        Assert.True(player.transform.Find("select/m_selector").gameObject.activeInHierarchy);
+        EngineHost.Tap(Choice(player, 1));
+        EngineHost.Frames(10);
+        Assert.Contains("Went left", EngineHost.ReadScreen());
+        EngineHost.Tap(player.transform.Find("m_buttons/m_skip_btn").gameObject);
+        EngineHost.Frames(60);
+        Assert.True(finished);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    static (string, string) Real(string path)
+    {
+        return (path, File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, path)));
+    }
+
+    static DramaPlayer Play(string script)
+    {
+        GameObject go = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Interfaces/drama"));
+        DramaPlayer player = go.GetComponent<DramaPlayer>();
+        player.m_parser = new Drama.CommandParser(script);
+        return player;
+    }
+
+    static GameObject Choice(DramaPlayer player, int slot)
+    {
+        return player.transform.Find("select/m_selector/m_two_buttons/button_" + slot).GetChild(0).gameObject;
+    }
+}
