@@ -20,8 +20,11 @@ public class OpeningMain : SceneObject
 
 	private IEnumerator Start()
 	{
-		// One frame for the scene change to settle before the player takes the screen.
-		yield return null;
+		// The movie takes the screen once the scene change has finished (faded in).
+		while (!SceneManager.IsDone)
+		{
+			yield return null;
+		}
 
 		// The full screen player holds the game until the movie ends or is tapped away.
 		Handheld.PlayFullScreenMovie(MOVIE_PATH, Color.black, FullScreenMovieControlMode.CancelOnInput);

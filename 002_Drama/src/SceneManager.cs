@@ -5,8 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Scenes are prefabs at Assets/Resources/Prefabs/Scenes/&lt;name&gt;, built as children of this object.
 /// ChangeScene leaves the current scene for the next one, one change at a time: fade out, refresh the
-/// user data if asked, destroy the current scene and unload its tables and content, load the next
-/// one's content and tables, build it, wait until it reports itself loaded, fade in. A scene changed
+/// user data if asked, destroy the current scene with the screens it opened and unload its tables and
+/// content, load the next one's content and tables, build it, wait until it reports itself loaded, fade in. A scene changed
 /// to with "stack" remembers the one it left, for BackScene. LoadAdditive builds a scene beside the
 /// current one (the boot steps); those stay until removed.
 /// </summary>
@@ -207,6 +207,9 @@ public class SceneManager : SingletonBase<SceneManager>
 		// Leave the current scene.
 		string leaving = s_current.name;
 		if (param.stack && s_current.param != null) s_stack.Add(s_current.param);
+		// The screens the scene opened go with it; what must stay across the change (the boot screen
+		// fading out over the island, a tutorial's drama) was unmanaged before.
+		if (UIManager.Instance != null) UIManager.Instance.Clear();
 		if (s_current_object != null)
 		{
 			Object.Destroy(s_current_object);
