@@ -50,6 +50,32 @@ public class StoryTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // On the island the first in-game lesson (in the request's order) whose condition holds starts; a lesson
+    // the server has recorded as done is passed over, and none starts while one is running.
+    [Fact]
+    public void IslandLessonsStartInOrderSkippingDoneOnes()
+    {
+        GameDriver.Start(GameDriver.TempProject(("Assets/Scenes/root.prefab", "TutorialManager\nchild drama : DramaDataManager\nchild scene : SceneManager\n")));
+        EngineHost.LoadScene("root");
+        EngineHost.Frames(2);
+        UserDataManager.SetUserData(new UserData
+        {
+            landmarks = new[] { new SvLandmarkAllData { user_landmark_id = 1, landmark_id = 11, level = 1 } },
+            soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData(), crew_list = new[] { new SvUserCrewData { user_crew_id = 5 } } } },
+        }, true);
+
+        TutorialManager.SetProgress_Ingame(0);
+        Assert.True(TutorialManager.RequestIngameTutorial_SIM());
+        Assert.True(TutorialManager.IsIngameTutorialPlaying(TutorialIngameDef.SIM_TreatCrew));
+        Assert.False(TutorialManager.RequestIngameTutorial_SIM());
+
+        TutorialManager.Instance.ForceSuspendTutorial();
+        TutorialManager.SetProgress_Ingame((1L << (int)TutorialIngameDef.SIM_TreatCrew) | (1L << (int)TutorialIngameDef.SIM_TreatCrew2));
+        Assert.True(TutorialManager.RequestIngameTutorial_SIM());
+        Assert.True(TutorialManager.IsIngameTutorialPlaying(TutorialIngameDef.SIM_Landmark));
+        TutorialManager.Instance.ForceSuspendTutorial();
+    }
+
     static (string, string) Real(string path)
     {
         return (path, File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, path)));
