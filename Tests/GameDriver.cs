@@ -53,7 +53,12 @@ static class GameDriver
         using (Process p = Process.Start(info))
         {
             var err = p.StandardError.ReadToEndAsync();
-            p.StandardInput.Write(script.Replace("\r", "") + "\nquit\n");
+            // "sleep <ms>" lines are the driver's: real time passes while the game waits for input.
+            foreach (string line in (script.Replace("\r", "") + "\nquit").Split('\n'))
+            {
+                if (line.StartsWith("sleep ")) { p.StandardInput.Flush(); System.Threading.Thread.Sleep(int.Parse(line.Substring(6))); continue; }
+                p.StandardInput.WriteLine(line);
+            }
             p.StandardInput.Close();
             string output = p.StandardOutput.ReadToEnd();
             p.WaitForExit();

@@ -4,7 +4,8 @@ using System;
 /// One caller's line to the game server: sends a request through the facade, and when the reply is
 /// in, merges the reply's user data into UserDataManager and calls back with (success, reply). One
 /// request at a time: Request answers false while one is under way. indicator shows the connecting
-/// spinner and lock_touch holds touches until the reply. During the intro tutorial the running
+/// spinner, whose wall holds touches until the reply (the error dialogs open above it); lock_touch
+/// without the spinner turns touches off until the reply. During the intro tutorial the running
 /// tutorial phase may answer a request itself, from bundled data.
 /// </summary>
 public class ConnectBase
@@ -25,7 +26,7 @@ public class ConnectBase
 		m_connecting = true;
 		m_callback = callback;
 		m_indicator = indicator;
-		m_lock_touch = lock_touch;
+		m_lock_touch = lock_touch && !indicator;
 		if (m_indicator) SystemFunction.ShowIndicator(true, Spinner.Msg.Connecting);
 		if (m_lock_touch) UIManager.LockTouch();
 		m_request = ServerWebRequestFacade.Request(OnSuccess, OnError, funcs, errorMessageHandler, errorMessageHandlerFatal);

@@ -163,8 +163,8 @@ public class NetworkExceptionDialog
         // the exception-kind bits.
         code += (_exception_se.ErrorCode & 0x0000FFFF);
         // 10051 and 10060 are Windows Sockets error codes for unreachable network and timed-out
-        // connection.
-        switch (_exception_se.ErrorCode)
+        // connection, read as such on every runtime.
+        switch ((int)_exception_se.SocketErrorCode)
         {
           case 10051:
             return string.Format("{0}\n({1:X8})", Localization.Get("ERROR_NETWORK_NOT_CONNECTED"), code);

@@ -374,7 +374,8 @@ public class ServerWebAccessManager : MonoBehaviour
 			else if (m_Exception is System.Net.Sockets.SocketException)
 			{
 				var se = m_Exception as System.Net.Sockets.SocketException;
-				switch (se.ErrorCode)
+				// The Windows Sockets code on every runtime (ErrorCode is the platform's own number off Windows).
+				switch ((int)se.SocketErrorCode)
 				{
 					//送信先が見つからない
 					case 10051:

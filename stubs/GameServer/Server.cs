@@ -166,6 +166,12 @@ public sealed class Server : IDisposable
         if (path.StartsWith(kSimRoute, StringComparison.Ordinal) && path.EndsWith(".do", StringComparison.Ordinal))
         {
             string api = path.Substring(kSimRoute.Length, path.Length - kSimRoute.Length - 3);
+            int status = Faults.TakeStatus(api);
+            if (status != 0)
+            {
+                Log(api + " -> HTTP " + status + " (set by test)");
+                return HttpResponseData.Text(status, "text/plain", "status " + status);
+            }
             Dictionary<string, string> fields = ParamCodec.ParseForm(request.Query);
             string param;
             if (fields.TryGetValue("param", out param))

@@ -56,6 +56,8 @@ public sealed class HttpHost
     /// <summary>Listens on 127.0.0.1:port (0: any free port) and serves until Stop.</summary>
     public void Start(int port)
     {
+        // The certificate is made now, so the first secure request is not held up making it.
+        _ = s_certificate.Value;
         if (m_listener != null)
         {
             throw new InvalidOperationException("already started");

@@ -1,4 +1,4 @@
-// Stand-in for a misbehaving game server, set by tests: an API may answer with a given res code, or may
+// Stand-in for a misbehaving game server, set by tests: an API may answer with a given res code or HTTP status, or may
 // hold its reply back for a time (for the client's time-out handling). Each fault lasts for a number of
 // calls, or for good (-1) until cleared.
 using System;
@@ -37,6 +37,35 @@ public sealed class Faults
         }
     }
 
+    readonly Dictionary<string, int[]> m_status = new Dictionary<string, int[]>(StringComparer.OrdinalIgnoreCase);
+
+    /// <summary>The API answers with this HTTP status and no reply body.</summary>
+    public void FailStatus(string api, int status, int times = -1)
+    {
+        lock (m_faults)
+        {
+            m_status[Normalize(api)] = new[] { status, times };
+        }
+    }
+
+    /// <summary>The HTTP status set for this call, used up by one; 0 when none.</summary>
+    public int TakeStatus(string api)
+    {
+        lock (m_faults)
+        {
+            int[] fault;
+            if (!m_status.TryGetValue(Normalize(api), out fault))
+            {
+                return 0;
+            }
+            if (fault[1] > 0 && --fault[1] == 0)
+            {
+                m_status.Remove(Normalize(api));
+            }
+            return fault[0];
+        }
+    }
+
     public void Clear(string api = null)
     {
         lock (m_faults)
@@ -44,10 +73,12 @@ public sealed class Faults
             if (api == null)
             {
                 m_faults.Clear();
+                m_status.Clear();
             }
             else
             {
                 m_faults.Remove(Normalize(api));
+                m_status.Remove(Normalize(api));
             }
         }
     }
