@@ -228,8 +228,8 @@ public class ScoutUI : PubShopUIBase
 		SeManager.PlaySelect();
 		int cost = CampaignUtil.GetCost(m_reset_cp, CampaignTypeDef.SCOUT_RESET_DISCOUNT_RATE, 0);
 		DialogBase.SetContextFormatStrings(new string[] { SimFunc.GetResourcesStr(cost) });
-		UIDialogData dialog = new UIDialogData("SCOUT_RESET_TITLE", "SCOUT_RESET_CONTEXT",
-			DialogBase.Type.YesNo, "DIALOG_BUTTON_YES", "DIALOG_BUTTON_NO");
+		UIDialogData dialog = new UIDialogData(Localization.Get("SCOUT_RESET_TITLE"), Localization.Get("SCOUT_RESET_CONTEXT"),
+			DialogBase.Type.YesNo, Localization.Get("DIALOG_BUTTON_YES"), Localization.Get("DIALOG_BUTTON_NO"));
 		DialogMessage.Open(dialog, null, (WindowResponse.Reply rep) =>
 			{
 				if (rep == WindowResponse.Reply.Accept)

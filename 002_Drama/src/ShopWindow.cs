@@ -51,14 +51,15 @@ public class ShopWindow : WindowContentBase
 			{
 				text += "\n" + item.price;
 			}
-			UICustomLabel label = cell.GetComponentInChildren<UICustomLabel>();
+			// The window opens after the list is built, so the cell is still inactive here.
+			UICustomLabel label = cell.GetComponentInChildren<UICustomLabel>(true);
 			if (label != null)
 			{
 				label.SetTagText(text);
 			}
 
 			Shop.ShopItem clicked = item;
-			UIEventListener listener = cell.GetComponentInChildren<UIEventListener>();
+			UIEventListener listener = cell.GetComponentInChildren<UIEventListener>(true);
 			if (listener != null)
 			{
 				listener.onClick = (GameObject go) => OnItemClicked(clicked);

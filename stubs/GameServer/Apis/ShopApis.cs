@@ -1,7 +1,9 @@
 // Stand-in for the game server's gacha, scout and shop APIs: the gacha packs and draws from a pack's
-// lineup (paid in gems, free gacha points or tickets by the state's point_type), the scout lineup
+// lineup (paid in gems, free gacha points or tickets by the price level's point_type), the scout lineup
 // (heroes, crews and items for their price, renewed after some hours or for gems), the decoration-point
-// shop, premium items, and gem products (stamina or PvP cost refills).
+// shop, premium items, and gem products (stamina or PvP cost refills). A reply leaves out the user_data
+// sections of what the client pays through its resource consumers (gold, food, gems, points): the client
+// takes the price off itself once the server has accepted.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,6 +33,14 @@ static class ShopApis
     const int kCostGem = 3;
     const int kCostGachaPoint = 4;
     const int kCostDecoPoint = 5;
+    // Item categories: the currencies a premium item's point_type names, and the heroes and crews it may give.
+    const int kItemGold = 1;
+    const int kItemFood = 2;
+    const int kItemGem = 3;
+    const int kItemHero = 6;
+    const int kItemCrew = 7;
+    const int kItemGachaPoint = 26;
+    const int kItemDecoPoint = 27;
     /// <summary>The lineup_id of an entry already bought (the client's ScoutItem_Lineup.PURCHASED_ID).</summary>
     const int kPurchasedLineupId = -1;
     // Gem products (shopProductList item categories) the stand-in knows.
@@ -60,37 +70,77 @@ static class ShopApis
 
     static void Gacha(ApiCall call)
     {
-        call.Set("packs", call.World.Catalog.GachaPacks);
+        call.Set("packs", Packs(call));
         call.Set("cp_num", call.State.Cp.cp_total);
         call.Set("ticket_num", Tickets(call.State));
         call.Set("lineup_explanation", call.World.Catalog.GachaExplanation);
     }
 
+    static int Pulls(ApiCall call, int packId)
+    {
+        int pulls;
+        return call.State.GachaPulls.TryGetValue(packId, out pulls) ? pulls : 0;
+    }
+
     /// <summary>
-    /// Draws count times from a pack (gacha_id): the multi price (state_2) when count reaches its multi_num,
-    /// else the single price (state_1) each. Draws go round the lineup in order; a hero entry makes a new
-    /// hero, an item entry gives the item.
+    /// The packs as this player sees them after their draws: a limited pack counts its draws left (and is gone at none),
+    /// a first price level with a count of draws (remain_count) counts down to the second level.
+    /// </summary>
+    static List<SvGachaPack> Packs(ApiCall call)
+    {
+        List<SvGachaPack> packs = new List<SvGachaPack>();
+        foreach (SvGachaPack pack in call.World.Catalog.GachaPacks)
+        {
+            SvGachaPack shown = Json.Copy(pack);
+            int pulls = Pulls(call, pack.id);
+            if (pack.limit_count > 0)
+            {
+                shown.left_count = pack.limit_count - pulls;
+                if (shown.left_count <= 0)
+                {
+                    continue;
+                }
+            }
+            if (pack.state_1.remain_count > 0)
+            {
+                shown.state_1.remain_count = Math.Max(0, pack.state_1.remain_count - pulls);
+            }
+            packs.Add(shown);
+        }
+        return packs;
+    }
+
+    /// <summary>
+    /// Draws from a pack (gacha_id) at its current price level (state_1, or state_2 once state_1 has no draws left),
+    /// paid by the level's point_type. A bulk-buy pack (has_matome) draws count times, up to the level's multi_num, for
+    /// its price each; any other pack draws its num for one price. Draws go round the lineup in order; a hero entry
+    /// makes a new hero, an item entry gives the item.
     /// </summary>
     static void GachaExec(ApiCall call)
     {
         World world = call.World;
         ApiRequest request = call.Request;
-        int packId = request.Int(request.First("gacha_id", "pack_id", "id"));
-        SvGachaPack pack = world.Catalog.GachaPacks.FirstOrDefault(p => p.id == packId)
+        int packId = request.Int("gacha_id");
+        SvGachaPack pack = Packs(call).FirstOrDefault(p => p.id == packId)
             ?? throw ResCodes.Fail(ResCodes.GACHA_ERROR, "no gacha " + packId);
         if (pack.lineup_list.Length == 0)
         {
             throw ResCodes.Fail(ResCodes.GACHA_ERROR, "the gacha has no lineup");
         }
-        int count = Math.Max(1, request.Int(request.First("count", "num", "exec_num"), 1));
-        bool multi = pack.state_2.multi_num > 1 && count >= pack.state_2.multi_num;
-        SvGachaState state = multi ? pack.state_2 : pack.state_1;
-        if (multi)
+        SvGachaState state = pack.state_1.remain_count == 0 && pack.state_2.point > 0 ? pack.state_2 : pack.state_1;
+        int price = state.discounted_point >= 0 ? state.discounted_point : state.point;
+        int count = Math.Max(1, pack.num);
+        if (pack.has_matome != 0)
         {
-            count = state.multi_num;
+            count = Math.Min(Math.Max(1, request.Int("count", 1)), Math.Max(1, state.multi_num));
+            price *= count;
         }
-        int price = (state.discounted_point >= 0 ? state.discounted_point : state.point) * (multi ? 1 : count);
+        if (pack.limit_count > 0 && pack.left_count < count)
+        {
+            throw ResCodes.Fail(ResCodes.GACHA_ERROR, "no draws left");
+        }
         Pay(world, state, price);
+        call.State.GachaPulls[packId] = Pulls(call, packId) + count;
 
         List<SvUserHeroData> heroes = new List<SvUserHeroData>();
         List<SvItemData> items = new List<SvItemData>();
@@ -107,10 +157,6 @@ static class ShopApis
                 world.Wallet.GiveReward(entry.item_data);
             }
         }
-        if (pack.limit_count > 0)
-        {
-            pack.left_count = Math.Max(0, pack.left_count - 1);
-        }
 
         call.Set("cp_num", call.State.Cp.cp_total);
         call.Set("ticket_num", Tickets(call.State));
@@ -118,10 +164,11 @@ static class ShopApis
         call.Set("got_bonus", 0);
         call.Set("items", items);
         call.Set("heroes", heroes);
-        call.Set("packs", world.Catalog.GachaPacks);
-        call.Changes(UserSection.Soldiers | UserSection.Param | UserSection.Cp | UserSection.Items);
+        call.Set("packs", Packs(call));
+        call.Changes(UserSection.Soldiers);
     }
 
+    /// <summary>Pays a price level: point_type 1 gems, 2 free gacha points, 3 gacha tickets (any ticket held).</summary>
     static void Pay(World world, SvGachaState state, int price)
     {
         switch (state.point_type)
@@ -137,7 +184,16 @@ static class ShopApis
                 world.State.Param.free_gacha_point -= price;
                 break;
             case kPayTickets:
-                world.Wallet.TakeItem(kTicketCategory, state.ticket_id, price);
+                if (Tickets(world.State) < price)
+                {
+                    throw ResCodes.Fail(ResCodes.LESS_ITEM, "not enough gacha tickets");
+                }
+                foreach (SvItemData ticket in world.State.Items.Where(i => i.category == kTicketCategory && i.num > 0).ToList())
+                {
+                    int taken = Math.Min(ticket.num, price);
+                    world.Wallet.TakeItem(kTicketCategory, ticket.id, taken);
+                    price -= taken;
+                }
                 break;
         }
     }
@@ -178,7 +234,7 @@ static class ShopApis
         call.Set("refresh_unix_time", world.State.Scout.RefreshTime);
         call.Set("scout_items", ScoutOffer(world));
         call.Set("scout_crew_datas", world.Catalog.ScoutCrews);
-        call.Set("premium_items", world.Catalog.PremiumItems);
+        call.Set("premium_items", PremiumOffer(world));
         call.Set("is_renewed", renewed ? 1 : 0);
         call.Set("reset_cp", world.Catalog.ScoutResetCp);
     }
@@ -191,7 +247,7 @@ static class ShopApis
         call.Set("scout_items", ScoutOffer(world));
         call.Set("scout_crew_datas", world.Catalog.ScoutCrews);
         call.Set("reset_cp", world.Catalog.ScoutResetCp);
-        call.Changes(UserSection.Cp);
+
     }
 
     /// <summary>Buys the lineup entry at index for its price (scoutLineupList: price and resource_type); it is then shown as bought.</summary>
@@ -230,7 +286,7 @@ static class ShopApis
                 break;
         }
         world.State.Scout.Bought.Add(index);
-        call.Changes(UserSection.Param | UserSection.Cp);
+
         return item;
     }
 
@@ -274,6 +330,21 @@ static class ShopApis
 
     // --- decoration-point shop and premium items ---
 
+    /// <summary>The premium items as this player sees them: one bought waits for its restock time.</summary>
+    static SvUserPremiumItemData[] PremiumOffer(World world)
+    {
+        return world.Catalog.PremiumItems.Select(item =>
+        {
+            SvUserPremiumItemData shown = Json.Copy(item);
+            long restock;
+            if (world.State.Scout.PremiumRestock.TryGetValue(item.lineup_id, out restock) && restock > world.Now)
+            {
+                shown.tm_restock = restock;
+            }
+            return shown;
+        }).ToArray();
+    }
+
     static void GetUserDecorationPointShopLineup(ApiCall call)
     {
         World world = call.World;
@@ -282,8 +353,16 @@ static class ShopApis
         {
             world.State.Scout.DecoBought.Clear();
         }
-        call.Set("shop_items", world.Catalog.DecoShopItems.Where(i => !world.State.Scout.DecoBought.Contains(i.index)).ToArray());
-        call.Set("premium_items", world.Catalog.PremiumItems);
+        call.Set("shop_items", world.Catalog.DecoShopItems.Select(item =>
+        {
+            SvUserDecoPointShopItem shown = Json.Copy(item);
+            if (world.State.Scout.DecoBought.Contains(item.index))
+            {
+                shown.lineup_id = kPurchasedLineupId;
+            }
+            return shown;
+        }).ToArray());
+        call.Set("premium_items", PremiumOffer(world));
         call.Set("refresh_unix_time", world.State.Scout.RefreshTime);
         call.Set("is_renewed", renewed ? 1 : 0);
     }
@@ -298,31 +377,78 @@ static class ShopApis
         world.Wallet.SpendDecoPoint(item.price);
         world.Wallet.GiveItem(item.item_type, item.item_id, item.item_num);
         world.State.Scout.DecoBought.Add(index);
-        call.Changes(UserSection.Param | UserSection.Items);
+        call.Changes(UserSection.Items);
     }
 
-    /// <summary>Buys a premium item (lineup_id) for its price: point_type 1 gems, else decoration points.</summary>
+    /// <summary>Spends a price in the currency of an item category: gold, food, gems, free gacha points or decoration points.</summary>
+    static void Spend(World world, int category, int price)
+    {
+        switch (category)
+        {
+            case kItemGold:
+                world.Wallet.SpendGold(price);
+                break;
+            case kItemFood:
+                world.Wallet.SpendFood(price);
+                break;
+            case kItemGem:
+                world.Wallet.SpendCp(price);
+                break;
+            case kItemGachaPoint:
+                if (world.State.Param.free_gacha_point < price)
+                {
+                    throw ResCodes.Fail(ResCodes.LESS_FREE_GACHA_POINT, "not enough free gacha points");
+                }
+                world.State.Param.free_gacha_point -= price;
+                break;
+            case kItemDecoPoint:
+                world.Wallet.SpendDecoPoint(price);
+                break;
+            default:
+                throw ResCodes.Fail(ResCodes.PARAMETER, "no currency " + category);
+        }
+    }
+
+    /// <summary>
+    /// Buys a premium item (lineup_id) for its price in the currency of point_type (an item category); it is then sold out
+    /// until restocked. A hero (item_type 6) or crew (7) joins the roster: user_data's first soldier team carries it.
+    /// </summary>
     static void PurchasePremiumItem(ApiCall call)
     {
         World world = call.World;
         int lineupId = call.Request.Int("lineup_id");
-        SvUserPremiumItemData item = world.Catalog.PremiumItems.FirstOrDefault(i => i.lineup_id == lineupId)
+        SvUserPremiumItemData item = PremiumOffer(world).FirstOrDefault(i => i.lineup_id == lineupId)
             ?? throw ResCodes.Fail(ResCodes.SHOP_CATALOG_NOT_FOUND, "no premium item " + lineupId);
         if (item.tm_restock > world.Now)
         {
             throw ResCodes.Fail(ResCodes.PREMIUM_ITEM_RESTOCK_NOT_YET, "sold out until restocked");
         }
-        if (item.point_type == kPayGems)
+        Spend(world, item.point_type, item.price);
+        SvSoldierTeamObj got = null;
+        if (item.item_type == kItemHero)
         {
-            world.Wallet.SpendCp(item.price);
+            got = world.Roster.Team(world.Roster.NewHero(item.item_id));
+        }
+        else if (item.item_type == kItemCrew)
+        {
+            SvUserCrewData crew = world.Roster.NewCrew(item.item_id);
+            got = new SvSoldierTeamObj { hero = new SvUserHeroData(), crew_list = world.Roster.Teams().Last().crew_list.OrderBy(c => c != crew).ToArray() };
         }
         else
         {
-            world.Wallet.SpendDecoPoint(item.price);
+            world.Wallet.GiveItem(item.item_type, item.item_id, item.item_num);
         }
-        world.Wallet.GiveItem(item.item_type, item.item_id, item.item_num);
+        item.tm_restock = world.Now + (long)TimeSpan.FromHours(world.Catalog.ScoutRefreshHours).TotalMilliseconds;
+        world.State.Scout.PremiumRestock[lineupId] = item.tm_restock;
         call.Set("result", item);
-        call.Changes(UserSection.Param | UserSection.Cp | UserSection.Items);
+        UserSection changed = UserSection.Items;
+        if (got != null)
+        {
+            JsonObject data = UserDataWriter.Write(world, changed);
+            data["soldiers"] = Json.ToNode(new[] { got });
+            call.OverrideUserData(data);
+        }
+        call.Changes(changed);
     }
 
     /// <summary>A gem product of shopProductList (product_id): the stamina or PvP cost refills fill up, others give their item.</summary>
@@ -344,6 +470,6 @@ static class ShopApis
         {
             world.Wallet.GiveItem(item.Int("category"), item.Int("id"), item.Int("num"));
         }
-        call.Changes(UserSection.Param | UserSection.Cp | UserSection.Items);
+        call.Changes(UserSection.Param | UserSection.Items);
     }
 }

@@ -61,6 +61,8 @@ public sealed class PlayerState
     public ScoutState Scout = new();
     /// <summary>Gacha draws so far: draws go round a pack's lineup in order.</summary>
     public long GachaDraws;
+    /// <summary>Draws made from each gacha pack (by id): a limited pack's draws left, a price level's draws left.</summary>
+    public Dictionary<int, int> GachaPulls = new();
 }
 
 /// <summary>The login bonus: how many days were received and on which game day the last one was.</summary>
@@ -99,4 +101,6 @@ public sealed class ScoutState
     public List<int> Bought = new();
     public List<int> DecoBought = new();
     public long RefreshTime;
+    /// <summary>When each premium item bought (by lineup_id) is on offer again.</summary>
+    public Dictionary<int, long> PremiumRestock = new();
 }

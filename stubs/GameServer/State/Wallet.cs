@@ -1,5 +1,6 @@
 // Stand-in for the game server's bookkeeping of what the player holds: gold, food, gems (cp), stamina,
-// PvP cost, items and player experience. Spending more than is held is refused with the client's code.
+// PvP cost, items and player experience. Spending more than is held is refused with the client's code, but for
+// gold and food, whose shortfall is paid in gems when the gems cover it.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -27,6 +28,7 @@ public sealed class Wallet
         get { return m_world.State.Cp; }
     }
 
+    /// <summary>Spends gold; a shortfall is paid in gems (all the gold goes), as the client's gold consumer offers.</summary>
     public void SpendGold(int amount)
     {
         if (amount <= 0)
@@ -35,11 +37,13 @@ public sealed class Wallet
         }
         if (Param.gold < amount)
         {
-            throw ResCodes.Fail(ResCodes.LESS_GOLD, "not enough gold");
+            FillWithCp(amount - Param.gold, ResCodes.LESS_GOLD, "not enough gold");
+            Param.gold = amount;
         }
         Param.gold -= amount;
     }
 
+    /// <summary>Spends food; a shortfall is paid in gems (all the food goes), as the client's food consumer offers.</summary>
     public void SpendFood(int amount)
     {
         if (amount <= 0)
@@ -48,9 +52,47 @@ public sealed class Wallet
         }
         if (Param.food < amount)
         {
-            throw ResCodes.Fail(ResCodes.LESS_FOOD, "not enough food");
+            FillWithCp(amount - Param.food, ResCodes.LESS_FOOD, "not enough food");
+            Param.food = amount;
         }
         Param.food -= amount;
+    }
+
+    void FillWithCp(int missing, int code, string message)
+    {
+        int cp = CpForResource(missing);
+        if (Cp.cp_free + Cp.cp_buy < cp)
+        {
+            throw ResCodes.Fail(code, message);
+        }
+        SpendCp(cp);
+    }
+
+    /// <summary>
+    /// The gems for an amount of gold or food, counted as the client counts them (ResourceConsumeManager): from the
+    /// highest cpRateList row below the amount, interpolated towards the next row and rounded up; the last row's gems
+    /// when no row is below it or it is the last.
+    /// </summary>
+    public int CpForResource(int amount)
+    {
+        if (amount <= 0)
+        {
+            return 0;
+        }
+        JsonNode[] rows = m_world.Master.List("cpRateList").ToArray();
+        for (int i = rows.Length - 1; i >= 0; i--)
+        {
+            if (rows[i].Int("resource") < amount)
+            {
+                if (i == rows.Length - 1)
+                {
+                    break;
+                }
+                double ratio = (double)(rows[i + 1].Int("resource") - rows[i].Int("resource")) / (rows[i + 1].Int("cp") - rows[i].Int("cp"));
+                return (int)Math.Ceiling((amount - rows[i].Int("resource")) / ratio + rows[i].Int("cp"));
+            }
+        }
+        return rows.Length == 0 ? 0 : rows[rows.Length - 1].Int("cp");
     }
 
     /// <summary>Spends gems, the free ones first.</summary>
