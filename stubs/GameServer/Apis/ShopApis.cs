@@ -304,6 +304,7 @@ static class ShopApis
         SvUserCrewData offered = call.World.Catalog.ScoutCrews.FirstOrDefault(c => c.user_crew_id == item.param_id)
             ?? throw ResCodes.Fail(ResCodes.SHOP_CATALOG_NOT_FOUND, "no scout crew " + item.param_id);
         SvUserCrewData crew = call.World.Roster.NewCrew(offered.crew_id, Math.Max(1, offered.rarity));
+        crew.name = offered.name;
         call.Set("crew", crew);
         call.Changes(UserSection.Soldiers);
     }
