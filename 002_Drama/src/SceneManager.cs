@@ -236,6 +236,7 @@ public class SceneManager : SingletonBase<SceneManager>
 		s_prev = s_current;
 		s_current = s_next;
 		s_current_object = Build(param.scene, transform);
+		if (UIPlayerParameter.Instance != null) UIPlayerParameter.SetActivePlayerParameter(param.scene);
 		TutorialManager.SceneChanged(param.scene);
 		if (s_loaded_delegate != null) s_loaded_delegate();
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the window contents, and their maker: Create builds a content prefab on a UI layer, closed
-/// (Open shows it).
+/// (Open shows it). The content is left active, so it can start its coroutines before it opens.
 /// </summary>
 public abstract class WindowBase : MonoBehaviour
 {
@@ -11,7 +11,7 @@ public abstract class WindowBase : MonoBehaviour
 		GameObject go = UIManager.Create(path, panel, sideOverwrite, name);
 		if (go == null) return null;
 		T content = go.GetComponentInChildren<T>(true);
-		go.SetActive(false);
+		if (content != null) content.WaitForOpen();
 		return content;
 	}
 }

@@ -34,6 +34,14 @@ public class WindowContentBase : WindowBase
 		if (m_open_default && m_window != null && !m_window.IsOpen) Open();
 	}
 
+	/// <summary>
+	/// A content made by Create does not open by itself: it waits for Open.
+	/// </summary>
+	public void WaitForOpen()
+	{
+		m_open_default = false;
+	}
+
 	public void SetTitle(string title)
 	{
 		m_window_title = title;
