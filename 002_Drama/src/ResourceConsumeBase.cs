@@ -2,7 +2,8 @@ using System;
 
 /// <summary>
 /// One request to spend a resource. Consume checks the balance: with enough held, the request
-/// (if any) is sent and the value subtracted locally once the server accepts it; with too little,
+/// (if any) is sent and the value subtracted locally once the server accepts it (unless its reply
+/// carries the balance itself, already taken into the user data); with too little,
 /// the subclass runs its shortage instruction (a dialog, the gem shop, a recovery item...) and
 /// ends it through EndInstruction.
 /// A subclass that pays the shortage through a nested gem consumer (m_cp_consumer) hands it the
@@ -87,7 +88,7 @@ public abstract class ResourceConsumeBase
 			m_request = null;
 			m_request_connect.Request(request, (bool success, ServerWebResponse response) =>
 				{
-					if (success)
+					if (success && !IsSentBack(response))
 					{
 						Subtract(consume_value);
 					}
@@ -105,6 +106,16 @@ public abstract class ResourceConsumeBase
 			Subtract(consume_value);
 		}
 		Finish(consume);
+	}
+
+	/// <summary>
+	/// True when the reply carried the spent balance (gems for CP, the player's figures otherwise).
+	/// </summary>
+	private bool IsSentBack(ServerWebResponse response)
+	{
+		UserData data = response == null ? null : response.user_data;
+		if (data == null) return false;
+		return Type == ConsumeType.CP ? data.cp != null : data.param != null;
 	}
 
 	private void Subtract(int value)
