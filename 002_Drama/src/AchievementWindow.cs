@@ -285,7 +285,6 @@ public class AchievementWindow : MonoBehaviour
 		foreach (var row in rows)
 		{
 			GameObject go = SceneManager.Instantiate(m_cell_prefab) as GameObject;
-			m_window.AddChild(go.transform);
 
 			DailyEventCell cell = go.GetComponent<DailyEventCell>();
 			cell.SetWindow(this, row);
@@ -299,6 +298,9 @@ public class AchievementWindow : MonoBehaviour
 
 			bool is_new = !m_achievement_rows.ContainsKey(row) && !m_seen_missions.Contains(row.mission_id);
 			cell.SetComplete(row.is_completed == 1, is_new);
+
+			// Added once set up: the grid sorts its cells by their missions as they come in.
+			m_window.AddChild(go.transform);
 		}
 
 		m_window.SetRepositionNow();
