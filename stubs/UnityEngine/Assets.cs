@@ -298,8 +298,8 @@ namespace UnityEngine
     public sealed class WWW : IDisposable
     {
         // How long a poll of isDone may wait for a reply already on its way: replies from a server on this
-        // machine are seen at the first poll, so runs repeat frame for frame.
-        public static int FirstPollWaitMilliseconds = 1000;
+        // machine are seen at the first poll (a busy machine too), so runs repeat frame for frame.
+        public static int FirstPollWaitMilliseconds = 10000;
         static readonly HttpClient s_client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true }) { Timeout = TimeSpan.FromSeconds(60) };
 
         readonly Task m_task;
