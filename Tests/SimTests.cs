@@ -11,12 +11,20 @@ public class SimTests
     const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
     const string Param = "start/ui/ui_root/ui_main/anc_center/common_pl_parameter(Clone)";
     const string Island = "start/scene/sim/";
+    const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/";
+    const string Landmarks = "_sim_homeport_islandbase_01_(Clone)/null:null/";
+    // Boot, the download, and the day's login bonus received and closed.
+    const string Boot = "frames 1500\n" + DownloadNow + "frames 300\n" +
+        "tap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
+        "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n";
 
     // Boot, download and the island: the login bonus (received, then closed), the seed player's
-    // figures and landmarks; a tap on the gold ship's icon collects its gold, which the server keeps.
+    // figures and landmarks; the gold ship's icon collects its gold, the mail box's presents and a
+    // completed daily mission are received, and the server keeps it all.
     [Fact]
-    public void IslandShowsThePlayerAndCollectsGold()
+    public void IslandShowsThePlayerAndItsActionsReachTheServer()
     {
+        const string Missions = Dialogs + "common_tab_list*/m_bg_root/common_tab_list*/";
         string data = NewData();
         string output = GameDriver.RunPlayer("frames 1500\n" + DownloadNow + "frames 300\n" +
             "screen " + Dialogs + "\n" +
@@ -24,10 +32,15 @@ public class SimTests
             "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n" +
             "screen " + Param + "\nscreen " + Island + "_sim_homeport_islandbase_01_(Clone)\n" +
             "tap " + Island + "m_icon_manager/sim_icon(Clone)[2]\nframes 60\n" +
-            "screen " + Param, data);
+            "screen " + Param + "/m_gold_now\n" +
+            "tap " + Menu + "m_tab/m_mail_button\nframes 60\n" +
+            "screen " + Dialogs + "present_box_list*/m_bg_root/present_box_list*/m_ui_grid\n" +
+            "tap " + Dialogs + "present_box_list*/m_bg_root/present_box_list*/m_receive_all_button\nframes 300\n" +
+            "tap " + Dialogs + "present_box_list*/m_close_button\nframes 30\n" +
+            "tap " + Menu + "m_mission_button\nframes 60\n" +
+            "tap " + Missions + "m_ui_grid/daily_event_cell(Clone)/m_complete_button/m_reward_button\nframes 60", data);
 
         Assert.DoesNotContain("[Exception]", output);
-        Assert.Contains("game/GetLoginBonus() -> 0", output);
         Assert.Contains("m_got_item_text \"Training Manual×1\"", output);
         Assert.Contains("m_pl_name \"Captain\"", output);
         Assert.Contains("m_level_value \"Lv 1\"", output);
@@ -37,8 +50,79 @@ public class SimTests
         int before = output.IndexOf("m_gold_now \"5,000\"");
         int after = output.IndexOf("m_gold_now \"6,000\"");
         Assert.True(before > 0 && after > before, output);
-        Assert.Contains("game/CollectResources(user_product_id=1, value=1000", output);
-        Assert.Equal(6000, (int)ServerState(data)["Param"]["gold"]);
+        Assert.Contains("title \"Welcome aboard\"", output);
+        Assert.Contains("game/ReceiveUserDailyMissionItem(mission_id=1", output);
+        JsonNode state = ServerState(data);
+        Assert.Equal(6000, (int)state["Param"]["gold"]);
+        Assert.Equal(1, (int)state["Presents"][0]["is_received"]);
+        Assert.Equal(1, (int)state["DailyMissions"][0]["is_received"]);
+    }
+
+    // Landmark upgrades are paid in gold: short of it, the upgrade is not sent and the shortage dialog
+    // offers gems instead. A landmark being built is finished now for a gem a minute left (rounded
+    // up), which the server takes and records with the new level.
+    [Fact]
+    public void LandmarkUpgradeNeedsItsGoldAndFinishesForGems()
+    {
+        string data = SeededData(state =>
+        {
+            state["Param"]["gold"] = 500;
+            JsonNode market = Landmark(state, 5011);
+            market["is_building"] = 1;
+            market["last_build_end_time"] = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 120000;
+        });
+        const string Buttons = "start/ui/ui_root/ui_main/anc_center/SimBuildingSetUI/m_button_obj/";
+        string output = GameDriver.RunPlayer(Boot +
+            "tap " + Island + Landmarks + "landmark_1/_sim_headquarters_01_(Clone)\nframes 10\n" +
+            "tap " + Buttons + "m_normal_button/m_upgrade_button\nframes 10\n" +
+            "tap " + Dialogs + "sim_landmark_upgrade_info_window/m_upgrade_button\nframes 30\n" +
+            "screen " + Dialogs + "dialog_*/m_window\n" +
+            "tap " + Dialogs + "dialog_*/m_window/close\nframes 30\n" +
+            "tap " + Island + Landmarks + "landmark_11/_sim_market_01_(Clone)\nframes 10\n" +
+            "tap " + Buttons + "m_upgrading_button/m_complete_button\nframes 10\n" +
+            "screen " + Dialogs + "dialog_*/m_buttons\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("\"Dialog Less Gold Title\"", output);
+        Assert.DoesNotContain("game/UpgradeUserLandmark(", output);
+        Assert.Contains("game/ImmediateBuildUserLandmark(user_landmark_id=5011, cp=2) -> 0", output);
+        JsonNode state = ServerState(data);
+        Assert.Equal(500, (int)state["Param"]["gold"]);
+        Assert.Equal(98, (int)state["Cp"]["cp_total"]);
+        Assert.Equal(2, (int)Landmark(state, 5011)["level"]);
+    }
+
+    // A ship's collection fills the storage only up to its cap; what does not fit stays in the ship.
+    [Fact]
+    public void CollectionStopsAtTheStorageCap()
+    {
+        string data = SeededData(state => state["Param"]["gold"] = 9500);
+        string output = GameDriver.RunPlayer(Boot +
+            "tap " + Island + "m_icon_manager/sim_icon(Clone)[2]\nframes 60\n" +
+            "screen " + Param + "/m_gold_now", data);
+
+        Assert.Contains("game/CollectResources(user_product_id=1, value=500", output);
+        Assert.Contains("m_gold_now \"10,000\"", output);
+        Assert.Equal(10000, (int)ServerState(data)["Param"]["gold"]);
+    }
+
+    // The seed player as the server keeps it, changed for a test, in a new data folder.
+    static string SeededData(System.Action<JsonNode> change)
+    {
+        string data = NewData();
+        JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
+        change(state);
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
+        return data;
+    }
+
+    static JsonNode Landmark(JsonNode state, long userLandmarkId)
+    {
+        foreach (JsonNode landmark in state["Landmarks"].AsArray())
+            if ((long)landmark["user_landmark_id"] == userLandmarkId) return landmark;
+        return null;
     }
 
     static JsonNode ServerState(string data)
