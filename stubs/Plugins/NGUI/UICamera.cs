@@ -140,32 +140,13 @@ public class UICamera : MonoBehaviour
             float dist = cam.rangeDistance > 0f ? cam.rangeDistance : c.farClipPlane - c.nearClipPlane;
             RaycastHit[] hits = Physics.RaycastAll(ray, dist, mask);
             if (hits.Length == 0) continue;
-            // Of the colliders under the point, the one drawn on top takes the touch: the highest
-            // panel depth, then widget depth (the object's widget, else its children's).
             hit = hits[0];
-            int best = RaycastDepth(hit.collider.gameObject);
-            foreach (RaycastHit h in hits)
-            {
-                int d = RaycastDepth(h.collider.gameObject);
-                if (d > best) { best = d; hit = h; }
-
-            }
             lastHit = hit;
             currentCamera = c;
             return true;
         }
         hit = new RaycastHit();
         return false;
-    }
-
-    static int RaycastDepth(GameObject go)
-    {
-        UIPanel panel = NGUITools.FindInParents<UIPanel>(go);
-        UIWidget widget = go.GetComponent<UIWidget>();
-        int depth = widget != null ? widget.depth : int.MinValue;
-        if (widget == null)
-            foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>()) depth = Mathf.Max(depth, w.depth);
-        return (panel != null ? panel.depth : 0) * 1000 + (depth == int.MinValue ? 0 : depth);
     }
 
     void Awake()
