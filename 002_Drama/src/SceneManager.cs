@@ -5,8 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Scenes are prefabs at Assets/Resources/Prefabs/Scenes/&lt;name&gt;, built as children of this object.
 /// ChangeScene leaves the current scene for the next one, one change at a time: fade out, refresh the
-/// user data if asked, destroy the current scene and the UI it made (UIManager's managed objects) and
-/// unload its tables and content, load the next
+/// user data if asked, destroy the current scene with its interface group and unload its tables and content, load the next
 /// one's content and tables, build it, wait until it reports itself loaded, fade in. A scene changed
 /// to with "stack" remembers the one it left, for BackScene. LoadAdditive builds a scene beside the
 /// current one (the boot steps); those stay until removed.
@@ -205,16 +204,17 @@ public class SceneManager : SingletonBase<SceneManager>
 			s_is_connecting = false;
 		}
 
-		// Leave the current scene, with the UI it made (what was unmanaged stays).
+		// Leave the current scene.
 		string leaving = s_current.name;
 		if (param.stack && s_current.param != null) s_stack.Add(s_current.param);
 		if (s_current_object != null)
 		{
 			Object.Destroy(s_current_object);
 			s_current_object = null;
-			if (UIManager.Instance != null) UIManager.Instance.Clear();
 			yield return null;
 		}
+		// The interface the scene made in its group goes with it.
+		UIManager.ClearGroup(leaving);
 		DataTableManager.Unload(leaving);
 		if (param.assetbundle)
 		{

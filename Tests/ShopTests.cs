@@ -1,0 +1,115 @@
+// The pub's shops, run from the start as a player does: from the island's pub the gacha draws a hero for
+// free gacha points, the scout shop sells its lineup and renews it for gems; what is short is refused and
+// an unpaid store grants nothing.
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+public class ShopTests
+{
+    const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
+    const string Gacha = "start/ui/ui_root/GachaUIRoot/";
+    const string FreePull = Gacha + "m_gacha_free/m_grid/gacha_free(Clone)/m_button_single/m_button";
+    const string Accept = Dialogs + "dialog_/m_buttons/yes_no_accept";
+
+    // Boot, download, the login bonus closed, then the pub's icon on the island opens the gacha.
+    const string ToGacha = "frames 1500\ntap " + Dialogs + "dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
+        "tap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
+        "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n" +
+        "tap start/scene/sim/m_icon_manager/sim_icon(Clone)[0]\nframes 300\n";
+
+    // The free tab's pull: confirm, the hero is revealed and tapped away, the result is confirmed; the
+    // server has made the hero and taken the points. A second pull is refused for want of points.
+    [Fact]
+    public void PubGachaFreePullGivesAHeroForItsPoints()
+    {
+        string data = NewData();
+        string output = GameDriver.RunPlayer(ToGacha +
+            "tap " + Gacha + "m_tab_free\nframes 10\ntap " + FreePull + "\nframes 30\n" +
+            "screen " + Dialogs + "dialog_\ntap " + Accept + "\nframes 300\n" +
+            "screen start/ui/ui_root/ui_drama\ntap start/ui/ui_root/ui_drama/anc_center/hero_get_direction\nframes 60\n" +
+            "screen " + Dialogs + "dialog_\ntap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\n" +
+            "screen " + Gacha + "m_gacha_free\ntap " + FreePull + "\nframes 30\nscreen " + Dialogs + "dialog_", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_text \"[282828]Draw Friendly Recruits x1?[-]\"", output);
+        Assert.Single(Calls(output, "game/GachaExec(gacha_id=2, count=1) -> 0"));
+        Assert.Contains("charaNameLabel \"Morgan\"", output);
+        Assert.Contains("m_text \"[282828]Morgan\\n", output);
+        Assert.Matches("m_gacha_point_label \".* 0\"", output);
+        Assert.Contains("m_text \"[282828]Not enough gacha points.[-]\"", output);
+        JsonNode state = ServerState(data);
+        Assert.Equal(0, (int)state["Param"]["free_gacha_point"]);
+        Assert.Contains(state["Heroes"].AsArray(), h => (int)h["hero_id"] == 1002);
+    }
+
+    // Ten premium draws cost more gems than held: the shortage dialog leads to the gem shop, where the
+    // store takes no payment, so nothing is drawn and no gem is given.
+    [Fact]
+    public void GemsShortRefuseThePullAndTheUnpaidStoreGrantsNothing()
+    {
+        string data = NewData();
+        string output = GameDriver.RunPlayer(ToGacha +
+            "tap " + Gacha + "m_gacha_premium/m_grid/gacha_rare(Clone)[0]/m_button_10/m_button\nframes 30\n" +
+            "tap " + Accept + "\nframes 30\n" +
+            "tap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\n" +
+            "tap " + Dialogs + "shop_window/m_grid/shop_cell(Clone)\nframes 30\ntap " + Accept + "\nframes 30\n" +
+            "screen " + Dialogs + "dialog_\ntap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\n" +
+            "tap " + Dialogs + "shop_window/m_window/close\nframes 30\nscreen start/ui/ui_root/bar_top", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("gem_pack_01: the store does not offer this product, not paid", output);
+        Assert.Contains("m_text \"[282828]The purchase was not completed.[-]\"", output);
+        Assert.DoesNotContain("game/GachaExec(", output);
+        Assert.DoesNotContain("IapPurchase", output);
+        Assert.Contains("m_gem_label \"100\"", output);
+        JsonNode state = ServerState(data);
+        Assert.Equal(100, (int)state["Cp"]["cp_total"]);
+        Assert.Single(state["Heroes"].AsArray());
+    }
+
+    // The scout shop (from the gacha): a hero bought for gold leaves its poster empty; the reset takes its
+    // gems and puts the hero on offer again.
+    [Fact]
+    public void ScoutSellsItsLineupAndResetsItForGems()
+    {
+        string data = NewData();
+        const string Cells = "start/ui/ui_root/ScoutUIRoot/m_grid/";
+        string output = GameDriver.RunPlayer(ToGacha + "tap " + Gacha + "m_btn_scout\nframes 300\n" +
+            "tap " + Cells + "scout_cell(Clone)[1]/m_button\nframes 10\n" +
+            "tap " + Dialogs + "simple_hero_info/m_btn_purchase\nframes 300\n" +
+            "tap start/ui/ui_root/ui_drama/anc_center/hero_get_direction\nframes 30\n" +
+            "screen " + Cells + "scout_cell(Clone)[1]\n" +
+            "tap start/ui/ui_root/ScoutUIRoot/m_btn_reset\nframes 10\ntap " + Accept + "\nframes 100\n" +
+            "screen " + Cells + "scout_cell(Clone)[1]\nscreen start/ui/ui_root/bar_top", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/ScoutUserHero(index=0, campaign_id=0) -> 0", output);
+        Assert.Contains("game/ResetUserScoutLineup(", output);
+        int bought = output.IndexOf("> screen " + Cells);
+        int reset = output.IndexOf("> screen " + Cells, bought + 1);
+        Assert.DoesNotContain("m_name", output.Substring(bought, reset - bought));
+        Assert.Contains("m_name \"Gunner\\nMorgan\"", output.Substring(reset));
+        Assert.Contains("m_gem_label \"90\"", output);
+        JsonNode state = ServerState(data);
+        Assert.Equal(4500, (int)state["Param"]["gold"]);
+        Assert.Equal(90, (int)state["Cp"]["cp_total"]);
+        Assert.Contains(state["Heroes"].AsArray(), h => (int)h["hero_id"] == 1002);
+    }
+
+    static string[] Calls(string output, string call)
+    {
+        return output.Split('\n').Where(l => l.Contains(call)).ToArray();
+    }
+
+    static JsonNode ServerState(string data)
+    {
+        return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
+    }
+
+    static string NewData()
+    {
+        return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+    }
+}
