@@ -84,7 +84,7 @@ public class SimTests
             "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60", data);
 
         Assert.DoesNotContain("[Exception]", output);
-        Assert.Contains("\"Dialog Less Gold Title\"", output);
+        Assert.Contains("\"Not enough gold\"", output);
         Assert.DoesNotContain("game/UpgradeUserLandmark(", output);
         Assert.Contains("game/ImmediateBuildUserLandmark(user_landmark_id=5011, cp=2) -> 0", output);
         JsonNode state = ServerState(data);
