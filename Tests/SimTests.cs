@@ -37,8 +37,8 @@ public class SimTests
             "screen " + Dialogs + "present_box_list*/m_bg_root/present_box_list*/m_ui_grid\n" +
             "tap " + Dialogs + "present_box_list*/m_bg_root/present_box_list*/m_receive_all_button\nframes 300\n" +
             "tap " + Dialogs + "present_box_list*/m_close_button\nframes 30\n" +
-            "tap " + Menu + "m_mission_button\nframes 60\n" +
-            "tap " + Missions + "m_ui_grid/daily_event_cell(Clone)/m_complete_button/m_reward_button\nframes 60", data);
+            "tap " + Menu + "m_mission_button\nframes 200\n" +
+            "tap " + Missions + "m_ui_grid/daily_event_cell(Clone)/m_complete_button/m_reward_button\nframes 100", data);
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("m_got_item_text \"Training Manual×1\"", output);
