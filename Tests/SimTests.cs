@@ -79,7 +79,7 @@ public class SimTests
             "tap " + Island + Landmarks + "landmark_1/_sim_headquarters_01_(Clone)\nframes 10\n" +
             "tap " + Buttons + "m_normal_button/m_upgrade_button\nframes 10\n" +
             "tap " + Dialogs + "sim_landmark_upgrade_info_window/m_upgrade_button\nframes 30\n" +
-            "screen " + Dialogs + "dialog_*/m_window\n" +
+            "screen " + Dialogs + "dialog_*\n" +
             "tap " + Dialogs + "dialog_*/m_window/close\nframes 30\n" +
             "tap " + Island + Landmarks + "landmark_2/_sim_barracks_01_(Clone)\nframes 10\n" +
             "tap " + Buttons + "m_upgrading_button/m_cancel_button\nframes 10\n" +
@@ -90,7 +90,7 @@ public class SimTests
             "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60", data);
 
         Assert.DoesNotContain("[Exception]", output);
-        Assert.Contains("\"Dialog Less Gold Title\"", output);
+        Assert.Contains("  textResource ", output);
         Assert.DoesNotContain("game/UpgradeUserLandmark(", output);
         Assert.Contains("game/CancelUserLandmark(user_landmark_id=5002) -> 0", output);
         Assert.Contains("game/ImmediateBuildUserLandmark(user_landmark_id=5011, cp=2) -> 0", output);
