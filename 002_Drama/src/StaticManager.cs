@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The resident root object: it lives through every scene change and carries the managers. It also
 /// owns the device's back key: the newest open window takes it first; otherwise the object on top of
-/// the Push/Pop stack gets "SendMessageBack". LockBackKey/UnlockBackKey nest (fades, spinners).
+/// the Push/Pop stack gets "SendMessageBack", and with none there, the current scene's root object.
+/// LockBackKey/UnlockBackKey nest (fades, spinners).
 /// </summary>
 public class StaticManager : SingletonBase<StaticManager>
 {
@@ -47,5 +48,7 @@ public class StaticManager : SingletonBase<StaticManager>
 			s_back_stack[i].SendMessage("SendMessageBack", SendMessageOptions.DontRequireReceiver);
 			return;
 		}
+		GameObject scene = SceneManager.GetSceneObject(SceneManager.CurrentScene.name);
+		if (scene != null) scene.SendMessage("SendMessageBack", SendMessageOptions.DontRequireReceiver);
 	}
 }
