@@ -31,6 +31,23 @@ public class BootTests
         Assert.Contains("game/Login(account_id=acc", output);
     }
 
+    // Terms renewed since the last consent: the game waits on the terms dialog, whose accept sends
+    // the consent before the base data is read.
+    [Fact]
+    public void RenewedTermsWaitForTheConsent()
+    {
+        string data = NewData();
+        GameDriver.RunPlayer("frames 1500", data);
+        string state = System.IO.Path.Combine(data, "server_state.json");
+        System.IO.File.WriteAllText(state, System.IO.File.ReadAllText(state).Replace("\"KiyakuConsent\":1", "\"KiyakuConsent\":0"));
+
+        string output = GameDriver.RunPlayer("frames 900\nscreen start/ui/ui_root/ui_dialog\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_policy/m_buttons/accept\nframes 600", data);
+
+        Assert.Contains("\"The Terms of Service have been updated\"", output);
+        int consent = output.IndexOf("game/ConcentToKiyaku() -> 0");
+        Assert.True(consent > output.IndexOf("\"The Terms of Service have been updated\"") && output.IndexOf("game/GetUserData()") > consent, output);
+    }
+
     // The download dialog's replies: "Download now" fetches the content, "Later" and the back key
     // (the window's close) do not; "don't ask again" with "Later" skips the dialog from then on.
     [Fact]

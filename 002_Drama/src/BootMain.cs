@@ -174,13 +174,9 @@ public class BootMain : SingletonBase<BootMain>
 		{
 			m_proc.Func = null;
 			m_proc.Func = null;
-			ConnectBase connecter = new ConnectBase();
-			connecter.Request<GameConcentToKiyakuRequest, GameConcentToKiyakuResponse>(GameConcentToKiyakuRequest.Create(),
-				( bool success, ServerWebResponse resp) => {
-				if (success)
-				{
-					m_proc.Func = WaitForBaseData;
-				}
+			// The terms dialog sends the consent on accept and closes only when it succeeds.
+			PolicyDialog.Open(null, (WindowResponse.Reply reply) => {
+				m_proc.Func = WaitForBaseData;
 			});
 		}
 		else
