@@ -50,8 +50,11 @@ public sealed class World
     /// <summary>The key the last chat entry handed out (the chat server accepts only it).</summary>
     public string ChatKey { get; set; } = "";
 
-    /// <summary>Group chat rooms made since the seed.</summary>
+    /// <summary>The group chat rooms by channel (a room not made yet has an empty title).</summary>
     public List<SSvChatGroupRoom> GroupRooms { get; } = new List<SSvChatGroupRoom>();
+
+    /// <summary>The group chat channel the player is in; -1 none.</summary>
+    public int ChatChannel { get; set; } = -1;
 
     public long Now
     {
@@ -67,6 +70,7 @@ public sealed class World
         State = Json.ReadFile<PlayerState>(Path.Combine(m_dataFolder, newAccount ? "new_account.json" : "player.json"));
         ChatLog.Clear();
         GroupRooms.Clear();
+        ChatChannel = -1;
         long now = Now;
         foreach (SvProductAllData product in State.Products)
         {
