@@ -81,6 +81,7 @@ static class Program
                     case "frames": EngineHost.Frames(int.Parse(arg)); break;
                     case "tap": EngineHost.Tap(arg); break;
                     case "press": EngineHost.PressGUI(arg); break;
+                    case "type": EngineHost.TypeText(arg); break;
                     case "key": EngineHost.Key(arg == "back" ? KeyCode.Escape : (KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
                     case "drag":
                         string[] d = arg.Split(' ');
@@ -88,7 +89,7 @@ static class Program
                         if (go == null) throw new ArgumentException("no active object '" + string.Join(" ", d.Take(d.Length - 2)) + "'");
                         EngineHost.Drag(go, new Vector2(float.Parse(d[d.Length - 2]), float.Parse(d[d.Length - 1])), 10);
                         break;
-                    default: Console.WriteLine("commands: tap <path> | drag <path> <dx> <dy> | press <text> | key back | screen [path] | frames <n> | quit"); break;
+                    default: Console.WriteLine("commands: tap <path> | drag <path> <dx> <dy> | press <text> | type <text> | key back | screen [path] | frames <n> | quit"); break;
                 }
             }
             catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)

@@ -115,6 +115,13 @@ namespace UnityEngine
             while (Input.Pending) PlayerLoop.RunFrame();
         }
 
+        // Types text on the device's keyboard (into the text field that is selected) in one frame.
+        public static void TypeText(string text)
+        {
+            Input.QueueText(text);
+            while (Input.Pending) PlayerLoop.RunFrame();
+        }
+
         // Presses the IMGUI control (button, toggle, grid or tab item) with this text in the next frame.
         public static void PressGUI(string text)
         {

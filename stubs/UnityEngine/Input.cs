@@ -1,5 +1,5 @@
 // Stand-in for Unity's Input: the host's typed commands stand in for the touch screen. Each queued input
-// frame sets the pointer position, whether it is down, and the keys pressed in that frame; the mouse and
+// frame sets the pointer position, whether it is down, and the keys pressed and text typed in that frame; the mouse and
 // the first touch report the same pointer.
 using System.Collections.Generic;
 
@@ -26,6 +26,7 @@ namespace UnityEngine
             public Vector2 position;
             public bool down;
             public KeyCode key;
+            public string text; // the characters typed in this frame
             public GameObject target; // the object the host means; settles ties between boxes at the same depth
         }
 
@@ -33,9 +34,11 @@ namespace UnityEngine
         static bool s_down, s_was_down;
         static Vector2 s_pos, s_prev_pos;
         static KeyCode s_key;
+        static string s_text = "";
 
         internal static GameObject s_target;
 
+        public static string inputString { get { return s_text; } }
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool simulateMouseWithTouches { get; set; } = true;
         public static bool touchSupported { get { return true; } }
@@ -88,6 +91,11 @@ namespace UnityEngine
             s_queue.Enqueue(new Frame { position = s_pos, down = false, key = key });
         }
 
+        internal static void QueueText(string text)
+        {
+            s_queue.Enqueue(new Frame { position = s_pos, down = false, text = text });
+        }
+
         internal static bool Pending { get { return s_queue.Count > 0; } }
 
         internal static void BeginFrame()
@@ -95,11 +103,13 @@ namespace UnityEngine
             s_was_down = s_down;
             s_prev_pos = s_pos;
             s_key = KeyCode.None;
+            s_text = "";
             if (s_queue.Count == 0) return;
             Frame f = s_queue.Dequeue();
             s_down = f.down;
             s_pos = f.position;
             s_key = f.key;
+            s_text = f.text ?? "";
             if (f.target != null) s_target = f.target;
             if (f.down && !s_was_down) s_prev_pos = s_pos;
         }
@@ -114,6 +124,7 @@ namespace UnityEngine
             s_queue.Clear();
             s_down = s_was_down = false;
             s_key = KeyCode.None;
+            s_text = "";
             s_target = null;
         }
     }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using GameServer.Models;
 using GameServer.Protocol;
 
@@ -88,6 +89,13 @@ public sealed class World
             if (present.limit_time == 0)
             {
                 present.limit_time = now + (long)TimeSpan.FromDays(30).TotalMilliseconds;
+            }
+        }
+        foreach (SvFriendProfileData player in State.Friends.Concat(Catalog.Players.Select(p => p.Profile)))
+        {
+            if (player.last_play_time == 0)
+            {
+                player.last_play_time = now;
             }
         }
         // Hero and crew figures follow from the master data, so the seed needs only ids and levels.

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIInput: a text field. It holds its value (shown through its label, or the
 // label's first text when empty), cut to characterLimit and filtered by onValidate / validation, runs
-// onChange when the value changes and onSubmit on Submit() (or Return while selected). Nothing can be
-// typed here except through value.
+// onChange when the value changes and onSubmit on Submit() (or Return while selected). While selected it
+// takes the text typed on the keyboard (Input.inputString).
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -159,6 +159,7 @@ public class UIInput : MonoBehaviour
 
     void Update()
     {
+        if (isSelected && Input.inputString.Length > 0) value = value + Input.inputString;
         if (isSelected && Input.GetKeyDown(KeyCode.Return)) Submit();
     }
 }
