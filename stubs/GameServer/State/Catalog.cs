@@ -11,6 +11,8 @@ public sealed class Catalog
     /// <summary>Other players; their profiles' hero_* fields show their leader hero.</summary>
     public List<OtherPlayer> Players = new();
     public List<SSvChatRoom> ChatRooms = new();
+    /// <summary>What the other players said in the world chat before the player came.</summary>
+    public List<SSvChatMessage> ChatMessages = new();
     public List<SvGachaPack> GachaPacks = new();
     public string GachaExplanation = "";
     /// <summary>The heroes the intro tutorial's gacha hands out, one each draw.</summary>

@@ -73,6 +73,13 @@ public sealed class World
         GroupRooms.Clear();
         ChatChannel = -1;
         long now = Now;
+        foreach (SSvChatMessage said in Catalog.ChatMessages)
+        {
+            SSvChatMessage message = Json.Copy(said);
+            message.uid = ChatLog.Count + 1;
+            message.timestamp = now;
+            ChatLog.Add(new ChatLine(message.cat, 0, message));
+        }
         foreach (SvProductAllData product in State.Products)
         {
             if (product.max_time == 0)
