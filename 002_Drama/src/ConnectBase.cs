@@ -3,7 +3,8 @@ using System;
 /// <summary>
 /// One caller's line to the game server: sends a request through the facade, and when the reply is
 /// in, merges the reply's user data into UserDataManager and calls back with (success, reply). One
-/// request at a time: Request answers false while one is under way. indicator shows the connecting
+/// request at a time: one made while another is under way waits its turn (the friend window marks its
+/// lists read and visits a friend on one line); Abort drops the waiting ones. indicator shows the connecting
 /// spinner and lock_touch holds touches until the reply. During the intro tutorial the running
 /// tutorial phase may answer a request itself, from bundled data.
 /// </summary>
@@ -14,12 +15,18 @@ public class ConnectBase
 	private bool m_connecting = false;
 	private bool m_indicator = false;
 	private bool m_lock_touch = false;
+	private System.Collections.Generic.Queue<Action> m_waiting = new System.Collections.Generic.Queue<Action>();
 
 	public bool IsConnecting { get { return m_connecting; } }
 
 	public bool Request(ServerWebRequestFunctions funcs, Action<bool, ServerWebResponse> callback = null, bool indicator = true, bool lock_touch = true, ServerWebAccessManager.ErrorMessageHandler errorMessageHandler = null, ServerWebAccessManager.ErrorMessageHandler errorMessageHandlerFatal = null)
 	{
-		if (m_connecting || funcs == null) return false;
+		if (funcs == null) return false;
+		if (m_connecting)
+		{
+			m_waiting.Enqueue(() => Request(funcs, callback, indicator, lock_touch, errorMessageHandler, errorMessageHandlerFatal));
+			return true;
+		}
 		if (TutorialManager.Instance != null && TutorialManager.DummyCommunication(funcs, callback)) return true;
 
 		m_connecting = true;
@@ -55,6 +62,7 @@ public class ConnectBase
 		Finish();
 		if (response != null && response.user_data != null) UserDataManager.SetUserData(response.user_data, false);
 		if (callback != null) callback(true, response);
+		SendWaiting();
 	}
 
 	private void OnError(SERVER_TYPE type)
@@ -63,10 +71,17 @@ public class ConnectBase
 		Action<bool, ServerWebResponse> callback = m_callback;
 		Finish();
 		if (callback != null) callback(false, response);
+		SendWaiting();
+	}
+
+	private void SendWaiting()
+	{
+		while (!m_connecting && m_waiting.Count > 0) m_waiting.Dequeue()();
 	}
 
 	public void Abort()
 	{
+		m_waiting.Clear();
 		if (m_request != null) ServerWebRequestFacade.Abort(m_request);
 		Finish();
 	}

@@ -12,6 +12,7 @@ namespace GameServer.Apis;
 static class RankingApis
 {
     const int kNearCount = 5;
+    const int kTopCount = 100;
 
     public static void Register(ApiRouter router)
     {
@@ -69,7 +70,9 @@ static class RankingApis
 
     static void PutRanking(ApiCall call, int rankingId)
     {
-        int topNum = Math.Max(1, call.Request.Int("top_num", 10));
+        // top_num 0 (the ranking window's) asks for the server's own count.
+        int topNum = call.Request.Int("top_num", 0);
+        topNum = topNum > 0 ? topNum : kTopCount;
         List<SvRankingPlayer> players = Ranked(call);
         int mine = players.FindIndex(p => p.user_id == call.State.UserId);
         (long start, long end) = ThisWeek(call.World);
