@@ -82,6 +82,13 @@ static class Program
                     case "tap": EngineHost.Tap(arg); break;
                     case "press": EngineHost.PressGUI(arg); break;
                     case "type": EngineHost.TypeText(arg); break;
+                    case "wait":
+                        // Frames until the object is there, as a player waits for a screen (at most 30 s: the
+                        // server's replies come in real time).
+                        var waited = System.Diagnostics.Stopwatch.StartNew();
+                        while (EngineHost.Find(arg) == null && waited.Elapsed.TotalSeconds < 30 && !EngineHost.QuitRequested) EngineHost.Frame();
+                        if (EngineHost.Find(arg) == null) throw new ArgumentException("no active object '" + arg + "' after 30 s");
+                        break;
                     case "key": EngineHost.Key(arg == "back" ? KeyCode.Escape : (KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
                     case "drag":
                         string[] d = arg.Split(' ');
@@ -89,7 +96,7 @@ static class Program
                         if (go == null) throw new ArgumentException("no active object '" + string.Join(" ", d.Take(d.Length - 2)) + "'");
                         EngineHost.Drag(go, new Vector2(float.Parse(d[d.Length - 2]), float.Parse(d[d.Length - 1])), 10);
                         break;
-                    default: Console.WriteLine("commands: tap <path> | drag <path> <dx> <dy> | press <text> | type <text> | key back | screen [path] | frames <n> | quit"); break;
+                    default: Console.WriteLine("commands: tap <path> | drag <path> <dx> <dy> | press <text> | type <text> | key back | screen [path] | frames <n> | wait <path> | quit"); break;
                 }
             }
             catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
