@@ -1,0 +1,141 @@
+// The chat, friends and rankings, run from the start as a player does: from the home island's buttons
+// into the chat window, the friend window and the ranking window; and the rules they rest on.
+using System.IO;
+using System.Text.Json.Nodes;
+using Xunit;
+
+public class SocialTests
+{
+    const string Main = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/";
+    const string Download = "start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny";
+    const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
+    // Boot, the download, the day's login bonus closed, and time for the chat to connect.
+    const string Island = "wait " + Download + "\nframes 600\ntap " + Download + "\n" +
+        "wait " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
+        "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 900\n";
+    const string Chat = "start/ui/ui_root/ui_dialog/anc_center/chat_log_window/";
+    const string Friends = "start/ui/ui_root/ui_dialog/anc_center/common_tab_list*/m_bg_root/common_tab_list*/";
+    const string Search = Friends + "m_anchors_1/friend_search*/";
+    const string ErrorDialog = "start/ui/ui_root/ui_dialog/anc_center/dialog_*/";
+    const string Ranking = "start/ui/ui_root/ui_dialog/anc_center/ranking_tab_list*/m_bg_root/ranking_tab_list*/";
+
+    static string NewData()
+    {
+        return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+    }
+
+    static JsonNode ServerState(string data)
+    {
+        return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
+    }
+
+    static JsonNode Friend(string data, int userId)
+    {
+        foreach (JsonNode f in ServerState(data)["Friends"].AsArray())
+            if ((int)f["user_id"] == userId) return f;
+        return null;
+    }
+
+    // A player sets up a run's server state before it (the state the server keeps in the data folder).
+    static string PlayerWith(System.Action<JsonNode> change)
+    {
+        string data = NewData();
+        GameDriver.RunPlayer("frames 1", data);
+        JsonNode state = ServerState(data);
+        change(state);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
+        return data;
+    }
+
+    [Fact]
+    public void IslandChatSaysAMessageAndTheFriendWindowAcceptsARequestAndVisits()
+    {
+        string data = NewData();
+        string output = GameDriver.RunPlayer(Island +
+            "tap " + Main + "m_chat_button\nframes 60\n" +
+            "tap " + Chat + "m_input\ntype Ahoy from the island\ntap " + Chat + "m_send_button\nframes 120\n" +
+            "screen " + Chat + "m_chat_log_list\n" +
+            "tap " + Chat + "m_window/close\nframes 30\n" +
+            "tap " + Main + "m_tab/m_friend_button\nframes 60\n" +
+            "tap " + Friends + "tabs_3/tab_1\nframes 30\n" +
+            "tap " + Friends + "m_ui_grid/cell_0/button_0\nframes 60\n" +
+            "screen " + Friends + "tabs_3\n" +
+            "tap " + Friends + "tabs_3/tab_0\nframes 30\n" +
+            "tap " + Friends + "m_ui_grid/cell_0/button_1\nframes 1500\n" +
+            "screen start/scene", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("chatsv/Chat(category=wg, channel=4, message=Ahoy from the island", output);
+        Assert.Contains("[u][Captain][/u][-] [FFFFFF]Ahoy from the island", output);
+        Assert.Contains("game/AcceptFriendRequest(user_id=200002) -> 0", output);
+        Assert.Contains("(2/21)\"", output);
+        Assert.Equal(3, (int)Friend(data, 200002)["status"]);
+        Assert.Contains("game/GetUserDataOthers(user_id=", output);
+        Assert.Contains("sim_friend", output);
+    }
+
+    [Fact]
+    public void FriendRulesRefuseAFullListAndAnUnknownCode()
+    {
+        // Anne already fills a list of one.
+        string data = PlayerWith(state => state["FriendMax"] = 1);
+        string output = GameDriver.RunPlayer(Island +
+            "tap " + Main + "m_tab/m_friend_button\nframes 60\n" +
+            "tap " + Friends + "tabs_3/tab_1\nframes 30\n" +
+            "tap " + Friends + "m_ui_grid/cell_0/button_0\nframes 60\n" +
+            "screen " + ErrorDialog + "\ntap " + ErrorDialog + "m_buttons/system\nframes 30\n" +
+            "tap " + Friends + "tabs_3/tab_2\nframes 30\n" +
+            "tap " + Search + "m_input\ntype 123456789\ntap " + Search + "m_search_button\nframes 60\n" +
+            "screen " + ErrorDialog + "\nscreen " + Search, data);
+
+        Assert.Contains("game/AcceptFriendRequest(user_id=200002) -> 17001", output);
+        Assert.Contains("\"[282828]the friend list is full[-]\"", output);
+        Assert.Equal(2, (int)Friend(data, 200002)["status"]);
+        Assert.Contains("game/SearchFriend(friend_code=123456789) -> 20006", output);
+        Assert.Contains("\"[282828]no player with friend code 123456789[-]\"", output);
+        Assert.DoesNotContain("friend_list_cell", output);
+    }
+
+    [Fact]
+    public void ChatChannelsKeepTheirOwnTalkAndAHiddenPlayerIsNotShown()
+    {
+        string output = GameDriver.RunPlayer(Island +
+            "tap " + Main + "m_chat_button\nframes 60\n" +
+            "tap " + Chat + "m_input\ntype Ahoy channel four\ntap " + Chat + "m_send_button\nframes 120\n" +
+            "tap " + Chat + "m_chanel_list/m_ui_grid/chat_channel_toggle*[2]/m_toggle\nframes 120\n" +
+            "screen " + Chat + "tabs/channel\nscreen " + Chat + "m_chat_log_list\n" +
+            "tap " + Chat + "tabs/all\nframes 10\nscreen " + Chat + "m_chat_log_list\n" +
+            "tap " + Chat + "m_chat_log_list/m_ui_grid/chat_log_cell*/chat_touch_cell*\nframes 60\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/chat_friend_window/m_bracklist_button\nframes 30\n" +
+            "tap " + ErrorDialog + "m_buttons/confirm\nframes 30\n" +
+            "screen " + Chat + "m_chat_log_list");
+
+        Assert.Contains("chatsv/ChatGroupRoomCreate(channel=2, ", output);
+        string[] screens = output.Split("> screen ");
+        Assert.Contains("\"Chat Channel Tab 2\"", screens[1]);
+        Assert.DoesNotContain("Ahoy channel four", screens[2]);
+        Assert.Contains("[Anne]", screens[3]);
+        Assert.Contains("game/GetProfile(user_id=200001)", output);
+        Assert.DoesNotContain("chat_log_cell", screens[4]);
+    }
+
+    [Fact]
+    public void RankingListsPlayersByRankWithThePlayersOwnRowPinned()
+    {
+        string output = GameDriver.RunPlayer(Island +
+            "tap " + Main + "m_tab/m_ranking_button\nframes 60\n" +
+            "screen " + Ranking + "lists/total\nscreen " + Ranking + "tabs");
+
+        Assert.Contains("game/GetUserRanking(top_num=0, ranking_id=1) -> 0", output);
+        string[] screens = output.Split("> screen ");
+        string list = screens[1];
+        int cora = list.IndexOf("\"Cora\""), anne = list.IndexOf("\"Anne\""), bart = list.IndexOf("\"Bart\""), me = list.IndexOf("\"Captain\"");
+        Assert.True(cora > 0 && cora < anne && anne < bart && bart < me, list);
+        // The player's row, pinned under the list, has the player's frame and rank.
+        string pinned = list.Substring(list.IndexOf("player_node"));
+        Assert.Contains("m_player_cell_frame", pinned);
+        Assert.Contains("m_rank \"4\"", pinned);
+        // No previous week: its tab takes no taps.
+        Assert.Contains("tab_3\n", screens[2]);
+    }
+}
