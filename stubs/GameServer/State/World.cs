@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using GameServer.Models;
 using GameServer.Protocol;
 
@@ -50,8 +51,11 @@ public sealed class World
     /// <summary>The key the last chat entry handed out (the chat server accepts only it).</summary>
     public string ChatKey { get; set; } = "";
 
-    /// <summary>Group chat rooms made since the seed.</summary>
+    /// <summary>The group chat rooms by channel (a room not made yet has an empty title).</summary>
     public List<SSvChatGroupRoom> GroupRooms { get; } = new List<SSvChatGroupRoom>();
+
+    /// <summary>The group chat channel the player is in; -1 none.</summary>
+    public int ChatChannel { get; set; } = -1;
 
     public long Now
     {
@@ -67,7 +71,15 @@ public sealed class World
         State = Json.ReadFile<PlayerState>(Path.Combine(m_dataFolder, newAccount ? "new_account.json" : "player.json"));
         ChatLog.Clear();
         GroupRooms.Clear();
+        ChatChannel = -1;
         long now = Now;
+        foreach (SSvChatMessage said in Catalog.ChatMessages)
+        {
+            SSvChatMessage message = Json.Copy(said);
+            message.uid = ChatLog.Count + 1;
+            message.timestamp = now;
+            ChatLog.Add(new ChatLine(message.cat, 0, message));
+        }
         foreach (SvProductAllData product in State.Products)
         {
             if (product.max_time == 0)
@@ -84,6 +96,13 @@ public sealed class World
             if (present.limit_time == 0)
             {
                 present.limit_time = now + (long)TimeSpan.FromDays(30).TotalMilliseconds;
+            }
+        }
+        foreach (SvFriendProfileData player in State.Friends.Concat(Catalog.Players.Select(p => p.Profile)))
+        {
+            if (player.last_play_time == 0)
+            {
+                player.last_play_time = now;
             }
         }
         // Hero and crew figures follow from the master data, so the seed needs only ids and levels.
