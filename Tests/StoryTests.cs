@@ -1,11 +1,40 @@
 // The story job: dramas played from their triggers through taps to their end, and the intro tutorial of a
 // new player; then the rules the drama player rests on (branches, skip).
 using System.IO;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
 public class StoryTests
 {
+    const string Dialog = "start/ui/ui_root/ui_dialog/anc_center/dialog_*/";
+    const string Drama = "start/ui/ui_root/ui_drama/anc_center/drama*/";
+    const string Tap = "tap " + Drama + "m_scaling_node/m_tap\nframes 30\n";
+
+    // A new player: after boot the game asks about taking over another device's data (no), downloads,
+    // and the intro's first drama plays (the story's opening lines, a choice whose branch is spoken); at
+    // its end the server records the first battle's phase and the battle scene is asked for.
+    [Fact]
+    public void NewPlayerIntroPlaysItsDramaToTheFirstBattle()
+    {
+        string data = NewData();
+        string output = GameDriver.RunPlayer("frames 1500\nscreen " + Dialog + "m_text\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 200\n" +
+            "tap " + Dialog + "m_buttons/no_yes_deny\nframes 400\nscreen " + Drama + "m_narration\n" + Tap + Tap + Tap + Tap +
+            "screen " + Drama + "select\ntap " + Drama + "select/m_selector/m_two_buttons/button_2/m_button_orig*\nframes 60\n" +
+            "screen " + Drama + "m_scaling_node/m_left\n" + Tap + Tap + "frames 60", data, "--new-account");
+
+        Assert.Contains("TUTORIAL_DATA_TRANSFER_CONFIRM", output);
+        Assert.Contains("The southern isles, in the year of storms.", output);
+        Assert.Contains("label \"Wait for them to come closer.\"", output);
+        Assert.Contains("Steady... Let them come.", output);
+        Assert.DoesNotContain("Raise the anchor.", output);
+        int drama = output.IndexOf("NotifyTutorialPhase(phase=2)");
+        int battle = output.IndexOf("NotifyTutorialPhase(phase=3)");
+        Assert.True(output.IndexOf("NotifyTutorialPhase(phase=1)") < drama && drama < battle, output);
+        Assert.Contains("a change to battle is under way", output);
+        Assert.Equal(3, (int)ServerState(data)["IntroTutorial"]);
+    }
+
     // Rows tagged with a choice run only when it was chosen; skip runs through to a choice the player must
     // make and waits there, and a skip past the last choice ends the drama.
     [Fact]
@@ -74,6 +103,16 @@ public class StoryTests
         Assert.True(TutorialManager.RequestIngameTutorial_SIM());
         Assert.True(TutorialManager.IsIngameTutorialPlaying(TutorialIngameDef.SIM_Landmark));
         TutorialManager.Instance.ForceSuspendTutorial();
+    }
+
+    static JsonNode ServerState(string data)
+    {
+        return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
+    }
+
+    static string NewData()
+    {
+        return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
     }
 
     static (string, string) Real(string path)
