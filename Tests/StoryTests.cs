@@ -35,6 +35,55 @@ public class StoryTests
         Assert.Equal(3, (int)ServerState(data)["IntroTutorial"]);
     }
 
+    // An intro the server has at a later phase resumes there once the download is done, with no takeover
+    // question: at the island's phase the intro's lines are spoken with touch locked, then touch comes back
+    // and the first guided step rings the build button; nothing is reported until a phase ends.
+    [Fact]
+    public void IntroResumesAtTheServersPhaseBehindTheDownload()
+    {
+        string data = NewData();
+        JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "new_account.json")));
+        state["IntroTutorial"] = 10;
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
+        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 600\nscreen " + Drama + "m_bottom_node\n" +
+            Tap + "screen " + Drama + "m_bottom_node\nscreen start/ui/ui_root/ui_main/anc_center/tutorial_focus_circle", data, "--new-account");
+
+        Assert.DoesNotContain("TUTORIAL_DATA_TRANSFER_CONFIRM", output);
+        int welcome = output.IndexOf("Welcome home, Captain!");
+        int build = output.IndexOf("Tap Build to build the ship you won.");
+        Assert.True(welcome > 0 && build > welcome, output);
+        Assert.Contains("tapRegion *", output.Substring(build));
+        Assert.DoesNotContain("NotifyTutorialPhase", output);
+        Assert.Equal(10, (int)ServerState(data)["IntroTutorial"]);
+    }
+
+    // The archive from the island's side tab lists the main story's won quests by sea area; a quest's drama
+    // replays over the island and its log shows the lines spoken so far.
+    [Fact]
+    public void ArchiveReplaysAWonQuestsDramaWithItsLog()
+    {
+        const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
+        const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
+        string data = NewData();
+        JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
+        state["Quests"] = JsonNode.Parse("[{\"quest_id\": 101, \"is_cleared\": 1}, {\"quest_id\": 102}]");
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
+        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 400\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
+            "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
+            "tap " + Archive + "top_page/table/orig_button(Clone)\nframes 30\ntap " + Archive + "second_page/areaList/grid/orig_button(Clone)\nframes 30\n" +
+            "screen " + Archive + "second_page/dramaList\ntap " + Archive + "second_page/dramaList/grid/drama_cell(Clone)/play_button\nframes 200\n" +
+            Tap + "tap " + Drama + "m_buttons/m_log_btn\nframes 30\nscreen " + Drama + "m_logviewer\nscreen start/scene", data);
+
+        Assert.Contains("title \"Coral Bay\"", output);
+        Assert.DoesNotContain("title \"Gull Rock\"", output);
+        Assert.Contains("m_label \"\\nThe southern isles, in the year of storms. Raiders prowl the sea lanes.\\n\\n[40E0D0]Grace[-]\\nAnother quiet morning", output);
+        Assert.Contains("  sim\n", output);
+    }
+
     // Rows tagged with a choice run only when it was chosen; skip runs through to a choice the player must
     // make and waits there, and a skip past the last choice ends the drama.
     [Fact]
