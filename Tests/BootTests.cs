@@ -48,6 +48,29 @@ public class BootTests
         Assert.True(consent > output.IndexOf("\"The Terms of Service have been updated\"") && output.IndexOf("game/GetUserData()") > consent, output);
     }
 
+    // A new account's first question: bring data over. A wrong transfer password is refused with the
+    // server's message; the right one takes the account over and boots again as it.
+    [Fact]
+    public void AccountTransferNeedsTheAccountsPassword()
+    {
+        const string Window = "start/ui/ui_root/ui_dialog/anc_center/transfer_window/";
+        string data = NewData();
+        GameDriver.RunPlayer("frames 900", data, "--new-account");
+        string state = System.IO.Path.Combine(data, "server_state.json");
+        System.IO.File.WriteAllText(state, System.IO.File.ReadAllText(state).Replace("\"TransferHash\":\"\"", "\"TransferHash\":\"" + LoginUtil.CreateHash("secret1") + "\""));
+        string script = "frames 900\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_accept\nframes 30\n" +
+            "tap " + Window + "m_account_id\ntype acc100001\ntap " + Window + "m_password\ntype {0}\ntap " + Window + "m_ok_button\nframes 600\nscreen";
+
+        string wrong = GameDriver.RunPlayer(string.Format(script, "secret2"), data);
+        string right = GameDriver.RunPlayer(string.Format(script, "secret1"), data);
+
+        Assert.Contains("common/AccountTransfer(account_id=acc100001", wrong);
+        Assert.Contains("\"[282828]no account with this id and password[-]\"", wrong);
+        int transfer = right.IndexOf("common/AccountTransfer(account_id=acc100001");
+        Assert.True(transfer > 0 && right.IndexOf("game/Login(account_id=acc100001, uuid=", transfer) > transfer, right);
+        Assert.Contains("hash=" + LoginUtil.CreateHash("secret1"), right.Substring(right.IndexOf("game/Login(", transfer)));
+    }
+
     // The download dialog's replies: "Download now" fetches the content, "Later" and the back key
     // (the window's close) do not; "don't ask again" with "Later" skips the dialog from then on.
     [Fact]
