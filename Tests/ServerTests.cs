@@ -53,6 +53,20 @@ public class ServerTests : IDisposable
         Assert.Equal(roots + 2, m_server.Calls.Count(c => c.Api == "common/GetRootUrls"));
     }
 
+    // A client older than the server takes is told to update, with the store's page as the way on, and
+    // goes no further.
+    [Fact]
+    public void AnOldClientIsSentToUpdate()
+    {
+        m_server.Options.RequiredClientVersion = "1.0.300";
+
+        string output = Run("frames 600\nscreen " + Dialog + "\ntap " + Dialog + "/m_buttons/confirm\nframes 30");
+
+        Assert.Contains("A new version is available. Please update.", output);
+        Assert.Contains("Application.OpenURL " + m_server.WebUrl + "update", output);
+        Assert.DoesNotContain("game/Login(", output);
+    }
+
     // A non-200 status and a reply that does not come in time both offer a retry, which sends the
     // request again (a call answered with a bad status is not among the server's answered calls).
     [Fact]

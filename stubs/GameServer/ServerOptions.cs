@@ -19,6 +19,10 @@ public sealed class ServerOptions
     /// <summary>The content list's version; major.minor must equal the client's build version (Application.version 1.0.0).</summary>
     public string AssetVersion = "1.0.1";
 
+    /// <summary>The oldest client build version the server takes (GetUrl's version); an older one is sent the
+    /// update address. Null takes every version.</summary>
+    public string RequiredClientVersion;
+
     /// <summary>A file the player's state is kept in between runs (read at the start when present, written
     /// after each call); null keeps it in memory only.</summary>
     public string StateFile;

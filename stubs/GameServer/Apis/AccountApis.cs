@@ -35,7 +35,8 @@ static class AccountApis
         call.Reply["servers"] = Json.ToNode(new[] { new { region_id = kRegion, root_url = server.RootUrl } });
     }
 
-    /// <summary>The other servers' addresses; update_url stays empty (a value there means "update the app").</summary>
+    /// <summary>The other servers' addresses; update_url stays empty unless the client's version is older than the
+    /// server takes (a value there means "update the app").</summary>
     static void GetUrl(ApiCall call, Server server)
     {
         call.Set("functions", UserApis.Functions());
@@ -51,7 +52,9 @@ static class AccountApis
         call.Set("picture_book_url", server.WebUrl + "picture_book");
         call.Set("invite_url", server.WebUrl + "invite");
         call.Set("contact_url", server.WebUrl + "contact");
-        call.Set("update_url", "");
+        string required = server.Options.RequiredClientVersion;
+        bool old = required != null && Version.Parse(call.Request.Str("version")) < Version.Parse(required);
+        call.Set("update_url", old ? server.WebUrl + "update" : "");
         call.Set("credit_url", server.WebUrl + "credit");
     }
 
