@@ -107,6 +107,97 @@ public class SimTests
         Assert.Equal(10000, (int)ServerState(data)["Param"]["gold"]);
     }
 
+    // The start of the island, run after run: the day's login bonus, then what the player's borrowed hero
+    // earned (its gold paid at login), then the PvP ranking's first check (it only learns when the
+    // season ends). After the season's end the island opens with the ranking reward, which waits in
+    // the present box, and the next season's dates; the same season is not rewarded twice.
+    [Fact]
+    public void IslandStartShowsHelpedInfoAndTheRankingRewardOnce()
+    {
+        string data = SeededData(state =>
+        {
+            state["BorrowedNum"] = 2;
+            // The PvP tutorial (and the defence setting it leads to) done: the ranking is checked.
+            state["IngameTutorial"] = (long)state["IngameTutorial"] | (1L << 18) | (1L << 15);
+        });
+        string first = GameDriver.RunPlayer(Boot + "screen " + Dialogs + "dialog_*/m_window\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60\nscreen " + Param + "/m_gold_now", data);
+        Assert.DoesNotContain("[Exception]", first);
+        Assert.Contains("m_title_label \"Helped Info Title\"", first);
+        Assert.Contains("m_gold_now \"5,200\"", first);
+        Assert.Contains("game/GetPvPRewardInfo(is_first=1) -> 0", first);
+        Assert.Equal(5200, (int)ServerState(data)["Param"]["gold"]);
+
+        const string Reward = "frames 1200\nscreen " + Dialogs + "\ntap " + Dialogs + "map_quest_clear_direction/m_tap_area\nframes 60\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 100\n" +
+            "screen " + Dialogs + "present_box_list*/m_bg_root/present_box_list*/m_ui_grid\n" +
+            "tap " + Dialogs + "present_box_list*/m_close_button\nframes 60\nscreen " + Dialogs + "dialog_*/m_window";
+        SeasonEnded(data);
+        string second = GameDriver.RunPlayer(Reward, data);
+        Assert.DoesNotContain("[Exception]", second);
+        Assert.Contains("game/GetPvPRewardInfo(is_first=0) -> 0", second);
+        Assert.Contains("m_message \"Ranking Bonus Direction Rank 4\"", second);
+        Assert.Contains("title \"PvP ranking\"", second);
+        Assert.Contains("m_title_label \"Ranking Start Dialog Title\"", second);
+
+        SeasonEnded(data);
+        string third = GameDriver.RunPlayer(Reward, data);
+        Assert.DoesNotContain("Ranking Bonus Direction", third);
+        Assert.Contains("m_title_label \"Ranking Start Dialog Title\"", third);
+        Assert.Single(ServerState(data)["Presents"].AsArray(), p => (string)p["title"] == "PvP ranking");
+    }
+
+    // A landmark's action goes by its type: the market hands over the gems it made, the pub leads to
+    // the gacha.
+    [Fact]
+    public void LandmarkActionsGoByType()
+    {
+        const string Action = "tap start/ui/ui_root/ui_main/anc_center/SimBuildingSetUI/m_button_obj/m_normal_button/m_action_button\n";
+        string data = NewData();
+        string output = GameDriver.RunPlayer(Boot +
+            "tap " + Island + Landmarks + "landmark_11/_sim_market_01_(Clone)\nframes 10\n" + Action + "frames 60\n" +
+            "screen " + Param + "/m_gem_now\n" +
+            "tap " + Island + Landmarks + "landmark_1/_sim_headquarters_01_(Clone)\nframes 10\n" + Action + "frames 300\nscreen start/scene", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/CollectResources(user_product_id=3, value=5", output);
+        Assert.Contains("m_gem_now \"105\"", output);
+        Assert.Equal(105, (int)ServerState(data)["Cp"]["cp_total"]);
+        Assert.Contains("scene\n  gacha\n", output);
+    }
+
+    // A crew's line on the island: the hero has reached the level a line of its crew waits for, so a
+    // crew stands by it with a talk icon; a tap shows the line, a tap on the balloon closes it and
+    // the server records the line as said.
+    [Fact]
+    public void CrewTalksOnceItsHeroReachesTheLevel()
+    {
+        const string Talk = Island + "m_chara_manager/m_icon_balloon_parent/";
+        string data = SeededData(state =>
+        {
+            state["Heroes"][0]["level"] = 10;
+            // The awakening tutorial (a hero at level 10 starts it) done.
+            state["IngameTutorial"] = (long)state["IngameTutorial"] | (1L << 10);
+        });
+        string output = GameDriver.RunPlayer(Boot + "tap " + Talk + "sim_unit_icon(Clone)\nframes 60\nscreen " + Talk + "\n" +
+            "tap " + Talk + "sim_serif_balloon(Clone)\nframes 60\nscreen " + Talk, data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_label \"Fair winds today!\"", output);
+        Assert.Contains("game/OpenUnitCommunication(unit_commu_id=1, user_hero_id=2001) -> 0", output);
+        Assert.DoesNotContain("sim_unit_icon", output.Substring(output.LastIndexOf("m_icon_balloon_parent\n")));
+        Assert.Equal(1, (int)ServerState(data)["Heroes"][0]["hero_level_achieve"]);
+    }
+
+    // The client's record of the PvP season's end put in the past, as when a season has ended.
+    static void SeasonEnded(string data)
+    {
+        string prefs = Path.Combine(data, "PlayerPrefs.json");
+        JsonNode values = JsonNode.Parse(File.ReadAllText(prefs));
+        values["RANKING_END_TIME"] = "1000";
+        File.WriteAllText(prefs, values.ToJsonString());
+    }
+
     // The seed player as the server keeps it, changed for a test, in a new data folder.
     static string SeededData(System.Action<JsonNode> change)
     {

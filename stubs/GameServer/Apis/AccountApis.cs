@@ -12,6 +12,8 @@ static class AccountApis
 {
     const string kRegion = "NA1";
     const int kMaxNameLength = 10;
+    /// <summary>Gold for each time another player borrowed the player's hero.</summary>
+    const int kGoldPerBorrow = 100;
 
     public static void Register(ApiRouter router, Server server)
     {
@@ -80,10 +82,22 @@ static class AccountApis
         call.Set("borrowed_num", call.State.BorrowedNum);
         call.Set("kiyaku_consent", call.State.KiyakuConsent);
         call.Set("server_time", call.World.Now);
-        call.Set("item_reward_list", Array.Empty<SvItemData>());
+        call.Set("item_reward_list", HelpedRewards(call));
         // Empty: the analytics service is not started and the default A/B group is used.
         call.Set("ddna_app_key", "");
         call.State.BorrowedNum = 0;
+    }
+
+    /// <summary>The gold the player's hero earned while others borrowed it since the last login, paid now.</summary>
+    static SvItemData[] HelpedRewards(ApiCall call)
+    {
+        if (call.State.BorrowedNum <= 0)
+        {
+            return Array.Empty<SvItemData>();
+        }
+        int gold = kGoldPerBorrow * call.State.BorrowedNum;
+        call.World.Wallet.GainGold(gold);
+        return new[] { new SvItemData { category = 1, num = gold } };
     }
 
     static void ConcentToKiyaku(ApiCall call)

@@ -326,7 +326,11 @@ static class HeroApis
         call.Changes(UserSection.Soldiers | UserSection.Ships | UserSection.Param);
     }
 
-    /// <summary>A hero's communication story (unitCommuList): its item, if any, goes to the player.</summary>
+    /// <summary>
+    /// A hero's communication story (unitCommuList): its item, if any, goes to the player, and the hero
+    /// keeps the progress of a line that counts (commu_type 3 to 6: the client's UNIT_COMMU_TYPE of
+    /// hero level, attack, HP and crew total level), so it is not offered again.
+    /// </summary>
     static void OpenUnitCommunication(ApiCall call)
     {
         World world = call.World;
@@ -336,6 +340,14 @@ static class HeroApis
         if (commu.Int("item_num") > 0)
         {
             world.Wallet.GiveItem(commu.Int("item_category"), commu.Int("item_id"), commu.Int("item_num"));
+        }
+        int progress = commu.Int("progress");
+        switch (commu.Int("commu_type"))
+        {
+            case 3: hero.hero_level_achieve = Math.Max(hero.hero_level_achieve, progress); break;
+            case 4: hero.hero_atk_achieve = Math.Max(hero.hero_atk_achieve, progress); break;
+            case 5: hero.hero_hp_achieve = Math.Max(hero.hero_hp_achieve, progress); break;
+            case 6: hero.crew_level_achieve = Math.Max(hero.crew_level_achieve, progress); break;
         }
         call.Set("hero", hero);
         call.Changes(UserSection.Items);

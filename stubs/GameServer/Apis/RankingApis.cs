@@ -95,14 +95,31 @@ static class RankingApis
         PutRanking(call, 0);
     }
 
-    /// <summary>The player's rank, the reward for it, and when the next period runs.</summary>
+    /// <summary>
+    /// The player's rank, the reward for it, and when the next period runs. Past the first check
+    /// (is_first 0), the period that ended is rewarded once: its reward goes to the present box.
+    /// </summary>
     static void GetPvPRewardInfo(ApiCall call)
     {
         int rank = Ranked(call).First(p => p.user_id == call.State.UserId).rank;
         (long start, long end) = ThisWeek(call.World);
         long week = (long)TimeSpan.FromDays(7).TotalMilliseconds;
+        SvRankingReward reward = new SvRankingReward();
+        if (call.Request.Int("is_first") == 0 && call.State.PvPRewardedEnd < start)
+        {
+            reward = call.World.Catalog.RankingRewards.FirstOrDefault(r => r.start_rank <= rank && rank <= r.end_rank) ?? reward;
+            call.State.PvPRewardedEnd = start;
+            if (reward.items.Length > 0)
+            {
+                call.State.Presents.Add(new SvPresent
+                {
+                    user_present_id = call.World.NewId(), is_new = 1, title = "PvP ranking", body = "Rank " + rank + ".", reward_list = reward.items,
+                    received_time = call.World.Now, limit_time = call.World.Now + (long)TimeSpan.FromDays(30).TotalMilliseconds,
+                });
+            }
+        }
         call.Set("rank", rank);
-        call.Set("reward", call.World.Catalog.RankingRewards.FirstOrDefault(r => r.start_rank <= rank && rank <= r.end_rank) ?? new SvRankingReward());
+        call.Set("reward", reward);
         call.Set("next_start", start + week);
         call.Set("next_end", end + week);
         call.Set("next_end_margin", 0);
