@@ -77,6 +77,7 @@ public class MapMain : SingletonBase<MapMain>
 	protected override void OnSingletonDestroy()
 	{
 		StaticManager.Pop(gameObject);
+		m_map_quest_list.Close();
 		UIManager.ClearGroup("map");
 		base.OnSingletonDestroy();
 	}

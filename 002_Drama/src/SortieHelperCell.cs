@@ -24,7 +24,7 @@ public class SortieHelperCell : MonoBehaviour
 
 	void Awake()
 	{
-		UIEventListener.Get(gameObject).onClick = OnClick;
+		UIEventListener.Get(gameObject).onClick = OnClickCell;
 	}
 
 	public void Setup(SvFriendProfileData helper)
@@ -50,7 +50,7 @@ public class SortieHelperCell : MonoBehaviour
 		m_selected_mark.SetActive(selected);
 	}
 
-	private void OnClick(GameObject go)
+	private void OnClickCell(GameObject go)
 	{
 		SeManager.PlaySelect();
 		if (eventClicked != null)

@@ -2,14 +2,14 @@
 //
 // A prefab is a small text file standing in for the editor's wiring. Each line is one of:
 //   ClassName                          a component on the root object
-//   child a/b : ClassA ClassB          a named child (a path; parents are made as needed) with components
+//   child a/b : ClassA ClassB          a named child (a path; parents are made as needed; a name may hold ':') with components
 //   Class.field = value                a value for a field of the first such component (root first);
 //   Class.field.sub.2.x = value        a field inside a [Serializable] field, or of an array's element (by index,
 //                                      after a line that sets the array's count);
 //   a/b:Class.field = value            the same on a child; a public settable property works as a field, and
 //   a/b:GameObject.layer = 22          sets an object's layer (also .tag, .active). Values: a number, true/false, an enum name, text,
 //                                      a prefab path ("Assets/….prefab"), "child a/b" (that child or its
-//                                      component), or for an array/list a count or a comma-separated list.
+//                                      component), "null" (the field stays empty), or for an array/list a count or a comma-separated list.
 //   # comment
 // The game's serialized reference fields (public or [SerializeField], of a GameObject or Component type)
 // that the file leaves empty are then filled with new children named after the field and carrying that
@@ -87,7 +87,19 @@ namespace UnityEngine
             return null;
         }
 
+        // Fields a prefab line sets to null stay empty (no child is made for them).
+        static readonly HashSet<(object, FieldInfo)> s_set_null = new HashSet<(object, FieldInfo)>();
+        static int s_depth;
+
+        // A prefab a line names is built within the one naming it: the set is cleared once the outer one is done.
         public static GameObject Build(string name, string text, string fileName)
+        {
+            s_depth++;
+            try { return BuildTree(name, text, fileName); }
+            finally { if (--s_depth == 0) s_set_null.Clear(); }
+        }
+
+        static GameObject BuildTree(string name, string text, string fileName)
         {
             GameObject root = new GameObject(name, true);
             List<string> assignments = new List<string>();
@@ -99,11 +111,11 @@ namespace UnityEngine
                 if (line.Length == 0 || line.StartsWith("#")) continue;
                 if (line.StartsWith("child "))
                 {
-                    int colon = line.IndexOf(':');
+                    int colon = line.IndexOf(" :");
                     string path = (colon < 0 ? line.Substring(6) : line.Substring(6, colon - 6)).Trim();
                     GameObject child = MakeChild(root, path);
                     if (colon >= 0)
-                        foreach (string cls in line.Substring(colon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
+                        foreach (string cls in line.Substring(colon + 2).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
                             AddNamed(child, cls, fileName, lineNo);
                     continue;
                 }
@@ -149,7 +161,7 @@ namespace UnityEngine
             int eq = line.IndexOf('=');
             string left = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
             GameObject target = root;
-            int colon = left.IndexOf(':');
+            int colon = left.LastIndexOf(':');
             if (colon >= 0)
             {
                 target = MakeChild(root, left.Substring(0, colon).Trim());
@@ -214,6 +226,7 @@ namespace UnityEngine
                     continue;
                 }
                 f.SetValue(owner, Parse(f.FieldType, value, root, f.Name));
+                if (value == "null") s_set_null.Add((owner, f));
             }
         }
 
@@ -255,6 +268,7 @@ namespace UnityEngine
             if (type == typeof(string)) return value;
             if (type.IsEnum) return Enum.Parse(type, value, true);
             if (type == typeof(bool)) return bool.Parse(value);
+            if (type == typeof(LayerMask)) return (LayerMask)int.Parse(value, CultureInfo.InvariantCulture);
             if (type.IsPrimitive) return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
             if (type == typeof(Vector3) || type == typeof(Vector2) || type == typeof(Color))
             {
@@ -322,6 +336,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in Serialized.Fields(owner.GetType()))
             {
+                if (s_set_null.Contains((owner, f))) continue;
                 if (IsHostType(f.DeclaringType) || f.GetCustomAttribute<HideInInspector>() != null) continue;
                 Type ft = f.FieldType;
                 object current = f.GetValue(owner);
