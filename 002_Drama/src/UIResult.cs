@@ -6,7 +6,8 @@ using UnityEngine;
 /// Result window of a battle (Battle/result_window): it reports the battle to the server (end of a
 /// quest, PvP or expedition battle), keeps the reply in GameWork.s_btl_result_data and the map's
 /// return flags, shows win or loss with the score and plunder, and ends (m_end) when the player
-/// hits next. Test battles send nothing.
+/// hits next. Test battles send nothing. It stays on screen through the change of scene and goes
+/// (its "result" group) once the next scene is built.
 ///
 /// List fields of the requests are comma-separated; the expedition HP lists give each ship as
 /// "user_ship_id:hp,hp,..." and each hero as "user_hero_id:hp,skill,skill_wait" (hp per mille,
@@ -62,6 +63,13 @@ public class UIResult : MonoBehaviour
 		}
 		ShowResult();
 		SendRequest();
+		SceneManager.SetLoadedSceneDelegate(OnNextSceneLoaded);
+	}
+
+	private void OnNextSceneLoaded()
+	{
+		SceneManager.RemoveLoadedSceneDelegate(OnNextSceneLoaded);
+		UIManager.ClearGroup("result");
 	}
 
 	private void ShowResult()

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Window after a quest won with a helper who is not yet a friend (Battle/result_friend): it shows
 /// the helper and can send them a friend request; it ends (m_end) when the request is answered or
-/// the player declines.
+/// the player declines. It goes (its "result_friend" group) once the next scene is built.
 /// </summary>
 public class UIResultFriend : MonoBehaviour
 {
@@ -25,6 +25,7 @@ public class UIResultFriend : MonoBehaviour
 		m_helper = helper;
 		m_end = false;
 		m_requested = false;
+		SceneManager.SetLoadedSceneDelegate(OnNextSceneLoaded);
 		if (m_name_label != null) { m_name_label.text = helper.name; }
 		if (m_level_label != null) { m_level_label.text = helper.level.ToString(); }
 		if (m_request_button != null)
@@ -35,6 +36,12 @@ public class UIResultFriend : MonoBehaviour
 		{
 			UIEventListener.Get(m_close_button.gameObject).onClick = go => { if (!m_requested) { m_end = true; } };
 		}
+	}
+
+	private void OnNextSceneLoaded()
+	{
+		SceneManager.RemoveLoadedSceneDelegate(OnNextSceneLoaded);
+		UIManager.ClearGroup("result_friend");
 	}
 
 	private void OnClickRequest(GameObject go)
