@@ -124,6 +124,7 @@ namespace UnityEngine
             }
             foreach (string a in assignments) Assign(root, a, fileName);
             Fill(root, new List<Type>());
+            s_set_null.Clear();
             return root;
         }
 
