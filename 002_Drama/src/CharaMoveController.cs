@@ -236,11 +236,12 @@ public class CharaMoveController
 		Vector3 d = tgt_pos - pos;
 		d.y = 0f;
 		float dist = d.magnitude;
-		if (dist <= range || !isDirect)
+		// It walks until just inside the range (the range checks are strict).
+		if (dist < range || !isDirect)
 		{
 			return true;
 		}
-		float step = Mathf.Min(speed, dist - range);
+		float step = Mathf.Min(speed, dist - range * 0.9f);
 		if (step <= 0f)
 		{
 			return true;

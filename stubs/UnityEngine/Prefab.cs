@@ -124,7 +124,6 @@ namespace UnityEngine
             }
             foreach (string a in assignments) Assign(root, a, fileName);
             Fill(root, new List<Type>());
-            s_set_null.Clear();
             return root;
         }
 

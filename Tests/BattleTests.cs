@@ -1,0 +1,64 @@
+// Battles, run from the start as a player does: from the map's first quest the sortie takes a ship
+// and a helper into the battle scene, where the ships sail, the heroes board and fight, the cannon
+// fires on a tap; the result goes to the server and the map shows the quest cleared.
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+public class BattleTests
+{
+    const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
+    const string Main = "start/ui/ui_root/ui_main/anc_center/";
+    const string Ui = Main + "BattleUIRoot/";
+    const string Sortie = Dialogs + "sortie_select_window/";
+
+    // Boot, download, the login bonus closed, the map, its first hub and quest, the sortie with the
+    // first helper: the battle scene loads and waits for the start button.
+    const string ToBattle = "frames 1500\ntap " + Dialogs + "dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
+        "tap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
+        "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n" +
+        "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+        "tap " + Main + "map_ui/m_map_camera/hub_1_1/m_icon_button_object\nframes 20\n" +
+        "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n" +
+        "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00/m_detail_root/m_button_start\nframes 30\n" +
+        "tap " + Sortie + "m_start_button\nframes 30\n" +
+        "tap " + Sortie + "m_helper_root/m_helper_grid/helper_00\nframes 5\n" +
+        "tap " + Sortie + "m_start_button\nframes 300\n" +
+        "tap " + Ui + "m_start_btn\nframes 150\n";
+
+    // Start, all heroes attack, the cannon fires: the enemy ship sinks, the result shows the win and
+    // its score, the server records the quest cleared and offers the next; back on the map the hub
+    // shows its clear mark, the next hub is new and the clear direction names the quest.
+    [Fact]
+    public void QuestBattleIsWonAndTheMapShowsTheQuestCleared()
+    {
+        string data = NewData();
+        string output = GameDriver.RunPlayer(ToBattle +
+            "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 30\n" +
+            "tap " + Ui + "shipCommand/cannon_btn_0\nframes 1500\n" +
+            "screen " + Main + "result_window\n" +
+            "tap " + Main + "result_window/m_next_button\nframes 100\n" +
+            "screen start/ui/ui_root", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_result_label \"WIN\"", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1, point=200", output);
+        Assert.Contains("m_quest_title \"Coral Bay\"", output);
+        Assert.Matches("hub_1_1\\s+m_icon_button_object \\*\\s+m_title \"Coral Port\"\\s+m_clear_mark\\s+hub_1_2\\s+m_icon_button_object \\*\\s+m_title \"Gull Rock\"\\s+m_new_mark", output);
+        JsonNode state = ServerState(data);
+        JsonNode[] quests = state["Quests"].AsArray().ToArray();
+        Assert.Equal(1, (int)quests.First(q => (int)q["quest_id"] == 101)["is_cleared"]);
+        Assert.Equal(1, (int)quests.First(q => (int)q["quest_id"] == 102)["is_new"]);
+    }
+
+    static JsonNode ServerState(string data)
+    {
+        return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
+    }
+
+    static string NewData()
+    {
+        return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+    }
+}
