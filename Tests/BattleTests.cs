@@ -13,12 +13,14 @@ public class BattleTests
     const string Ui = Main + "BattleUIRoot/";
     const string Sortie = Dialogs + "sortie_select_window/";
 
-    // Boot, download, the login bonus closed, the map, its first hub and quest, the sortie with the
-    // first helper: the battle scene loads and waits for the start button.
-    const string ToBattle = "frames 1500\ntap " + Dialogs + "dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
+    // Boot, download, the login bonus closed: the island.
+    const string ToIsland = "frames 1500\ntap " + Dialogs + "dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
         "tap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
-        "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n" +
-        "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+        "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n";
+
+    // Then the map, its first hub and quest, the sortie with the
+    // first helper: the battle scene loads and waits for the start button.
+    const string ToBattle = ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
         "tap " + Main + "map_ui/m_map_camera/hub_1_1/m_icon_button_object\nframes 20\n" +
         "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n" +
         "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00/m_detail_root/m_button_start\nframes 30\n" +
@@ -50,6 +52,55 @@ public class BattleTests
         JsonNode[] quests = state["Quests"].AsArray().ToArray();
         Assert.Equal(1, (int)quests.First(q => (int)q["quest_id"] == 101)["is_cleared"]);
         Assert.Equal(1, (int)quests.First(q => (int)q["quest_id"] == 102)["is_new"]);
+    }
+
+    // Giving up is a loss: the give-up dialog's yes ends the battle, the lost battle's dialog is
+    // closed, the result shows the loss; the server is told so, the quest stays open and new, and the
+    // map shows no clear.
+    [Fact]
+    public void GivingUpLosesAndLeavesTheQuestOpen()
+    {
+        string data = NewData();
+        string output = GameDriver.RunPlayer(ToBattle +
+            "tap " + Ui + "m_end_btn\nframes 10\n" +
+            "tap " + Ui + "m_giveup_dialog/m_giveup_yes\nframes 30\n" +
+            "tap " + Ui + "m_giveup_dialog/m_giveup_no\nframes 400\n" +
+            "screen " + Main + "result_window\n" +
+            "tap " + Main + "result_window/m_next_button\nframes 300\n" +
+            "screen " + Main + "map_ui", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_result_label \"LOSE\"", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=0, point=0", output);
+        Assert.Matches("m_title \"Coral Port\"\\s+m_new_mark", output);
+        Assert.DoesNotContain("m_clear_mark", output);
+        JsonNode quest = ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 101);
+        Assert.Equal(0, (int)quest["is_cleared"]);
+    }
+
+    // PvP from the island's button: the sortie sends the fleet, the server finds the opponent, the
+    // enemy shown is taken when the pick time runs out and the battle starts; won, the end goes to the
+    // server (rank points, the attack log) and the island comes back.
+    [Fact]
+    public void PvPBattleFromTheIslandIsWon()
+    {
+        string data = NewData();
+        string output = GameDriver.RunPlayer(ToIsland +
+            "tap " + Main + "sim_main_ui/m_pvp_button/m_pvp_button\nframes 60\n" +
+            "tap " + Sortie + "m_start_button\nframes 2100\n" +
+            "screen " + Main + "result_window\n" +
+            "tap " + Main + "result_window/m_next_button\nframes 400\n" +
+            "screen " + Main + "sim_main_ui/m_map_button", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/ReadyPvPBattle(defence_log_id=0", output);
+        Assert.Contains("game/StartPvPBattle(user_id=200001) -> 0", output);
+        Assert.Contains("game/EndPvPBattle(pvp_battle_id=1, is_success=1", output);
+        Assert.Contains("m_result_label \"WIN\"", output);
+        Assert.Contains("\nm_map_button *", output);
+        JsonNode pvp = ServerState(data)["PvP"];
+        Assert.Equal(1020, (int)pvp["RankPoint"]);
+        Assert.Equal(1, (int)pvp["AttackLogs"][0]["is_succeed"]);
     }
 
     static JsonNode ServerState(string data)
