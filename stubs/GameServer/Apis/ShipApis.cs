@@ -55,7 +55,8 @@ static class ShipApis
         call.Changes(UserSection.Ships | UserSection.ShipObjs | UserSection.Param);
     }
 
-    /// <summary>Upgrades to the next level for its gold and drawings (items 17/ship_id); answers the ship at its new level.</summary>
+    /// <summary>Upgrades to the next level for its gold and drawings (items 17/ship_id); answers the ship at its new level
+    /// (the items are not sent back: the client takes the drawings off itself).</summary>
     static void UpgradeUserShip(ApiCall call)
     {
         World world = call.World;
@@ -75,10 +76,10 @@ static class ShipApis
         ship.level++;
         StartBuilding(world, ship, next.Int("time"));
         call.Set("ships", new[] { world.Roster.ShipView(ship) });
-        call.Changes(UserSection.Ships | UserSection.Param | UserSection.Items);
+        call.Changes(UserSection.Ships | UserSection.Param);
     }
 
-    /// <summary>Stops an upgrade: the level goes back and half its gold comes back (as the client counts it).</summary>
+    /// <summary>Stops an upgrade: the level goes back (a new ship's to 0, not built) and half its gold comes back (as the client counts it).</summary>
     static void CancelUserShip(ApiCall call)
     {
         World world = call.World;
@@ -91,7 +92,7 @@ static class ShipApis
         world.Wallet.GainGold(building.Int("gold") / 2);
         ship.is_building = 0;
         ship.last_build_end_time = 0;
-        if (ship.level > 1)
+        if (ship.level > 0)
         {
             ship.level--;
         }

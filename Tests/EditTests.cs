@@ -1,0 +1,164 @@
+// The ship editing job on the home island, run from the start as a player does: a ship of the fleet is
+// picked (its info window shows what it carries) and dragged to a new place, the place is saved on the
+// server when the player leaves the island, and the island has the ship there the next time. Then the
+// rules the fleet keeps (no ship on the island, out of the fleet's area or on another ship; over the
+// placement limit a ship only comes out in place of one that may leave) and the building and upgrading
+// of ships (costs, drawings, timers, gems to finish, cancelling for half the gold).
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class EditTests
+{
+    const string Start = "frames 1500\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
+        "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
+        "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n";
+    const string Ship = "start/scene/sim/m_fleet_set_manager/SimShipScript(Clone)";
+    const string Panel = "start/ui/ui_root/ui_main/anc_center/FleetSetUI/m_parent_root/";
+    const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/";
+    const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
+    const string Info = "start/ui/ui_root/ui_dialog/anc_center/sim_ship_info_new(Clone)_full_window";
+    const string Messages = "start/ui/ui_root/ui_system/anc_top/instant_message";
+    // A tap on the sea away from the selected ship (on the gold ship moored off the island) lets it go.
+    const string Elsewhere = "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/null:null/landmark_5/_sim_gold_ship_01_(Clone)\nframes 10\n";
+    // Leaving the island (for the map) sends the fleet's moves.
+    const string Leave = "tap " + Menu + "m_map_button\nframes 60\n";
+    const string BuildList = "tap " + Menu + "m_build_button\nframes 30\n" +
+        "tap start/ui/ui_root/ui_main/anc_center/sim_main_ui_tab_menu/m_list/m_dynamic_scroll/cell_0/m_item_button\nframes 30\n";
+
+    [Fact]
+    public void MovedShipIsSavedAndKeptOnTheIsland()
+    {
+        string data = NewData();
+        string output = GameDriver.RunPlayer(Start + "tap " + Ship + "\nframes 10\nscreen start/ui/ui_root/ui_main/anc_center/FleetSetUI\n" +
+            "tap " + Panel + "m_set_01/m_info_button\nframes 30\nscreen " + Info + "\ntap " + Info + "/m_close_button\nframes 60\n" +
+            "drag " + Ship + " 0 64\nframes 10\n" + Elsewhere + Leave, data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_name \"Sloop\"", output);
+        Assert.Contains("m_info_button *", output);
+        Assert.Contains("m_obj_name \"Cannon\"", output);
+        Assert.Contains("game/MoveUserShip(user_ship_id=1001, pos_x=43, pos_y=8, placement_id=1) -> 0", output);
+        Assert.Equal("43,8", Place(data, 1001));
+
+        // Back on the island the ship is where it was left: dragged back by as much, it is at its first place.
+        output = GameDriver.RunPlayer(Start + "tap " + Ship + "\nframes 10\ndrag " + Ship + " 0 -64\nframes 10\n" + Elsewhere + Leave, data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/MoveUserShip(user_ship_id=1001, pos_x=35, pos_y=0, placement_id=1) -> 0", output);
+    }
+
+    // Onto the island, out of the fleet's area and onto another ship: each is refused and the ship goes
+    // back, nothing is sent. With the fleet at its placement limit a docked ship only comes out in place of
+    // one: not of a main ship, but of an escort, after the player confirms it.
+    [Fact]
+    public void PlacesAreRefusedAndTheFullFleetReplacesAShip()
+    {
+        string data = Prepared(state =>
+        {
+            AddShip(state, 1003, 3, 41, -6, 1);
+            AddShip(state, 1004, 2, 50, 15, 1);
+            AddShip(state, 1005, 2, 58, 15, 1);
+            AddShip(state, 1006, 2, 58, -8, 1);
+            AddShip(state, 1002, 3, 0, 0, 0);
+        });
+        string output = GameDriver.RunPlayer(Start + "tap " + Ship + "\nframes 10\n" +
+            "drag " + Ship + " -100 0\nframes 10\ndrag " + Ship + " 300 0\nframes 10\ndrag " + Ship + " 60 0\nframes 10\n" +
+            Elsewhere + "screen " + Messages + "\n" + Leave, data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Equal(3, Regex.Matches(output, "message \"").Count);
+        Assert.DoesNotContain("game/MoveUserShip(", output);
+        Assert.Equal("35,0", Place(data, 1001));
+
+        output = GameDriver.RunPlayer(Start + BuildList + "tap " + Ship + "[2]\nframes 10\nscreen " + Messages + "\n" +
+            "tap " + Ship + "[1]\nframes 10\nscreen " + Dialogs + "ship_building_window\n" +
+            "tap " + Dialogs + "ship_building_window/m_button\nframes 90\n", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("message \"", output);
+        Assert.Equal(2, Regex.Matches(output, "m_name \"Brig\"").Count);
+        Assert.Matches("game/MoveUserShip\\(user_ship_id=1003_1002, .*, placement_id=0_1\\) -> 0", output);
+        JsonNode state = State(data);
+        Assert.Equal(0, (int)ShipOf(state, 1003)["placement_id"]);
+        Assert.Equal(1, (int)ShipOf(state, 1002)["placement_id"]);
+    }
+
+    // An upgrade costs gold and drawings and runs a timer that gems finish; without the drawings the next
+    // one is refused. A new ship from the dock is built where it is put, and cancelling gives half its gold
+    // back and leaves it unbuilt.
+    [Fact]
+    public void ShipsAreUpgradedAndBuiltForTheirCosts()
+    {
+        string data = Prepared(state => AddShip(state, 1002, 2, 0, 0, 0, 0));
+        string upgrade = "tap " + Ship + "\nframes 10\ntap " + Panel + "m_set_01/m_upgrade_button\nframes 30\n" +
+            "screen " + Dialogs + "sim_ship_level_up_window_2\ntap " + Dialogs + "sim_ship_level_up_window_2/m_upgrade_button\nframes 90\n";
+        string output = GameDriver.RunPlayer(Start + upgrade +
+            "tap " + Ship + "\nframes 10\ntap " + Panel + "m_set_02/m_complete_button\nframes 30\n" +
+            "tap " + Dialogs + "dialog_/m_buttons/confirm\nframes 90\n" + upgrade +
+            BuildList + "tap " + Panel + "m_set_01/m_upgrade_button\nframes 90\n" +
+            "tap " + Ship + "[1]\nframes 10\ntap " + Panel + "m_set_02/m_build_cancel_button\nframes 30\n" +
+            "tap " + Dialogs + "dialog_/m_buttons/yes_no_accept\nframes 60\n", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_level_after \"Lv.2\"", output);
+        Assert.Contains("m_level_after \"Lv.3\"", output);
+        Assert.Contains("0/2[-]\"", output);
+        Assert.Single(Regex.Matches(output, "game/UpgradeUserShip\\(user_ship_id=1001"));
+        Assert.Contains("game/ImmediateBuildUserShip(user_ship_id=1001, cp=1", output);
+        Assert.Contains("game/UpgradeUserShip(user_ship_id=1002, pos_x=45, pos_y=0, placement_id=1) -> 0", output);
+        Assert.Contains("game/CancelUserShip(user_ship_id=1002", output);
+        JsonNode state = State(data);
+        Assert.Equal(2, (int)ShipOf(state, 1001)["level"]);
+        Assert.Equal(0, (int)ShipOf(state, 1001)["is_building"]);
+        Assert.Equal(0, (int)ShipOf(state, 1002)["level"]);
+        Assert.Equal(5000 - 500 - 800 + 400, (int)state["Param"]["gold"]);
+        Assert.Equal(99, (int)state["Cp"]["cp_total"]);
+    }
+
+    static string NewData()
+    {
+        return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+    }
+
+    // A player's data after a first start, with the server's state changed as given.
+    static string Prepared(System.Action<JsonNode> change)
+    {
+        string data = NewData();
+        GameDriver.RunPlayer(Start, data);
+        JsonNode state = State(data);
+        change(state);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
+        return data;
+    }
+
+    static void AddShip(JsonNode state, long key, int shipId, int x, int z, int placement, int level = 1)
+    {
+        JsonNode ship = ShipOf(state, 1001).DeepClone();
+        ship["key"] = key;
+        ship["ship_id"] = shipId;
+        ship["pos_x"] = x;
+        ship["pos_y"] = z;
+        ship["placement_id"] = placement;
+        ship["level"] = level;
+        state["Ships"].AsArray().Add(ship);
+    }
+
+    static JsonNode State(string data)
+    {
+        return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
+    }
+
+    static JsonNode ShipOf(JsonNode state, long key)
+    {
+        return state["Ships"].AsArray().First(s => (long)s["key"] == key);
+    }
+
+    static string Place(string data, long key)
+    {
+        JsonNode ship = ShipOf(State(data), key);
+        return ship["pos_x"] + "," + ship["pos_y"];
+    }
+}
