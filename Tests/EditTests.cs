@@ -65,7 +65,7 @@ public class EditTests
             AddShip(state, 1002, 3, 0, 0, 0);
         });
         string output = GameDriver.RunPlayer(Start + "tap " + Ship + "\nframes 10\n" +
-            "drag " + Ship + " -100 0\nframes 10\ndrag " + Ship + " 300 0\nframes 10\ndrag " + Ship + " 60 0\nframes 10\n" +
+            "drag " + Ship + " -100 0\nframes 5\ndrag " + Ship + " 300 0\nframes 5\ndrag " + Ship + " 60 0\nframes 5\n" +
             Elsewhere + "screen " + Messages + "\n" + Leave, data);
 
         Assert.DoesNotContain("[Exception]", output);
