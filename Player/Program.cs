@@ -1,6 +1,8 @@
 // The start: runs the game on the engine stand-in and does the device's part, with the game server's
 // stand-in on this machine. It holds no game logic.
-//   dotnet run --project Player [-- --data DIR] [--fresh] [--new-account] [--server URL] [--scene NAME] [--frames N]
+//   dotnet run --project Player [-- --data DIR] [--fresh] [--new-account] [--server URL] [--scene NAME] [--frames N] [--editor]
+//   --editor plays the Unity editor's part (Application.isEditor) for the makers' tools; with it the command
+//            "scene <name>" opens a scene while the game runs, as the editor does (Application.LoadLevel)
 // Commands on standard input, one a line:
 //   tap <path>               a tap on an active object ("screen" shows the paths; "*" marks tappable ones)
 //   drag <path> <dx> <dy>    a drag from an object by dx, dy screen pixels
@@ -42,6 +44,7 @@ static class Program
                 case "--server": serverUrl = args[++i]; break;
                 case "--scene": scene = args[++i]; break;
                 case "--frames": startFrames = int.Parse(args[++i]); break;
+                case "--editor": Application.isEditor = true; break;
                 default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
             }
         }
@@ -81,6 +84,7 @@ static class Program
                     case "frames": EngineHost.Frames(int.Parse(arg)); break;
                     case "tap": EngineHost.Tap(arg); break;
                     case "press": EngineHost.PressGUI(arg); break;
+                    case "scene" when Application.isEditor: Application.LoadLevel(arg); EngineHost.Frames(1); break;
                     case "key": EngineHost.Key(arg == "back" ? KeyCode.Escape : (KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
                     case "drag":
                         string[] d = arg.Split(' ');

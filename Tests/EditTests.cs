@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 public class EditTests
@@ -116,6 +117,76 @@ public class EditTests
         Assert.Equal(0, (int)ShipOf(state, 1002)["level"]);
         Assert.Equal(5000 - 500 - 800 + 400, (int)state["Param"]["gold"]);
         Assert.Equal(99, (int)state["Cp"]["cp_total"]);
+    }
+
+    // The formation editor, a makers' tool, opened in the editor while the game runs: it loads the formation
+    // table, the soldier teams from the server and the formation's ships with their fighting power; a ship
+    // put out on the sea from the placement list joins the formation (its power grows), and a save writes
+    // the formation under the project's folder.
+    [Fact]
+    public void FormationEditorOpensInTheEditorAndSavesUnderTheProject()
+    {
+        string saved = Path.Combine(GameDriver.ProjectRoot, "Temp", "EditFormation", "ship_formation_data.cs");
+        if (File.Exists(saved)) File.Delete(saved);
+        string output = GameDriver.RunPlayer("frames 1500\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
+            "scene edit\nframes 30\npress PRODUCT DATA\nframes 90\nscreen edit/m_edit_ui/m_main/m_current_formation\n" +
+            "tap edit/_other_rtsarea_ocean_01_01_(Clone)/surface\nframes 10\ntap edit/m_edit_ui/m_main/m_placement_list/m_grid/edit_placement_part(Clone)/m_button\nframes 10\n" +
+            "tap edit/m_edit_ui/m_main/m_save_button\nframes 10\nscreen edit/m_edit_ui\n",
+            null, "--editor");
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/GetFormationTeamList() -> 0", output);
+        Assert.Contains("m_txt \"coral_raiders\"", output);
+        Assert.Contains("m_power \"3400\"", output);
+        Assert.Contains("m_power \"5050\"", output);
+        Assert.Contains("m_message \"coral_raiders", output);
+        string source = File.ReadAllText(saved);
+        Assert.Contains("\"coral_raiders\"", source);
+        Assert.Matches("new BtlShipFormationOneData\\(\\s*1,\\s*2,\\s*8f,\\s*6f", source);
+        Assert.Matches("new BtlShipFormationOneData\\(\\s*1,\\s*3,", source);
+        Assert.Contains("VICTORY_CONDITION_TGT_TYPE.CHARA_ALL", source);
+    }
+
+    // A ship's grid as the grid editor saves it and the battle reads it: the cells' kinds and passing come
+    // back; a point finds its cell (none outside); the nearest cell and the neighbours leave out blocked ones.
+    [Fact]
+    public void ShipGridIsSavedReadAndFindsItsCells()
+    {
+        GameDriver.Start(GameDriver.TempProject(("Assets/Download/Data/Grid/.keep", "")));
+        Application.isEditor = true;
+        try
+        {
+            ShipGridData data = new ShipGridData();
+            data.CreateCell(3, 3, 2f);
+            ShipCell[] cells = (ShipCell[])data.GetCells();
+            for (int i = 0; i < cells.Length; i++) cells[i].m_pass_flg = i != 4 && i != 1;
+            cells[8].m_cell_type = ShipCellType.Ocean;
+            data.m_ship_id = 2;
+            GridDataManager.Clear();
+            GridDataManager.UpdateGridData(7, data);
+            GridDataManager.SaveGridData(7);
+            GridDataManager.Clear();
+
+            ShipGridData read = GridDataManager.GetGridData(7);
+            Assert.Equal(2, read.m_ship_id);
+            Assert.Equal(2f, read.m_cellSize);
+            ShipGrid grid = new ShipGrid(new GameObject("grid_base").transform, read);
+            Assert.False(grid.CanPassThrough(4));
+            Assert.True(grid.IsOcean(8));
+            Assert.True(grid.IsShip(0));
+
+            Assert.Equal(5, grid.GetCellIndex(new Vector3(5f, 0f, 3f)));
+            Assert.Equal(-1, grid.GetCellIndex(new Vector3(7f, 0f, 3f)));
+            Assert.Equal(5, grid.GetNearestCellIndex(new Vector3(2.2f, 0f, 2.2f)));
+            int[] around = new int[ShipGrid.NEIGHBOR_CELL_COUNT];
+            grid.GetPassNeighborCellIdx(ref around, 4);
+            Assert.Equal(new[] { 0, -1, 2, 3, 5, 6, 7, 8 }, around);
+        }
+        finally
+        {
+            Application.isEditor = false;
+            GridDataManager.Clear();
+        }
     }
 
     static string NewData()

@@ -55,6 +55,8 @@ public class TextWriter : IDisposable
 
 	public TextWriter(string path)
 	{
+		// A relative path is the project folder's, as the editor's working folder is.
+		if (!Path.IsPathRooted(path)) path = Path.Combine(UnityEngine.Application.projectPath, path);
 		string dir = Path.GetDirectoryName(path);
 		if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
 		m_writer = new StreamWriter(path);
