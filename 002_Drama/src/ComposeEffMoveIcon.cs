@@ -28,7 +28,7 @@ public class ComposeEffMoveIcon : MonoBehaviour
 		get
 		{
 			// The full effect ends after duration, which may run past the end of the icon's move.
-			return this.duration < this.time;
+			return this.duration <= this.time;
 		}
 	}
 

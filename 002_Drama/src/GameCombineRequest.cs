@@ -11,7 +11,7 @@ public class GameCombineRequest : ServerWebRequestFunctions
 
 	public int[] item_ids;
 
-	public int[] item_categories;
+	public int[] medal_item_ids;
 
 	public int is_tutorial;
 
@@ -20,7 +20,7 @@ public class GameCombineRequest : ServerWebRequestFunctions
 	/// <summary>
 	/// Private constructor; callers go through Create, which also wires the factory delegates.
 	/// </summary>
-	private GameCombineRequest(long user_hero_id, long[] material_user_hero_ids, int[] item_ids, int[] item_categories, int is_tutorial, int campaign_id)
+	private GameCombineRequest(long user_hero_id, long[] material_user_hero_ids, int[] item_ids, int[] medal_item_ids, int is_tutorial, int campaign_id)
 		: base()
 	{
 		base.ReqFactoryDelegate = new ServerWebRequestFunctions.ServerWebRequestFactoryDelegate(this.RequestFactory);
@@ -28,14 +28,14 @@ public class GameCombineRequest : ServerWebRequestFunctions
 		this.user_hero_id = user_hero_id;
 		this.material_user_hero_ids = material_user_hero_ids;
 		this.item_ids = item_ids;
-		this.item_categories = item_categories;
+		this.medal_item_ids = medal_item_ids;
 		this.is_tutorial = is_tutorial;
 		this.campaign_id = campaign_id;
 	}
 
-	public static GameCombineRequest Create(long user_hero_id, long[] material_user_hero_ids, int[] item_ids, int[] item_categories, int is_tutorial, int campaign_id)
+	public static GameCombineRequest Create(long user_hero_id, long[] material_user_hero_ids, int[] item_ids, int[] medal_item_ids, int is_tutorial, int campaign_id)
 	{
-		return new GameCombineRequest(user_hero_id, material_user_hero_ids, item_ids, item_categories, is_tutorial, campaign_id);
+		return new GameCombineRequest(user_hero_id, material_user_hero_ids, item_ids, medal_item_ids, is_tutorial, campaign_id);
 	}
 
 	public ServerWebRequest RequestFactory_Common(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs, string stBaseURL)
@@ -47,7 +47,7 @@ public class GameCombineRequest : ServerWebRequestFunctions
 		wwwform.AddField("user_hero_id", this.user_hero_id.ToString());
 		wwwform.AddField("material_user_hero_ids", string.Join("_", this.material_user_hero_ids));
 		wwwform.AddField("item_ids", string.Join("_", this.item_ids));
-		wwwform.AddField("item_categories", string.Join("_", this.item_categories));
+		wwwform.AddField("medal_item_ids", string.Join("_", this.medal_item_ids));
 		wwwform.AddField("is_tutorial", this.is_tutorial.ToString());
 		wwwform.AddField("campaign_id", this.campaign_id.ToString());
 

@@ -1,5 +1,5 @@
 // Stand-in for the game server's hero and crew APIs: composing (experience from material heroes and
-// training items, for gold), evolving, putting heroes on ships and crews on heroes, raising crews for food,
+// training items, for food), evolving, putting heroes on ships and crews on heroes, raising crews for food,
 // firing and selling, locking, the leader, and the hero stories (communication, encounter drama).
 using System;
 using System.Collections.Generic;
@@ -36,8 +36,9 @@ static class HeroApis
     /// <summary>
     /// Composes material heroes and training items into a hero, as the client's ComposeUtil counts it:
     /// each material hero gives (MATERIAL_BASIC_EXP + its exp * MATERIAL_TOTALEXP_COEFFICIENT) * its rarity's
-    /// material_coefficient, each training item its effect_val; the gold is that of GetTrainingTotalCost
-    /// (none in the tutorial). A material of the same person adds a crew slot. No great success here.
+    /// material_coefficient, each training item (item_ids, category 100) and crew-slot medal (medal_item_ids,
+    /// category 300) its effect_val; the food is that of GetTrainingTotalCost (none in the tutorial). A material
+    /// of the same person, and each medal, adds a crew slot. No great success here.
     /// </summary>
     static void Combine(ApiCall call)
     {
@@ -45,8 +46,6 @@ static class HeroApis
         ApiRequest request = call.Request;
         SvUserHeroData baseHero = world.Roster.Hero(request.Long("user_hero_id"));
         List<SvUserHeroData> materials = MaterialHeroes(call, baseHero, request.LongList("material_user_hero_ids"));
-        List<int> itemIds = request.IntList("item_ids");
-        List<int> itemCategories = request.IntList("item_categories");
 
         MasterData master = world.Master;
         float basicExp = master.Define("MATERIAL_BASIC_EXP", 100);
@@ -64,25 +63,25 @@ static class HeroApis
                 slots++;
             }
         }
-        for (int i = 0; i < itemIds.Count; i++)
+        List<(int category, int id)> items = request.IntList("item_ids").Select(id => (100, id))
+            .Concat(request.IntList("medal_item_ids").Select(id => (300, id))).ToList();
+        foreach ((int category, int id) in items)
         {
-            int category = i < itemCategories.Count ? itemCategories[i] : 0;
-            JsonNode training = category == 0
-                ? master.List("itemTrainingList").FirstOrDefault(t => t.Int("item_id") == itemIds[i])
-                : master.TrainingItem(category, itemIds[i]);
-            if (training == null)
-            {
-                throw ResCodes.Fail(ResCodes.BASE_DATA_NOT_EXIST, "no training item " + category + "/" + itemIds[i]);
-            }
-            world.Wallet.TakeItem(training.Int("item_category"), training.Int("item_id"), 1);
+            JsonNode training = master.TrainingItem(category, id)
+                ?? throw ResCodes.Fail(ResCodes.BASE_DATA_NOT_EXIST, "no training item " + category + "/" + id);
+            world.Wallet.TakeItem(category, id, 1);
             exp += training.Int("effect_val");
             costSum += MaterialCost(master, 1);
+            if (category == 300)
+            {
+                slots++;
+            }
         }
 
         if (request.Int("is_tutorial") == 0)
         {
             float costCoefficient = master.Define("BASIC_COST_COEFFICIENT", 0);
-            world.Wallet.SpendGold((int)(Math.Floor(costSum * (1 + baseHero.level * costCoefficient) / 10) * 10));
+            world.Wallet.SpendFood((int)(Math.Floor(costSum * (1 + baseHero.level * costCoefficient) / 10) * 10));
         }
         foreach (SvUserHeroData material in materials)
         {
@@ -124,7 +123,7 @@ static class HeroApis
         return materials;
     }
 
-    /// <summary>Evolves a hero at its level cap: one rarity up, back to level 1, for the rarity's gold and material count.</summary>
+    /// <summary>Evolves a hero at its level cap: one rarity up, back to level 1, for the rarity's food and material count.</summary>
     static void Evolve(ApiCall call)
     {
         World world = call.World;
@@ -151,7 +150,7 @@ static class HeroApis
                 world.Wallet.TakeItem(training.Int("item_category"), itemId, 1);
             }
         }
-        world.Wallet.SpendGold(rarity.Int("evolve_req_resource"));
+        world.Wallet.SpendFood(rarity.Int("evolve_req_resource"));
         foreach (SvUserHeroData material in materials)
         {
             world.Roster.RemoveHero(material);
@@ -230,7 +229,7 @@ static class HeroApis
         call.Changes(UserSection.Soldiers | UserSection.Ships);
     }
 
-    /// <summary>Sells heroes and the crews on them for their rarity's prices (unitSellingList).</summary>
+    /// <summary>Sells heroes (not locked, not the leader) and the crews on them for their rarity's prices (unitSellingList).</summary>
     static void SellUserHeroes(ApiCall call)
     {
         World world = call.World;
@@ -242,6 +241,10 @@ static class HeroApis
             if (hero.is_locked != 0)
             {
                 throw ResCodes.Fail(ResCodes.IS_LOCKED, "a locked hero cannot be sold");
+            }
+            if (hero.is_leader != 0)
+            {
+                throw ResCodes.Fail(ResCodes.PARAMETER, "the leader cannot be sold");
             }
             heroPrice += world.Master.UnitSelling(hero.rarity).Int("hero_price");
             foreach (SvUserCrewData crew in world.Roster.CrewsOf(hero.user_hero_id))
