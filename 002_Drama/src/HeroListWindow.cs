@@ -40,7 +40,7 @@ public class HeroListWindow : FullWindowBase
 		if (m_hero_info == null)
 		{
 			m_hero_info = HeroInfoContent.Create(m_info_root);
-			m_hero_info.Setup(m_user_hero_ids[0], true, false, true, null);
+			m_hero_info.Setup(m_user_hero_ids[0], true, true, true, null);
 			m_hero_info.SetArrowButton(OnClickHeroInfoArrow);
 		}
 		else

@@ -260,16 +260,22 @@ static class HeroApis
         call.Changes(UserSection.Soldiers | UserSection.Ships | UserSection.Param);
     }
 
-    /// <summary>Puts crews (user_crew_ids) on a hero, up to its slots; they leave the hero they were on.</summary>
+    /// <summary>
+    /// Sets a hero's crews to user_crew_ids (the whole list, as the crew setting sends it), up to its slots: the
+    /// crews listed leave the hero they were on, the hero's crews left out are dismissed (the client drops them).
+    /// </summary>
     static void PutUserCrews(ApiCall call)
     {
         World world = call.World;
         SvUserHeroData hero = world.Roster.Hero(call.Request.Long("user_hero_id"));
         List<SvUserCrewData> crews = call.Request.LongList("user_crew_ids").Distinct().Select(world.Roster.Crew).ToList();
-        int onHero = world.Roster.CrewsOf(hero.user_hero_id).Count(c => !crews.Contains(c));
-        if (hero.slot_num > 0 && onHero + crews.Count > hero.slot_num)
+        if (crews.Count > hero.slot_num)
         {
             throw ResCodes.Fail(ResCodes.CREW_LIMIT_OVER, "the hero has " + hero.slot_num + " crew slots");
+        }
+        foreach (SvUserCrewData left in world.Roster.CrewsOf(hero.user_hero_id).Where(c => !crews.Contains(c)).ToList())
+        {
+            call.State.Crews.Remove(left);
         }
         foreach (SvUserCrewData crew in crews)
         {
