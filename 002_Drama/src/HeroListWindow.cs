@@ -64,6 +64,17 @@ public class HeroListWindow : FullWindowBase
 		return heroes.ConvertAll(h => h.user_hero_id);
 	}
 
+	// The lock of the hero shown reaches the server before the list closes.
+	protected override void OnFullWindowCloseButton(GameObject go)
+	{
+		if (m_hero_info == null)
+		{
+			base.OnFullWindowCloseButton(go);
+			return;
+		}
+		m_hero_info.FavoriteHerorequest(() => base.OnFullWindowCloseButton(go));
+	}
+
 	private void OnClickHeroInfoArrow(bool right)
 	{
 		int i = m_user_hero_ids.IndexOf(m_hero_info.SelectedUserHeroID);

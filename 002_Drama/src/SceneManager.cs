@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Scenes are prefabs at Assets/Resources/Prefabs/Scenes/&lt;name&gt;, built as children of this object.
 /// ChangeScene leaves the current scene for the next one, one change at a time: fade out, refresh the
-/// user data if asked, destroy the current scene and unload its tables and content, load the next
+/// user data if asked, destroy the current scene with its interface group and unload its tables and content, load the next
 /// one's content and tables, build it, wait until it reports itself loaded, fade in. A scene changed
 /// to with "stack" remembers the one it left, for BackScene. LoadAdditive builds a scene beside the
 /// current one (the boot steps); those stay until removed.
@@ -213,6 +213,8 @@ public class SceneManager : SingletonBase<SceneManager>
 			s_current_object = null;
 			yield return null;
 		}
+		// The interface the scene made in its group goes with it.
+		UIManager.ClearGroup(leaving);
 		DataTableManager.Unload(leaving);
 		if (param.assetbundle)
 		{

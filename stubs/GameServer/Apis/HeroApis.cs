@@ -212,11 +212,15 @@ static class HeroApis
         call.Changes(UserSection.Soldiers | UserSection.Ships);
     }
 
-    /// <summary>Locks (is_locked 1) or unlocks a hero; without is_locked it turns the lock over.</summary>
+    /// <summary>Locks (is_locked 1) or unlocks heroes: user_hero_ids with their is_locked, "_"-joined, as the hero info sends them.</summary>
     static void LockFavoriteHero(ApiCall call)
     {
-        SvUserHeroData hero = call.World.Roster.Hero(call.Request.Long("user_hero_id"));
-        hero.is_locked = call.Request.Has("is_locked") ? call.Request.Int("is_locked") : 1 - hero.is_locked;
+        List<long> ids = call.Request.LongList("user_hero_ids");
+        List<int> locks = call.Request.IntList("is_locked");
+        for (int i = 0; i < ids.Count; i++)
+        {
+            call.World.Roster.Hero(ids[i]).is_locked = i < locks.Count ? locks[i] : 1;
+        }
         call.Changes(UserSection.Soldiers | UserSection.Ships);
     }
 
