@@ -66,7 +66,7 @@ public class ShopTests
         Assert.Contains("m_gem_label \"100\"", output);
         JsonNode state = ServerState(data);
         Assert.Equal(100, (int)state["Cp"]["cp_total"]);
-        Assert.Single(state["Heroes"].AsArray());
+        Assert.Equal(2, state["Heroes"].AsArray().Count); // the seed's two heroes, none granted
     }
 
     // The scout shop (from the gacha): a hero bought for gold leaves its poster empty; the reset takes its
