@@ -1,7 +1,9 @@
 // The heroes job, run from the start as a player does: the island's inn shows the player's heroes one at a
 // time; at the training camp a hero is trained with another as material, and the server keeps the new level
-// with the material gone. Then the rules it rests on: training needs the food, the leader and locked heroes
-// are not sold, a hero takes no more crews than its slots.
+// with the material gone; a hero at its level cap evolves; a hero is sold from its info; the item box uses a
+// potion. Then the rules they rest on: training needs the food, only a hero at its cap is an evolution base
+// and the warning can be declined, the leader and locked heroes are not sold, a hero takes no more crews
+// than its slots, a potion for a full gauge is not used.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -47,15 +49,30 @@ public class HeroesTests
     {
         string data = NewData();
         GameDriver.RunPlayer(Boot, data);
-        JsonNode state = ServerState(data);
-        state["Param"]["food"] = 50;
-        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
+        SetState(data, state => state["Param"]["food"] = 50);
 
         string output = GameDriver.RunPlayer("frames 900\n" + Train + "screen " + Dialogs + "dialog_*", data);
 
         Assert.Contains("textResource", output);
         Assert.DoesNotContain("game/Combine(", output);
         Assert.Equal(2, ServerState(data)["Heroes"].AsArray().Count);
+    }
+
+    // From the inn's hero info a hero is sold for gold once confirmed; the leader is refused.
+    [Fact]
+    public void AHeroIsSoldFromItsInfoButNotTheLeader()
+    {
+        string data = NewData();
+        string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_sell_button/m_sell_button\nframes 5\n" +
+            "screen start/ui/ui_root/ui_system/anc_top/instant_message\ntap " + Info + "m_arrow_right\nframes 10\n" +
+            "tap " + Info + "m_sell_button/m_sell_button\nframes 30\ntap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60", data);
+
+        Assert.Contains("message \"Hero Sell Cant Sell Is Leader\"", output);
+        Assert.Single(output.Split("game/SellUserHeroes(").Skip(1));
+        Assert.Contains("game/SellUserHeroes(user_hero_ids=2002) -> 0", output);
+        JsonNode state = ServerState(data);
+        Assert.Equal(2001, (long)Assert.Single(state["Heroes"].AsArray())["user_hero_id"]);
+        Assert.Equal(5100, (int)state["Param"]["gold"]);
     }
 
     // The leader cannot be sold; nor can a hero once locked, and the lock reaches the server when the list closes.
@@ -74,22 +91,94 @@ public class HeroesTests
         Assert.Equal(1, (int)hero["is_locked"]);
     }
 
-    // A hero with its slots full takes no further crew; a crew set in place of one of its own dismisses that one.
+    // A hero with its slots full takes no further crew; a crew set in place of one of its own dismisses that one;
+    // a crew released leaves the hero and stays with the player.
     [Fact]
-    public void CrewsAreSetUpToTheHerosSlots()
+    public void CrewsAreSetUpToTheHerosSlotsAndReleased()
     {
         const string Crews = Dialogs + "crew_setting(Clone)_full_window/m_bg_root/crew_setting(Clone)/";
         string data = NewData();
         string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_attachment/m_crew_slot/m_slot_button\nframes 60\n" +
             "tap " + Crews + "m_crew_part/m_crew_list/m_grid/crew_icon*\nframes 10\nscreen " + Crews + "m_crew_part\n" +
             "tap " + Crews + "m_hero_part/m_grid/crew_icon*\nframes 30\ntap " + Crews + "m_crew_part/m_set_button\nframes 30\ntap " + Crews + "m_confirm_dialog/m_ok_button\nframes 30\n" +
-            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60", data);
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60\n" +
+            "tap " + Crews + "m_hero_part/m_grid/crew_icon*\nframes 90\ntap " + Crews + "m_hero_part/m_release_button\nframes 30\n" +
+            "tap " + Crews + "m_confirm_dialog/m_ok_button\nframes 60", data);
 
         Assert.Contains("\n  m_set_button\n", output.Replace("\r", ""));
         Assert.Contains("game/PutUserCrews(user_hero_id=2001, user_crew_ids=3002_3003) -> 0", output);
+        Assert.Contains("game/ReleaseUserCrews(user_crew_ids=300", output);
         JsonArray crews = ServerState(data)["Crews"].AsArray();
-        Assert.Equal(new long[] { 3002, 3003 }, crews.Where(c => (long)c["user_hero_id"] == 2001).Select(c => (long)c["user_crew_id"]).OrderBy(x => x));
-        Assert.DoesNotContain(crews, c => (long)c["user_crew_id"] == 3001);
+        Assert.Single(crews, c => (long)c["user_hero_id"] == 2001);
+        Assert.Equal(new long[] { 3002, 3003 }, crews.Select(c => (long)c["user_crew_id"]).OrderBy(x => x));
+    }
+
+    // Evolution: below its level cap the leader is no base; at its cap it evolves with a hero of its rarity,
+    // once the warning is accepted (declined, nothing is sent).
+    [Fact]
+    public void AHeroAtItsCapEvolvesWithAMaterialOfItsRarity()
+    {
+        const string ToEvolution = "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_7/_sim_training_01_(Clone)\n" + Action +
+            "frames 200\ntap " + Main + "compose_main/m_initiation_button\nframes 60\ntap " + List + "cell_0/hero_icon*\nframes 30\n";
+        string data = NewData();
+        string output = GameDriver.RunPlayer(Boot + ToEvolution + "screen " + List, data);
+        Assert.Contains("m_unable_label \"Compose Cant Select Level\"", output);
+        Assert.DoesNotContain("m_select_single", output);
+
+        SetState(data, state =>
+        {
+            state["Heroes"][0]["level"] = 20;
+            state["Heroes"][1]["rarity"] = 2;
+            state["IngameTutorial"] = (long)state["IngameTutorial"] | (1L << 10) | (1L << 31); // the awakening and can-evolve tutorials seen
+        });
+        output = GameDriver.RunPlayer("frames 900\n" + ToEvolution + "tap " + List + "cell_1/hero_icon*\nframes 30\n" +
+            "tap " + Main + "compose_select/m_upgrade_listener\nframes 30\ntap " + Dialogs + "dialog_*/m_buttons/yes_no_deny\nframes 30\n" +
+            "tap " + Main + "compose_select/m_upgrade_listener\nframes 30\ntap " + Dialogs + "dialog_*/m_buttons/yes_no_accept\nframes 300\n" +
+            "screen " + Main + "compose_select/m_result", data);
+
+        Assert.Single(output.Split("game/Evolve(").Skip(1));
+        Assert.Contains("game/Evolve(user_hero_id=2001, material_user_hero_ids=2002, item_ids=) -> 0", output);
+        Assert.Contains("m_desc_1_txt \"Evolution Raised Levelcap 10\"", output);
+        JsonNode state = ServerState(data);
+        JsonNode hero = Assert.Single(state["Heroes"].AsArray());
+        Assert.Equal(3, (int)hero["rarity"]);
+        Assert.Equal(1, (int)hero["level"]);
+        Assert.Equal(3000, (int)state["Param"]["food"]);
+    }
+
+    // The item box: a stamina potion fills the stamina and one is gone; a PvP potion with the PvP cost full is
+    // refused without asking the server.
+    [Fact]
+    public void TheItemBoxUsesAPotionButNotForAFullGauge()
+    {
+        const string Cells = Dialogs + "item_box_list(Clone)_full_window/m_bg_root/item_box_list(Clone)/m_ui_grid/item_box_cell(Clone)";
+        const string Tab = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
+        string data = NewData();
+        GameDriver.RunPlayer(Boot, data);
+        SetState(data, state =>
+        {
+            state["Param"]["stamina"] = 5;
+            state["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 9, \"id\": 1, \"num\": 1, \"total_num\": 1}"));
+        });
+
+        string output = GameDriver.RunPlayer("frames 900\ntap " + Tab + "m_tab_button\nframes 30\ntap " + Tab + "m_item_box_button\nframes 60\n" +
+            "tap " + Cells + "[3]/m_button_node/m_button\nframes 5\nscreen start/ui/ui_root/ui_system/anc_top/instant_message\n" +
+            "tap " + Cells + "[2]/m_button_node/m_button\nframes 30\nscreen " + Dialogs + "item_box_list(Clone)_full_window/m_stamina_label", data);
+
+        Assert.Contains("message \"Item Box Warning Pvp Potion\"", output);
+        Assert.DoesNotContain("game/UseItem(category=9", output);
+        Assert.Contains("game/UseItem(category=8, id=1) -> 0", output);
+        Assert.Contains("m_stamina_label \"22\"", output);
+        JsonNode state = ServerState(data);
+        Assert.Equal(22, (int)state["Param"]["stamina"]);
+        Assert.Equal(1, (int)state["Items"].AsArray().First(i => (int)i["category"] == 9)["num"]);
+    }
+
+    static void SetState(string data, System.Action<JsonNode> change)
+    {
+        JsonNode state = ServerState(data);
+        change(state);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
     }
 
     static JsonNode ServerState(string data)
