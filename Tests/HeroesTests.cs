@@ -1,9 +1,10 @@
 // The heroes job, run from the start as a player does: the island's inn shows the player's heroes one at a
-// time; at the training camp a hero is trained with another as material, and the server keeps the new level
-// with the material gone; a hero at its level cap evolves; a hero is sold from its info; the item box uses a
-// potion. Then the rules they rest on: training needs the food, only a hero at its cap is an evolution base
-// and the warning can be declined, the leader and locked heroes are not sold, a hero takes no more crews
-// than its slots, a potion for a full gauge is not used.
+// time; at the training camp a hero is trained with another hero and an item as materials, and the server
+// keeps the new level with the materials gone; a hero at its level cap evolves; a hero is sold from its info;
+// crews are set and released; the item box uses a potion. Then the rules they rest on: training needs the
+// food, only a hero at its cap is an evolution base and the warning can be declined, the leader, defending
+// and locked heroes are not sold, a hero takes no more crews than its slots, a potion for a full gauge is
+// not used.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -20,13 +21,14 @@ public class HeroesTests
     const string HeroList = Dialogs + "sim_hero_info_new(Clone)_full_window/";
     const string Info = HeroList + "m_bg_root/sim_hero_info_new(Clone)/m_info_root/hero_info_content(Clone)/";
     const string List = Main + "compose_select/m_hero_list/m_dynamic_scroll/";
-    // At the camp: training, the leader (first hero in the list) as the base, the other hero as material, train.
+    // At the camp: training, the leader (first hero in the list) as the base, the other hero and a training manual
+    // (the item before the heroes) as materials, train.
     const string Train = "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_7/_sim_training_01_(Clone)\n" + Action +
         "frames 200\ntap " + Main + "compose_main/m_training_button\nframes 60\ntap " + List + "cell_1/hero_icon*\nframes 30\n" +
-        "tap " + List + "cell_2/hero_icon*\nframes 30\ntap " + Main + "compose_select/m_upgrade_listener\nframes 300\n";
+        "tap " + List + "cell_2/hero_icon*\nframes 30\ntap " + List + "cell_0/item_icon*\nframes 30\ntap " + Main + "compose_select/m_upgrade_listener\nframes 300\n";
 
     [Fact]
-    public void InnShowsTheHeroesAndTrainingLevelsAHeroWithAMaterial()
+    public void InnShowsTheHeroesAndTrainingLevelsAHeroWithTwoMaterials()
     {
         string data = NewData();
         string output = GameDriver.RunPlayer(Boot + Inn + "screen " + Info + "m_status\ntap " + HeroList + "m_close_button\nframes 60\n" +
@@ -34,13 +36,13 @@ public class HeroesTests
 
         Assert.Contains("m_name \"Grace\"", output);
         Assert.Contains("m_crew_num \"Hero Status Crew 2 2\"", output);
-        Assert.Contains("game/Combine(user_hero_id=2001, material_user_hero_ids=2002, item_ids=, medal_item_ids=, is_tutorial=0", output);
-        Assert.Contains("m_level_now \"Lv.2\"", output);
+        Assert.Contains("game/Combine(user_hero_id=2001, material_user_hero_ids=2002, item_ids=1, medal_item_ids=, is_tutorial=0", output);
+        Assert.Contains("m_level_now \"Lv.3\"", output);
         JsonNode state = ServerState(data);
         JsonArray heroes = state["Heroes"].AsArray();
         Assert.Single(heroes);
-        Assert.Equal(2, (int)heroes[0]["level"]);
-        Assert.Equal(4890, (int)state["Param"]["food"]);
+        Assert.Equal(3, (int)heroes[0]["level"]);
+        Assert.Equal(4770, (int)state["Param"]["food"]);
     }
 
     // Short of food, training offers to make up the food for gems and sends nothing.
@@ -75,16 +77,21 @@ public class HeroesTests
         Assert.Equal(5100, (int)state["Param"]["gold"]);
     }
 
-    // The leader cannot be sold; nor can a hero once locked, and the lock reaches the server when the list closes.
+    // A hero defending a ship is not sold, nor once locked (the lock is told first); the lock reaches the server
+    // when the list closes.
     [Fact]
-    public void LeaderAndLockedHeroesAreNotSold()
+    public void DefendingAndLockedHeroesAreNotSold()
     {
         string data = NewData();
-        string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_sell_button/m_sell_button\nframes 5\n" +
-            "tap " + Info + "m_arrow_right\nframes 10\ntap " + Info + "m_lock_button\nframes 10\n" +
-            "tap " + Info + "m_sell_button/m_sell_button\nframes 5\nscreen start/ui/ui_root/ui_system/anc_top/instant_message\n" +
-            "tap " + HeroList + "m_close_button\nframes 60", data);
+        GameDriver.RunPlayer(Boot, data);
+        SetState(data, state => state["Heroes"][1]["defense_user_ship_id"] = 1001);
+        string output = GameDriver.RunPlayer("frames 900\n" + Inn + "tap " + Info + "m_arrow_right\nframes 10\n" +
+            "tap " + Info + "m_sell_button/m_sell_button\nframes 5\nscreen start/ui/ui_root/ui_system/anc_top/instant_message\nframes 200\n" +
+            "tap " + Info + "m_lock_button\nframes 10\ntap " + Info + "m_sell_button/m_sell_button\nframes 5\n" +
+            "screen start/ui/ui_root/ui_system/anc_top/instant_message\ntap " + HeroList + "m_close_button\nframes 60", data);
 
+        Assert.Contains("message \"Hero Sell Cant Sell Is Defense\"", output);
+        Assert.Contains("message \"Hero Sell Cant Sell Is Locked\"", output);
         Assert.DoesNotContain("game/SellUserHeroes(", output);
         Assert.Contains("game/LockFavoriteHero(", output);
         JsonNode hero = ServerState(data)["Heroes"].AsArray().First(h => (long)h["user_hero_id"] == 2002);
