@@ -1,6 +1,8 @@
 // The start: runs the game on the engine stand-in and does the device's part, with the game server's
 // stand-in on this machine. It holds no game logic.
 //   dotnet run --project Player [-- --data DIR] [--fresh] [--new-account] [--server URL] [--scene NAME] [--frames N]
+//   dotnet run --project Player -- --tests NAME    runs the integration test scene Assets/Scenes/IntegrationTests/NAME
+//                                                  until its TestRunner is done; the exit code is 1 if a test failed
 // Commands on standard input, one a line:
 //   tap <path>               a tap on an active object ("screen" shows the paths; "*" marks tappable ones)
 //   drag <path> <dx> <dy>    a drag from an object by dx, dy screen pixels
@@ -32,6 +34,7 @@ static class Program
         int startFrames = 30;
         bool fresh = false;
         bool newAccount = false;
+        bool tests = false;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -42,6 +45,8 @@ static class Program
                 case "--server": serverUrl = args[++i]; break;
                 case "--scene": scene = args[++i]; break;
                 case "--frames": startFrames = int.Parse(args[++i]); break;
+                // Tests read project files by relative paths, as in the editor, whose folder is the project's.
+                case "--tests": scene = "IntegrationTests/" + args[++i]; tests = true; Directory.SetCurrentDirectory(root); break;
                 default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
             }
         }
@@ -62,6 +67,15 @@ static class Program
 
         EngineHost.LoadScene(scene);
         EngineHost.Frames(startFrames);
+        if (tests)
+        {
+            // The runner logs each test's outcome ("TestRunner: PASS|FAIL|TIMEOUT ...") and the totals.
+            UnityTest.TestRunner runner = UnityEngine.Object.FindObjectOfType<UnityTest.TestRunner>();
+            if (runner == null) { Console.WriteLine("no TestRunner in " + scene); server?.Stop(); return 2; }
+            while (!runner.isFinished && !EngineHost.QuitRequested) EngineHost.Frames(30);
+            server?.Stop();
+            return runner.failed + runner.timedOut > 0 ? 1 : 0;
+        }
         Console.WriteLine("ready (frame " + UnityEngine.Time.frameCount + ")");
 
         string line;
