@@ -1,0 +1,95 @@
+// The debug job: the IMGUI debug overlay on the resident root and its pages, from the start; an
+// in-game integration test scene run by its TestRunner through Player's --tests; the rules of the
+// test helpers the game's code holds.
+using System;
+using UnityEngine;
+using UnityTest;
+using Xunit;
+
+public class DebugTests
+{
+    // The screen's IMGUI part after each "screen" command of a run.
+    static string[] Screens(string output)
+    {
+        string[] parts = output.Split("> screen");
+        return parts[1..];
+    }
+
+    [Fact]
+    public void OverlayOpensEachPageAndGoesBack()
+    {
+        string output = GameDriver.RunPlayer(string.Join("\n",
+            "frames 30", "press DEBUG", "frames 1", "screen start/debug",
+            "press Battle", "frames 1", "press OCEAN : None", "frames 1", "screen start/debug", "press Back",
+            "press LOG View", "frames 1", "screen start/debug", "press Back",
+            "press A/B Test", "frames 1", "screen start/debug", "press Back",
+            "press Close", "frames 1", "screen start/debug"));
+
+        Assert.DoesNotContain("[Exception]", output);
+        string[] s = Screens(output);
+        Assert.Equal(5, s.Length);
+        Assert.Contains("button Battle", s[0]);
+        Assert.Contains("button LOG View", s[0]);
+        Assert.Contains("button A/B Test", s[0]);
+        // A press of the ocean button moves to the next ocean.
+        Assert.Contains("button OCEAN : 01_01", s[1]);
+        Assert.Contains("button Back", s[1]);
+        Assert.Contains("------- Log[ Log ] -------", s[2]);
+        Assert.Contains("Debug A/B Group - NO GROUP", s[3]);
+        Assert.Contains("button DEBUG", s[4]);
+        Assert.DoesNotContain("button Battle", s[4]);
+    }
+
+    // The ship upgrade scene: each test logs in with a debug account of its own, but the first
+    // commit's boot accepts renewed terms by itself and never opens the terms dialog the test
+    // accessor waits for, so those fail; the tests that wait for the accessor's ready flag time out;
+    // the one that checks nothing passes.
+    [Fact]
+    public void RunnerRunsATestSceneAndReportsEachTest()
+    {
+        string output = GameDriver.RunPlayer("", null, "--tests", "ShipUpgrade");
+
+        Assert.Contains("[server] dbg/DbgRegistAccount(", output);
+        Assert.Contains("TestRunner: PASS ShipObjUpgradeImmediateTest", output);
+        Assert.Contains("TestRunner: FAIL ShipObjUpgradeTest: 利用規約同意ウィンドウを確認できませんでした.", output);
+        Assert.Contains("TestRunner: TIMEOUT ShipUpgradeTest after 600.0 s", output);
+        Assert.Contains("TestRunner: done: 6 tests, 1 passed, 2 failed, 3 timed out", output);
+        Assert.DoesNotContain("10.25.161.24", output);
+    }
+
+    // TestNetWorkAccessor.ExtendTime and TestWaitForSeconds give the running test more time for its
+    // server calls; with no test running they change nothing. The debug menus lay out on a 960x640
+    // base screen scaled by the smaller ratio, and DebugManager's grid cells divide the real screen.
+    [Fact]
+    public void HelpersExtendTheRunningTestAndLayOutOnTheScreen()
+    {
+        GameDriver.Start();
+        GameObject runner = new GameObject("tests");
+        GameObject test = new GameObject("t");
+        test.transform.parent = runner.transform;
+        TestComponent component = test.AddComponent<TestComponent>();
+        component.timeout = 5f;
+        runner.AddComponent<TestRunner>();
+        EngineHost.Frames(2);
+
+        TestNetWorkAccessor.ExtendTime(2f);
+        TestNetWorkAccessor.TestWaitForSeconds(3f);
+        Assert.Equal(10f, component.timeout);
+        UnityEngine.Object.DestroyImmediate(runner);
+        TestNetWorkAccessor.ExtendTime(2f);
+        Assert.Equal(10f, component.timeout);
+
+        DebugManager manager = new GameObject("debug").AddComponent<DebugManager>();
+        Assert.Equal(new Rect(284, 160, 284, 80), manager.GetRectBasedOnScreenSize(4, 1, 8, 2));
+        Assert.Equal(new Rect(50, 50, 120, 60), manager.GetRect(50, 50, 120, 60));
+        Screen.SetResolution(1920, 1440, true);
+        try
+        {
+            Assert.Equal(new Rect(100, 100, 240, 120), manager.GetRect(50, 50, 120, 60));
+        }
+        finally
+        {
+            Screen.SetResolution(1136, 640, true);
+        }
+    }
+}
