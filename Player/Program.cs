@@ -1,6 +1,6 @@
 // The start: runs the game on the engine stand-in and does the device's part, with the game server's
 // stand-in on this machine. It holds no game logic.
-//   dotnet run --project Player [-- --data DIR] [--fresh] [--new-account] [--server URL] [--scene NAME] [--frames N]
+//   dotnet run --project Player [-- --data DIR] [--fresh] [--new-account] [--server URL] [--port N] [--scene NAME] [--frames N]
 //   dotnet run --project Player -- --tests NAME    runs the integration test scene Assets/Scenes/IntegrationTests/NAME
 //                                                  until its TestRunner is done; the exit code is 1 if a test failed
 // Commands on standard input, one a line:
@@ -35,6 +35,7 @@ static class Program
         bool fresh = false;
         bool newAccount = false;
         bool tests = false;
+        int port = 0;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -43,6 +44,8 @@ static class Program
                 case "--fresh": fresh = true; break;
                 case "--new-account": newAccount = true; break;
                 case "--server": serverUrl = args[++i]; break;
+                // The stand-in's port (any free one if not given); 8080 is the debug scene picker's "localhost".
+                case "--port": port = int.Parse(args[++i]); break;
                 case "--scene": scene = args[++i]; break;
                 case "--frames": startFrames = int.Parse(args[++i]); break;
                 // Tests read project files by relative paths, as in the editor, whose folder is the project's.
@@ -60,7 +63,7 @@ static class Program
         if (serverUrl == null)
         {
             server = new GameServer.Server(new GameServer.ServerOptions { NewAccount = newAccount, StateFile = Path.Combine(data, "server_state.json") });
-            server.Start(0, root);
+            server.Start(port, root);
             serverUrl = server.RootUrl;
         }
         PlayerPrefs.SetString("server_url_pref", serverUrl);

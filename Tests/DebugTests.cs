@@ -40,6 +40,20 @@ public class DebugTests
         Assert.DoesNotContain("button Battle", s[4]);
     }
 
+    // A debug build's start: the scene picker offers its servers (dev-local is the saved server, the
+    // stand-in here) and Start boots the game, which registers and logs in there.
+    [Fact]
+    public void DebugStartPicksTheServerAndBoots()
+    {
+        string output = GameDriver.RunPlayer("frames 30\nscreen start_debug/scene\npress dev-local\npress Start\nframes 900", null, "--scene", "start_debug");
+
+        Assert.Contains("grid localhost", output);
+        Assert.Contains("button clear_account", output);
+        int start = output.IndexOf("> press Start");
+        Assert.True(start > 0 && output.IndexOf("game/RegistAccount(") > start, output);
+        Assert.Contains("game/Login(account_id=acc", output);
+    }
+
     // The ship upgrade scene: each test logs in with a debug account of its own, but the first
     // commit's boot accepts renewed terms by itself and never opens the terms dialog the test
     // accessor waits for, so those fail; the tests that wait for the accessor's ready flag time out;
