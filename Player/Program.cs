@@ -67,6 +67,9 @@ static class Program
             serverUrl = server.RootUrl;
         }
         PlayerPrefs.SetString("server_url_pref", serverUrl);
+        // Read now, as the game's server setting: the test accessors take their server from it even
+        // after a test has cleared the saved preferences.
+        NetworkContext.rootURL = serverUrl;
 
         EngineHost.LoadScene(scene);
         EngineHost.Frames(startFrames);

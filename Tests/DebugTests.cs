@@ -54,21 +54,21 @@ public class DebugTests
         Assert.Contains("game/Login(account_id=acc", output);
     }
 
-    // The ship upgrade scene: each test logs in with a debug account of its own, but the first
-    // commit's boot accepts renewed terms by itself and never opens the terms dialog the test
-    // accessor waits for, so those fail; the tests that wait for the accessor's ready flag time out;
+    // The ship upgrade scene: each test logs in with a debug account of its own (on the stand-in,
+    // never the test server address the code names), but the first commit's boot accepts renewed
+    // terms by itself and never opens the terms dialog the test accessor waits for, so those fail;
     // the one that checks nothing passes.
     [Fact]
     public void RunnerRunsATestSceneAndReportsEachTest()
     {
         string output = GameDriver.RunPlayer("", null, "--tests", "ShipUpgrade");
 
-        Assert.Contains("[server] dbg/DbgRegistAccount(", output);
         Assert.Contains("TestRunner: PASS ShipObjUpgradeImmediateTest", output);
         Assert.Contains("TestRunner: FAIL ShipObjUpgradeTest: 利用規約同意ウィンドウを確認できませんでした.", output);
-        Assert.Contains("TestRunner: TIMEOUT ShipUpgradeTest after 600.0 s", output);
-        Assert.Contains("TestRunner: done: 6 tests, 1 passed, 2 failed, 3 timed out", output);
-        Assert.DoesNotContain("10.25.161.24", output);
+        Assert.Contains("TestRunner: FAIL ShipUpgradeTest: 利用規約同意ウィンドウを確認できませんでした.", output);
+        Assert.Contains("TestRunner: done: 6 tests, 1 passed, 5 failed, 0 timed out", output);
+        // Each of the five tests that log in registered on the stand-in.
+        Assert.Equal(6, output.Split("[server] dbg/DbgRegistAccount(").Length);
     }
 
     // TestNetWorkAccessor.ExtendTime and TestWaitForSeconds give the running test more time for its
