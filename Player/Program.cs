@@ -1,8 +1,10 @@
 // The start: runs the game on the engine stand-in and does the device's part, with the game server's
 // stand-in on this machine. It holds no game logic.
-//   dotnet run --project Player [-- --data DIR] [--fresh] [--new-account] [--server URL] [--scene NAME] [--frames N] [--editor]
+//   dotnet run --project Player [-- --data DIR] [--fresh] [--new-account] [--server URL] [--port N] [--scene NAME] [--frames N] [--editor]
 //   --editor plays the Unity editor's part (Application.isEditor) for the makers' tools; with it the command
 //            "scene <name>" opens a scene while the game runs, as the editor does (Application.LoadLevel)
+//   dotnet run --project Player -- --tests NAME    runs the integration test scene Assets/Scenes/IntegrationTests/NAME
+//                                                  until its TestRunner is done; the exit code is 1 if a test failed
 // Commands on standard input, one a line:
 //   tap <path>               a tap on an active object ("screen" shows the paths; "*" marks tappable ones)
 //   drag <path> <dx> <dy>    a drag from an object by dx, dy screen pixels
@@ -34,6 +36,8 @@ static class Program
         int startFrames = 30;
         bool fresh = false;
         bool newAccount = false;
+        bool tests = false;
+        int port = 0;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -42,9 +46,13 @@ static class Program
                 case "--fresh": fresh = true; break;
                 case "--new-account": newAccount = true; break;
                 case "--server": serverUrl = args[++i]; break;
+                // The stand-in's port (any free one if not given); 8080 is the debug scene picker's "localhost".
+                case "--port": port = int.Parse(args[++i]); break;
                 case "--scene": scene = args[++i]; break;
                 case "--frames": startFrames = int.Parse(args[++i]); break;
                 case "--editor": Application.isEditor = true; break;
+                // Tests read project files by relative paths, as in the editor, whose folder is the project's.
+                case "--tests": scene = "IntegrationTests/" + args[++i]; tests = true; Directory.SetCurrentDirectory(root); break;
                 default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
             }
         }
@@ -58,13 +66,25 @@ static class Program
         if (serverUrl == null)
         {
             server = new GameServer.Server(new GameServer.ServerOptions { NewAccount = newAccount, StateFile = Path.Combine(data, "server_state.json") });
-            server.Start(0, root);
+            server.Start(port, root);
             serverUrl = server.RootUrl;
         }
         PlayerPrefs.SetString("server_url_pref", serverUrl);
+        // Read now, as the game's server setting: the test accessors take their server from it even
+        // after a test has cleared the saved preferences.
+        NetworkContext.rootURL = serverUrl;
 
         EngineHost.LoadScene(scene);
         EngineHost.Frames(startFrames);
+        if (tests)
+        {
+            // The runner logs each test's outcome ("TestRunner: PASS|FAIL|TIMEOUT ...") and the totals.
+            UnityTest.TestRunner runner = UnityEngine.Object.FindObjectOfType<UnityTest.TestRunner>();
+            if (runner == null) { Console.WriteLine("no TestRunner in " + scene); server?.Stop(); return 2; }
+            while (!runner.isFinished && !EngineHost.QuitRequested) EngineHost.Frames(30);
+            server?.Stop();
+            return runner.failed + runner.timedOut > 0 ? 1 : 0;
+        }
         Console.WriteLine("ready (frame " + UnityEngine.Time.frameCount + ")");
 
         string line;
