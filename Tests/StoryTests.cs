@@ -23,7 +23,7 @@ public class StoryTests
             "screen " + Drama + "select\ntap " + Drama + "select/m_selector/m_two_buttons/button_2/m_button_orig*\nframes 60\n" +
             "screen " + Drama + "m_scaling_node/m_left\n" + Tap + Tap + "frames 60", data, "--new-account");
 
-        Assert.Contains("TUTORIAL_DATA_TRANSFER_CONFIRM", output);
+        Assert.Contains("Do you have data to bring over from another device?", output);
         Assert.Contains("The southern isles, in the year of storms.", output);
         Assert.Contains("label \"Wait for them to come closer.\"", output);
         Assert.Contains("Steady... Let them come.", output);
