@@ -23,7 +23,7 @@ public class StoryTests
             "screen " + Drama + "select\ntap " + Drama + "select/m_selector/m_two_buttons/button_2/m_button_orig*\nframes 60\n" +
             "screen " + Drama + "m_scaling_node/m_left\n" + Tap + Tap + "frames 60", data, "--new-account");
 
-        Assert.Contains("TUTORIAL_DATA_TRANSFER_CONFIRM", output);
+        Assert.Contains("Do you have data to bring over from another device?", output);
         Assert.Contains("The southern isles, in the year of storms.", output);
         Assert.Contains("label \"Wait for them to come closer.\"", output);
         Assert.Contains("Steady... Let them come.", output);
@@ -49,7 +49,7 @@ public class StoryTests
         string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 600\nscreen " + Drama + "m_bottom_node\n" +
             Tap + "screen " + Drama + "m_bottom_node\nscreen start/ui/ui_root/ui_main/anc_center/tutorial_focus_circle", data, "--new-account");
 
-        Assert.DoesNotContain("TUTORIAL_DATA_TRANSFER_CONFIRM", output);
+        Assert.DoesNotContain("Do you have data to bring over from another device?", output);
         int welcome = output.IndexOf("Welcome home, Captain!");
         int build = output.IndexOf("Tap Build to build the ship you won.");
         Assert.True(welcome > 0 && build > welcome, output);
