@@ -84,6 +84,31 @@ public class StoryTests
         Assert.Contains("  sim\n", output);
     }
 
+    // A hero who joined with its encounter drama still to see wears an icon on the island; a tap plays the
+    // drama, and at its end the server records it seen and the icon is gone.
+    [Fact]
+    public void JoinedHerosEncounterDramaPlaysFromItsIconOnce()
+    {
+        const string Icons = "start/scene/sim/m_chara_manager/m_icon_balloon_parent";
+        string data = NewData();
+        JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
+        state["Unlocks"] = JsonNode.Parse("[{\"item_id\": 1001, \"item_category\": 6, \"param_0\": \"-1\"}]");
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
+        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 400\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
+            "screen " + Icons + "\ntap " + Icons + "/sim_unit_icon(Clone)\nframes 200\nscreen " + Drama + "m_scaling_node/m_left\n" +
+            Tap + "frames 30\nscreen " + Drama + "m_scaling_node/m_right\n" + Tap + "frames 60\nscreen " + Icons, data);
+
+        Assert.Contains("sim_unit_icon(Clone) *", output);
+        Assert.Contains("A new captain stands on your deck, eager to sail.", output);
+        Assert.Contains("Welcome aboard! The fleet is stronger for it.", output);
+        Assert.Contains("game/OpenDramaEncount(hero_id=1001) -> 0", output);
+        Assert.DoesNotContain("sim_unit_icon", output.Substring(output.LastIndexOf("> screen " + Icons)));
+        Assert.Equal("0", (string)ServerState(data)["Unlocks"][0]["param_0"]);
+    }
+
     // Rows tagged with a choice run only when it was chosen; skip runs through to a choice the player must
     // make and waits there, and a skip past the last choice ends the drama.
     [Fact]

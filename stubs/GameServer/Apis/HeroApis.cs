@@ -30,7 +30,7 @@ static class HeroApis
         router.Add("game/FireUserCrews", FireUserCrews);
         router.Add("game/SellUserCrews", SellUserCrews);
         router.Add("game/OpenUnitCommunication", OpenUnitCommunication);
-        router.Add("game/OpenDramaEncount", call => { });
+        router.Add("game/OpenDramaEncount", OpenDramaEncount);
     }
 
     /// <summary>
@@ -337,6 +337,20 @@ static class HeroApis
         world.Wallet.GainGold(price);
         call.Set("total_price", price);
         call.Changes(UserSection.Soldiers | UserSection.Ships | UserSection.Param);
+    }
+
+    /// <summary>
+    /// A new hero's encounter drama was seen: its unlock (category 6, the hero; param_0 -1 while the drama
+    /// waits) goes to 0, so the island offers the drama no more and turns to the hero's awakening.
+    /// </summary>
+    static void OpenDramaEncount(ApiCall call)
+    {
+        int heroId = call.Request.Int("hero_id");
+        foreach (SvUnlockData unlock in call.State.Unlocks.Where(u => u.item_category == 6 && u.item_id == heroId && u.param_0 == "-1"))
+        {
+            unlock.param_0 = "0";
+        }
+        call.Changes(UserSection.Unlocks);
     }
 
     /// <summary>
