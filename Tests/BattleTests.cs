@@ -11,23 +11,27 @@ public class BattleTests
     const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
     const string Main = "start/ui/ui_root/ui_main/anc_center/";
     const string Ui = Main + "BattleUIRoot/";
-    const string Sortie = Dialogs + "sortie_select_window/";
+    const string SortieWindow = Dialogs + "sortie_select_window/";
 
     // Boot, download, the login bonus closed: the island.
     const string ToIsland = "frames 1500\ntap " + Dialogs + "dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
         "tap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
         "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n";
 
-    // Then the map, its first hub and quest, the sortie with the
-    // first helper: the battle scene loads and waits for the start button.
+    // Then the map, a hub and its quest, the sortie with the first helper: the battle scene loads,
+    // its start button starts the battle.
     const string ToBattle = ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
-        "tap " + Main + "map_ui/m_map_camera/hub_1_1/m_icon_button_object\nframes 20\n" +
+        "tap " + Main + "map_ui/m_map_camera/hub_1_1/m_icon_button_object\nframes 20\n" + Sortie;
+    const string Sortie =
         "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n" +
         "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00/m_detail_root/m_button_start\nframes 30\n" +
-        "tap " + Sortie + "m_start_button\nframes 30\n" +
-        "tap " + Sortie + "m_helper_root/m_helper_grid/helper_00\nframes 5\n" +
-        "tap " + Sortie + "m_start_button\nframes 300\n" +
+        "tap " + SortieWindow + "m_start_button\nframes 30\n" +
+        "tap " + SortieWindow + "m_helper_root/m_helper_grid/helper_00\nframes 5\n" +
+        "tap " + SortieWindow + "m_start_button\nframes 300\n" +
         "tap " + Ui + "m_start_btn\nframes 150\n";
+    // All heroes attack and the cannon fires: the battle is won.
+    const string Fight = "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 30\n" +
+        "tap " + Ui + "shipCommand/cannon_btn_0\nframes 1500\n";
 
     // Start, all heroes attack, the cannon fires: the enemy ship sinks, the result shows the win and
     // its score, the server records the quest cleared and offers the next; back on the map the hub
@@ -36,9 +40,7 @@ public class BattleTests
     public void QuestBattleIsWonAndTheMapShowsTheQuestCleared()
     {
         string data = NewData();
-        string output = GameDriver.RunPlayer(ToBattle +
-            "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 30\n" +
-            "tap " + Ui + "shipCommand/cannon_btn_0\nframes 1500\n" +
+        string output = GameDriver.RunPlayer(ToBattle + Fight +
             "screen " + Main + "result_window\n" +
             "tap " + Main + "result_window/m_next_button\nframes 100\n" +
             "screen start/ui/ui_root", data);
@@ -52,6 +54,39 @@ public class BattleTests
         JsonNode[] quests = state["Quests"].AsArray().ToArray();
         Assert.Equal(1, (int)quests.First(q => (int)q["quest_id"] == 101)["is_cleared"]);
         Assert.Equal(1, (int)quests.First(q => (int)q["quest_id"] == 102)["is_new"]);
+    }
+
+    // Winning an area's last story quest opens the next area: after the clear direction and the
+    // ship the quest gave, the map moves on to the new area with its first hub new; the server holds
+    // the area, its first quest and the ship. (The seed player, with the first area's other quests
+    // cleared and a stronger hero, its tutorials done.)
+    [Fact]
+    public void WinningAnAreasLastQuestOpensTheNextArea()
+    {
+        string data = NewData();
+        JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
+        seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_cleared\":1},{\"quest_id\":104,\"is_new\":1}]");
+        seed["Heroes"][0]["level"] = 30;
+        seed["IngameTutorial"] = 0x7FFFFFFFFFE;
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), seed.ToJsonString());
+        string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_1_4/m_icon_button_object\nframes 20\n" + Sortie + Fight +
+            "tap " + Main + "result_window/m_next_button\nframes 400\n" +
+            "tap " + Dialogs + "map_quest_clear_direction/m_tap_area\nframes 60\n" +
+            "screen " + Dialogs + "map_ship_got_window/m_ship_grid\n" +
+            "tap " + Dialogs + "map_ship_got_window/m_ok_button\nframes 100\n" +
+            "screen " + Main + "map_ui", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Contains("m_name \"Frigate\"", output);
+        Assert.Contains("m_area_title \"Ember Sea\"", output);
+        Assert.Matches("m_title \"Ember Port\"\\s+m_new_mark", output);
+        JsonNode state = ServerState(data);
+        Assert.Contains(2, state["Areas"].AsArray().Select(a => (int)a));
+        Assert.Equal(1, (int)state["Quests"].AsArray().First(q => (int)q["quest_id"] == 201)["is_new"]);
+        Assert.Contains(state["Ships"].AsArray(), s => (int)s["ship_id"] == 2);
     }
 
     // Giving up is a loss: the give-up dialog's yes ends the battle, the lost battle's dialog is
@@ -87,7 +122,7 @@ public class BattleTests
         string data = NewData();
         string output = GameDriver.RunPlayer(ToIsland +
             "tap " + Main + "sim_main_ui/m_pvp_button/m_pvp_button\nframes 60\n" +
-            "tap " + Sortie + "m_start_button\nframes 2100\n" +
+            "tap " + SortieWindow + "m_start_button\nframes 2100\n" +
             "screen " + Main + "result_window\n" +
             "tap " + Main + "result_window/m_next_button\nframes 400\n" +
             "screen " + Main + "sim_main_ui/m_map_button", data);
