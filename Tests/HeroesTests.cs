@@ -1,7 +1,7 @@
 // The heroes job, run from the start as a player does: the island's inn shows the player's heroes one at a
 // time; at the training camp a hero is trained with another hero and an item as materials, and the server
 // keeps the new level with the materials gone; a hero at its level cap evolves; a hero is sold from its info;
-// crews are set and released; the item box uses a potion. Then the rules they rest on: training needs the
+// crews are set and released; an awakening skill shows its quests; the item box uses a potion. Then the rules they rest on: training needs the
 // food, only a hero at its cap is an evolution base and the warning can be declined, the leader, defending
 // and locked heroes are not sold, a hero takes no more crews than its slots, a potion for a full gauge is
 // not used.
@@ -75,6 +75,17 @@ public class HeroesTests
         JsonNode state = ServerState(data);
         Assert.Equal(2001, (long)Assert.Single(state["Heroes"].AsArray())["user_hero_id"]);
         Assert.Equal(5100, (int)state["Param"]["gold"]);
+    }
+
+    // A skill that opens with awakening leads from the hero's info to its awakening quests.
+    [Fact]
+    public void AnAwakeningSkillShowsItsQuests()
+    {
+        string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_arrow_right\nframes 10\n" +
+            "tap " + Info + "m_attachment/m_skill_list/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
+            "screen " + Dialogs + "sim_hero_quest_window/m_quest_list_grid", NewData());
+
+        Assert.Contains("m_title \"Morgan's Reckoning\"", output);
     }
 
     // A hero defending a ship is not sold, nor once locked (the lock is told first); the lock reaches the server
