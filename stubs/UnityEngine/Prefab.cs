@@ -89,8 +89,17 @@ namespace UnityEngine
 
         // Fields a prefab line sets to null stay empty (no child is made for them).
         static readonly HashSet<(object, FieldInfo)> s_set_null = new HashSet<(object, FieldInfo)>();
+        static int s_depth;
 
+        // A prefab a line names is built within the one naming it: the set is cleared once the outer one is done.
         public static GameObject Build(string name, string text, string fileName)
+        {
+            s_depth++;
+            try { return BuildTree(name, text, fileName); }
+            finally { if (--s_depth == 0) s_set_null.Clear(); }
+        }
+
+        static GameObject BuildTree(string name, string text, string fileName)
         {
             GameObject root = new GameObject(name, true);
             List<string> assignments = new List<string>();
@@ -115,7 +124,6 @@ namespace UnityEngine
             }
             foreach (string a in assignments) Assign(root, a, fileName);
             Fill(root, new List<Type>());
-            s_set_null.Clear();
             return root;
         }
 

@@ -12,6 +12,8 @@ static class AccountApis
 {
     const string kRegion = "NA1";
     const int kMaxNameLength = 10;
+    /// <summary>Gold for each time another player borrowed the player's hero.</summary>
+    const int kGoldPerBorrow = 100;
 
     public static void Register(ApiRouter router, Server server)
     {
@@ -35,7 +37,8 @@ static class AccountApis
         call.Reply["servers"] = Json.ToNode(new[] { new { region_id = kRegion, root_url = server.RootUrl } });
     }
 
-    /// <summary>The other servers' addresses; update_url stays empty (a value there means "update the app").</summary>
+    /// <summary>The other servers' addresses; update_url stays empty unless the client's version is older than the
+    /// server takes (a value there means "update the app").</summary>
     static void GetUrl(ApiCall call, Server server)
     {
         call.Set("functions", UserApis.Functions());
@@ -51,7 +54,9 @@ static class AccountApis
         call.Set("picture_book_url", server.WebUrl + "picture_book");
         call.Set("invite_url", server.WebUrl + "invite");
         call.Set("contact_url", server.WebUrl + "contact");
-        call.Set("update_url", "");
+        string required = server.Options.RequiredClientVersion;
+        bool old = required != null && Version.Parse(call.Request.Str("version")) < Version.Parse(required);
+        call.Set("update_url", old ? server.WebUrl + "update" : "");
         call.Set("credit_url", server.WebUrl + "credit");
     }
 
@@ -80,10 +85,22 @@ static class AccountApis
         call.Set("borrowed_num", call.State.BorrowedNum);
         call.Set("kiyaku_consent", call.State.KiyakuConsent);
         call.Set("server_time", call.World.Now);
-        call.Set("item_reward_list", Array.Empty<SvItemData>());
+        call.Set("item_reward_list", HelpedRewards(call));
         // Empty: the analytics service is not started and the default A/B group is used.
         call.Set("ddna_app_key", "");
         call.State.BorrowedNum = 0;
+    }
+
+    /// <summary>The gold the player's hero earned while others borrowed it since the last login, paid now.</summary>
+    static SvItemData[] HelpedRewards(ApiCall call)
+    {
+        if (call.State.BorrowedNum <= 0)
+        {
+            return Array.Empty<SvItemData>();
+        }
+        int gold = kGoldPerBorrow * call.State.BorrowedNum;
+        call.World.Wallet.GainGold(gold);
+        return new[] { new SvItemData { category = 1, num = gold } };
     }
 
     static void ConcentToKiyaku(ApiCall call)
