@@ -189,6 +189,28 @@ public class SimTests
         Assert.Equal(1, (int)ServerState(data)["Heroes"][0]["hero_level_achieve"]);
     }
 
+    // A selected ship moves by a drag over the sea; a drag onto the island is refused (the ship goes
+    // back, with a message). The moves are sent as the island is left (here by the pub), at the new
+    // place.
+    [Fact]
+    public void ShipMovesOverTheSeaNotOntoTheIsland()
+    {
+        const string Ship = Island + "m_fleet_set_manager/SimShipScript(Clone)";
+        string data = NewData();
+        string output = GameDriver.RunPlayer(Boot + "tap " + Ship + "\nframes 10\n" +
+            "drag " + Ship + " 0 150\nframes 10\nscreen start/ui/ui_root/ui_system/anc_top\n" +
+            "drag " + Ship + " 60 0\nframes 10\ntap " + Island + Landmarks + "landmark_1/_sim_headquarters_01_(Clone)\nframes 10\n" +
+            "tap " + Island + "m_icon_manager/sim_icon(Clone)[0]\nframes 200", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("message \"Ship Placement Error Place Point\"", output);
+        Assert.Single(output.Split('\n'), l => l.Contains("game/MoveUserShip("));
+        Assert.Contains("game/MoveUserShip(user_ship_id=1001, pos_x=5, pos_y=-50, placement_id=1) -> 0", output);
+        JsonNode ship = ServerState(data)["Ships"][0];
+        Assert.Equal(5, (int)ship["pos_x"]);
+        Assert.Equal(-50, (int)ship["pos_y"]);
+    }
+
     // The client's record of the PvP season's end put in the past, as when a season has ended.
     static void SeasonEnded(string data)
     {
