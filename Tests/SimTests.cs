@@ -59,8 +59,9 @@ public class SimTests
     }
 
     // Landmark upgrades are paid in gold: short of it, the upgrade is not sent and the shortage dialog
-    // offers gems instead. A landmark being built is finished now for a gem a minute left (rounded
-    // up), which the server takes and records with the new level.
+    // offers gems instead. A cancelled upgrade gives back half its gold. A landmark being built is
+    // finished now for a gem a minute left (rounded up), which the server takes and records with the
+    // new level, and the level-up shows.
     [Fact]
     public void LandmarkUpgradeNeedsItsGoldAndFinishesForGems()
     {
@@ -70,6 +71,8 @@ public class SimTests
             JsonNode market = Landmark(state, 5011);
             market["is_building"] = 1;
             market["last_build_end_time"] = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 120000;
+            Landmark(state, 5003)["is_building"] = 1;
+            Landmark(state, 5003)["last_build_end_time"] = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 600000;
         });
         const string Buttons = "start/ui/ui_root/ui_main/anc_center/SimBuildingSetUI/m_button_obj/";
         string output = GameDriver.RunPlayer(Boot +
@@ -78,17 +81,23 @@ public class SimTests
             "tap " + Dialogs + "sim_landmark_upgrade_info_window/m_upgrade_button\nframes 30\n" +
             "screen " + Dialogs + "dialog_*/m_window\n" +
             "tap " + Dialogs + "dialog_*/m_window/close\nframes 30\n" +
+            "tap " + Island + Landmarks + "landmark_3/_sim_tavern_01_(Clone)\nframes 10\n" +
+            "tap " + Buttons + "m_upgrading_button/m_cancel_button\nframes 10\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60\n" +
             "tap " + Island + Landmarks + "landmark_11/_sim_market_01_(Clone)\nframes 10\n" +
             "tap " + Buttons + "m_upgrading_button/m_complete_button\nframes 10\n" +
             "screen " + Dialogs + "dialog_*/m_buttons\n" +
-            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60", data);
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 20\nscreen start/ui/ui_root/ui_main/landmark_levelup_anim(Clone)", data);
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("\"Not enough gold\"", output);
         Assert.DoesNotContain("game/UpgradeUserLandmark(", output);
+        Assert.Contains("game/CancelUserLandmark(user_landmark_id=5003) -> 0", output);
         Assert.Contains("game/ImmediateBuildUserLandmark(user_landmark_id=5011, cp=2) -> 0", output);
+        Assert.Contains("m_text \"Sim Upgrade Complete\"", output);
         JsonNode state = ServerState(data);
-        Assert.Equal(500, (int)state["Param"]["gold"]);
+        Assert.Equal(1000, (int)state["Param"]["gold"]);
+        Assert.Equal(0, (int)Landmark(state, 5003)["is_building"]);
         Assert.Equal(98, (int)state["Cp"]["cp_total"]);
         Assert.Equal(2, (int)Landmark(state, 5011)["level"]);
     }
