@@ -220,6 +220,35 @@ public class SimTests
         Assert.Equal(-50, (int)ship["pos_y"]);
     }
 
+    // A ship's upgrade from the island: its info lists its parts; the upgrade window shows the
+    // levels and costs, and the upgrade is paid in gold and starts building. Cancelled (in a later
+    // session), the building stops, the level goes back and half the gold comes back.
+    [Fact]
+    public void ShipUpgradesForGoldAndCancelGivesHalfBack()
+    {
+        const string Ship = "tap " + Island + "m_fleet_set_manager/SimShipScript(Clone)\nframes 10\n";
+        const string Set = "start/ui/ui_root/ui_main/anc_center/FleetSetUI/m_parent_root/";
+        string data = NewData();
+        string first = GameDriver.RunPlayer(Boot + Ship + "tap " + Set + "m_set_01/m_info_button\nframes 30\n" +
+            "screen " + Dialogs + "sim_ship_info_new(Clone)_full_window/m_bg_root\n" +
+            "tap " + Dialogs + "sim_ship_info_new(Clone)_full_window/m_close_button\nframes 30\n" + Ship + Ship +
+            "tap " + Set + "m_set_01/m_upgrade_button\nframes 30\nscreen " + Dialogs + "sim_ship_level_up_window_2\n" +
+            "tap " + Dialogs + "sim_ship_level_up_window_2/m_upgrade_button\nframes 60", data);
+        Assert.DoesNotContain("[Exception]", first);
+        Assert.Contains("m_obj_name \"Cannon\"", first);
+        Assert.Contains("m_level_after \"Lv.2\"", first);
+        Assert.Contains("game/UpgradeUserShip(user_ship_id=1001", first);
+        Assert.Equal(4500, (int)ServerState(data)["Param"]["gold"]);
+
+        string second = GameDriver.RunPlayer("frames 1500\n" + Ship + "tap " + Set + "m_set_02/m_build_cancel_button\nframes 30\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60", data);
+        Assert.Contains("game/CancelUserShip(user_ship_id=1001", second);
+        JsonNode state = ServerState(data);
+        Assert.Equal(4750, (int)state["Param"]["gold"]);
+        Assert.Equal(0, (int)state["Ships"][0]["is_building"]);
+        Assert.Equal(1, (int)state["Ships"][0]["level"]);
+    }
+
     // The client's record of the PvP season's end put in the past, as when a season has ended.
     static void SeasonEnded(string data)
     {
