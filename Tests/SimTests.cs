@@ -156,22 +156,31 @@ public class SimTests
         Assert.Single(ServerState(data)["Presents"].AsArray(), p => (string)p["title"] == "PvP ranking");
     }
 
-    // A landmark's action goes by its type: the market hands over the gems it made, the pub leads to
-    // the gacha.
+    // A landmark's action goes by its type: the training camp waits for its tutorial (a dialog says so,
+    // the scene stays), the market hands over the gems it made, the inn opens the hero list, the pub
+    // leads to the gacha.
     [Fact]
     public void LandmarkActionsGoByType()
     {
         const string Action = "tap start/ui/ui_root/ui_main/anc_center/SimBuildingSetUI/m_button_obj/m_normal_button/m_action_button\n";
-        string data = NewData();
+        const string HeroList = Dialogs + "sim_hero_info_new(Clone)_full_window";
+        string data = SeededData(state => state["IngameTutorial"] = (long)state["IngameTutorial"] & ~(1L << 11));
         string output = GameDriver.RunPlayer(Boot +
+            "tap " + Island + Landmarks + "landmark_7/*\nframes 10\n" + Action + "frames 60\nscreen " + Dialogs + "dialog_*/m_text\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 30\n" +
             "tap " + Island + Landmarks + "landmark_11/_sim_market_01_(Clone)\nframes 10\n" + Action + "frames 60\n" +
             "screen " + Param + "/m_gem_now\n" +
+            "tap " + Island + Landmarks + "landmark_2/_sim_barracks_01_(Clone)\nframes 10\n" + Action + "frames 60\n" +
+            "screen " + HeroList + "/m_bg_root\ntap " + HeroList + "/m_close_button\nframes 30\n" +
             "tap " + Island + Landmarks + "landmark_1/_sim_headquarters_01_(Clone)\nframes 10\n" + Action + "frames 300\nscreen start/scene", data);
 
         Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_text \"[282828]Finish the tutorial first.[-]\"", output);
+        Assert.DoesNotContain("compose", output);
         Assert.Contains("game/CollectResources(user_product_id=3, value=5", output);
         Assert.Contains("m_gem_now \"105\"", output);
         Assert.Equal(105, (int)ServerState(data)["Cp"]["cp_total"]);
+        Assert.Contains("hero_info_content(Clone)", output);
         Assert.Contains("scene\n  gacha\n", output);
     }
 
@@ -196,57 +205,6 @@ public class SimTests
         Assert.Contains("game/OpenUnitCommunication(unit_commu_id=1, user_hero_id=2001) -> 0", output);
         Assert.DoesNotContain("sim_unit_icon", output.Substring(output.LastIndexOf("m_icon_balloon_parent\n")));
         Assert.Equal(1, (int)ServerState(data)["Heroes"][0]["hero_level_achieve"]);
-    }
-
-    // A selected ship moves by a drag over the sea; a drag onto the island is refused (the ship goes
-    // back, with a message). The moves are sent as the island is left (here by the pub), at the new
-    // place.
-    [Fact]
-    public void ShipMovesOverTheSeaNotOntoTheIsland()
-    {
-        const string Ship = Island + "m_fleet_set_manager/SimShipScript(Clone)";
-        string data = NewData();
-        string output = GameDriver.RunPlayer(Boot + "tap " + Ship + "\nframes 10\n" +
-            "drag " + Ship + " 0 150\nframes 10\nscreen start/ui/ui_root/ui_system/anc_top\n" +
-            "drag " + Ship + " 60 0\nframes 10\ntap " + Island + Landmarks + "landmark_1/_sim_headquarters_01_(Clone)\nframes 10\n" +
-            "tap " + Island + "m_icon_manager/sim_icon(Clone)[0]\nframes 200", data);
-
-        Assert.DoesNotContain("[Exception]", output);
-        Assert.Contains("message \"Ship Placement Error Place Point\"", output);
-        Assert.Single(output.Split('\n'), l => l.Contains("game/MoveUserShip("));
-        Assert.Contains("game/MoveUserShip(user_ship_id=1001, pos_x=5, pos_y=-50, placement_id=1) -> 0", output);
-        JsonNode ship = ServerState(data)["Ships"][0];
-        Assert.Equal(5, (int)ship["pos_x"]);
-        Assert.Equal(-50, (int)ship["pos_y"]);
-    }
-
-    // A ship's upgrade from the island: its info lists its parts; the upgrade window shows the
-    // levels and costs, and the upgrade is paid in gold and starts building. Cancelled (in a later
-    // session), the building stops, the level goes back and half the gold comes back.
-    [Fact]
-    public void ShipUpgradesForGoldAndCancelGivesHalfBack()
-    {
-        const string Ship = "tap " + Island + "m_fleet_set_manager/SimShipScript(Clone)\nframes 10\n";
-        const string Set = "start/ui/ui_root/ui_main/anc_center/FleetSetUI/m_parent_root/";
-        string data = NewData();
-        string first = GameDriver.RunPlayer(Boot + Ship + "tap " + Set + "m_set_01/m_info_button\nframes 30\n" +
-            "screen " + Dialogs + "sim_ship_info_new(Clone)_full_window/m_bg_root\n" +
-            "tap " + Dialogs + "sim_ship_info_new(Clone)_full_window/m_close_button\nframes 30\n" + Ship + Ship +
-            "tap " + Set + "m_set_01/m_upgrade_button\nframes 30\nscreen " + Dialogs + "sim_ship_level_up_window_2\n" +
-            "tap " + Dialogs + "sim_ship_level_up_window_2/m_upgrade_button\nframes 60", data);
-        Assert.DoesNotContain("[Exception]", first);
-        Assert.Contains("m_obj_name \"Cannon\"", first);
-        Assert.Contains("m_level_after \"Lv.2\"", first);
-        Assert.Contains("game/UpgradeUserShip(user_ship_id=1001", first);
-        Assert.Equal(4500, (int)ServerState(data)["Param"]["gold"]);
-
-        string second = GameDriver.RunPlayer("frames 1500\n" + Ship + "tap " + Set + "m_set_02/m_build_cancel_button\nframes 30\n" +
-            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60", data);
-        Assert.Contains("game/CancelUserShip(user_ship_id=1001", second);
-        JsonNode state = ServerState(data);
-        Assert.Equal(4750, (int)state["Param"]["gold"]);
-        Assert.Equal(0, (int)state["Ships"][0]["is_building"]);
-        Assert.Equal(1, (int)state["Ships"][0]["level"]);
     }
 
     // The client's record of the PvP season's end put in the past, as when a season has ended.

@@ -40,7 +40,7 @@ public class HeroListWindow : FullWindowBase
 		if (m_hero_info == null)
 		{
 			m_hero_info = HeroInfoContent.Create(m_info_root);
-			m_hero_info.Setup(m_user_hero_ids[0], true, false, true, null);
+			m_hero_info.Setup(m_user_hero_ids[0], true, true, true, null);
 			m_hero_info.SetArrowButton(OnClickHeroInfoArrow);
 		}
 		else
@@ -62,6 +62,17 @@ public class HeroListWindow : FullWindowBase
 			return a.user_hero_id.CompareTo(b.user_hero_id);
 		});
 		return heroes.ConvertAll(h => h.user_hero_id);
+	}
+
+	// The lock of the hero shown reaches the server before the list closes.
+	protected override void OnFullWindowCloseButton(GameObject go)
+	{
+		if (m_hero_info == null)
+		{
+			base.OnFullWindowCloseButton(go);
+			return;
+		}
+		m_hero_info.FavoriteHerorequest(() => base.OnFullWindowCloseButton(go));
 	}
 
 	private void OnClickHeroInfoArrow(bool right)
