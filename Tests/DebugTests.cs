@@ -54,21 +54,23 @@ public class DebugTests
         Assert.Contains("game/Login(account_id=acc", output);
     }
 
-    // The ship upgrade scene: each test logs in with a debug account of its own (on the stand-in,
-    // never the test server address the code names), but the first commit's boot accepts renewed
-    // terms by itself and never opens the terms dialog the test accessor waits for, so those fail;
-    // the one that checks nothing passes.
+    // The ship upgrade scene, on a device that has the game's content (as in the editor, where it is
+    // local): each test logs in with a debug account (on the stand-in, never the test server address
+    // the code names), accepts the new account's terms and reaches the island; the upgrade test's
+    // request upgrades the player's ship on the server and passes.
     [Fact]
     public void RunnerRunsATestSceneAndReportsEachTest()
     {
-        string output = GameDriver.RunPlayer("", null, "--tests", "ShipUpgrade");
+        string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        GameDriver.RunPlayer("frames 1500\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\nframes 1500", data);
 
-        Assert.Contains("TestRunner: PASS ShipObjUpgradeImmediateTest", output);
-        Assert.Contains("TestRunner: FAIL ShipObjUpgradeTest: 利用規約同意ウィンドウを確認できませんでした.", output);
-        Assert.Contains("TestRunner: FAIL ShipUpgradeTest: 利用規約同意ウィンドウを確認できませんでした.", output);
-        Assert.Contains("TestRunner: done: 6 tests, 1 passed, 5 failed, 0 timed out", output);
-        // Each of the five tests that log in registered on the stand-in.
-        Assert.Equal(6, output.Split("[server] dbg/DbgRegistAccount(").Length);
+        string output = GameDriver.RunPlayer("", data, "--tests", "ShipUpgrade");
+
+        int regist = output.IndexOf("[server] dbg/DbgRegistAccount(");
+        Assert.True(regist >= 0 && output.IndexOf("[server] game/ConcentToKiyaku() -> 0") > regist, output);
+        Assert.Contains("[server] game/UpgradeUserShip(", output);
+        Assert.Contains("TestRunner: PASS ShipUpgradeTest", output);
+        Assert.Contains("TestRunner: done: 6 tests,", output);
     }
 
     // TestNetWorkAccessor.ExtendTime and TestWaitForSeconds give the running test more time for its

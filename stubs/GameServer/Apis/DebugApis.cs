@@ -57,7 +57,8 @@ static class DebugApis
         }
     }
 
-    /// <summary>Names the account (account_id or dbg_account_id; empty keeps the current one).</summary>
+    /// <summary>Names the account (account_id or dbg_account_id; empty keeps the current one), registered anew: its terms
+    /// consent is not given yet.</summary>
     static void DbgRegistAccount(ApiCall call)
     {
         string account = call.Request.Str(call.Request.First("account_id", "dbg_account_id"));
@@ -70,6 +71,8 @@ static class DebugApis
             call.State.AccountId = "acc" + call.State.UserId;
         }
         call.State.Uuid = call.Request.Str("uuid", call.State.Uuid);
+        // A newly registered account has not yet agreed to the terms.
+        call.State.KiyakuConsent = 0;
         call.Set("account_id", call.State.AccountId);
     }
 
