@@ -2,7 +2,8 @@
 // stand-in on this machine. It holds no game logic.
 //   dotnet run --project Player [-- --data DIR] [--fresh] [--new-account] [--server URL] [--scene NAME] [--frames N] [--editor]
 //   --editor plays the Unity editor's part (Application.isEditor) for the makers' tools; with it the command
-//            "scene <name>" opens a scene while the game runs, as the editor does (Application.LoadLevel)
+//            "scene <name>" opens a tool's scene while the game runs, as the editor's menu does (the game's
+//            scene change, in the form the tool itself returns to its scene)
 // Commands on standard input, one a line:
 //   tap <path>               a tap on an active object ("screen" shows the paths; "*" marks tappable ones)
 //   drag <path> <dx> <dy>    a drag from an object by dx, dy screen pixels
@@ -84,7 +85,7 @@ static class Program
                     case "frames": EngineHost.Frames(int.Parse(arg)); break;
                     case "tap": EngineHost.Tap(arg); break;
                     case "press": EngineHost.PressGUI(arg); break;
-                    case "scene" when Application.isEditor: Application.LoadLevel(arg); EngineHost.Frames(1); break;
+                    case "scene" when Application.isEditor: SceneManager.ChangeScene(arg, SceneManager.Type.Object, false, false, true, true, true, true); EngineHost.Frames(1); break;
                     case "key": EngineHost.Key(arg == "back" ? KeyCode.Escape : (KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
                     case "drag":
                         string[] d = arg.Split(' ');

@@ -128,11 +128,10 @@ public class EditTests
     {
         string saved = Path.Combine(GameDriver.ProjectRoot, "Temp", "EditFormation", "ship_formation_data.cs");
         if (File.Exists(saved)) File.Delete(saved);
-        string output = GameDriver.RunPlayer("frames 1500\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
-            "scene edit\nframes 30\npress PRODUCT DATA\nframes 90\nscreen edit/m_edit_ui/m_main/m_current_formation\n" +
-            "tap edit/_other_rtsarea_ocean_01_01_(Clone)/surface\nframes 10\ntap edit/m_edit_ui/m_main/m_placement_list/m_grid/edit_placement_part(Clone)/m_button\nframes 10\n" +
-            "tap edit/m_edit_ui/m_main/m_save_button\nframes 10\nscreen edit/m_edit_ui\n",
-            null, "--editor");
+        const string Edit = "start/scene/edit/";
+        string output = GameDriver.RunPlayer(Start + "scene edit\nframes 60\npress PRODUCT DATA\nframes 90\nscreen " + Edit + "m_edit_ui/m_main/m_current_formation\n" +
+            "tap " + Edit + "_other_rtsarea_ocean_01_01_(Clone)/surface\nframes 10\ntap " + Edit + "m_edit_ui/m_main/m_placement_list/m_grid/edit_placement_part(Clone)/m_button\nframes 10\n" +
+            "tap " + Edit + "m_edit_ui/m_main/m_save_button\nframes 10\nscreen " + Edit + "m_edit_ui\n", null, "--editor");
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("game/GetFormationTeamList() -> 0", output);
