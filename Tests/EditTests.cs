@@ -122,27 +122,37 @@ public class EditTests
     // The formation editor, a makers' tool, opened in the editor while the game runs: it loads the formation
     // table, the soldier teams from the server and the formation's ships with their fighting power; a ship
     // put out on the sea from the placement list joins the formation (its power grows), and a save writes
-    // the formation under the project's folder.
+    // the formation under the project's folder. The placement list follows the quest id typed (letters and
+    // digits only).
     [Fact]
     public void FormationEditorOpensInTheEditorAndSavesUnderTheProject()
     {
         string saved = Path.Combine(GameDriver.ProjectRoot, "Temp", "EditFormation", "ship_formation_data.cs");
         if (File.Exists(saved)) File.Delete(saved);
         const string Edit = "start/scene/edit/";
+        const string Quest = "tap " + Edit + "m_edit_ui/m_main/m_quest_input\ntype ";
         string output = GameDriver.RunPlayer(Start + "scene edit\nframes 60\npress PRODUCT DATA\nframes 90\nscreen " + Edit + "m_edit_ui/m_main/m_current_formation\n" +
-            "tap " + Edit + "_other_rtsarea_ocean_01_01_(Clone)/surface\nframes 10\ntap " + Edit + "m_edit_ui/m_main/m_placement_list/m_grid/edit_placement_part(Clone)/m_button\nframes 10\n" +
-            "tap " + Edit + "m_edit_ui/m_main/m_save_button\nframes 10\nscreen " + Edit + "m_edit_ui\n", null, "--editor");
+            Quest + "raiders\nkey Return\nframes 5\nscreen " + Edit + "m_edit_ui/m_message\n" +
+            "tap " + Edit + "_other_rtsarea_ocean_01_01_(Clone)/surface\nframes 10\nscreen " + Edit + "m_edit_ui/m_main/m_placement_list\n" +
+            "tap " + Edit + "m_edit_ui/m_main/m_placement_list/m_grid/edit_placement_part(Clone)[1]/m_button\nframes 10\n" +
+            "tap " + Edit + "m_edit_ui/m_main/m_save_button\nframes 10\nscreen " + Edit + "m_edit_ui\n" +
+            Quest + "!\nkey Return\nframes 5\nscreen " + Edit + "m_edit_ui/m_message\n", null, "--editor");
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("game/GetFormationTeamList() -> 0", output);
         Assert.Contains("m_txt \"coral_raiders\"", output);
         Assert.Contains("m_power \"3400\"", output);
-        Assert.Contains("m_power \"5050\"", output);
+        Assert.Contains("m_power \"5150\"", output);
         Assert.Contains("m_message \"coral_raiders", output);
+        // The placement list is the quest's that is typed (letters and digits only).
+        Assert.Contains("m_message \"QUEST_ID:raiders", output);
+        Assert.Contains("m_txt \"raider_frigate\"", output);
+        Assert.DoesNotContain("m_txt \"escort_brig\"", output);
+        Assert.Contains("m_message \"半角", output);
         string source = File.ReadAllText(saved);
         Assert.Contains("\"coral_raiders\"", source);
         Assert.Matches("new BtlShipFormationOneData\\(\\s*1,\\s*2,\\s*8f,\\s*6f", source);
-        Assert.Matches("new BtlShipFormationOneData\\(\\s*1,\\s*3,", source);
+        Assert.Equal(2, Regex.Matches(source, "new BtlShipFormationOneData\\(\\s*1,\\s*2,").Count);
         Assert.Contains("VICTORY_CONDITION_TGT_TYPE.CHARA_ALL", source);
     }
 
