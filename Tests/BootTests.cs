@@ -71,6 +71,24 @@ public class BootTests
         Assert.Contains("hash=" + LoginUtil.CreateHash("secret1"), right.Substring(right.IndexOf("game/Login(", transfer)));
     }
 
+    // A new player who reached the name input (intro phase 12) names the captain: the server takes the
+    // name and the intro goes on to its last download.
+    [Fact]
+    public void NameInputNamesTheCaptain()
+    {
+        const string Input = "start/scene/user_name_input/";
+        string data = NewData();
+        GameDriver.RunPlayer("frames 300", data, "--new-account");
+        string state = System.IO.Path.Combine(data, "server_state.json");
+        System.IO.File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(state), "\"IntroTutorial\":\\d+", "\"IntroTutorial\":12"));
+
+        string output = GameDriver.RunPlayer("frames 1500\ntap " + DownloadNow + "\nwait " + Input + "m_name_input\n" +
+            "tap " + Input + "m_name_input\ntype Anne\ntap " + Input + "m_ok_button\nframes 60", data);
+
+        int name = output.IndexOf("game/InputUserName(name=Anne) -> 0");
+        Assert.True(name > 0 && output.IndexOf("game/NotifyTutorialPhase(phase=13)") > name, output);
+    }
+
     // The download dialog's replies: "Download now" fetches the content, "Later" and the back key
     // (the window's close) do not; "don't ask again" with "Later" skips the dialog from then on.
     [Fact]
