@@ -1,5 +1,5 @@
-// The chat, friends and rankings, run from the start as a player does: from the home island's buttons
-// into the chat window, the friend window and the ranking window; and the rules they rest on.
+// The chat, friends, rankings and the PvP log, run from the start as a player does: from the home island's buttons
+// into the chat window, the friend window, the ranking window and the log; and the rules they rest on.
 using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -14,9 +14,12 @@ public class SocialTests
         "wait " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
         "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 900\n";
     const string Chat = "start/ui/ui_root/ui_dialog/anc_center/chat_log_window/";
+    const string HeroWindow = "start/ui/ui_root/ui_dialog/anc_center/chat_hero_window/";
     const string Friends = "start/ui/ui_root/ui_dialog/anc_center/common_tab_list*/m_bg_root/common_tab_list*/";
     const string Search = Friends + "m_anchors_1/friend_search*/";
     const string ErrorDialog = "start/ui/ui_root/ui_dialog/anc_center/dialog_*/";
+    const string LogWindow = "start/ui/ui_root/ui_main/anc_center/common_tab_list(Clone)_full_window/";
+    const string Log = LogWindow + "m_bg_root/common_tab_list*/";
     const string Ranking = "start/ui/ui_root/ui_dialog/anc_center/ranking_tab_list*/m_bg_root/ranking_tab_list*/";
 
     static string NewData()
@@ -36,13 +39,15 @@ public class SocialTests
         return null;
     }
 
-    // A player sets up a run's server state before it (the state the server keeps in the data folder).
-    static string PlayerWith(System.Action<JsonNode> change)
+    // The seed player, its server state changed before the run (the state the server keeps in the data
+    // folder); the island's chat lesson (a tutorial drama, not these jobs) is done.
+    static string PlayerWith(System.Action<JsonNode> change = null)
     {
         string data = NewData();
         GameDriver.RunPlayer("frames 1", data);
         JsonNode state = ServerState(data);
-        change(state);
+        state["IngameTutorial"] = (long)state["IngameTutorial"] | 1L << 14;
+        if (change != null) change(state);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
         return data;
     }
@@ -50,17 +55,17 @@ public class SocialTests
     [Fact]
     public void IslandChatSaysAMessageAndTheFriendWindowAcceptsARequestAndVisits()
     {
-        string data = NewData();
+        string data = PlayerWith();
         string output = GameDriver.RunPlayer(Island +
             "tap " + Main + "m_chat_button\nframes 60\n" +
             "tap " + Chat + "m_input\ntype Ahoy from the island\ntap " + Chat + "m_send_button\nframes 120\n" +
             "screen " + Chat + "m_chat_log_list\n" +
             "tap " + Chat + "m_window/close\nframes 30\n" +
             "tap " + Main + "m_tab/m_friend_button\nframes 60\n" +
-            "tap " + Friends + "tabs_3/tab_1\nframes 30\n" +
+            "tap " + Friends + "tabs/three/tab_1\nframes 30\n" +
             "tap " + Friends + "m_ui_grid/cell_0/button_0\nframes 60\n" +
-            "screen " + Friends + "tabs_3\n" +
-            "tap " + Friends + "tabs_3/tab_0\nframes 30\n" +
+            "screen " + Friends + "tabs/three\n" +
+            "tap " + Friends + "tabs/three/tab_0\nframes 30\n" +
             "tap " + Friends + "m_ui_grid/cell_0/button_1\nframes 1500\n" +
             "screen start/scene", data);
 
@@ -81,10 +86,10 @@ public class SocialTests
         string data = PlayerWith(state => state["FriendMax"] = 1);
         string output = GameDriver.RunPlayer(Island +
             "tap " + Main + "m_tab/m_friend_button\nframes 60\n" +
-            "tap " + Friends + "tabs_3/tab_1\nframes 30\n" +
+            "tap " + Friends + "tabs/three/tab_1\nframes 30\n" +
             "tap " + Friends + "m_ui_grid/cell_0/button_0\nframes 60\n" +
             "screen " + ErrorDialog + "\ntap " + ErrorDialog + "m_buttons/system\nframes 30\n" +
-            "tap " + Friends + "tabs_3/tab_2\nframes 30\n" +
+            "tap " + Friends + "tabs/three/tab_2\nframes 30\n" +
             "tap " + Search + "m_input\ntype 123456789\ntap " + Search + "m_search_button\nframes 60\n" +
             "screen " + ErrorDialog + "\nscreen " + Search, data);
 
@@ -97,7 +102,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void ChatChannelsKeepTheirOwnTalkAndAHiddenPlayerIsNotShown()
+    public void ChatChannelsKeepTheirOwnTalkALinkedHeroShowsAndAHiddenPlayerIsNotShown()
     {
         string output = GameDriver.RunPlayer(Island +
             "tap " + Main + "m_chat_button\nframes 60\n" +
@@ -105,18 +110,23 @@ public class SocialTests
             "tap " + Chat + "m_chanel_list/m_ui_grid/chat_channel_toggle*[2]/m_toggle\nframes 120\n" +
             "screen " + Chat + "tabs/channel\nscreen " + Chat + "m_chat_log_list\n" +
             "tap " + Chat + "tabs/all\nframes 10\nscreen " + Chat + "m_chat_log_list\n" +
+            "tap " + Chat + "m_chat_log_list/m_ui_grid/chat_log_cell*[1]/chat_button_cell*/button\nframes 60\n" +
+            "screen " + HeroWindow + "\ntap " + HeroWindow + "m_window/close\nframes 30\n" +
             "tap " + Chat + "m_chat_log_list/m_ui_grid/chat_log_cell*/chat_touch_cell*\nframes 60\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/chat_friend_window/m_bracklist_button\nframes 30\n" +
             "tap " + ErrorDialog + "m_buttons/confirm\nframes 30\n" +
-            "screen " + Chat + "m_chat_log_list");
+            "screen " + Chat + "m_chat_log_list", PlayerWith());
 
         Assert.Contains("chatsv/ChatGroupRoomCreate(channel=2, ", output);
         string[] screens = output.Split("> screen ");
         Assert.Contains("\"Chat Channel Tab 2\"", screens[1]);
         Assert.DoesNotContain("Ahoy channel four", screens[2]);
         Assert.Contains("[Anne]", screens[3]);
+        // Anne's linked hero, with its skill.
+        Assert.Contains("m_name \"Finn\"", screens[4]);
+        Assert.Contains("Broadside", screens[4]);
         Assert.Contains("game/GetProfile(user_id=200001)", output);
-        Assert.DoesNotContain("chat_log_cell", screens[4]);
+        Assert.DoesNotContain("chat_log_cell", screens[5]);
     }
 
     [Fact]
@@ -137,5 +147,66 @@ public class SocialTests
         Assert.Contains("m_rank \"4\"", pinned);
         // No previous week: its tab takes no taps.
         Assert.Contains("tab_3\n", screens[2]);
+    }
+
+    [Fact]
+    public void PvPLogShowsARaidOnTheIslandSendsAFriendRequestAndMarksItRead()
+    {
+        string data = PlayerWith();
+        string output = GameDriver.RunPlayer(Island +
+            "tap " + Main + "m_pvp_button/m_log_button\nframes 60\n" +
+            "tap " + Log + "m_ui_grid/log_cell*\nframes 30\n" +
+            "screen " + Log + "m_ui_grid\n" +
+            "tap " + Log + "m_ui_grid/log_cell*/m_button_friend\nframes 60\n" +
+            "tap " + ErrorDialog + "m_buttons/confirm\nframes 30\n" +
+            "tap " + Log + "tabs/two/tab_1\nframes 30\nscreen " + Log + "m_center_label\n" +
+            "tap " + LogWindow + "m_close_button\nframes 60", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        string[] screens = output.Split("> screen ");
+        // Cora's raid: her name, the gold and food taken, her hero (the opened cell).
+        Assert.Contains("m_name \"Cora\"", screens[1]);
+        Assert.Contains("300\"", screens[1]);
+        Assert.Contains("m_level \"Lv 25\"", screens[1]);
+        Assert.Contains("game/RequestFriend(user_id=200003, req_place=4) -> 0", output);
+        Assert.Equal(1, (int)Friend(data, 200003)["status"]);
+        Assert.Contains("m_center_label \"Log No Atk Log Msg\"", screens[2]);
+        // Closing reads the new raid.
+        Assert.Contains("game/OpenPvPLog(read_ids=9001) -> 0", output);
+        Assert.Equal(0, (int)ServerState(data)["PvP"]["DefenceLogs"][0]["is_new"]);
+    }
+
+    // The day's windows in the island's start chain: the login bonus, then the helpers' reward for the
+    // times the player's hero was borrowed. The bonus comes once a game day: a client that asks again the
+    // same day (its own check moved back a day) gets nothing from the server.
+    [Fact]
+    public void LoginBonusOnceAGameDayThenTheHelpersReward()
+    {
+        string data = PlayerWith(state => state["BorrowedNum"] = 2);
+        int pointsBefore = Points(data);
+        string first = GameDriver.RunPlayer(Island + "screen " + Dialogs + "\ntap " + ErrorDialog + "m_buttons/confirm\nframes 30", data);
+
+        Assert.Contains("game/GetLoginBonus() -> 0", first);
+        Assert.Contains("m_title_label \"Helped Info Title\"", first.Split("> screen ")[1]);
+        Assert.Equal(pointsBefore + 10, Points(data));
+        Assert.Equal(0, (int)ServerState(data)["BorrowedNum"]);
+
+        string prefsFile = Path.Combine(data, "PlayerPrefs.json");
+        JsonNode prefs = JsonNode.Parse(File.ReadAllText(prefsFile));
+        prefs["LOGIN_BONUS_TIME"] = System.DateTime.Parse((string)prefs["LOGIN_BONUS_TIME"]).AddDays(-1).ToString();
+        File.WriteAllText(prefsFile, prefs.ToJsonString());
+        string again = GameDriver.RunPlayer("wait " + Main + "m_chat_button\nframes 300\nscreen " + Dialogs, data);
+
+        Assert.Contains("game/GetLoginBonus() -> 0", again);
+        Assert.DoesNotContain("login_bonus", again.Split("> screen ")[1]);
+        Assert.Equal(1, (int)ServerState(data)["LoginBonus"]["ReceivedDays"]);
+    }
+
+    // The points a helper earns (item category 10).
+    static int Points(string data)
+    {
+        foreach (JsonNode item in ServerState(data)["Items"].AsArray())
+            if ((int)item["category"] == 10) return (int)item["num"];
+        return 0;
     }
 }

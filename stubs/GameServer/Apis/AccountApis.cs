@@ -80,7 +80,16 @@ static class AccountApis
         call.Set("borrowed_num", call.State.BorrowedNum);
         call.Set("kiyaku_consent", call.State.KiyakuConsent);
         call.Set("server_time", call.World.Now);
-        call.Set("item_reward_list", Array.Empty<SvItemData>());
+        // The helpers' reward: the catalog's reward for each time the player's hero was borrowed since the last login.
+        SvItemData[] helped = Array.Empty<SvItemData>();
+        if (call.State.BorrowedNum > 0 && call.World.Catalog.BorrowReward != null)
+        {
+            SvItemData reward = Json.Copy(call.World.Catalog.BorrowReward);
+            reward.num *= call.State.BorrowedNum;
+            call.World.Wallet.GiveReward(reward);
+            helped = new[] { reward };
+        }
+        call.Set("item_reward_list", helped);
         // Empty: the analytics service is not started and the default A/B group is used.
         call.Set("ddna_app_key", "");
         call.State.BorrowedNum = 0;

@@ -26,6 +26,8 @@ public sealed class Catalog
     public int ScoutRefreshHours = 8;
     public List<SvProductID> CpProducts = new();
     public List<SvLoginBonus> LoginBonusCalendar = new();
+    /// <summary>What a login gives for each time another player borrowed the player's hero (Login's item_reward_list).</summary>
+    public SvItemData BorrowReward;
     public List<SvRankingReward> RankingRewards = new();
     /// <summary>The hero an enemy ship carries in a quest battle.</summary>
     public int EnemyHeroId = 1002;

@@ -25,7 +25,11 @@ public sealed class World
         Wallet = new Wallet(this);
         Roster = new Roster(this);
         Timers = new Timers(this);
-        if (m_stateFile != null && File.Exists(m_stateFile)) State = Json.ReadFile<PlayerState>(m_stateFile);
+        if (m_stateFile != null && File.Exists(m_stateFile))
+        {
+            State = Json.ReadFile<PlayerState>(m_stateFile);
+            SeedChat();
+        }
         else Seed(newAccount);
     }
 
@@ -69,17 +73,8 @@ public sealed class World
     public void Seed(bool newAccount)
     {
         State = Json.ReadFile<PlayerState>(Path.Combine(m_dataFolder, newAccount ? "new_account.json" : "player.json"));
-        ChatLog.Clear();
-        GroupRooms.Clear();
-        ChatChannel = -1;
+        SeedChat();
         long now = Now;
-        foreach (SSvChatMessage said in Catalog.ChatMessages)
-        {
-            SSvChatMessage message = Json.Copy(said);
-            message.uid = ChatLog.Count + 1;
-            message.timestamp = now;
-            ChatLog.Add(new ChatLine(message.cat, 0, message));
-        }
         foreach (SvProductAllData product in State.Products)
         {
             if (product.max_time == 0)
@@ -98,6 +93,10 @@ public sealed class World
                 present.limit_time = now + (long)TimeSpan.FromDays(30).TotalMilliseconds;
             }
         }
+        foreach (SvPvPBattleDefenceLog log in State.PvP.DefenceLogs.Where(l => l.battle_date == 0))
+        {
+            log.battle_date = now;
+        }
         foreach (SvFriendProfileData player in State.Friends.Concat(Catalog.Players.Select(p => p.Profile)))
         {
             if (player.last_play_time == 0)
@@ -115,6 +114,22 @@ public sealed class World
             Roster.UpdateStats(crew);
         }
         Timers.Tick();
+    }
+
+    /// <summary>The chat server's rooms and messages are its own, not the player's state: they start
+    /// from the catalog's messages whenever the server starts or is seeded.</summary>
+    void SeedChat()
+    {
+        ChatLog.Clear();
+        GroupRooms.Clear();
+        ChatChannel = -1;
+        foreach (SSvChatMessage said in Catalog.ChatMessages)
+        {
+            SSvChatMessage message = Json.Copy(said);
+            message.uid = ChatLog.Count + 1;
+            message.timestamp = Now;
+            ChatLog.Add(new ChatLine(message.cat, 0, message));
+        }
     }
 
     public long NewId()
