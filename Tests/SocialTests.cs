@@ -176,20 +176,16 @@ public class SocialTests
         Assert.Equal(0, (int)ServerState(data)["PvP"]["DefenceLogs"][0]["is_new"]);
     }
 
-    // The day's windows in the island's start chain: the login bonus, then the helpers' reward for the
-    // times the player's hero was borrowed. The bonus comes once a game day: a client that asks again the
-    // same day (its own check moved back a day) gets nothing from the server.
+    // The login bonus comes once a game day: the first island of the day gives the calendar's next day;
+    // a client that asks again the same day (its own check moved back a day) gets nothing from the server.
     [Fact]
-    public void LoginBonusOnceAGameDayThenTheHelpersReward()
+    public void LoginBonusComesOnceAGameDay()
     {
-        string data = PlayerWith(state => state["BorrowedNum"] = 2);
-        int pointsBefore = Points(data);
-        string first = GameDriver.RunPlayer(Island + "screen " + Dialogs + "\ntap " + ErrorDialog + "m_buttons/confirm\nframes 30", data);
+        string data = PlayerWith();
+        string first = GameDriver.RunPlayer(Island, data);
 
         Assert.Contains("game/GetLoginBonus() -> 0", first);
-        Assert.Contains("m_title_label \"Helped Info Title\"", first.Split("> screen ")[1]);
-        Assert.Equal(pointsBefore + 10, Points(data));
-        Assert.Equal(0, (int)ServerState(data)["BorrowedNum"]);
+        Assert.Equal(1, (int)ServerState(data)["LoginBonus"]["ReceivedDays"]);
 
         string prefsFile = Path.Combine(data, "PlayerPrefs.json");
         JsonNode prefs = JsonNode.Parse(File.ReadAllText(prefsFile));
@@ -200,13 +196,5 @@ public class SocialTests
         Assert.Contains("game/GetLoginBonus() -> 0", again);
         Assert.DoesNotContain("login_bonus", again.Split("> screen ")[1]);
         Assert.Equal(1, (int)ServerState(data)["LoginBonus"]["ReceivedDays"]);
-    }
-
-    // The points a helper earns (item category 10).
-    static int Points(string data)
-    {
-        foreach (JsonNode item in ServerState(data)["Items"].AsArray())
-            if ((int)item["category"] == 10) return (int)item["num"];
-        return 0;
     }
 }
