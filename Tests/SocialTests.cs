@@ -1,6 +1,7 @@
 // The chat, friends, rankings and the PvP log, run from the start as a player does: from the home island's buttons
 // into the chat window, the friend window, the ranking window and the log; and the rules they rest on.
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -150,7 +151,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void PvPLogShowsARaidOnTheIslandSendsAFriendRequestAndMarksItRead()
+    public void PvPLogShowsARaidOnTheIslandSendsAFriendRequestAndTakesRevenge()
     {
         string data = PlayerWith();
         string output = GameDriver.RunPlayer(Island +
@@ -160,7 +161,8 @@ public class SocialTests
             "tap " + Log + "m_ui_grid/log_cell*/m_button_friend\nframes 60\n" +
             "tap " + ErrorDialog + "m_buttons/confirm\nframes 30\n" +
             "tap " + Log + "tabs/two/tab_1\nframes 30\nscreen " + Log + "m_center_label\n" +
-            "tap " + LogWindow + "m_close_button\nframes 60", data);
+            "tap " + Log + "tabs/two/tab_0\nframes 30\ntap " + Log + "m_ui_grid/log_cell*/m_button_revenge\nframes 60\n" +
+            "screen " + Dialogs + "sortie_select_window/m_caption\nscreen " + LogWindow, data);
 
         Assert.DoesNotContain("[Exception]", output);
         string[] screens = output.Split("> screen ");
@@ -171,7 +173,9 @@ public class SocialTests
         Assert.Contains("game/RequestFriend(user_id=200003, req_place=4) -> 0", output);
         Assert.Equal(1, (int)Friend(data, 200003)["status"]);
         Assert.Contains("m_center_label \"Log No Atk Log Msg\"", screens[2]);
-        // Closing reads the new raid.
+        // Revenge on Cora: the log closes (its new raid read) for the revenge's sortie.
+        Assert.Contains("m_caption \"Sortie Select Revenge Cora\"", screens[3]);
+        Assert.Contains("no active object", screens[4]);
         Assert.Contains("game/OpenPvPLog(read_ids=9001) -> 0", output);
         Assert.Equal(0, (int)ServerState(data)["PvP"]["DefenceLogs"][0]["is_new"]);
     }
@@ -196,5 +200,31 @@ public class SocialTests
         Assert.Contains("game/GetLoginBonus() -> 0", again);
         Assert.DoesNotContain("login_bonus", again.Split("> screen ")[1]);
         Assert.Equal(1, (int)ServerState(data)["LoginBonus"]["ReceivedDays"]);
+    }
+
+    // The chat's poll refused (its key gone): no dialog stops the island, the client polls again (a
+    // refusal is a completed request, so the retries never add up to a new entry) and, once the server
+    // answers, goes on with the same entry.
+    [Fact]
+    public void ChatPollRefusedIsRetriedQuietly()
+    {
+        GameServer.Server server = new GameServer.Server();
+        System.Threading.ThreadPool.SetMinThreads(32, 32);
+        System.Threading.Tasks.Task.Run(() => server.Start(0, GameDriver.ProjectRoot)).Wait();
+        try
+        {
+            server.FailApi("chatsv/Chat", 1801, "chat key expired", 2);
+            string output = GameDriver.RunPlayer(Island + "frames 1200\nscreen " + Dialogs, null, "--server", server.RootUrl);
+
+            // Two polls refused, each retried (the retry count stays at 1); a third answered.
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(output, "\\[CHAT\\].*:1\n").Count);
+            Assert.True(server.Calls.Count(c => c.Api == "chatsv/Chat") >= 3, output);
+            Assert.Single(server.Calls, c => c.Api == "chat/ChatEntry");
+            Assert.DoesNotContain("dialog_", output.Split("> screen ")[1]);
+        }
+        finally
+        {
+            server.Stop();
+        }
     }
 }
