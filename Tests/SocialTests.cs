@@ -54,7 +54,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void IslandChatSaysAMessageAndTheFriendWindowAcceptsARequestAndVisits()
+    public void IslandChatSaysAMessageAndTheFriendWindowAcceptsSearchesAsksAndVisits()
     {
         string data = PlayerWith();
         string output = GameDriver.RunPlayer(Island +
@@ -66,6 +66,10 @@ public class SocialTests
             "tap " + Friends + "tabs/three/tab_1\nframes 30\n" +
             "tap " + Friends + "m_ui_grid/cell_0/button_0\nframes 60\n" +
             "screen " + Friends + "tabs/three\n" +
+            "tap " + Friends + "tabs/three/tab_2\nframes 30\n" +
+            "tap " + Search + "m_input\ntype 200003001\ntap " + Search + "m_search_button\nframes 60\n" +
+            "screen " + Search + "m_cell_root\ntap " + Search + "m_cell_root/friend_list_cell*/button_0\nframes 60\n" +
+            "tap " + ErrorDialog + "m_buttons/confirm\nframes 30\n" +
             "tap " + Friends + "tabs/three/tab_0\nframes 30\n" +
             "tap " + Friends + "m_ui_grid/cell_0/button_1\nframes 1500\n" +
             "screen start/scene", data);
@@ -76,6 +80,11 @@ public class SocialTests
         Assert.Contains("game/AcceptFriendRequest(user_id=200002) -> 0", output);
         Assert.Contains("(2/21)\"", output);
         Assert.Equal(3, (int)Friend(data, 200002)["status"]);
+        // Cora found by her friend code (last played just now), and asked.
+        Assert.Contains("m_friend_name \"Cora\"", output);
+        Assert.Contains("Minutes", output.Split("> screen ")[3]);
+        Assert.Contains("game/RequestFriend(user_id=200003", output);
+        Assert.Equal(1, (int)Friend(data, 200003)["status"]);
         Assert.Contains("game/GetUserDataOthers(user_id=", output);
         Assert.Contains("sim_friend", output);
     }

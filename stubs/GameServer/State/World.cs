@@ -28,7 +28,7 @@ public sealed class World
         if (m_stateFile != null && File.Exists(m_stateFile))
         {
             State = Json.ReadFile<PlayerState>(m_stateFile);
-            SeedChat();
+            SeedOthers();
         }
         else Seed(newAccount);
     }
@@ -73,7 +73,7 @@ public sealed class World
     public void Seed(bool newAccount)
     {
         State = Json.ReadFile<PlayerState>(Path.Combine(m_dataFolder, newAccount ? "new_account.json" : "player.json"));
-        SeedChat();
+        SeedOthers();
         long now = Now;
         foreach (SvProductAllData product in State.Products)
         {
@@ -97,7 +97,7 @@ public sealed class World
         {
             log.battle_date = now;
         }
-        foreach (SvFriendProfileData player in State.Friends.Concat(Catalog.Players.Select(p => p.Profile)))
+        foreach (SvFriendProfileData player in State.Friends)
         {
             if (player.last_play_time == 0)
             {
@@ -116,10 +116,14 @@ public sealed class World
         Timers.Tick();
     }
 
-    /// <summary>The chat server's rooms and messages are its own, not the player's state: they start
-    /// from the catalog's messages whenever the server starts or is seeded.</summary>
-    void SeedChat()
+    /// <summary>The other players and the chat server's rooms and messages are the catalog's, not the
+    /// player's state: they start anew whenever the server starts or is seeded.</summary>
+    void SeedOthers()
     {
+        foreach (OtherPlayer player in Catalog.Players.Where(p => p.Profile.last_play_time == 0))
+        {
+            player.Profile.last_play_time = Now;
+        }
         ChatLog.Clear();
         GroupRooms.Clear();
         ChatChannel = -1;
