@@ -25,7 +25,11 @@ public sealed class World
         Wallet = new Wallet(this);
         Roster = new Roster(this);
         Timers = new Timers(this);
-        if (m_stateFile != null && File.Exists(m_stateFile)) State = Json.ReadFile<PlayerState>(m_stateFile);
+        if (m_stateFile != null && File.Exists(m_stateFile))
+        {
+            State = Json.ReadFile<PlayerState>(m_stateFile);
+            SeedOthers();
+        }
         else Seed(newAccount);
     }
 
@@ -69,17 +73,8 @@ public sealed class World
     public void Seed(bool newAccount)
     {
         State = Json.ReadFile<PlayerState>(Path.Combine(m_dataFolder, newAccount ? "new_account.json" : "player.json"));
-        ChatLog.Clear();
-        GroupRooms.Clear();
-        ChatChannel = -1;
+        SeedOthers();
         long now = Now;
-        foreach (SSvChatMessage said in Catalog.ChatMessages)
-        {
-            SSvChatMessage message = Json.Copy(said);
-            message.uid = ChatLog.Count + 1;
-            message.timestamp = now;
-            ChatLog.Add(new ChatLine(message.cat, 0, message));
-        }
         foreach (SvProductAllData product in State.Products)
         {
             if (product.max_time == 0)
@@ -98,7 +93,11 @@ public sealed class World
                 present.limit_time = now + (long)TimeSpan.FromDays(30).TotalMilliseconds;
             }
         }
-        foreach (SvFriendProfileData player in State.Friends.Concat(Catalog.Players.Select(p => p.Profile)))
+        foreach (SvPvPBattleDefenceLog log in State.PvP.DefenceLogs.Where(l => l.battle_date == 0))
+        {
+            log.battle_date = now;
+        }
+        foreach (SvFriendProfileData player in State.Friends)
         {
             if (player.last_play_time == 0)
             {
@@ -115,6 +114,26 @@ public sealed class World
             Roster.UpdateStats(crew);
         }
         Timers.Tick();
+    }
+
+    /// <summary>The other players and the chat server's rooms and messages are the catalog's, not the
+    /// player's state: they start anew whenever the server starts or is seeded.</summary>
+    void SeedOthers()
+    {
+        foreach (OtherPlayer player in Catalog.Players.Where(p => p.Profile.last_play_time == 0))
+        {
+            player.Profile.last_play_time = Now;
+        }
+        ChatLog.Clear();
+        GroupRooms.Clear();
+        ChatChannel = -1;
+        foreach (SSvChatMessage said in Catalog.ChatMessages)
+        {
+            SSvChatMessage message = Json.Copy(said);
+            message.uid = ChatLog.Count + 1;
+            message.timestamp = Now;
+            ChatLog.Add(new ChatLine(message.cat, 0, message));
+        }
     }
 
     public long NewId()
