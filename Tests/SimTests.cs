@@ -59,8 +59,9 @@ public class SimTests
     }
 
     // Landmark upgrades are paid in gold: short of it, the upgrade is not sent and the shortage dialog
-    // offers gems instead. A landmark being built is finished now for a gem a minute left (rounded
-    // up), which the server takes and records with the new level.
+    // offers gems instead. A cancelled upgrade gives back half its gold. A landmark being built is
+    // finished now for a gem a minute left (rounded up), which the server takes and records with the
+    // new level, and the level-up shows.
     [Fact]
     public void LandmarkUpgradeNeedsItsGoldAndFinishesForGems()
     {
@@ -70,6 +71,8 @@ public class SimTests
             JsonNode market = Landmark(state, 5011);
             market["is_building"] = 1;
             market["last_build_end_time"] = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 120000;
+            Landmark(state, 5003)["is_building"] = 1;
+            Landmark(state, 5003)["last_build_end_time"] = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 600000;
         });
         const string Buttons = "start/ui/ui_root/ui_main/anc_center/SimBuildingSetUI/m_button_obj/";
         string output = GameDriver.RunPlayer(Boot +
@@ -78,17 +81,23 @@ public class SimTests
             "tap " + Dialogs + "sim_landmark_upgrade_info_window/m_upgrade_button\nframes 30\n" +
             "screen " + Dialogs + "dialog_*/m_window\n" +
             "tap " + Dialogs + "dialog_*/m_window/close\nframes 30\n" +
+            "tap " + Island + Landmarks + "landmark_3/_sim_tavern_01_(Clone)\nframes 10\n" +
+            "tap " + Buttons + "m_upgrading_button/m_cancel_button\nframes 10\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60\n" +
             "tap " + Island + Landmarks + "landmark_11/_sim_market_01_(Clone)\nframes 10\n" +
             "tap " + Buttons + "m_upgrading_button/m_complete_button\nframes 10\n" +
             "screen " + Dialogs + "dialog_*/m_buttons\n" +
-            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60", data);
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 20\nscreen start/ui/ui_root/ui_main/landmark_levelup_anim(Clone)", data);
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("\"Not enough gold\"", output);
         Assert.DoesNotContain("game/UpgradeUserLandmark(", output);
+        Assert.Contains("game/CancelUserLandmark(user_landmark_id=5003) -> 0", output);
         Assert.Contains("game/ImmediateBuildUserLandmark(user_landmark_id=5011, cp=2) -> 0", output);
+        Assert.Contains("m_text \"Sim Upgrade Complete\"", output);
         JsonNode state = ServerState(data);
-        Assert.Equal(500, (int)state["Param"]["gold"]);
+        Assert.Equal(1000, (int)state["Param"]["gold"]);
+        Assert.Equal(0, (int)Landmark(state, 5003)["is_building"]);
         Assert.Equal(98, (int)state["Cp"]["cp_total"]);
         Assert.Equal(2, (int)Landmark(state, 5011)["level"]);
     }
@@ -147,22 +156,31 @@ public class SimTests
         Assert.Single(ServerState(data)["Presents"].AsArray(), p => (string)p["title"] == "PvP ranking");
     }
 
-    // A landmark's action goes by its type: the market hands over the gems it made, the pub leads to
-    // the gacha.
+    // A landmark's action goes by its type: the training camp waits for its tutorial (a dialog says so,
+    // the scene stays), the market hands over the gems it made, the inn opens the hero list, the pub
+    // leads to the gacha.
     [Fact]
     public void LandmarkActionsGoByType()
     {
         const string Action = "tap start/ui/ui_root/ui_main/anc_center/SimBuildingSetUI/m_button_obj/m_normal_button/m_action_button\n";
-        string data = NewData();
+        const string HeroList = Dialogs + "sim_hero_info_new(Clone)_full_window";
+        string data = SeededData(state => state["IngameTutorial"] = (long)state["IngameTutorial"] & ~(1L << 11));
         string output = GameDriver.RunPlayer(Boot +
+            "tap " + Island + Landmarks + "landmark_7/*\nframes 10\n" + Action + "frames 60\nscreen " + Dialogs + "dialog_*/m_text\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 30\n" +
             "tap " + Island + Landmarks + "landmark_11/_sim_market_01_(Clone)\nframes 10\n" + Action + "frames 60\n" +
             "screen " + Param + "/m_gem_now\n" +
+            "tap " + Island + Landmarks + "landmark_2/_sim_barracks_01_(Clone)\nframes 10\n" + Action + "frames 60\n" +
+            "screen " + HeroList + "/m_bg_root\ntap " + HeroList + "/m_close_button\nframes 30\n" +
             "tap " + Island + Landmarks + "landmark_1/_sim_headquarters_01_(Clone)\nframes 10\n" + Action + "frames 300\nscreen start/scene", data);
 
         Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_text \"[282828]Finish the tutorial first.[-]\"", output);
+        Assert.DoesNotContain("compose", output);
         Assert.Contains("game/CollectResources(user_product_id=3, value=5", output);
         Assert.Contains("m_gem_now \"105\"", output);
         Assert.Equal(105, (int)ServerState(data)["Cp"]["cp_total"]);
+        Assert.Contains("hero_info_content(Clone)", output);
         Assert.Contains("scene\n  gacha\n", output);
     }
 
