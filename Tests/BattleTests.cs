@@ -57,6 +57,25 @@ public class BattleTests
         Assert.Equal(1, (int)quests.First(q => (int)q["quest_id"] == 104)["is_new"]);
     }
 
+    // A quest with an opening drama: its lines (a choice made) lead into the battle, and after the win
+    // the game comes back to the map the drama was started from, the quest cleared.
+    [Fact]
+    public void QuestAfterItsOpeningDramaComesBackToTheMap()
+    {
+        const string Drama = "start/ui/ui_root/ui_drama/anc_center/drama*/";
+        string data = Seeded(seed => { seed["Heroes"][0]["level"] = 30; seed["IngameTutorial"] = 0x7FFFFFFFFFE; });
+        string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_1_1/m_icon_button_object\nframes 20\n" +
+            Sortie.Substring(0, Sortie.IndexOf("tap " + Ui)) +
+            "tap " + Drama + "m_buttons/m_skip_btn\nframes 30\ntap " + Drama + "select/m_selector/m_two_buttons/button_1/m_button_orig*\nframes 30\n" +
+            "tap " + Drama + "m_buttons/m_skip_btn\nframes 300\ntap " + Ui + "m_start_btn\nframes 150\n" + Fight +
+            "tap " + Main + "result_window/m_next_button\nframes 700\nscreen start/scene", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Matches("scene\\s+map\\s", output);
+    }
+
     // Winning an area's last story quest opens the next area: after the clear direction and the
     // ship the quest gave, the map moves on to the new area with its first hub new; the server holds
     // the area, its first quest and the ship. (The seed player, with the first area's other quests

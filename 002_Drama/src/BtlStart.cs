@@ -271,7 +271,8 @@ public static class BtlStart
 
 	private static void ChangeSceneBattle()
 	{
-		SceneManager.ChangeScene("battle", SceneManager.Type.Object, false, true, false, true, true);
+		// From a quest's opening drama the scene before the drama is already remembered.
+		SceneManager.ChangeScene("battle", SceneManager.Type.Object, false, DramaSceneMain.Instance == null, false, true, true);
 	}
 
 	/// <summary>

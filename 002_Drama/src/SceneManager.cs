@@ -82,6 +82,15 @@ public class SceneManager : SingletonBase<SceneManager>
 	}
 
 	/// <summary>
+	/// Remembers the current scene for BackScene, as a change with "stack" does (a quest's opening
+	/// drama is entered without it, and the battle after it comes back to the scene before it).
+	/// </summary>
+	public static void StackCurrent()
+	{
+		if (s_current != null && s_current.param != null) s_stack.Add(s_current.param);
+	}
+
+	/// <summary>
 	/// Back to the scene the current one was entered from with "stack"; the island when none.
 	/// </summary>
 	public static void BackScene(bool fadein = true, bool use_loading = true)

@@ -144,6 +144,7 @@ public static class SortieSelect
 		bool skip_drama = GameFunction.IsSkipDrama() && user_quest != null && user_quest.is_cleared == 1;
 		if (quest != null && !skip_drama && IsDrama(quest.start_drama_name))
 		{
+			SceneManager.StackCurrent();
 			DramaDataManager.Instance.RequestChangeScene_BeforeRTS(quest.start_drama_name);
 		}
 		else
