@@ -84,6 +84,26 @@ public class StoryTests
         Assert.Contains("  sim\n", output);
     }
 
+    // The archive's Characters page counts the heroes met (the seed's unlock rows) and opens on the first
+    // one's story: her meeting drama to replay and her caption.
+    [Fact]
+    public void ArchiveCharactersPageShowsAMetHerosStory()
+    {
+        const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
+        const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
+        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 400\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
+            "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
+            "tap " + Archive + "top_page/table/orig_button(Clone)[2]\nframes 30\nscreen " + Archive + "chara_page", NewData());
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("totalCount \"Characters met: 2\"", output);
+        Assert.Contains("dramaListTitle \"Grace's story\"", output);
+        Assert.Contains("title \"Meeting\"", output);
+        Assert.Contains("hero_caption \"The player's first captain.\"", output);
+    }
+
     // A hero who joined with its encounter drama still to see wears an icon on the island; a tap plays the
     // drama, and at its end the server records it seen and the icon is gone.
     [Fact]
