@@ -58,12 +58,13 @@ public class BattleTests
     }
 
     // A quest with an opening drama: its lines (a choice made) lead into the battle, and after the win
-    // the game comes back to the map the drama was started from, the quest cleared.
+    // the game comes back to the map the drama was started from, the quest cleared. (The seed player
+    // as it is: its ship's island place is also its place in the fleet that meets the enemy.)
     [Fact]
     public void QuestAfterItsOpeningDramaComesBackToTheMap()
     {
         const string Drama = "start/ui/ui_root/ui_drama/anc_center/drama*/";
-        string data = Seeded(seed => { seed["Heroes"][0]["level"] = 30; seed["IngameTutorial"] = 0x7FFFFFFFFFE; });
+        string data = Seeded(seed => { });
         string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
             "tap " + Main + "map_ui/m_map_camera/hub_1_1/m_icon_button_object\nframes 20\n" +
             Sortie.Substring(0, Sortie.IndexOf("tap " + Ui)) +
@@ -187,14 +188,11 @@ public class BattleTests
         Assert.Equal(1, (int)pvp["AttackLogs"][0]["is_succeed"]);
     }
 
-    // The seed player as the server keeps it, changed for a test, in a new data folder. Its ship sits
-    // at the fleet's middle (the seed's island place, 35 m off it, is also its battle place, beside
-    // the enemy's line: the fleets would pass each other).
+    // The seed player as the server keeps it, changed for a test, in a new data folder.
     static string Seeded(System.Action<JsonNode> change)
     {
         string data = NewData();
         JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
-        seed["Ships"][0]["pos_x"] = 0;
         change(seed);
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "server_state.json"), seed.ToJsonString());

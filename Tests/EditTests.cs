@@ -41,14 +41,14 @@ public class EditTests
         Assert.Contains("m_name \"Sloop\"", output);
         Assert.Contains("m_info_button *", output);
         Assert.Contains("m_obj_name \"Cannon\"", output);
-        Assert.Contains("game/MoveUserShip(user_ship_id=1001, pos_x=43, pos_y=8, placement_id=1) -> 0", output);
-        Assert.Equal("43,8", Place(data, 1001));
+        Assert.Contains("game/MoveUserShip(user_ship_id=1001, pos_x=8, pos_y=8, placement_id=1) -> 0", output);
+        Assert.Equal("8,8", Place(data, 1001));
 
         // Back on the island the ship is where it was left: dragged back by as much, it is at its first place.
         output = GameDriver.RunPlayer(Start + "tap " + Ship + "\nframes 10\ndrag " + Ship + " 0 -64\nframes 10\n" + Elsewhere + Leave, data);
 
         Assert.DoesNotContain("[Exception]", output);
-        Assert.Contains("game/MoveUserShip(user_ship_id=1001, pos_x=35, pos_y=0, placement_id=1) -> 0", output);
+        Assert.Contains("game/MoveUserShip(user_ship_id=1001, pos_x=0, pos_y=0, placement_id=1) -> 0", output);
     }
 
     // Onto the island, out of the fleet's area and onto another ship: each is refused and the ship goes
@@ -59,10 +59,10 @@ public class EditTests
     {
         string data = Prepared(state =>
         {
-            AddShip(state, 1003, 3, 41, -6, 1);
-            AddShip(state, 1004, 2, 50, 15, 1);
-            AddShip(state, 1005, 2, 58, 15, 1);
-            AddShip(state, 1006, 2, 58, -8, 1);
+            AddShip(state, 1003, 3, 6, -6, 1);
+            AddShip(state, 1004, 2, 15, 15, 1);
+            AddShip(state, 1005, 2, 23, 15, 1);
+            AddShip(state, 1006, 2, 23, -8, 1);
             AddShip(state, 1002, 3, 0, 0, 0);
         });
         string output = GameDriver.RunPlayer(Start + "tap " + Ship + "\nframes 10\n" +
@@ -72,7 +72,7 @@ public class EditTests
         Assert.DoesNotContain("[Exception]", output);
         Assert.Equal(3, Regex.Matches(output, "message \"").Count);
         Assert.DoesNotContain("game/MoveUserShip(", output);
-        Assert.Equal("35,0", Place(data, 1001));
+        Assert.Equal("0,0", Place(data, 1001));
 
         output = GameDriver.RunPlayer(Start + BuildList + "tap " + Ship + "[2]\nframes 10\nscreen " + Messages + "\n" +
             "tap " + Ship + "[1]\nframes 10\nscreen " + Dialogs + "ship_building_window\n" +
@@ -109,7 +109,7 @@ public class EditTests
         Assert.Contains("0/2[-]\"", output);
         Assert.Single(Regex.Matches(output, "game/UpgradeUserShip\\(user_ship_id=1001"));
         Assert.Contains("game/ImmediateBuildUserShip(user_ship_id=1001, cp=1", output);
-        Assert.Contains("game/UpgradeUserShip(user_ship_id=1002, pos_x=45, pos_y=0, placement_id=1) -> 0", output);
+        Assert.Contains("game/UpgradeUserShip(user_ship_id=1002, pos_x=10, pos_y=0, placement_id=1) -> 0", output);
         Assert.Contains("game/CancelUserShip(user_ship_id=1002", output);
         JsonNode state = State(data);
         Assert.Equal(2, (int)ShipOf(state, 1001)["level"]);
