@@ -51,7 +51,7 @@ public class BattleTests
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1, point=200", output);
         Assert.Contains("m_quest_title \"Tide Pass\"", output);
         Assert.Matches("hub_1_3\\s+m_icon_button_object \\*\\s+m_title \"Tide Pass\"\\s+m_clear_mark\\s+hub_1_4\\s+m_icon_button_object \\*\\s+m_title \"Storm Cape\"\\s+m_new_mark", output);
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         JsonNode[] quests = state["Quests"].AsArray().ToArray();
         Assert.Equal(1, (int)quests.First(q => (int)q["quest_id"] == 103)["is_cleared"]);
         Assert.Equal(1, (int)quests.First(q => (int)q["quest_id"] == 104)["is_new"]);
@@ -103,7 +103,7 @@ public class BattleTests
         Assert.Contains("m_name \"Frigate\"", output);
         Assert.Contains("m_area_title \"Ember Sea\"", output);
         Assert.Matches("m_title \"Ember Port\"\\s+m_new_mark", output);
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         Assert.Contains(2, state["Areas"].AsArray().Select(a => (int)a));
         Assert.Equal(1, (int)state["Quests"].AsArray().First(q => (int)q["quest_id"] == 201)["is_new"]);
         Assert.Contains(state["Ships"].AsArray(), s => (int)s["ship_id"] == 2);
@@ -137,7 +137,7 @@ public class BattleTests
         Assert.Contains("game/StartExpeditionBattle(quest_id=2101, user_ship_ids=1001, helper_user_id=200001) -> 0", output);
         Assert.Contains("game/EndExpeditionBattle(quest_battle_id=10000, is_success=1", output);
         Assert.Matches("m_title \"Far Waters\"(\\s+m_new_mark)?\\s+m_clear_mark\\s+m_area_title \"Far Expedition\"", output);
-        Assert.Equal(1, (int)ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 2101)["is_cleared"]);
+        Assert.Equal(1, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 2101)["is_cleared"]);
     }
 
     // Giving up is a loss: the give-up dialog's yes ends the battle, the lost battle's dialog is
@@ -159,7 +159,7 @@ public class BattleTests
         Assert.Contains("m_result_label \"LOSE\"", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=0, point=0", output);
         Assert.Matches("m_title \"Tide Pass\"\\s+m_new_mark\\s+m_area_title", output);
-        JsonNode quest = ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 103);
+        JsonNode quest = GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 103);
         Assert.Equal(0, (int)quest["is_cleared"]);
     }
 
@@ -169,7 +169,7 @@ public class BattleTests
     [Fact]
     public void PvPBattleFromTheIslandIsWon()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer(ToIsland +
             "tap " + Main + "sim_main_ui/m_pvp_button/m_pvp_button\nframes 60\n" +
             "tap " + SortieWindow + "m_start_button\nframes 2100\n" +
@@ -183,7 +183,7 @@ public class BattleTests
         Assert.Contains("game/EndPvPBattle(pvp_battle_id=1, is_success=1", output);
         Assert.Contains("m_result_label \"WIN\"", output);
         Assert.Contains("\nm_map_button *", output);
-        JsonNode pvp = ServerState(data)["PvP"];
+        JsonNode pvp = GameDriver.ServerState(data)["PvP"];
         Assert.Equal(1020, (int)pvp["RankPoint"]);
         Assert.Equal(1, (int)pvp["AttackLogs"][0]["is_succeed"]);
     }
@@ -191,7 +191,7 @@ public class BattleTests
     // The seed player as the server keeps it, changed for a test, in a new data folder.
     static string Seeded(System.Action<JsonNode> change)
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
         change(seed);
         Directory.CreateDirectory(data);
@@ -205,15 +205,5 @@ public class BattleTests
         seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_new\":1}]");
         seed["Heroes"][0]["level"] = 30;
         seed["IngameTutorial"] = 0x7FFFFFFFFFE;
-    }
-
-    static JsonNode ServerState(string data)
-    {
-        return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
-    }
-
-    static string NewData()
-    {
-        return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
     }
 }

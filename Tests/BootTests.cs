@@ -22,7 +22,7 @@ public class BootTests
     [Fact]
     public void ReturningDeviceLogsInWithoutRegistering()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         GameDriver.RunPlayer("frames 1500", data);
 
         string output = GameDriver.RunPlayer("frames 1500", data);
@@ -36,7 +36,7 @@ public class BootTests
     [Fact]
     public void RenewedTermsWaitForTheConsent()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         GameDriver.RunPlayer("frames 1500", data);
         string state = System.IO.Path.Combine(data, "server_state.json");
         System.IO.File.WriteAllText(state, System.IO.File.ReadAllText(state).Replace("\"KiyakuConsent\":1", "\"KiyakuConsent\":0"));
@@ -54,7 +54,7 @@ public class BootTests
     public void AccountTransferNeedsTheAccountsPassword()
     {
         const string Window = "start/ui/ui_root/ui_dialog/anc_center/transfer_window/";
-        string data = NewData();
+        string data = GameDriver.NewData();
         GameDriver.RunPlayer("frames 900", data, "--new-account");
         string state = System.IO.Path.Combine(data, "server_state.json");
         System.IO.File.WriteAllText(state, System.IO.File.ReadAllText(state).Replace("\"TransferHash\":\"\"", "\"TransferHash\":\"" + LoginUtil.CreateHash("secret1") + "\""));
@@ -77,7 +77,7 @@ public class BootTests
     public void NameInputNamesTheCaptain()
     {
         const string Input = "start/scene/user_name_input/";
-        string data = NewData();
+        string data = GameDriver.NewData();
         GameDriver.RunPlayer("frames 300", data, "--new-account");
         string state = System.IO.Path.Combine(data, "server_state.json");
         System.IO.File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(state), "\"IntroTutorial\":\\d+", "\"IntroTutorial\":12"));
@@ -99,23 +99,18 @@ public class BootTests
             (Dialog + "/m_buttons/no_yes_deny", true),
             (Dialog + "/m_buttons/no_yes_accept", false) })
         {
-            string data = NewData();
+            string data = GameDriver.NewData();
             GameDriver.RunPlayer("frames 1500\ntap " + script + "\nframes 2500", data);
             Assert.Equal(fetched, System.IO.File.Exists(System.IO.Path.Combine(data, "Downloads", "Assets", "Download", "Data", "Localization_AssetBundle.txt.unity3d")));
         }
 
-        string back = NewData();
+        string back = GameDriver.NewData();
         string output = GameDriver.RunPlayer("frames 1500\nkey back\nframes 100", back);
         Assert.Contains("Localization_AssetBundle.txt is not downloaded", output);
 
-        string noMore = NewData();
+        string noMore = GameDriver.NewData();
         GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "/m_check_box\ntap " + Dialog + "/m_buttons/no_yes_accept\nframes 300", noMore);
         string again = GameDriver.RunPlayer("frames 1500\nscreen", noMore);
         Assert.DoesNotContain("Download now", again);
-    }
-
-    static string NewData()
-    {
-        return System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
     }
 }

@@ -32,7 +32,7 @@ public class EditTests
     [Fact]
     public void MovedShipIsSavedAndKeptOnTheIsland()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer(Start + "tap " + Ship + "\nframes 10\nscreen start/ui/ui_root/ui_main/anc_center/FleetSetUI\n" +
             "tap " + Panel + "m_set_01/m_info_button\nframes 30\nscreen " + Info + "\ntap " + Info + "/m_close_button\nframes 60\n" +
             "drag " + Ship + " 0 64\nframes 10\n" + Elsewhere + Leave, data);
@@ -82,7 +82,7 @@ public class EditTests
         Assert.Contains("message \"", output);
         Assert.Equal(2, Regex.Matches(output, "m_name \"Brig\"").Count);
         Assert.Matches("game/MoveUserShip\\(user_ship_id=1003_1002, .*, placement_id=0_1\\) -> 0", output);
-        JsonNode state = State(data);
+        JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(0, (int)ShipOf(state, 1003)["placement_id"]);
         Assert.Equal(1, (int)ShipOf(state, 1002)["placement_id"]);
     }
@@ -111,7 +111,7 @@ public class EditTests
         Assert.Contains("game/ImmediateBuildUserShip(user_ship_id=1001, cp=1", output);
         Assert.Contains("game/UpgradeUserShip(user_ship_id=1002, pos_x=10, pos_y=0, placement_id=1) -> 0", output);
         Assert.Contains("game/CancelUserShip(user_ship_id=1002", output);
-        JsonNode state = State(data);
+        JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(2, (int)ShipOf(state, 1001)["level"]);
         Assert.Equal(0, (int)ShipOf(state, 1001)["is_building"]);
         Assert.Equal(0, (int)ShipOf(state, 1002)["level"]);
@@ -198,17 +198,12 @@ public class EditTests
         }
     }
 
-    static string NewData()
-    {
-        return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
-    }
-
     // A player's data after a first start, with the server's state changed as given.
     static string Prepared(System.Action<JsonNode> change)
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         GameDriver.RunPlayer(Start, data);
-        JsonNode state = State(data);
+        JsonNode state = GameDriver.ServerState(data);
         change(state);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
         return data;
@@ -226,11 +221,6 @@ public class EditTests
         state["Ships"].AsArray().Add(ship);
     }
 
-    static JsonNode State(string data)
-    {
-        return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
-    }
-
     static JsonNode ShipOf(JsonNode state, long key)
     {
         return state["Ships"].AsArray().First(s => (long)s["key"] == key);
@@ -238,7 +228,7 @@ public class EditTests
 
     static string Place(string data, long key)
     {
-        JsonNode ship = ShipOf(State(data), key);
+        JsonNode ship = ShipOf(GameDriver.ServerState(data), key);
         return ship["pos_x"] + "," + ship["pos_y"];
     }
 }

@@ -40,6 +40,18 @@ static class GameDriver
         return root;
     }
 
+    // A new data folder for a run (Player's saved data and the server's state file).
+    public static string NewData()
+    {
+        return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    }
+
+    // The player's state the server stand-in kept in a run's data folder.
+    public static System.Text.Json.Nodes.JsonNode ServerState(string data)
+    {
+        return System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
+    }
+
     // Runs the start (Player) in its own process on a fresh data folder, feeding it a script of
     // commands, and gives back everything it printed. The data folder can be passed on to a later run.
     public static string RunPlayer(string script, string data = null, params string[] options)

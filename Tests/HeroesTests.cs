@@ -30,7 +30,7 @@ public class HeroesTests
     [Fact]
     public void InnShowsTheHeroesAndTrainingLevelsAHeroWithTwoMaterials()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer(Boot + Inn + "screen " + Info + "m_status\ntap " + HeroList + "m_close_button\nframes 60\n" +
             Train + "tap " + Main + "compose_select/m_result/m_ok_listener\nframes 60\nscreen " + Main + "compose_select/m_base_hero_window", data);
 
@@ -38,7 +38,7 @@ public class HeroesTests
         Assert.Contains("m_crew_num \"Hero Status Crew 2 2\"", output);
         Assert.Contains("game/Combine(user_hero_id=2001, material_user_hero_ids=2002, item_ids=1, medal_item_ids=, is_tutorial=0", output);
         Assert.Contains("m_level_now \"Lv.3\"", output);
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         JsonArray heroes = state["Heroes"].AsArray();
         Assert.Single(heroes);
         Assert.Equal(3, (int)heroes[0]["level"]);
@@ -49,7 +49,7 @@ public class HeroesTests
     [Fact]
     public void TrainingWithoutTheFoodIsNotSent()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         GameDriver.RunPlayer(Boot, data);
         SetState(data, state => state["Param"]["food"] = 50);
 
@@ -57,14 +57,14 @@ public class HeroesTests
 
         Assert.Contains("textResource", output);
         Assert.DoesNotContain("game/Combine(", output);
-        Assert.Equal(2, ServerState(data)["Heroes"].AsArray().Count);
+        Assert.Equal(2, GameDriver.ServerState(data)["Heroes"].AsArray().Count);
     }
 
     // From the inn's hero info a hero is sold for gold once confirmed; the leader is refused.
     [Fact]
     public void AHeroIsSoldFromItsInfoButNotTheLeader()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_sell_button/m_sell_button\nframes 5\n" +
             "screen start/ui/ui_root/ui_system/anc_top/instant_message\ntap " + Info + "m_arrow_right\nframes 10\n" +
             "tap " + Info + "m_sell_button/m_sell_button\nframes 30\ntap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60", data);
@@ -72,7 +72,7 @@ public class HeroesTests
         Assert.Contains("message \"Hero Sell Cant Sell Is Leader\"", output);
         Assert.Single(output.Split("game/SellUserHeroes(").Skip(1));
         Assert.Contains("game/SellUserHeroes(user_hero_ids=2002) -> 0", output);
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(2001, (long)Assert.Single(state["Heroes"].AsArray())["user_hero_id"]);
         Assert.Equal(5100, (int)state["Param"]["gold"]);
     }
@@ -83,7 +83,7 @@ public class HeroesTests
     {
         string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_arrow_right\nframes 10\n" +
             "tap " + Info + "m_attachment/m_skill_list/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
-            "screen " + Dialogs + "sim_hero_quest_window/m_quest_list_grid", NewData());
+            "screen " + Dialogs + "sim_hero_quest_window/m_quest_list_grid", GameDriver.NewData());
 
         Assert.Contains("m_title \"Morgan's Reckoning\"", output);
     }
@@ -93,7 +93,7 @@ public class HeroesTests
     [Fact]
     public void DefendingAndLockedHeroesAreNotSold()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         GameDriver.RunPlayer(Boot, data);
         SetState(data, state => state["Heroes"][1]["defense_user_ship_id"] = 1001);
         string output = GameDriver.RunPlayer("frames 900\n" + Inn + "tap " + Info + "m_arrow_right\nframes 10\n" +
@@ -105,7 +105,7 @@ public class HeroesTests
         Assert.Contains("message \"Hero Sell Cant Sell Is Locked\"", output);
         Assert.DoesNotContain("game/SellUserHeroes(", output);
         Assert.Contains("game/LockFavoriteHero(", output);
-        JsonNode hero = ServerState(data)["Heroes"].AsArray().First(h => (long)h["user_hero_id"] == 2002);
+        JsonNode hero = GameDriver.ServerState(data)["Heroes"].AsArray().First(h => (long)h["user_hero_id"] == 2002);
         Assert.Equal(1, (int)hero["is_locked"]);
     }
 
@@ -115,7 +115,7 @@ public class HeroesTests
     public void CrewsAreSetUpToTheHerosSlotsAndReleased()
     {
         const string Crews = Dialogs + "crew_setting(Clone)_full_window/m_bg_root/crew_setting(Clone)/";
-        string data = NewData();
+        string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_attachment/m_crew_slot/m_slot_button\nframes 60\n" +
             "tap " + Crews + "m_crew_part/m_crew_list/m_grid/crew_icon*\nframes 10\nscreen " + Crews + "m_crew_part\n" +
             "tap " + Crews + "m_hero_part/m_grid/crew_icon*\nframes 30\ntap " + Crews + "m_crew_part/m_set_button\nframes 30\ntap " + Crews + "m_confirm_dialog/m_ok_button\nframes 30\n" +
@@ -126,7 +126,7 @@ public class HeroesTests
         Assert.Contains("\n  m_set_button\n", output.Replace("\r", ""));
         Assert.Contains("game/PutUserCrews(user_hero_id=2001, user_crew_ids=3002_3003) -> 0", output);
         Assert.Contains("game/ReleaseUserCrews(user_crew_ids=300", output);
-        JsonArray crews = ServerState(data)["Crews"].AsArray();
+        JsonArray crews = GameDriver.ServerState(data)["Crews"].AsArray();
         Assert.Single(crews, c => (long)c["user_hero_id"] == 2001);
         Assert.Equal(new long[] { 3002, 3003 }, crews.Select(c => (long)c["user_crew_id"]).OrderBy(x => x));
     }
@@ -138,7 +138,7 @@ public class HeroesTests
     {
         const string ToEvolution = "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_7/_sim_training_01_(Clone)\n" + Action +
             "frames 200\ntap " + Main + "compose_main/m_initiation_button\nframes 60\ntap " + List + "cell_0/hero_icon*\nframes 30\n";
-        string data = NewData();
+        string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer(Boot + ToEvolution + "screen " + List, data);
         Assert.Contains("m_unable_label \"Compose Cant Select Level\"", output);
         Assert.DoesNotContain("m_select_single", output);
@@ -157,7 +157,7 @@ public class HeroesTests
         Assert.Single(output.Split("game/Evolve(").Skip(1));
         Assert.Contains("game/Evolve(user_hero_id=2001, material_user_hero_ids=2002, item_ids=) -> 0", output);
         Assert.Contains("m_desc_1_txt \"Evolution Raised Levelcap 10\"", output);
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         JsonNode hero = Assert.Single(state["Heroes"].AsArray());
         Assert.Equal(3, (int)hero["rarity"]);
         Assert.Equal(1, (int)hero["level"]);
@@ -171,7 +171,7 @@ public class HeroesTests
     {
         const string Cells = Dialogs + "item_box_list(Clone)_full_window/m_bg_root/item_box_list(Clone)/m_ui_grid/item_box_cell(Clone)";
         const string Tab = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
-        string data = NewData();
+        string data = GameDriver.NewData();
         GameDriver.RunPlayer(Boot, data);
         SetState(data, state =>
         {
@@ -187,25 +187,15 @@ public class HeroesTests
         Assert.DoesNotContain("game/UseItem(category=9", output);
         Assert.Contains("game/UseItem(category=8, id=1) -> 0", output);
         Assert.Contains("m_stamina_label \"22\"", output);
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(22, (int)state["Param"]["stamina"]);
         Assert.Equal(1, (int)state["Items"].AsArray().First(i => (int)i["category"] == 9)["num"]);
     }
 
     static void SetState(string data, System.Action<JsonNode> change)
     {
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         change(state);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
-    }
-
-    static JsonNode ServerState(string data)
-    {
-        return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
-    }
-
-    static string NewData()
-    {
-        return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
     }
 }

@@ -24,7 +24,7 @@ public class ShopTests
     [Fact]
     public void PubGachaFreePullGivesAHeroForItsPoints()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer(ToGacha +
             "tap " + Gacha + "m_tab_free\nframes 10\ntap " + FreePull + "\nframes 30\n" +
             "screen " + Dialogs + "dialog_\ntap " + Accept + "\nframes 300\n" +
@@ -39,7 +39,7 @@ public class ShopTests
         Assert.Contains("m_text \"[282828]Morgan\\n", output);
         Assert.Matches("m_gacha_point_label \".* 0\"", output);
         Assert.Contains("m_text \"[282828]Not enough gacha points.[-]\"", output);
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(0, (int)state["Param"]["free_gacha_point"]);
         Assert.Contains(state["Heroes"].AsArray(), h => (int)h["hero_id"] == 1002);
     }
@@ -49,7 +49,7 @@ public class ShopTests
     [Fact]
     public void GemsShortRefuseThePullAndTheUnpaidStoreGrantsNothing()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer(ToGacha +
             "tap " + Gacha + "m_gacha_premium/m_grid/gacha_rare(Clone)[0]/m_button_10/m_button\nframes 30\n" +
             "tap " + Accept + "\nframes 30\n" +
@@ -64,7 +64,7 @@ public class ShopTests
         Assert.DoesNotContain("game/GachaExec(", output);
         Assert.DoesNotContain("IapPurchase", output);
         Assert.Contains("m_gem_label \"100\"", output);
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(100, (int)state["Cp"]["cp_total"]);
         Assert.Equal(2, state["Heroes"].AsArray().Count); // the seed's two heroes, none granted
     }
@@ -74,7 +74,7 @@ public class ShopTests
     [Fact]
     public void ScoutSellsItsLineupAndResetsItForGems()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         const string Cells = "start/ui/ui_root/ScoutUIRoot/m_grid/";
         string output = GameDriver.RunPlayer(ToGacha + "tap " + Gacha + "m_btn_scout\nframes 300\n" +
             "tap " + Cells + "scout_cell(Clone)[1]/m_button\nframes 10\n" +
@@ -92,7 +92,7 @@ public class ShopTests
         Assert.DoesNotContain("m_name", output.Substring(bought, reset - bought));
         Assert.Contains("m_name \"Gunner\\nMorgan\"", output.Substring(reset));
         Assert.Contains("m_gem_label \"90\"", output);
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(4500, (int)state["Param"]["gold"]);
         Assert.Equal(90, (int)state["Cp"]["cp_total"]);
         Assert.Contains(state["Heroes"].AsArray(), h => (int)h["hero_id"] == 1002);
@@ -101,15 +101,5 @@ public class ShopTests
     static string[] Calls(string output, string call)
     {
         return output.Split('\n').Where(l => l.Contains(call)).ToArray();
-    }
-
-    static JsonNode ServerState(string data)
-    {
-        return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
-    }
-
-    static string NewData()
-    {
-        return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
     }
 }

@@ -25,7 +25,7 @@ public class SimTests
     public void IslandShowsThePlayerAndItsActionsReachTheServer()
     {
         const string Missions = Dialogs + "common_tab_list*/m_bg_root/common_tab_list*/";
-        string data = NewData();
+        string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer("frames 1500\n" + DownloadNow + "frames 300\n" +
             "screen " + Dialogs + "\n" +
             "tap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
@@ -52,7 +52,7 @@ public class SimTests
         Assert.True(before > 0 && after > before, output);
         Assert.Contains("title \"Welcome aboard\"", output);
         Assert.Contains("game/ReceiveUserDailyMissionItem(mission_id=1", output);
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(6000, (int)state["Param"]["gold"]);
         Assert.Equal(1, (int)state["Presents"][0]["is_received"]);
         Assert.Equal(1, (int)state["DailyMissions"][0]["is_received"]);
@@ -95,7 +95,7 @@ public class SimTests
         Assert.Contains("game/CancelUserLandmark(user_landmark_id=5003) -> 0", output);
         Assert.Contains("game/ImmediateBuildUserLandmark(user_landmark_id=5011, cp=2) -> 0", output);
         Assert.Contains("m_text \"Sim Upgrade Complete\"", output);
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(1000, (int)state["Param"]["gold"]);
         Assert.Equal(0, (int)Landmark(state, 5003)["is_building"]);
         Assert.Equal(98, (int)state["Cp"]["cp_total"]);
@@ -113,7 +113,7 @@ public class SimTests
 
         Assert.Contains("game/CollectResources(user_product_id=1, value=500", output);
         Assert.Contains("m_gold_now \"10,000\"", output);
-        Assert.Equal(10000, (int)ServerState(data)["Param"]["gold"]);
+        Assert.Equal(10000, (int)GameDriver.ServerState(data)["Param"]["gold"]);
     }
 
     // The start of the island, run after run: the day's login bonus, then what the player's borrowed hero
@@ -135,7 +135,7 @@ public class SimTests
         Assert.Contains("m_title_label \"Helped Info Title\"", first);
         Assert.Contains("m_gold_now \"5,200\"", first);
         Assert.Contains("game/GetPvPRewardInfo(is_first=1) -> 0", first);
-        Assert.Equal(5200, (int)ServerState(data)["Param"]["gold"]);
+        Assert.Equal(5200, (int)GameDriver.ServerState(data)["Param"]["gold"]);
 
         const string Reward = "frames 1200\nscreen " + Dialogs + "\ntap " + Dialogs + "map_quest_clear_direction/m_tap_area\nframes 60\n" +
             "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 100\n" +
@@ -153,7 +153,7 @@ public class SimTests
         string third = GameDriver.RunPlayer(Reward, data);
         Assert.DoesNotContain("Ranking Bonus Direction", third);
         Assert.Contains("m_title_label \"Ranking Start Dialog Title\"", third);
-        Assert.Single(ServerState(data)["Presents"].AsArray(), p => (string)p["title"] == "PvP ranking");
+        Assert.Single(GameDriver.ServerState(data)["Presents"].AsArray(), p => (string)p["title"] == "PvP ranking");
     }
 
     // A landmark's action goes by its type: the training camp waits for its tutorial (a dialog says so,
@@ -179,7 +179,7 @@ public class SimTests
         Assert.DoesNotContain("compose", output);
         Assert.Contains("game/CollectResources(user_product_id=3, value=5", output);
         Assert.Contains("m_gem_now \"105\"", output);
-        Assert.Equal(105, (int)ServerState(data)["Cp"]["cp_total"]);
+        Assert.Equal(105, (int)GameDriver.ServerState(data)["Cp"]["cp_total"]);
         Assert.Contains("hero_info_content(Clone)", output);
         Assert.Contains("scene\n  gacha\n", output);
     }
@@ -204,7 +204,7 @@ public class SimTests
         Assert.Contains("m_label \"Fair winds today!\"", output);
         Assert.Contains("game/OpenUnitCommunication(unit_commu_id=1, user_hero_id=2001) -> 0", output);
         Assert.DoesNotContain("sim_unit_icon", output.Substring(output.LastIndexOf("m_icon_balloon_parent\n")));
-        Assert.Equal(1, (int)ServerState(data)["Heroes"][0]["hero_level_achieve"]);
+        Assert.Equal(1, (int)GameDriver.ServerState(data)["Heroes"][0]["hero_level_achieve"]);
     }
 
     // The client's record of the PvP season's end put in the past, as when a season has ended.
@@ -219,7 +219,7 @@ public class SimTests
     // The seed player as the server keeps it, changed for a test, in a new data folder.
     static string SeededData(System.Action<JsonNode> change)
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
         change(state);
         Directory.CreateDirectory(data);
@@ -232,15 +232,5 @@ public class SimTests
         foreach (JsonNode landmark in state["Landmarks"].AsArray())
             if ((long)landmark["user_landmark_id"] == userLandmarkId) return landmark;
         return null;
-    }
-
-    static JsonNode ServerState(string data)
-    {
-        return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
-    }
-
-    static string NewData()
-    {
-        return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
     }
 }

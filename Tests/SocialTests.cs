@@ -23,19 +23,9 @@ public class SocialTests
     const string Log = LogWindow + "m_bg_root/common_tab_list*/";
     const string Ranking = "start/ui/ui_root/ui_dialog/anc_center/ranking_tab_list*/m_bg_root/ranking_tab_list*/";
 
-    static string NewData()
-    {
-        return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
-    }
-
-    static JsonNode ServerState(string data)
-    {
-        return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
-    }
-
     static JsonNode Friend(string data, int userId)
     {
-        foreach (JsonNode f in ServerState(data)["Friends"].AsArray())
+        foreach (JsonNode f in GameDriver.ServerState(data)["Friends"].AsArray())
             if ((int)f["user_id"] == userId) return f;
         return null;
     }
@@ -44,9 +34,9 @@ public class SocialTests
     // folder); the island's chat lesson (a tutorial drama, not these jobs) is done.
     static string PlayerWith(System.Action<JsonNode> change = null)
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         GameDriver.RunPlayer("frames 1", data);
-        JsonNode state = ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         state["IngameTutorial"] = (long)state["IngameTutorial"] | 1L << 14;
         if (change != null) change(state);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
@@ -186,7 +176,7 @@ public class SocialTests
         Assert.Contains("m_caption \"Sortie Select Revenge Cora\"", screens[3]);
         Assert.Contains("no active object", screens[4]);
         Assert.Contains("game/OpenPvPLog(read_ids=9001) -> 0", output);
-        Assert.Equal(0, (int)ServerState(data)["PvP"]["DefenceLogs"][0]["is_new"]);
+        Assert.Equal(0, (int)GameDriver.ServerState(data)["PvP"]["DefenceLogs"][0]["is_new"]);
     }
 
     // The login bonus comes once a game day: the first island of the day gives the calendar's next day;
@@ -198,7 +188,7 @@ public class SocialTests
         string first = GameDriver.RunPlayer(Island, data);
 
         Assert.Contains("game/GetLoginBonus() -> 0", first);
-        Assert.Equal(1, (int)ServerState(data)["LoginBonus"]["ReceivedDays"]);
+        Assert.Equal(1, (int)GameDriver.ServerState(data)["LoginBonus"]["ReceivedDays"]);
 
         string prefsFile = Path.Combine(data, "PlayerPrefs.json");
         JsonNode prefs = JsonNode.Parse(File.ReadAllText(prefsFile));
@@ -208,7 +198,7 @@ public class SocialTests
 
         Assert.Contains("game/GetLoginBonus() -> 0", again);
         Assert.DoesNotContain("login_bonus", again.Split("> screen ")[1]);
-        Assert.Equal(1, (int)ServerState(data)["LoginBonus"]["ReceivedDays"]);
+        Assert.Equal(1, (int)GameDriver.ServerState(data)["LoginBonus"]["ReceivedDays"]);
     }
 
     // The chat's poll refused (its key gone): no dialog stops the island, the client polls again (a

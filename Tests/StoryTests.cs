@@ -17,7 +17,7 @@ public class StoryTests
     [Fact]
     public void NewPlayerIntroPlaysItsDramaToTheFirstBattle()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer("frames 1500\nscreen " + Dialog + "m_text\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 200\n" +
             "tap " + Dialog + "m_buttons/no_yes_deny\nframes 400\nscreen " + Drama + "m_narration\n" + Tap + Tap + Tap + Tap +
             "screen " + Drama + "select\ntap " + Drama + "select/m_selector/m_two_buttons/button_2/m_button_orig*\nframes 60\n" +
@@ -32,7 +32,7 @@ public class StoryTests
         int battle = output.IndexOf("NotifyTutorialPhase(phase=3)");
         Assert.True(output.IndexOf("NotifyTutorialPhase(phase=1)") < drama && drama < battle, output);
         Assert.Contains("a change to battle is under way", output);
-        Assert.Equal(3, (int)ServerState(data)["IntroTutorial"]);
+        Assert.Equal(3, (int)GameDriver.ServerState(data)["IntroTutorial"]);
     }
 
     // An intro the server has at a later phase resumes there once the download is done, with no takeover
@@ -41,7 +41,7 @@ public class StoryTests
     [Fact]
     public void IntroResumesAtTheServersPhaseBehindTheDownload()
     {
-        string data = NewData();
+        string data = GameDriver.NewData();
         JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "new_account.json")));
         state["IntroTutorial"] = 10;
         Directory.CreateDirectory(data);
@@ -55,7 +55,7 @@ public class StoryTests
         Assert.True(welcome > 0 && build > welcome, output);
         Assert.Contains("tapRegion *", output.Substring(build));
         Assert.DoesNotContain("NotifyTutorialPhase", output);
-        Assert.Equal(10, (int)ServerState(data)["IntroTutorial"]);
+        Assert.Equal(10, (int)GameDriver.ServerState(data)["IntroTutorial"]);
     }
 
     // The archive from the island's side tab lists the main story's won quests by sea area; a quest's drama
@@ -65,7 +65,7 @@ public class StoryTests
     {
         const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
         const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
-        string data = NewData();
+        string data = GameDriver.NewData();
         JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
         state["Quests"] = JsonNode.Parse("[{\"quest_id\": 101, \"is_cleared\": 1}, {\"quest_id\": 102}]");
         Directory.CreateDirectory(data);
@@ -95,7 +95,7 @@ public class StoryTests
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
             "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
-            "tap " + Archive + "top_page/table/orig_button(Clone)[2]\nframes 30\nscreen " + Archive + "chara_page", NewData());
+            "tap " + Archive + "top_page/table/orig_button(Clone)[2]\nframes 30\nscreen " + Archive + "chara_page", GameDriver.NewData());
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("totalCount \"Characters met: 2\"", output);
@@ -110,7 +110,7 @@ public class StoryTests
     public void JoinedHerosEncounterDramaPlaysFromItsIconOnce()
     {
         const string Icons = "start/scene/sim/m_chara_manager/m_icon_balloon_parent";
-        string data = NewData();
+        string data = GameDriver.NewData();
         JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
         state["Unlocks"] = JsonNode.Parse("[{\"item_id\": 1001, \"item_category\": 6, \"param_0\": \"-1\"}]");
         Directory.CreateDirectory(data);
@@ -126,7 +126,7 @@ public class StoryTests
         Assert.Contains("Welcome aboard! The fleet is stronger for it.", output);
         Assert.Contains("game/OpenDramaEncount(hero_id=1001) -> 0", output);
         Assert.DoesNotContain("sim_unit_icon", output.Substring(output.LastIndexOf("> screen " + Icons)));
-        Assert.Equal("0", (string)ServerState(data)["Unlocks"][0]["param_0"]);
+        Assert.Equal("0", (string)GameDriver.ServerState(data)["Unlocks"][0]["param_0"]);
     }
 
     // Rows tagged with a choice run only when it was chosen; skip runs through to a choice the player must
@@ -197,16 +197,6 @@ public class StoryTests
         Assert.True(TutorialManager.RequestIngameTutorial_SIM());
         Assert.True(TutorialManager.IsIngameTutorialPlaying(TutorialIngameDef.SIM_Landmark));
         TutorialManager.Instance.ForceSuspendTutorial();
-    }
-
-    static JsonNode ServerState(string data)
-    {
-        return JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
-    }
-
-    static string NewData()
-    {
-        return Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
     }
 
     static (string, string) Real(string path)
