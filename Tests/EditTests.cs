@@ -26,6 +26,8 @@ public class EditTests
     const string Elsewhere = "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/null:null/landmark_5/_sim_gold_ship_01_(Clone)\nframes 10\n";
     // Leaving the island (for the map) sends the fleet's moves.
     const string Leave = "tap " + Menu + "m_map_button\nframes 60\n";
+    const string EditScene = "start/scene/edit/";
+    const string OpenEditor = "scene edit\nframes 60\npress PRODUCT DATA\nframes 90\n";
     const string BuildList = "tap " + Menu + "m_build_button\nframes 30\n" +
         "tap start/ui/ui_root/ui_main/anc_center/sim_main_ui_tab_menu/m_list/m_dynamic_scroll/cell_0/m_item_button\nframes 30\n";
 
@@ -156,6 +158,42 @@ public class EditTests
         Assert.Contains("VICTORY_CONDITION_TGT_TYPE.CHARA_ALL", source);
     }
 
+    // In the formation editor a tap on a ship selects it (its panel names it; it carries its grid); with its
+    // info shown, a tap on one of its facilities lists that facility's values.
+    [Fact]
+    public void ShipsAndTheirPartsAreSelectedByTapInTheEditor()
+    {
+        const string Sloop = EditScene + "m_fleet_set_manager/ship";
+        string output = GameDriver.RunPlayer(Start + OpenEditor + "screen " + Sloop + "\ntap " + Sloop + "\nframes 10\nscreen " + EditScene + "m_edit_ui/m_ship\n" +
+            "tap " + EditScene + "m_edit_ui/m_ship/m_info_button\nframes 10\n" +
+            "tap " + Sloop + "/_ship_sloop_01_(Clone)/_shipobj_01_/ShipObject\nframes 10\nscreen " + EditScene + "m_edit_ui/m_info\n", null, "--editor");
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("  grid_base", output);
+        Assert.Contains("m_name \"raider_sloop\"", output);
+        Assert.Contains("m_info_text \"[施設:1]\\nINDEX : 1\\nID : 1\\nLV : 3", output);
+    }
+
+    // The editor's test battle: the formation's ships fight on both sides (it is won: the formation's
+    // victory condition, all soldiers down, holds with none aboard), nothing goes to the server, and the
+    // result's next comes back to the editor at the same formation.
+    [Fact]
+    public void TestBattleStartsFromTheEditorAndComesBack()
+    {
+        const string Ui = "start/ui/ui_root/ui_main/anc_center/";
+        string output = GameDriver.RunPlayer(Start + OpenEditor + "tap " + EditScene + "m_edit_ui/m_main/m_battle_button\n" +
+            "frames 300\nscreen start/scene/battle\ntap " + Ui + "BattleUIRoot/m_start_btn\n" +
+            "frames 300\nscreen " + Ui + "result_window\ntap " + Ui + "result_window/m_next_button\n" +
+            "frames 60\nwait " + EditScene + "m_edit_ui/m_main/m_current_formation\nframes 10\nscreen " + EditScene + "m_edit_ui/m_main/m_current_formation\n", null, "--editor");
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Equal(2, Regex.Matches(output, "ShipScript\\(Clone\\) \\*\\s+_ship_sloop_01_").Count);
+        Assert.Equal(2, Regex.Matches(output, "ShipScript\\(Clone\\) \\*\\s+_ship_frigate_01_").Count);
+        Assert.Contains("m_result_label \"WIN\"", output);
+        Assert.DoesNotContain("Battle(", output);
+        Assert.Contains("m_txt \"coral_raiders\"", output[output.LastIndexOf("m_current_formation")..]);
+    }
+
     // A ship's grid as the grid editor saves it and the battle reads it: the cells' kinds and passing come
     // back; a point finds its cell (none outside); the nearest cell and the neighbours leave out blocked ones.
     [Fact]
@@ -190,6 +228,50 @@ public class EditTests
             int[] around = new int[ShipGrid.NEIGHBOR_CELL_COUNT];
             grid.GetPassNeighborCellIdx(ref around, 4);
             Assert.Equal(new[] { 0, -1, 2, 3, 5, 6, 7, 8 }, around);
+        }
+        finally
+        {
+            Application.isEditor = false;
+            GridDataManager.Clear();
+        }
+    }
+
+    // A ship's own grid, as its level row names it, under its model: the parts on the model stand on deck
+    // cells and, put on the ship, close them to the crews' paths; the bow's corners are sea and closed; a
+    // part off the grid is refused (no cell is closed).
+    [Fact]
+    public void PartsOnAShipFollowItsGrid()
+    {
+        string row = File.ReadAllLines(Path.Combine(GameDriver.ProjectRoot, "Assets/Download/Data/Tables/ClShipLevelData.txt")).First(l => l.StartsWith("1\t1\t"));
+        GameDriver.Start();
+        Application.isEditor = true;
+        try
+        {
+            GridDataManager.Clear();
+            ShipGridData data = GridDataManager.GetGridData(int.Parse(row.Split('\t')[7]));
+            Ship ship = new GameObject("ship").AddComponent<Ship>();
+            GameObject model = (GameObject)Object.Instantiate(ResourceLoader.Load(ShipBase.GetMdlPath("_ship_sloop_01_")));
+            model.transform.parent = ship.transform;
+            ship.transform.position = new Vector3(30f, 0f, 10f);
+            Transform grid_base = ShipGrid.CreateGirdBaseNode(ship.transform, model.transform.Find("_grid_"), data.m_numberOfColumns, data.m_numberOfRows, data.m_cellSize);
+            ship.Grid = new ShipGrid(grid_base, data);
+            ((GameObject)Object.Instantiate(Resources.Load("Prefabs/PathFinder"))).GetComponent<PathFinder>().Setup(ship.Grid);
+            ShipGrid grid = ship.Grid;
+
+            foreach (string part in new[] { "_baseobj_01_", "_shipobj_01_", "_shipobj_02_", "_basecannon_01_" })
+            {
+                Vector3 at = model.transform.Find(part).position;
+                int cell = grid.GetCellIndex(at);
+                Assert.True(cell >= 0 && grid.IsShip(cell) && grid.CanPassThrough(cell), part);
+                ship.UpdatePathGridSolidity(at, 1, 1, true);
+                Assert.False(grid.CanPassThrough(cell), part);
+            }
+            int corner = grid.GetCellIndex(ship.transform.position + new Vector3(2f, 0f, 4f));
+            Assert.True(grid.IsOcean(corner));
+            Assert.False(grid.CanPassThrough(corner));
+            int closed = Enumerable.Range(0, grid.CellCount).Count(i => !grid.CanPassThrough(i));
+            ship.UpdatePathGridSolidity(ship.transform.position + new Vector3(0f, 0f, 8f), 1, 1, true);
+            Assert.Equal(closed, Enumerable.Range(0, grid.CellCount).Count(i => !grid.CanPassThrough(i)));
         }
         finally
         {

@@ -109,6 +109,13 @@ public class UIResult : MonoBehaviour
 	{
 		if (m_request_end)
 		{
+			// The formation editor's test battle goes back to the editor, which clears this window.
+			BtlStartData start_data = BtlMain.GetBtlMain().m_start_data;
+			if (start_data != null && start_data == EditMain.s_btl_start_data)
+			{
+				EditMain.Instance.EndBattle();
+				return;
+			}
 			m_end = true;
 		}
 	}
