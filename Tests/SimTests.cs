@@ -207,6 +207,31 @@ public class SimTests
         Assert.Equal(1, (int)GameDriver.ServerState(data)["Heroes"][0]["hero_level_achieve"]);
     }
 
+    // Heroes off the ships take the island's places: the first stands, the next walks the path. A
+    // hero whose encounter drama waits shows its icon; a tap plays the drama, and once it is over
+    // the server records it as seen and the icon is gone.
+    [Fact]
+    public void HeroesWalkTheIslandAndTheIconPlaysTheEncounterDrama()
+    {
+        const string Units = Island + "m_chara_manager/";
+        string data = SeededData(state =>
+        {
+            state["Heroes"].AsArray().Add(JsonNode.Parse("{\"user_hero_id\": 2003, \"user_ship_id\": 0, \"hero_id\": 1003, \"personal_id\": 3, \"rarity\": 1, \"level\": 1, \"slot_num\": 1}"));
+            state["Unlocks"][0]["param_0"] = "-1";
+        });
+        string output = GameDriver.RunPlayer(Boot + "tap " + Units + "m_icon_balloon_parent/sim_unit_icon(Clone)\nframes 150\n" +
+            "screen start/ui/ui_root/ui_drama\ntap start/ui/ui_root/ui_drama/anc_center/drama*/m_buttons/m_skip_btn\nframes 100\nscreen " + Units, data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_label \"[282828]A new captain stands on your deck, eager to sail.[-]\"", output);
+        Assert.Contains("game/OpenDramaEncount(hero_id=1001) -> 0", output);
+        string units = output.Substring(output.LastIndexOf("m_chara_manager\n"));
+        Assert.Matches(@"stand_\d\n +SimCharaScript\(Clone\)", units);
+        Assert.Matches(@"path_\d\n +SimCharaScript\(Clone\)", units);
+        Assert.DoesNotContain("sim_unit_icon", units);
+        Assert.Equal("0", (string)GameDriver.ServerState(data)["Unlocks"][0]["param_0"]);
+    }
+
     // The client's record of the PvP season's end put in the past, as when a season has ended.
     static void SeasonEnded(string data)
     {

@@ -655,8 +655,15 @@ public class SimMain : SceneObject
 			return;
 		}
 
-		PvPRankingRewardInfo.Check();
-		m_init_proc.Func = CheckPvPRankingReward;
+		if (PvPRankingRewardInfo.Check())
+		{
+			m_init_proc.Func = CheckPvPRankingReward;
+		}
+		else
+		{
+			m_init_proc.Func = null;
+			ChangeSeq(SIM_SEQ.PLAY);
+		}
 	}
 
 	private void CheckPvPRankingReward()
