@@ -232,6 +232,32 @@ public class SimTests
         Assert.Equal("0", (string)GameDriver.ServerState(data)["Unlocks"][0]["param_0"]);
     }
 
+    // Leaving the island sends the fleet's moves before the scene changes: a ship dragged, then a visit
+    // to a friend from the friend list (the friend's data is fetched first). The friend's island shows the friend, the leader on the friend's
+    // ship; the way home brings back the player's own island with its heroes.
+    [Fact]
+    public void LeavingSendsTheMovesAndTheFriendsIslandLeadsBackHome()
+    {
+        const string Ship = Island + "m_fleet_set_manager/SimShipScript(Clone)";
+        const string Friends = Dialogs + "common_tab_list*/m_bg_root/common_tab_list*/";
+        // The island's chat lesson (a tutorial, not this job) done.
+        string data = SeededData(state => state["IngameTutorial"] = (long)state["IngameTutorial"] | 1L << 14);
+        string output = GameDriver.RunPlayer(Boot + "tap " + Ship + "\nframes 10\ndrag " + Ship + " 0 64\nframes 10\n" +
+            "tap " + Island + Landmarks + "landmark_5/_sim_gold_ship_01_(Clone)\nframes 10\n" +
+            "tap " + Menu + "m_tab/m_friend_button\nframes 60\ntap " + Friends + "tabs/three/tab_0\nframes 30\n" +
+            "tap " + Friends + "m_ui_grid/cell_0/button_1\nframes 900\nscreen start/scene\n" +
+            "tap start/ui/ui_root/ui_main/anc_center/friend_sim_main_ui/m_agito_button\nframes 600\nscreen start/scene", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        string[] screens = output.Split("> screen start/scene\n");
+        Assert.Contains("game/MoveUserShip(user_ship_id=1001, pos_x=8, pos_y=8, placement_id=1) -> 0", screens[0]);
+        Assert.Contains("m_player_name \"Anne\"", screens[1]);
+        Assert.Matches(@"^scene\n  sim_friend\n", screens[1]);
+        Assert.Matches(@"m_hero_set_pos\n +SimCharaScript\(Clone\) \*\n +_chara_hero_03_", screens[1]);
+        Assert.Matches(@"^scene\n  sim\n", screens[2]);
+        Assert.Matches(@"stand_\d\n +SimCharaScript\(Clone\) \*\n +_chara_hero_02_", screens[2]);
+    }
+
     // The client's record of the PvP season's end put in the past, as when a season has ended.
     static void SeasonEnded(string data)
     {
