@@ -1,6 +1,7 @@
 // The story job: dramas played from their triggers through taps to their end, and the intro tutorial of a
 // new player; then the rules the drama player rests on (branches, skip).
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -102,6 +103,32 @@ public class StoryTests
         Assert.Contains("dramaListTitle \"Grace's story\"", output);
         Assert.Contains("title \"Meeting\"", output);
         Assert.Contains("hero_caption \"The player's first captain.\"", output);
+    }
+
+    // A hero drawn at the pub is met: the server unlocks it (no encounter drama: seen), and once the island
+    // has the player's data again (from the map) the archive's Characters page counts it.
+    [Fact]
+    public void HeroDrawnAtThePubIsCountedAsMetInTheArchive()
+    {
+        const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
+        const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
+        const string Pub = "start/ui/ui_root/GachaUIRoot/m_gacha_premium/m_grid/gacha_rare(Clone)[0]/m_button_1/m_button";
+        string data = GameDriver.NewData();
+        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 300\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
+            "tap start/scene/sim/m_icon_manager/sim_icon(Clone)[0]\nframes 300\ntap " + Pub + "\nframes 30\n" +
+            "tap " + Dialog + "m_buttons/yes_no_accept\nframes 300\ntap start/ui/ui_root/ui_drama/anc_center/hero_get_direction\nframes 60\n" +
+            "tap " + Dialog + "m_buttons/confirm\nframes 30\nkey back\nframes 300\n" +
+            "tap start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_map_button\nframes 400\nkey back\nframes 300\n" +
+            "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
+            "tap " + Archive + "top_page/table/orig_button(Clone)[2]\nframes 30\nscreen " + Archive + "chara_page", data);
+
+        Assert.Contains("game/GachaExec(gacha_id=1, count=1) -> 0", output);
+        Assert.Contains("totalCount \"Characters met: 3\"", output);
+        JsonNode unlock = GameDriver.ServerState(data)["Unlocks"].AsArray().Single(u => (int)u["item_id"] == 1003);
+        Assert.Equal(6, (int)unlock["item_category"]);
+        Assert.Equal("0", (string)unlock["param_0"]);
     }
 
     // A hero who joined with its encounter drama still to see wears an icon on the island; a tap plays the

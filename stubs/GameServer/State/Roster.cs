@@ -53,6 +53,13 @@ public sealed class Roster
         };
         UpdateStats(hero);
         State.Heroes.Add(hero);
+        // A hero met for the first time is unlocked (category 6, the archive's met heroes): param_0 -1 while
+        // its person's encounter drama waits to be seen, 0 when it has none.
+        if (!State.Unlocks.Any(u => u.item_category == 6 && u.item_id == heroId))
+        {
+            string drama = Master.Find("heroPersonalList", "id", hero.personal_id).Str("encount_drama");
+            State.Unlocks.Add(new SvUnlockData { item_id = heroId, item_category = 6, param_0 = drama == "" || drama == "NONE" ? "0" : "-1" });
+        }
         return hero;
     }
 
