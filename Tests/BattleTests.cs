@@ -78,12 +78,15 @@ public class BattleTests
     }
 
     // Winning an area's last story quest opens the next area: after the clear direction and the
-    // ship the quest gave, the map moves on to the new area with its first hub new; the server holds
+    // ship the quest gave, the new area's prologue is skipped (to its picture help and the join of the
+    // hero it brings), and the map moves on to the new area with its first hub new; the server holds
     // the area, its first quest and the ship. (The seed player, with the first area's other quests
     // cleared and a stronger hero, its tutorials done.)
     [Fact]
     public void WinningAnAreasLastQuestOpensTheNextArea()
     {
+        const string UiDrama = "start/ui/ui_root/ui_drama/anc_center/";
+        const string Drama = UiDrama + "drama*/";
         string data = Seeded(seed =>
         {
             seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_cleared\":1},{\"quest_id\":104,\"is_new\":1}]");
@@ -95,7 +98,9 @@ public class BattleTests
             "tap " + Main + "result_window/m_next_button\nframes 400\n" +
             "tap " + Dialogs + "map_quest_clear_direction/m_tap_area\nframes 60\n" +
             "screen " + Dialogs + "map_ship_got_window/m_ship_grid\n" +
-            "tap " + Dialogs + "map_ship_got_window/m_ok_button\nframes 100\n" +
+            "tap " + Dialogs + "map_ship_got_window/m_ok_button\nframes 300\n" +
+            "tap " + Drama + "m_buttons/m_skip_btn\nframes 30\ntap " + UiDrama + "tutorial_explanation/m_next\nframes 30\n" +
+            "tap " + UiDrama + "dialog_/m_buttons/system\nframes 200\n" +
             "screen " + Main + "map_ui", data);
 
         Assert.DoesNotContain("[Exception]", output);

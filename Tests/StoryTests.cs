@@ -105,6 +105,50 @@ public class StoryTests
         Assert.Contains("hero_caption \"The player's first captain.\"", output);
     }
 
+    // Winning an area's last quest opens the next area, and the hero it brings joins at the end of the area's
+    // prologue: its narration, a screen shake, a voiced line, the picture help on heroes, then the join
+    // message; the map comes back on the new area. The server holds the hero and its unlock.
+    [Fact]
+    public void HeroAnOpenedAreaBringsJoinsAtTheEndOfItsPrologue()
+    {
+        const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
+        const string Main = "start/ui/ui_root/ui_main/anc_center/";
+        const string Ui = Main + "BattleUIRoot/";
+        const string Sortie = Dialogs + "sortie_select_window/";
+        const string UiDrama = "start/ui/ui_root/ui_drama/anc_center/";
+        string data = GameDriver.NewData();
+        JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
+        state["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_cleared\":1},{\"quest_id\":104,\"is_new\":1}]");
+        state["Heroes"][0]["level"] = 30;
+        state["IngameTutorial"] = 0x7FFFFFFFFFE;
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
+        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 300\n" +
+            "tap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\ntap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n" +
+            "tap " + Main + "sim_main_ui/m_map_button\nframes 400\ntap " + Main + "map_ui/m_map_camera/hub_1_4/m_icon_button_object\nframes 20\n" +
+            "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n" +
+            "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00/m_detail_root/m_button_start\nframes 30\n" +
+            "tap " + Sortie + "m_start_button\nframes 30\ntap " + Sortie + "m_helper_root/m_helper_grid/helper_00\nframes 5\n" +
+            "tap " + Sortie + "m_start_button\nframes 300\ntap " + Ui + "m_start_btn\nframes 150\n" +
+            "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 30\ntap " + Ui + "shipCommand/cannon_btn_0\nframes 1500\n" +
+            "tap " + Main + "result_window/m_next_button\nframes 400\ntap " + Dialogs + "map_quest_clear_direction/m_tap_area\nframes 60\n" +
+            "tap " + Dialogs + "map_ship_got_window/m_ok_button\nframes 300\nscreen " + Drama + "m_narration\n" + Tap + "frames 60\n" +
+            "screen " + Drama + "m_scaling_node/m_left\n" + Tap + "screen " + UiDrama + "tutorial_explanation\n" +
+            "tap " + UiDrama + "tutorial_explanation/m_next\nframes 60\nscreen " + UiDrama + "dialog_\n" +
+            "tap " + UiDrama + "dialog_/m_buttons/system\nframes 200\nscreen " + Main + "map_ui", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/OpenArea(area_id=2) -> 0", output);
+        Assert.Contains("m_label \"Smoke hangs over the Ember Sea.", output);
+        Assert.Contains("m_label \"[282828]A navigator who knows these waters has come to sail with us![-]\"", output);
+        Assert.Contains("m_page \"1/1\"", output);
+        Assert.Contains("m_text \"[282828]Finn has joined your fleet![-]\"", output);
+        Assert.Contains("m_area_title \"Ember Sea\"", output.Substring(output.LastIndexOf("> screen " + Main + "map_ui")));
+        state = GameDriver.ServerState(data);
+        Assert.Contains(state["Heroes"].AsArray(), h => (int)h["hero_id"] == 1003);
+        Assert.Contains(state["Unlocks"].AsArray(), u => (int)u["item_id"] == 1003);
+    }
+
     // A hero drawn at the pub is met: the server unlocks it (no encounter drama: seen), and once the island
     // has the player's data again (from the map) the archive's Characters page counts it.
     [Fact]

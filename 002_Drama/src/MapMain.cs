@@ -196,6 +196,12 @@ public class MapMain : SingletonBase<MapMain>
 	{
 		m_proc.Func = null;
 		RememberAreas();
+		// A hero the opened area brought has joined in its prologue; with no prologue told, the map says so.
+		if (after_quest && DramaDataManager.IsJoinInValid)
+		{
+			SingletonBase<UIInstantMessage>.Instance.Add(string.Format(Localization.Get("MAP_AREA_HERO_JOIN"), HeroUtil.GetName(DramaDataManager.s_joinin_hero_id)));
+		}
+		DramaDataManager.s_joinin_hero_id = 0;
 		if (!after_quest || !TutorialManager.RequestIngameTutorial_QuestEnd())
 		{
 			TutorialManager.RequestIngameTutorial_MAP();
@@ -542,7 +548,8 @@ public class MapMain : SingletonBase<MapMain>
 				SvUserHeroData hero = ((GameOpenAreaResponse)response).hero_data;
 				if (hero != null && hero.hero_id != 0)
 				{
-					SingletonBase<UIInstantMessage>.Instance.Add(string.Format(Localization.Get("MAP_AREA_HERO_JOIN"), HeroUtil.GetName(hero.hero_id)));
+					// The hero joins at the end of the new area's prologue (the drama's join message).
+					DramaDataManager.s_joinin_hero_id = hero.hero_id;
 				}
 			}
 			ShowNewAreas();
@@ -607,6 +614,8 @@ public class MapMain : SingletonBase<MapMain>
 			ClearBattleReturnFlags();
 			RememberAreas();
 			m_proc.Func = null;
+			// The prologue comes back to this map (a drama scene is entered without "stack").
+			SceneManager.StackCurrent();
 			DramaDataManager.Instance.RequestChangeScene_Back(area.GetPrologue());
 			return;
 		}

@@ -260,7 +260,7 @@ static class QuestApis
         call.Changes(UserSection.Cp);
     }
 
-    /// <summary>Opens an area with its first quests; no hero comes with it here (hero_data is empty).</summary>
+    /// <summary>Opens an area with its first quests; on the first opening the hero the catalog names for it joins (hero_data, else empty).</summary>
     static void OpenArea(ApiCall call)
     {
         int areaId = call.Request.Int("area_id");
@@ -268,13 +268,18 @@ static class QuestApis
         {
             throw ResCodes.Fail(ResCodes.BASE_DATA_NOT_EXIST, "no area " + areaId);
         }
+        SvUserHeroData hero = new SvUserHeroData();
         if (!call.State.Areas.Contains(areaId))
         {
             call.State.Areas.Add(areaId);
+            if (call.World.Catalog.AreaHeroes.TryGetValue(areaId, out int heroId))
+            {
+                hero = call.World.Roster.NewHero(heroId);
+            }
         }
         OfferOpenQuests(call.World);
-        call.Set("hero_data", new SvUserHeroData());
-        call.Changes(UserSection.Areas | UserSection.Quests);
+        call.Set("hero_data", hero);
+        call.Changes(UserSection.Areas | UserSection.Quests | UserSection.Soldiers | UserSection.Unlocks);
     }
 
     /// <summary>Offers the awakening quest of the hero's person (quest_id 0 when it has none).</summary>

@@ -17,6 +17,8 @@ public sealed class Catalog
     public string GachaExplanation = "";
     /// <summary>The heroes the intro tutorial's gacha hands out, one each draw.</summary>
     public List<int> TutorialGachaHeroes = new();
+    /// <summary>The hero who joins when an area first opens, by area_id.</summary>
+    public Dictionary<int, int> AreaHeroes = new();
     public List<SvUserScoutItemData> ScoutItems = new();
     /// <summary>The crews offered by the scout lineup (the scout items of type crew point at them by param_id).</summary>
     public List<SvUserCrewData> ScoutCrews = new();
