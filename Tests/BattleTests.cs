@@ -26,10 +26,11 @@ public class BattleTests
     const string Sortie =
         "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n" +
         "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00/m_detail_root/m_button_start\nframes 30\n" +
-        "tap " + SortieWindow + "m_start_button\nframes 30\n" +
+        WithHelper + "tap " + Ui + "m_start_btn\nframes 150\n";
+    // The sortie window's start, the first helper, start: the battle scene loads.
+    const string WithHelper = "tap " + SortieWindow + "m_start_button\nframes 30\n" +
         "tap " + SortieWindow + "m_helper_root/m_helper_grid/helper_00\nframes 5\n" +
-        "tap " + SortieWindow + "m_start_button\nframes 300\n" +
-        "tap " + Ui + "m_start_btn\nframes 150\n";
+        "tap " + SortieWindow + "m_start_button\nframes 300\n";
     // All heroes attack and the cannon fires: the battle is won.
     const string Fight = "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 30\n" +
         "tap " + Ui + "shipCommand/cannon_btn_0\nframes 1500\n";
@@ -186,6 +187,27 @@ public class BattleTests
         JsonNode pvp = GameDriver.ServerState(data)["PvP"];
         Assert.Equal(1020, (int)pvp["RankPoint"]);
         Assert.Equal(1, (int)pvp["AttackLogs"][0]["is_succeed"]);
+    }
+
+    // A special quest: back on the island from the map with its trigger quest cleared, its drama plays,
+    // the server opens it, the dialog's yes jumps to its hub on the map with its cell open, and it
+    // starts as any quest does.
+    [Fact]
+    public void SpecialQuestOpensOnTheWayBackFromTheMapAndStarts()
+    {
+        string data = Seeded(seed => seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_new\":1}]"));
+        string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+            "tap " + Main + "map_ui/m_obj_sim_button\nframes 600\n" +
+            "tap start/ui/ui_root/ui_drama/anc_center/drama*/m_buttons/m_skip_btn\nframes 100\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/no_yes_accept\nframes 400\n" +
+            "screen " + Dialogs + "map_quest_window/m_grid\n" +
+            "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_01/m_detail_root/m_button_start\nframes 30\n" + WithHelper, data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/OpenSpecialQuest(special_quest_id=1) -> 0", output);
+        Assert.Matches("quest_cell_01 \\*\\s+m_detail_root\\s+m_button_start \\*\\s+m_bg\\s+m_title \"Coral Ghost\"", output);
+        Assert.Contains("game/StartQuestBattle(quest_id=106, user_ship_ids=1001, helper_user_id=200001) -> 0", output);
+        Assert.Equal(1, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 106)["is_new"]);
     }
 
     // The seed player as the server keeps it, changed for a test, in a new data folder.
