@@ -236,6 +236,48 @@ public class BattleTests
         Assert.Equal(1, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 3101)["is_cleared"]);
     }
 
+    // The sortie's rules: stamina short of the quest's cost asks first (here the gems refill it, and the
+    // sortie goes on); no more ships than the quest's max_sortie; a ship without a hero is asked about
+    // (no: the window stays); with no ship chosen a hero has nowhere to go and the start is off; the
+    // helper tapped twice is unchosen, and the one chosen last is the one sent.
+    [Fact]
+    public void SortieKeepsTheQuestsRulesAndSendsTheChosenHelper()
+    {
+        const string Ships = SortieWindow + "m_select_root/m_ship_grid/";
+        const string Message = "screen start/ui/ui_root/ui_system/anc_top/instant_message\n";
+        string data = Seeded(seed =>
+        {
+            FirstTwoCleared(seed);
+            seed["Param"]["stamina"] = 2;
+            seed["Param"]["stamina_max_time"] = 4102444800000; // full again only far ahead
+            seed["Ships"].AsArray().Add(JsonNode.Parse("{\"key\": 1002, \"sortie_index\": -1, \"level\": 1, \"ship_id\": 1, \"placement_id\": 2}"));
+            seed["Ships"].AsArray().Add(JsonNode.Parse("{\"key\": 1003, \"sortie_index\": -1, \"level\": 1, \"ship_id\": 1, \"placement_id\": 3}"));
+        });
+        string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_1_3/m_icon_button_object\nframes 20\n" +
+            Sortie.Substring(0, Sortie.IndexOf("tap " + SortieWindow)) +
+            "tap " + Dialogs + "dialog_stamina_recovery/m_btn_cp\nframes 30\n" +
+            "tap " + Ships + "ship_1002\nframes 5\ntap " + Ships + "ship_1003\nframes 5\n" + Message +
+            "screen " + SortieWindow + "m_sortie_max_label\ntap " + SortieWindow + "m_start_button\nframes 10\n" +
+            "screen " + Dialogs + "dialog_*/m_text\ntap " + Dialogs + "dialog_*/m_buttons/yes_no_deny\nframes 10\n" +
+            "tap " + Ships + "ship_1002\nframes 5\ntap " + Ships + "ship_1001\nframes 5\ntap " + Ships + "ship_1001\nframes 5\n" +
+            "tap " + SortieWindow + "m_select_root/m_hero_grid/hero_001\nframes 5\n" + Message + "screen " + SortieWindow + "m_start_button\n" +
+            "tap " + Ships + "ship_1001\nframes 5\ntap " + SortieWindow + "m_start_button\nframes 30\n" +
+            "tap " + SortieWindow + "m_helper_root/m_helper_grid/helper_00\nframes 5\ntap " + SortieWindow + "m_helper_root/m_helper_grid/helper_00\nframes 5\n" +
+            "tap " + SortieWindow + "m_helper_root/m_helper_grid/helper_01\nframes 5\ntap " + SortieWindow + "m_start_button\nframes 60\n", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/PurchaseProduct(product_id=1", output);
+        Assert.Contains("message \"Sortie Select Ship Max\"", output);
+        Assert.Contains("m_sortie_max_label \"Sortie Select Count 2 2\"", output);
+        Assert.Contains("m_text \"[282828]Sortie Select No Hero Context[-]\"", output);
+        Assert.Contains("message \"Sortie Select Choose Ship\"", output);
+        Assert.Contains("\nm_start_button\n", output);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "game/GetBattleHelperList"));
+        Assert.Contains("game/StartQuestBattle(quest_id=103, user_ship_ids=1001, helper_user_id=200003) -> 0", output);
+        Assert.Equal(19, (int)GameDriver.ServerState(data)["Param"]["stamina"]);
+    }
+
     // The seed player as the server keeps it, changed for a test, in a new data folder.
     static string Seeded(System.Action<JsonNode> change)
     {

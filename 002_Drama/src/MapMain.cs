@@ -370,9 +370,10 @@ public class MapMain : SingletonBase<MapMain>
 		int cost = CampaignUtil.GetCost(quest.stamina_cost, CampaignTypeDef.QUEST_REQ_STAMINA_RATE, quest.area_id);
 		if (!ResourceConsumeManager.HasEnough(ConsumeType.Stamina, cost))
 		{
+			// The gem refill reports "not consumed" after its purchase: the stamina itself decides.
 			ResourceConsumeManager.PlayInstruction(ConsumeType.Stamina, cost, (bool recovered) =>
 			{
-				if (recovered && ResourceConsumeManager.HasEnough(ConsumeType.Stamina, cost))
+				if (ResourceConsumeManager.HasEnough(ConsumeType.Stamina, cost))
 				{
 					GoSortie(quest);
 				}
