@@ -1,7 +1,8 @@
 // Battles, run from the start as a player does: from a map quest the sortie takes a ship and a helper
 // into the battle scene, where the ships sail, the heroes board and fight, the cannon fires on a tap;
 // the result goes to the server and the map shows the quest cleared (or the next area). PvP starts from
-// the island's button, an expedition from the item box's drawing.
+// the island's button, an expedition from the item box's drawing. The map's other ways in (special,
+// hard and awakening quests) and the rules of the map and the sortie are here too.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -234,6 +235,56 @@ public class BattleTests
         Assert.Matches("m_title \"Dread Bay\"\\s+m_clear_mark\\s+m_area_title \"Coral Sea \\(Hard\\)\"", output);
         Assert.Matches("m_hard_mark\\s+m_quest_title \"Dread Bay\"", output);
         Assert.Equal(1, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 3101)["is_cleared"]);
+    }
+
+    // What the map opens: only open areas, at the last of them, with a hub where the player holds a
+    // quest (the cleared quest of the closed hard area and the quests not held make none); the hard
+    // button only once the hard area is open; a hub lists the quests held there. Back on the island no
+    // special quest opens when its quest is held already.
+    [Fact]
+    public void MapShowsOnlyOpenAreasAndTheQuestsHeld()
+    {
+        string data = Seeded(seed =>
+        {
+            seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":106,\"is_new\":1},{\"quest_id\":202,\"is_cleared\":1},{\"quest_id\":3101,\"is_new\":1}]");
+            seed["Areas"].AsArray().Add(2);
+        });
+        string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\nscreen " + Main + "map_ui\n" +
+            "tap " + Main + "map_ui/m_prev_area_button\nframes 30\ntap " + Main + "map_ui/m_map_camera/hub_1_1/m_icon_button_object\nframes 20\n" +
+            "screen " + Main + "map_ui/m_area_title\nscreen " + Dialogs + "map_quest_window/m_grid\n" +
+            "tap " + Main + "map_ui/m_obj_sim_button\nframes 600\nscreen start/ui/ui_root/ui_drama", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("map_ui\\s+m_obj_sim_button \\*\\s+m_map_camera\\s+hub_1_1\\s+m_icon_button_object \\*\\s+m_title \"Coral Port\"\\s+m_new_mark\\s+" +
+            "hub_2_2\\s+m_icon_button_object \\*\\s+m_title \"Ash Reef\"\\s+m_clear_mark\\s+m_area_title \"Ember Sea\"\\s+m_prev_area_button \\*\\s+m_obj_pvp_button", output);
+        Assert.Contains("m_area_title \"Coral Sea\"", output);
+        Assert.Matches("quest_cell_00 \\*(\\s+m_\\w+)*\\s+m_title \"Coral Bay\"(.|\\n)*quest_cell_01 \\*(\\s+m_\\w+)*\\s+m_title \"Coral Ghost\"", output);
+        Assert.Contains("ui_drama\n[GUI]", output);
+        Assert.DoesNotContain("game/OpenSpecialQuest", output);
+    }
+
+    // A hero's awakening quest from the hero window: the quest's button there asks first, then the map
+    // opens on the quest's hub with its cell open, ready to start. (The seed player holding the quest.)
+    [Fact]
+    public void AwakeningQuestOpensOnTheMapFromTheHeroWindow()
+    {
+        const string Info = Dialogs + "sim_hero_info_new(Clone)_full_window/m_bg_root/sim_hero_info_new(Clone)/m_info_root/hero_info_content(Clone)/";
+        string data = Seeded(seed =>
+        {
+            seed["Quests"] = JsonNode.Parse("[{\"quest_id\":104,\"is_cleared\":1},{\"quest_id\":105,\"is_new\":1}]");
+            seed["IngameTutorial"] = 0x7FFFFFFFFFE;
+        });
+        string output = GameDriver.RunPlayer(ToIsland + "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_2/_sim_barracks_01_(Clone)\nframes 30\n" +
+            "tap " + Main + "SimBuildingSetUI/m_button_obj/m_normal_button/m_action_button\nframes 60\ntap " + Info + "m_arrow_right\nframes 10\n" +
+            "tap " + Info + "m_attachment/m_skill_list/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
+            "tap " + Dialogs + "sim_hero_quest_window/m_quest_list_grid/hero_quest_cell(Clone)[1]/m_quest_button\nframes 10\n" +
+            "screen " + Dialogs + "dialog_*/m_text\ntap " + Dialogs + "dialog_*/m_buttons/yes_no_accept\nframes 400\n" +
+            "screen start/scene\nscreen " + Dialogs + "map_quest_window", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_text \"[282828]Go to the quest for this skill?[-]\"", output);
+        Assert.Matches("scene\\s+map\\s", output);
+        Assert.Matches("quest_cell_00 \\*\\s+m_detail_root\\s+m_button_start \\*\\s+m_bg\\s+m_title \"Morgan's Reckoning\"", output);
     }
 
     // The sortie's rules: stamina short of the quest's cost asks first (here the gems refill it, and the
