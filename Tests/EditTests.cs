@@ -237,7 +237,7 @@ public class EditTests
     }
 
     // A ship's own grid, as its level row names it, under its model: the parts on the model stand on deck
-    // cells and, put on the ship, close them to the crews' paths; the bow's corners are sea and closed; a
+    // cells and, put on the ship, close them to the crews' paths; the corners at its far end are sea and closed; a
     // part off the grid is refused (no cell is closed).
     [Fact]
     public void PartsOnAShipFollowItsGrid()
