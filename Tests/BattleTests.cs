@@ -188,6 +188,29 @@ public class BattleTests
         Assert.Equal(1, (int)pvp["AttackLogs"][0]["is_succeed"]);
     }
 
+    // A hero's skill, aimed and fired: charged, the hero's button stops the time and shows the
+    // skill's range; a drag turns it (off the enemy hero, onto his ship); the play button fires it.
+    // The weak hero, who loses this fight on her own, sinks the enemy ship with one blow.
+    [Fact]
+    public void HeroSkillAimedAndFiredSinksTheEnemyShip()
+    {
+        const string Hero = Ui + "shipSelector/m_grid/hero_button_0_0";
+        const string Timer = "screen " + Ui + "timeKeeper\n";
+        string data = Seeded(seed => { FirstTwoCleared(seed); seed["Heroes"][0]["level"] = 3; });
+        string output = GameDriver.RunPlayer(ToBattle + "tap " + Ui + "shipSelector/m_all_attack_btn\n" +
+            "wait " + Hero + "/m_skill_eff\ntap " + Hero + "\nframes 3\n" + Timer + "screen start/scene/battle/m_skill_range\n" +
+            "drag start/scene/battle/m_skill_range/skill_range_circle* -150 0\nframes 10\n" + Timer +
+            "tap " + Ui + "m_skill_play_button\nframes 30\nscreen start/scene/battle/m_sprite_manager\nframes 10\n" +
+            "screen " + Ui + "defeatInfo\nframes 300\nscreen " + Main + "result_window", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("(?s)m_time_label (\"[0-9:]+\").*?skill_range_circle\\(Clone\\) \\*.*?m_time_label \\1", output);
+        Assert.Matches("float_label_\\d \"1\\d{3}\"", output);
+        Assert.Contains("m_label \"Grace sank Sloop\"", output);
+        Assert.DoesNotContain("defeated", output);
+        Assert.Contains("m_result_label \"WIN\"", output);
+    }
+
     // The seed player as the server keeps it, changed for a test, in a new data folder.
     static string Seeded(System.Action<JsonNode> change)
     {

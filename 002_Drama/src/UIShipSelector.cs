@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Hero buttons of the battle UI, one per hero of the player's ships (copies of the template
 /// m_hero_button under m_grid), and the all-attack button. A hero button sends that ship's heroes
-/// into the fight; once a hero's skill is charged its button fires the skill. All-attack sends
+/// into the fight; once a hero's skill is charged its button aims the skill. All-attack sends
 /// every hero and starts the battle clock.
 /// </summary>
 public class UIShipSelector : BtlUIComponent
@@ -182,7 +182,8 @@ public class UIShipSelector : BtlUIComponent
 	}
 
 	/// <summary>
-	/// A hero button in skill mode: its hero fires its skill.
+	/// A hero button in skill mode: its hero aims its skill (the time stops); a second tap, or the
+	/// skill play button, fires it.
 	/// </summary>
 	private void OnSelectionChanged(UISelectButton button)
 	{
@@ -195,6 +196,6 @@ public class UIShipSelector : BtlUIComponent
 		{
 			return;
 		}
-		BtlUI.Instance.touchOperator.TapChara(btn.m_hero, true);
+		BtlUI.Instance.touchOperator.TapChara(btn.m_hero, false);
 	}
 }
