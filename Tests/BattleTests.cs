@@ -211,6 +211,25 @@ public class BattleTests
         Assert.Contains("m_result_label \"WIN\"", output);
     }
 
+    // A quest won with a helper who is no friend (Cora, the second helper): after the result her
+    // friend window shows her, its request goes to the server, which holds her as asked; then the map.
+    [Fact]
+    public void AStrangersHelpEndsInAFriendRequest()
+    {
+        const string Window = Main + "result_friend/";
+        string data = Seeded(FirstTwoCleared);
+        string output = GameDriver.RunPlayer(ToBattle.Replace("helper_00", "helper_01") + Fight +
+            "tap " + Main + "result_window/m_next_button\nwait " + Window + "m_request_button\nscreen " + Window.TrimEnd('/') + "\n" +
+            "tap " + Window + "m_request_button\nframes 200\nscreen start/scene", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("StartQuestBattle(quest_id=103, user_ship_ids=1001, helper_user_id=200003)", output);
+        Assert.Matches("m_name_label \"Cora\"\\s+m_level_label \"15\"", output);
+        Assert.Contains("game/RequestFriend(user_id=200003, req_place=2) -> 0", output);
+        Assert.Matches("scene\\s+map\\s", output);
+        Assert.Equal(1, (int)GameDriver.ServerState(data)["Friends"].AsArray().First(f => (int)f["user_id"] == 200003)["status"]);
+    }
+
     // The seed player as the server keeps it, changed for a test, in a new data folder.
     static string Seeded(System.Action<JsonNode> change)
     {
