@@ -230,6 +230,25 @@ public class BattleTests
         Assert.Equal(1, (int)GameDriver.ServerState(data)["Friends"].AsArray().First(f => (int)f["user_id"] == 200003)["status"]);
     }
 
+    // The debug menu's replay: a battle won, REPLAY switched on, the same quest again: the battle
+    // replays the recorded one (its seed, its all-attack at the recorded frame), so it is won with
+    // no tap of the player after the start.
+    [Fact]
+    public void ReplayFromTheDebugMenuWinsTheBattleAgain()
+    {
+        string data = Seeded(FirstTwoCleared);
+        string output = GameDriver.RunPlayer(ToBattle + Fight + "tap " + Main + "result_window/m_next_button\nframes 400\n" +
+            "tap " + Dialogs + "map_quest_clear_direction/m_tap_area\nframes 60\n" +
+            "press DEBUG\npress Battle\npress REPLAY : False\npress Back\npress Close\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_1_3/m_icon_button_object\nframes 20\n" + Sortie + "frames 400\n" +
+            "screen " + Main + "result_window", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10001, is_success=1", output);
+        Assert.Matches("result_window\\s+m_result_label \"WIN\"", output);
+    }
+
     // The seed player as the server keeps it, changed for a test, in a new data folder.
     static string Seeded(System.Action<JsonNode> change)
     {

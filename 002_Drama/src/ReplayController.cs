@@ -134,8 +134,8 @@ public class ReplayController : MonoBehaviour
 			BtlFunc.DEBUG_BREAK();
 			return;
 		}
-		// Recording is allowed only while no replay mode is active.
-		if( m_mode != REPLAY_MODE.NONE )
+		// Nothing is recorded while a replay plays.
+		if( m_mode == REPLAY_MODE.REPLAY )
 		{
 			BtlFunc.DEBUG_BREAK();
 			return;
@@ -162,7 +162,7 @@ public class ReplayController : MonoBehaviour
 		}
 		
 		//生成されている間はセットしない
-		if( m_mode != REPLAY_MODE.NONE )
+		if( m_mode == REPLAY_MODE.REPLAY )
 		{
 			BtlFunc.DEBUG_BREAK();
 			return;
