@@ -249,6 +249,23 @@ public class BattleTests
         Assert.Matches("result_window\\s+m_result_label \"WIN\"", output);
     }
 
+    // Defeat: a hero too weak for the quest is beaten and her ship sunk; the battle is lost as
+    // when giving up: its dialog closed, the result shows the loss, the server is told so and the
+    // quest stays open.
+    [Fact]
+    public void LosingTheShipLosesTheQuest()
+    {
+        string data = Seeded(seed => { FirstTwoCleared(seed); seed["Heroes"][0]["level"] = 3; });
+        string output = GameDriver.RunPlayer(ToBattle + "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 400\n" +
+            "screen " + Ui + "defeatInfo\ntap " + Ui + "m_giveup_dialog/m_giveup_no\nframes 400\nscreen " + Main + "result_window", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("Morgan sank Sloop", output);
+        Assert.Contains("m_result_label \"LOSE\"", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=0", output);
+        Assert.Equal(0, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 103)["is_cleared"]);
+    }
+
     // The seed player as the server keeps it, changed for a test, in a new data folder.
     static string Seeded(System.Action<JsonNode> change)
     {
