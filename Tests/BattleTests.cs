@@ -30,13 +30,15 @@ public class BattleTests
         "tap " + SortieWindow + "m_helper_root/m_helper_grid/helper_00\nframes 5\n" +
         "tap " + SortieWindow + "m_start_button\nframes 300\n" +
         "tap " + Ui + "m_start_btn\nframes 150\n";
-    // All heroes attack and the cannon fires: the battle is won.
+    // All heroes attack and the cannon fires on a tap of the enemy ship: the battle is won.
     const string Fight = "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 30\n" +
-        "tap " + Ui + "shipCommand/cannon_btn_0\nframes 1500\n";
+        "tap start/scene/battle/ShipScript(Clone)[1]/_ship_sloop_01_(Clone)/ship_col\nframes 3\n" +
+        "screen " + Ui + "shipCommand\nscreen " + Ui + "cannonTargetMng\nframes 1500\n";
 
-    // Start, all heroes attack, the cannon fires: the enemy ship sinks, the result shows the win and
-    // its score, the server records the quest cleared and offers the next; back on the map the hub
-    // shows its clear mark, the next hub is new and the clear direction names the quest.
+    // Start, all heroes attack, the cannon fires on the enemy ship (a shot used, its target marked):
+    // the enemy ship sinks, the result shows the win and its score, the server records the quest
+    // cleared and offers the next; back on the map the hub shows its clear mark, the next hub is new
+    // and the clear direction names the quest.
     [Fact]
     public void QuestBattleIsWonAndTheMapShowsTheQuestCleared()
     {
@@ -47,6 +49,7 @@ public class BattleTests
             "screen start/ui/ui_root", data);
 
         Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("(?s)labelBulletNum \"11\".*?cannonTargetMng\\s+m_target_mark", output);
         Assert.Contains("m_result_label \"WIN\"", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1, point=200", output);
         Assert.Contains("m_quest_title \"Tide Pass\"", output);

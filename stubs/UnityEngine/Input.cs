@@ -70,9 +70,10 @@ namespace UnityEngine
             return new Touch { fingerId = 0, position = s_pos, deltaPosition = s_pos - s_prev_pos, deltaTime = Time.deltaTime, tapCount = 1, phase = phase };
         }
 
-        // Host side: a press and a release at a screen point over two frames.
+        // Host side: a press at a screen point, held a frame (a finger's tap lasts longer than one frame), and a release.
         internal static void QueueTap(Vector2 position, GameObject target)
         {
+            s_queue.Enqueue(new Frame { position = position, down = true, target = target });
             s_queue.Enqueue(new Frame { position = position, down = true, target = target });
             s_queue.Enqueue(new Frame { position = position, down = false, target = target });
         }
