@@ -142,6 +142,32 @@ public class BattleTests
         Assert.Equal(1, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 2101)["is_cleared"]);
     }
 
+    // An event quest, as the item box leads to one: the drawing its quest gives names the event area,
+    // and its button goes to the event map, whose hub's quest starts as any other. (The seed player
+    // holding one brig drawing, the event area and quest open, its tutorials done.)
+    [Fact]
+    public void EventQuestStartsFromTheItemBoxOnTheEventMap()
+    {
+        const string Box = Dialogs + "item_box_list(Clone)_full_window/m_bg_root/item_box_list(Clone)/";
+        string data = Seeded(seed =>
+        {
+            seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 17, \"id\": 3, \"num\": 1, \"total_num\": 1}"));
+            seed["Quests"].AsArray().Add(JsonNode.Parse("{\"quest_id\": 1101, \"is_new\": 1}"));
+            seed["Areas"].AsArray().Add(11);
+            seed["IngameTutorial"] = 0x7FFFFFFFFFE;
+        });
+        string output = GameDriver.RunPlayer(ToIsland +
+            "tap " + Main + "sim_main_ui/m_tab/m_tab_button\nframes 30\ntap " + Main + "sim_main_ui/m_tab/m_item_box_button\nframes 60\n" +
+            "tap " + Box + "tabs/three/tab_2\nframes 30\nscreen " + Box + "m_ui_grid/item_box_cell(Clone)[1]/m_button_text\n" +
+            "tap " + Box + "m_ui_grid/item_box_cell(Clone)[1]/m_button_node/m_button\nframes 400\nscreen start/scene\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_11_1/m_icon_button_object\nframes 20\n" + Sortie.Substring(0, Sortie.IndexOf("tap " + Ui)), data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_button_text \"Item Box Button Get Method\\nFestival Waters\"", output);
+        Assert.Matches("scene\\s+event_map\\s", output);
+        Assert.Contains("game/StartQuestBattle(quest_id=1101, user_ship_ids=1001, helper_user_id=200001) -> 0", output);
+    }
+
     // Giving up is a loss: the give-up dialog's yes ends the battle, the lost battle's dialog is
     // closed, the result shows the loss; the server is told so, the quest stays open and new, and the
     // map shows no clear.
