@@ -58,8 +58,9 @@ public class BattleTests
     }
 
     // A quest with an opening drama: its lines (a choice made) lead into the battle, and after the win
-    // the game comes back to the map the drama was started from, the quest cleared. (The seed player
-    // as it is: its ship's island place is also its place in the fleet that meets the enemy.)
+    // its closing drama plays (a first clear) and the game comes back to the map the drama was started
+    // from. (The seed player as it is: its ship's island place is also its place in the fleet that meets
+    // the enemy.)
     [Fact]
     public void QuestAfterItsOpeningDramaComesBackToTheMap()
     {
@@ -70,10 +71,12 @@ public class BattleTests
             Sortie.Substring(0, Sortie.IndexOf("tap " + Ui)) +
             "tap " + Drama + "m_buttons/m_skip_btn\nframes 30\ntap " + Drama + "select/m_selector/m_two_buttons/button_1/m_button_orig*\nframes 30\n" +
             "tap " + Drama + "m_buttons/m_skip_btn\nframes 300\ntap " + Ui + "m_start_btn\nframes 150\n" + Fight +
-            "tap " + Main + "result_window/m_next_button\nframes 700\nscreen start/scene", data);
+            "tap " + Main + "result_window/m_next_button\nframes 400\nscreen " + Drama + "m_scaling_node\n" +
+            "tap " + Drama + "m_scaling_node/m_tap\nframes 30\ntap " + Drama + "m_scaling_node/m_tap\nframes 30\ntap " + Drama + "m_scaling_node/m_tap\nframes 400\nscreen start/scene", data);
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Contains("They are running! Coral Bay is ours.", output);
         Assert.Matches("scene\\s+map\\s", output);
     }
 

@@ -1,10 +1,10 @@
 // The heroes job, run from the start as a player does: the island's inn shows the player's heroes one at a
 // time; at the training camp a hero is trained with another hero and an item as materials, and the server
 // keeps the new level with the materials gone; a hero at its level cap evolves; a hero is sold from its info;
-// crews are set and released; an awakening skill shows its quests; the item box uses a potion. Then the rules
-// they rest on: training needs the food, only a hero at its cap is an evolution base and the warning can be
-// declined, the leader, defending and locked heroes are not sold, a hero takes no more crews than its slots,
-// a potion for a full gauge is not used.
+// crews are set and released; an awakening skill shows its quests, and its quest won awakens the hero; the item
+// box uses a potion. Then the rules they rest on: training needs the food, only a hero at its cap is an
+// evolution base and the warning can be declined, the leader, defending and locked heroes are not sold, a hero
+// takes no more crews than its slots, a potion for a full gauge is not used, no hero awakens below its level.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -190,6 +190,70 @@ public class HeroesTests
         JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(22, (int)state["Param"]["stamina"]);
         Assert.Equal(1, (int)state["Items"].AsArray().First(i => (int)i["category"] == 9)["num"]);
+    }
+
+    // The awakening quest open (the hero at the person's awaken level or not), the first quests cleared, the
+    // leader strong enough, tutorials done.
+    static string AwakeningSeed(int level)
+    {
+        string data = GameDriver.NewData();
+        JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
+        seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":105,\"is_new\":1}]");
+        seed["Heroes"][0]["level"] = 30;
+        seed["Heroes"][1]["level"] = level;
+        seed["IngameTutorial"] = 0x7FFFFFFFFFE;
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), seed.ToJsonString());
+        return data;
+    }
+
+    // From the sortie on the map's quest window: the battle won, the result passed, the end drama's line tapped.
+    const string Ui = Main + "BattleUIRoot/";
+    const string BattleToDrama = "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00/m_detail_root/m_button_start\nframes 30\n" +
+        "tap " + Dialogs + "sortie_select_window/m_start_button\nframes 30\ntap " + Dialogs + "sortie_select_window/m_helper_root/m_helper_grid/helper_00\nframes 5\n" +
+        "tap " + Dialogs + "sortie_select_window/m_start_button\nframes 300\ntap " + Ui + "m_start_btn\nframes 150\ntap " + Ui + "shipSelector/m_all_attack_btn\nframes 30\n" +
+        "tap " + Ui + "shipCommand/cannon_btn_0\nframes 1500\ntap " + Main + "result_window/m_next_button\nframes 400\n" +
+        "screen start/ui/ui_root/ui_drama/anc_center/drama*/m_scaling_node/m_left\ntap start/ui/ui_root/ui_drama/anc_center/drama*/m_scaling_node/m_tap\nframes 90\n";
+
+    // The awakening quest from the hero's skill: the map opens on it, the battle is won, and after the end
+    // drama's line the awakening scene names the skill gained; its button leads back to the map. The server
+    // keeps the hero awakened.
+    [Fact]
+    public void AnAwakeningQuestWonAwakensTheHero()
+    {
+        string data = AwakeningSeed(20);
+        string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_arrow_right\nframes 10\n" +
+            "tap " + Info + "m_attachment/m_skill_list/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
+            "tap " + Dialogs + "sim_hero_quest_window/m_quest_list_grid/*[1]/m_quest_button\nframes 30\ntap " + Dialogs + "dialog_*/m_buttons/yes_no_accept\nframes 400\n" +
+            BattleToDrama + "screen start/ui/ui_root/ui_drama/anc_right\ntap start/ui/ui_root/ui_drama/anc_right/dialog_*/m_buttons/system\nframes 400\nscreen start", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Contains("I feel a new strength, Captain!", output);
+        Assert.Contains("Awakening Get Skill Steady Hand", output);
+        Assert.Matches("scene\\s+map\\s", output.Substring(output.LastIndexOf("> screen start")));
+        Assert.DoesNotContain("sim_hero_quest_window", output.Substring(output.LastIndexOf("> screen start")));
+        JsonNode state = GameDriver.ServerState(data);
+        Assert.Equal(2, (int)state["Heroes"].AsArray().First(h => (long)h["user_hero_id"] == 2002)["awakening_type"]);
+        Assert.Equal("2", (string)state["Unlocks"].AsArray().First(u => (int)u["item_id"] == 1002)["param_0"]);
+    }
+
+    // Below the person's awaken level the quest is won and its drama plays, but no hero awakens and no
+    // awakening scene shows.
+    [Fact]
+    public void AnAwakeningQuestWonBelowTheAwakenLevelAwakensNoOne()
+    {
+        string data = AwakeningSeed(19);
+        string output = GameDriver.RunPlayer(Boot + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_1_5/m_icon_button_object\nframes 20\ntap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n" +
+            BattleToDrama + "screen start/ui/ui_root/ui_drama", data);
+
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Contains("I feel a new strength, Captain!", output);
+        Assert.DoesNotContain("hero_awakening", output);
+        JsonNode state = GameDriver.ServerState(data);
+        Assert.Equal(0, (int)state["Heroes"].AsArray().First(h => (long)h["user_hero_id"] == 2002)["awakening_type"]);
+        Assert.Equal(1, (int)state["Quests"].AsArray().First(q => (int)q["quest_id"] == 105)["is_cleared"]);
     }
 
     static void SetState(string data, System.Action<JsonNode> change)

@@ -51,6 +51,12 @@ public class HeroAwokenQuestWindowCell : MonoBehaviour
 			return;
 		}
 		SeManager.PlaySelect();
+		// The window goes first: it belongs to no scene's interface and would stay over the map.
+		HeroAwokenQuestWindow window = GetComponentInParent<HeroAwokenQuestWindow>();
+		if (window != null)
+		{
+			window.Close();
+		}
 		QuestUtil.JumpQuestMap(m_quest.id, true, DIALOG_KIND.QUEST_JUMP_SKILL_CONFIRM);
 	}
 }

@@ -207,7 +207,7 @@ static class QuestApis
         }
         call.Set("result", result);
         call.Set("levelup", levelup);
-        call.Changes(UserSection.Param | UserSection.Cp | UserSection.Quests | UserSection.Areas | UserSection.Items | UserSection.Ships | UserSection.ShipObjs | UserSection.Soldiers);
+        call.Changes(UserSection.Param | UserSection.Cp | UserSection.Items | UserSection.Ships | UserSection.ShipObjs | UserSection.Soldiers | UserSection.Unlocks);
     }
 
     static SvQuestResultData GiveRewards(ApiCall call, JsonNode quest, int takenGold, int takenFood)
@@ -235,9 +235,33 @@ static class QuestApis
             win_landmark = quest.Int("win_landmark"),
             take_gold = Math.Max(0, takenGold),
             take_food = Math.Max(0, takenFood),
-            awakening_personal_id = quest.Int("awaken_hero_personal_id"),
+            awakening_personal_id = Awaken(call, quest.Int("awaken_hero_personal_id")),
             reward_list = rewards,
         };
+    }
+
+    /// <summary>
+    /// An awakening quest won: the player's heroes of that person awaken (awakening_type 2, their unlocks'
+    /// param_0 "2") if one has reached the person's awaken_level and none is awake yet. Gives the person's
+    /// id when they awoke, else 0.
+    /// </summary>
+    static int Awaken(ApiCall call, int personalId)
+    {
+        JsonNode personal = call.World.Master.Find("heroPersonalList", "id", personalId);
+        List<SvUserHeroData> heroes = call.State.Heroes.Where(h => h.personal_id == personalId).ToList();
+        if (personal == null || heroes.All(h => h.level < personal.Int("awaken_level")) || heroes.Any(h => h.awakening_type >= 2))
+        {
+            return 0;
+        }
+        foreach (SvUserHeroData hero in heroes)
+        {
+            hero.awakening_type = 2;
+        }
+        foreach (SvUnlockData unlock in call.State.Unlocks.Where(u => u.item_category == 6 && heroes.Any(h => h.hero_id == u.item_id)))
+        {
+            unlock.param_0 = "2";
+        }
+        return personalId;
     }
 
     /// <summary>Continuing (recovery_type 1) or recovering (2) in battle, for the quest's gems.</summary>
