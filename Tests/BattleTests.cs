@@ -1,7 +1,8 @@
 // Battles, run from the start as a player does: from a map quest the sortie takes a ship and a helper
 // into the battle scene, where the ships sail, the heroes board and fight, the cannon fires on a tap;
 // the result goes to the server and the map shows the quest cleared (or the next area). PvP starts from
-// the island's button, an expedition from the item box's drawing.
+// the island's button, an expedition from the item box's drawing. The map's other ways in (special,
+// hard and awakening quests) and the rules of the map and the sortie are here too.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -26,10 +27,11 @@ public class BattleTests
     const string Sortie =
         "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n" +
         "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00/m_detail_root/m_button_start\nframes 30\n" +
-        "tap " + SortieWindow + "m_start_button\nframes 30\n" +
+        WithHelper + "tap " + Ui + "m_start_btn\nframes 150\n";
+    // The sortie window's start, the first helper, start: the battle scene loads.
+    const string WithHelper = "tap " + SortieWindow + "m_start_button\nframes 30\n" +
         "tap " + SortieWindow + "m_helper_root/m_helper_grid/helper_00\nframes 5\n" +
-        "tap " + SortieWindow + "m_start_button\nframes 300\n" +
-        "tap " + Ui + "m_start_btn\nframes 150\n";
+        "tap " + SortieWindow + "m_start_button\nframes 300\n";
     // All heroes attack and the cannon fires on a tap of the enemy ship: the battle is won.
     const string Fight = "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 30\n" +
         "tap start/scene/battle/ShipScript(Clone)[1]/_ship_sloop_01_(Clone)/ship_col\nframes 3\n" +
@@ -61,8 +63,9 @@ public class BattleTests
     }
 
     // A quest with an opening drama: its lines (a choice made) lead into the battle, and after the win
-    // the game comes back to the map the drama was started from, the quest cleared. (The seed player
-    // as it is: its ship's island place is also its place in the fleet that meets the enemy.)
+    // its closing drama plays (a first clear) and the game comes back to the map the drama was started
+    // from. (The seed player as it is: its ship's island place is also its place in the fleet that meets
+    // the enemy.)
     [Fact]
     public void QuestAfterItsOpeningDramaComesBackToTheMap()
     {
@@ -73,20 +76,25 @@ public class BattleTests
             Sortie.Substring(0, Sortie.IndexOf("tap " + Ui)) +
             "tap " + Drama + "m_buttons/m_skip_btn\nframes 30\ntap " + Drama + "select/m_selector/m_two_buttons/button_1/m_button_orig*\nframes 30\n" +
             "tap " + Drama + "m_buttons/m_skip_btn\nframes 300\ntap " + Ui + "m_start_btn\nframes 150\n" + Fight +
-            "tap " + Main + "result_window/m_next_button\nframes 700\nscreen start/scene", data);
+            "tap " + Main + "result_window/m_next_button\nframes 400\nscreen " + Drama + "m_scaling_node\n" +
+            "tap " + Drama + "m_scaling_node/m_tap\nframes 30\ntap " + Drama + "m_scaling_node/m_tap\nframes 30\ntap " + Drama + "m_scaling_node/m_tap\nframes 400\nscreen start/scene", data);
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Contains("They are running! Coral Bay is ours.", output);
         Assert.Matches("scene\\s+map\\s", output);
     }
 
     // Winning an area's last story quest opens the next area: after the clear direction and the
-    // ship the quest gave, the map moves on to the new area with its first hub new; the server holds
+    // ship the quest gave, the new area's prologue is skipped (to its picture help and the join of the
+    // hero it brings), and the map moves on to the new area with its first hub new; the server holds
     // the area, its first quest and the ship. (The seed player, with the first area's other quests
     // cleared and a stronger hero, its tutorials done.)
     [Fact]
     public void WinningAnAreasLastQuestOpensTheNextArea()
     {
+        const string UiDrama = "start/ui/ui_root/ui_drama/anc_center/";
+        const string Drama = UiDrama + "drama*/";
         string data = Seeded(seed =>
         {
             seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_cleared\":1},{\"quest_id\":104,\"is_new\":1}]");
@@ -98,7 +106,9 @@ public class BattleTests
             "tap " + Main + "result_window/m_next_button\nframes 400\n" +
             "tap " + Dialogs + "map_quest_clear_direction/m_tap_area\nframes 60\n" +
             "screen " + Dialogs + "map_ship_got_window/m_ship_grid\n" +
-            "tap " + Dialogs + "map_ship_got_window/m_ok_button\nframes 100\n" +
+            "tap " + Dialogs + "map_ship_got_window/m_ok_button\nframes 300\n" +
+            "tap " + Drama + "m_buttons/m_skip_btn\nframes 30\ntap " + UiDrama + "tutorial_explanation/m_next\nframes 30\n" +
+            "tap " + UiDrama + "dialog_/m_buttons/system\nframes 200\n" +
             "screen " + Main + "map_ui", data);
 
         Assert.DoesNotContain("[Exception]", output);
@@ -141,6 +151,32 @@ public class BattleTests
         Assert.Contains("game/EndExpeditionBattle(quest_battle_id=10000, is_success=1", output);
         Assert.Matches("m_title \"Far Waters\"(\\s+m_new_mark)?\\s+m_clear_mark\\s+m_area_title \"Far Expedition\"", output);
         Assert.Equal(1, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 2101)["is_cleared"]);
+    }
+
+    // An event quest, as the item box leads to one: the drawing its quest gives names the event area,
+    // and its button goes to the event map, whose hub's quest starts as any other. (The seed player
+    // holding one brig drawing, the event area and quest open, its tutorials done.)
+    [Fact]
+    public void EventQuestStartsFromTheItemBoxOnTheEventMap()
+    {
+        const string Box = Dialogs + "item_box_list(Clone)_full_window/m_bg_root/item_box_list(Clone)/";
+        string data = Seeded(seed =>
+        {
+            seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 17, \"id\": 3, \"num\": 1, \"total_num\": 1}"));
+            seed["Quests"].AsArray().Add(JsonNode.Parse("{\"quest_id\": 1101, \"is_new\": 1}"));
+            seed["Areas"].AsArray().Add(11);
+            seed["IngameTutorial"] = 0x7FFFFFFFFFE;
+        });
+        string output = GameDriver.RunPlayer(ToIsland +
+            "tap " + Main + "sim_main_ui/m_tab/m_tab_button\nframes 30\ntap " + Main + "sim_main_ui/m_tab/m_item_box_button\nframes 60\n" +
+            "tap " + Box + "tabs/three/tab_2\nframes 30\nscreen " + Box + "m_ui_grid/item_box_cell(Clone)[1]/m_button_text\n" +
+            "tap " + Box + "m_ui_grid/item_box_cell(Clone)[1]/m_button_node/m_button\nframes 400\nscreen start/scene\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_11_1/m_icon_button_object\nframes 20\n" + Sortie.Substring(0, Sortie.IndexOf("tap " + Ui)), data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_button_text \"Item Box Button Get Method\\nFestival Waters\"", output);
+        Assert.Matches("scene\\s+event_map\\s", output);
+        Assert.Contains("game/StartQuestBattle(quest_id=1101, user_ship_ids=1001, helper_user_id=200001) -> 0", output);
     }
 
     // Giving up is a loss: the give-up dialog's yes ends the battle, the lost battle's dialog is
@@ -189,6 +225,145 @@ public class BattleTests
         JsonNode pvp = GameDriver.ServerState(data)["PvP"];
         Assert.Equal(1020, (int)pvp["RankPoint"]);
         Assert.Equal(1, (int)pvp["AttackLogs"][0]["is_succeed"]);
+    }
+
+    // A special quest: back on the island from the map with its trigger quest cleared, its drama plays,
+    // the server opens it, the dialog's yes jumps to its hub on the map with its cell open, and it
+    // starts as any quest does.
+    [Fact]
+    public void SpecialQuestOpensOnTheWayBackFromTheMapAndStarts()
+    {
+        string data = Seeded(seed => seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_new\":1}]"));
+        string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+            "tap " + Main + "map_ui/m_obj_sim_button\nframes 600\n" +
+            "tap start/ui/ui_root/ui_drama/anc_center/drama*/m_buttons/m_skip_btn\nframes 100\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/no_yes_accept\nframes 400\n" +
+            "screen " + Dialogs + "map_quest_window/m_grid\n" +
+            "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_01/m_detail_root/m_button_start\nframes 30\n" + WithHelper, data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/OpenSpecialQuest(special_quest_id=1) -> 0", output);
+        Assert.Matches("quest_cell_01 \\*\\s+m_detail_root\\s+m_button_start \\*\\s+m_bg\\s+m_title \"Coral Ghost\"", output);
+        Assert.Contains("game/StartQuestBattle(quest_id=106, user_ship_ids=1001, helper_user_id=200001) -> 0", output);
+        Assert.Equal(1, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 106)["is_new"]);
+    }
+
+    // The hard map: once its first area is open the map's hard button leads there; the island's map
+    // button then goes straight back to it; its quest is won like any other and the clear direction
+    // bears the hard mark. (The first area cleared, the hard area and its quest open.)
+    [Fact]
+    public void HardMapQuestIsWonFromTheIslandsMapButton()
+    {
+        string data = Seeded(seed =>
+        {
+            FirstTwoCleared(seed);
+            seed["Quests"] = JsonNode.Parse("[{\"quest_id\":104,\"is_cleared\":1},{\"quest_id\":3101,\"is_new\":1}]");
+            seed["Areas"].AsArray().Add(31);
+        });
+        string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+            "tap " + Main + "map_ui/m_hard_button\nframes 300\ntap " + Main + "map_ui/m_obj_sim_button\nframes 600\n" +
+            "tap " + Main + "sim_main_ui/m_map_button\nframes 300\nscreen start/scene\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_31_1/m_icon_button_object\nframes 20\n" + Sortie + Fight +
+            "tap " + Main + "result_window/m_next_button\nframes 400\nscreen start/ui/ui_root", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("scene\\s+hard_map\\s", output);
+        Assert.Contains("game/StartQuestBattle(quest_id=3101, user_ship_ids=1001, helper_user_id=200001) -> 0", output);
+        Assert.Matches("m_title \"Dread Bay\"\\s+m_clear_mark\\s+m_area_title \"Coral Sea \\(Hard\\)\"", output);
+        Assert.Matches("m_hard_mark\\s+m_quest_title \"Dread Bay\"", output);
+        Assert.Equal(1, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 3101)["is_cleared"]);
+    }
+
+    // What the map opens: only open areas, at the last of them, with a hub where the player holds a
+    // quest (the cleared quest of the closed hard area and the quests not held make none); the hard
+    // button only once the hard area is open; a hub lists the quests held there. Back on the island no
+    // special quest opens when its quest is held already.
+    [Fact]
+    public void MapShowsOnlyOpenAreasAndTheQuestsHeld()
+    {
+        string data = Seeded(seed =>
+        {
+            seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":106,\"is_new\":1},{\"quest_id\":202,\"is_cleared\":1},{\"quest_id\":3101,\"is_new\":1}]");
+            seed["Areas"].AsArray().Add(2);
+        });
+        string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\nscreen " + Main + "map_ui\n" +
+            "tap " + Main + "map_ui/m_prev_area_button\nframes 30\ntap " + Main + "map_ui/m_map_camera/hub_1_1/m_icon_button_object\nframes 20\n" +
+            "screen " + Main + "map_ui/m_area_title\nscreen " + Dialogs + "map_quest_window/m_grid\n" +
+            "tap " + Main + "map_ui/m_obj_sim_button\nframes 600\nscreen start/ui/ui_root/ui_drama", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("map_ui\\s+m_obj_sim_button \\*\\s+m_map_camera\\s+hub_1_1\\s+m_icon_button_object \\*\\s+m_title \"Coral Port\"\\s+m_new_mark\\s+" +
+            "hub_2_2\\s+m_icon_button_object \\*\\s+m_title \"Ash Reef\"\\s+m_clear_mark\\s+m_area_title \"Ember Sea\"\\s+m_prev_area_button \\*\\s+m_obj_pvp_button", output);
+        Assert.Contains("m_area_title \"Coral Sea\"", output);
+        Assert.Matches("quest_cell_00 \\*(\\s+m_\\w+)*\\s+m_title \"Coral Bay\"(.|\\n)*quest_cell_01 \\*(\\s+m_\\w+)*\\s+m_title \"Coral Ghost\"", output);
+        Assert.Contains("ui_drama\n[GUI]", output);
+        Assert.DoesNotContain("game/OpenSpecialQuest", output);
+    }
+
+    // A hero's awakening quest from the hero window: the quest's button there asks first, then the map
+    // opens on the quest's hub with its cell open, ready to start. (The seed player holding the quest.)
+    [Fact]
+    public void AwakeningQuestOpensOnTheMapFromTheHeroWindow()
+    {
+        const string Info = Dialogs + "sim_hero_info_new(Clone)_full_window/m_bg_root/sim_hero_info_new(Clone)/m_info_root/hero_info_content(Clone)/";
+        string data = Seeded(seed =>
+        {
+            seed["Quests"] = JsonNode.Parse("[{\"quest_id\":104,\"is_cleared\":1},{\"quest_id\":105,\"is_new\":1}]");
+            seed["IngameTutorial"] = 0x7FFFFFFFFFE;
+        });
+        string output = GameDriver.RunPlayer(ToIsland + "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_2/_sim_barracks_01_(Clone)\nframes 30\n" +
+            "tap " + Main + "SimBuildingSetUI/m_button_obj/m_normal_button/m_action_button\nframes 60\ntap " + Info + "m_arrow_right\nframes 10\n" +
+            "tap " + Info + "m_attachment/m_skill_list/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
+            "tap " + Dialogs + "sim_hero_quest_window/m_quest_list_grid/hero_quest_cell(Clone)[1]/m_quest_button\nframes 10\n" +
+            "screen " + Dialogs + "dialog_*/m_text\ntap " + Dialogs + "dialog_*/m_buttons/yes_no_accept\nframes 400\n" +
+            "screen start/scene\nscreen " + Dialogs + "map_quest_window", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_text \"[282828]Go to the quest for this skill?[-]\"", output);
+        Assert.Matches("scene\\s+map\\s", output);
+        Assert.Matches("quest_cell_00 \\*\\s+m_detail_root\\s+m_button_start \\*\\s+m_bg\\s+m_title \"Morgan's Reckoning\"", output);
+    }
+
+    // The sortie's rules: stamina short of the quest's cost asks first (here the gems refill it, and the
+    // sortie goes on); no more ships than the quest's max_sortie; a ship without a hero is asked about
+    // (no: the window stays); with no ship chosen a hero has nowhere to go and the start is off; the
+    // helper tapped twice is unchosen, and the one chosen last is the one sent.
+    [Fact]
+    public void SortieKeepsTheQuestsRulesAndSendsTheChosenHelper()
+    {
+        const string Ships = SortieWindow + "m_select_root/m_ship_grid/";
+        const string Message = "screen start/ui/ui_root/ui_system/anc_top/instant_message\n";
+        string data = Seeded(seed =>
+        {
+            FirstTwoCleared(seed);
+            seed["Param"]["stamina"] = 2;
+            seed["Param"]["stamina_max_time"] = 4102444800000; // full again only far ahead
+            seed["Ships"].AsArray().Add(JsonNode.Parse("{\"key\": 1002, \"sortie_index\": -1, \"level\": 1, \"ship_id\": 1, \"placement_id\": 2}"));
+            seed["Ships"].AsArray().Add(JsonNode.Parse("{\"key\": 1003, \"sortie_index\": -1, \"level\": 1, \"ship_id\": 1, \"placement_id\": 3}"));
+        });
+        string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_1_3/m_icon_button_object\nframes 20\n" +
+            Sortie.Substring(0, Sortie.IndexOf("tap " + SortieWindow)) +
+            "tap " + Dialogs + "dialog_stamina_recovery/m_btn_cp\nframes 30\n" +
+            "tap " + Ships + "ship_1002\nframes 5\ntap " + Ships + "ship_1003\nframes 5\n" + Message +
+            "screen " + SortieWindow + "m_sortie_max_label\ntap " + SortieWindow + "m_start_button\nframes 10\n" +
+            "screen " + Dialogs + "dialog_*/m_text\ntap " + Dialogs + "dialog_*/m_buttons/yes_no_deny\nframes 10\n" +
+            "tap " + Ships + "ship_1002\nframes 5\ntap " + Ships + "ship_1001\nframes 5\ntap " + Ships + "ship_1001\nframes 5\n" +
+            "tap " + SortieWindow + "m_select_root/m_hero_grid/hero_001\nframes 5\n" + Message + "screen " + SortieWindow + "m_start_button\n" +
+            "tap " + Ships + "ship_1001\nframes 5\ntap " + SortieWindow + "m_start_button\nframes 30\n" +
+            "tap " + SortieWindow + "m_helper_root/m_helper_grid/helper_00\nframes 5\ntap " + SortieWindow + "m_helper_root/m_helper_grid/helper_00\nframes 5\n" +
+            "tap " + SortieWindow + "m_helper_root/m_helper_grid/helper_01\nframes 5\ntap " + SortieWindow + "m_start_button\nframes 60\n", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/PurchaseProduct(product_id=1", output);
+        Assert.Contains("message \"Sortie Select Ship Max\"", output);
+        Assert.Contains("m_sortie_max_label \"Sortie Select Count 2 2\"", output);
+        Assert.Contains("m_text \"[282828]Sortie Select No Hero Context[-]\"", output);
+        Assert.Contains("message \"Sortie Select Choose Ship\"", output);
+        Assert.Contains("\nm_start_button\n", output);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "game/GetBattleHelperList"));
+        Assert.Contains("game/StartQuestBattle(quest_id=103, user_ship_ids=1001, helper_user_id=200003) -> 0", output);
+        Assert.Equal(19, (int)GameDriver.ServerState(data)["Param"]["stamina"]);
     }
 
     // A hero's skill, aimed and fired: charged, the hero's button stops the time and shows the
