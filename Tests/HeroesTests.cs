@@ -110,7 +110,7 @@ public class HeroesTests
     }
 
     // A hero with its slots full takes no further crew; a crew set in place of one of its own dismisses that one;
-    // a crew released leaves the hero and stays with the player.
+    // a crew released leaves the hero for its food and stays with the player.
     [Fact]
     public void CrewsAreSetUpToTheHerosSlotsAndReleased()
     {
@@ -129,6 +129,7 @@ public class HeroesTests
         JsonArray crews = GameDriver.ServerState(data)["Crews"].AsArray();
         Assert.Single(crews, c => (long)c["user_hero_id"] == 2001);
         Assert.Equal(new long[] { 3002, 3003 }, crews.Select(c => (long)c["user_crew_id"]).OrderBy(x => x));
+        Assert.Equal(4980, (int)GameDriver.ServerState(data)["Param"]["food"]);
     }
 
     // Evolution: below its level cap the leader is no base; at its cap it evolves with a hero of its rarity,
@@ -196,15 +197,13 @@ public class HeroesTests
     // leader strong enough, tutorials done.
     static string AwakeningSeed(int level)
     {
-        string data = GameDriver.NewData();
-        JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
-        seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":105,\"is_new\":1}]");
-        seed["Heroes"][0]["level"] = 30;
-        seed["Heroes"][1]["level"] = level;
-        seed["IngameTutorial"] = 0x7FFFFFFFFFE;
-        Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "server_state.json"), seed.ToJsonString());
-        return data;
+        return Seeded(seed =>
+        {
+            seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":105,\"is_new\":1}]");
+            seed["Heroes"][0]["level"] = 30;
+            seed["Heroes"][1]["level"] = level;
+            seed["IngameTutorial"] = 0x7FFFFFFFFFE;
+        });
     }
 
     // From the sortie on the map's quest window: the battle won, the result passed, the end drama's line tapped.
@@ -254,6 +253,42 @@ public class HeroesTests
         JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(0, (int)state["Heroes"].AsArray().First(h => (long)h["user_hero_id"] == 2002)["awakening_type"]);
         Assert.Equal(1, (int)state["Quests"].AsArray().First(q => (int)q["quest_id"] == 105)["is_cleared"]);
+    }
+
+    // In the crew list a free crew is reinforced for the food shown; auto-selection picks only the crews below
+    // rarity 3, which are dismissed for gold; a crew is fired for nothing.
+    [Fact]
+    public void FreeCrewsAreReinforcedDismissedByAutoSelectionAndFired()
+    {
+        const string Window = Dialogs + "crew_setting(Clone)_full_window/m_bg_root/crew_setting(Clone)/";
+        const string Crews = Window + "m_crew_part/";
+        string data = Seeded(seed => seed["Crews"].AsArray().Add(JsonNode.Parse("{\"user_crew_id\":3004,\"user_hero_id\":0,\"crew_id\":1,\"level\":1,\"rarity\":3,\"visual_id\":1}")));
+        string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_attachment/m_crew_slot/m_slot_button\nframes 60\n" +
+            "tap " + Crews + "m_crew_list/m_grid/crew_icon*\nframes 10\ntap " + Crews + "m_reinforce_button\nframes 30\n" +
+            "tap " + Window + "m_confirm_dialog/m_ok_button\nframes 200\nscreen " + Crews + "m_crew_list\n" +
+            "tap " + Crews + "m_sell_part/m_auto_select_button\nframes 30\ntap " + Crews + "m_sell_part/m_sell_button\nframes 30\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 200\ntap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 30\n" +
+            "tap " + Crews + "m_crew_list/m_grid/crew_icon*\nframes 10\ntap " + Crews + "m_fire_button\nframes 30\n" +
+            "tap " + Window + "m_confirm_dialog/m_ok_button\nframes 200", data);
+
+        Assert.Contains("game/UpgradeUserCrew(user_crew_id=3004) -> 0", output);
+        Assert.Contains("m_level \"Lv 2\"", output);
+        Assert.Contains("game/SellUserCrews(user_crew_ids=3003) -> 0", output);
+        Assert.Contains("game/FireUserCrews(user_crew_ids=3004) -> 0", output);
+        JsonNode state = GameDriver.ServerState(data);
+        Assert.Equal(new long[] { 3001, 3002 }, state["Crews"].AsArray().Select(c => (long)c["user_crew_id"]).OrderBy(x => x));
+        Assert.Equal(4860, (int)state["Param"]["food"]);
+        Assert.Equal(5020, (int)state["Param"]["gold"]);
+    }
+
+    static string Seeded(System.Action<JsonNode> change)
+    {
+        string data = GameDriver.NewData();
+        JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
+        change(seed);
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), seed.ToJsonString());
+        return data;
     }
 
     static void SetState(string data, System.Action<JsonNode> change)

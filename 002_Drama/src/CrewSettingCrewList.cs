@@ -61,7 +61,8 @@ public class CrewSettingCrewList : MonoBehaviour
 		{
 			if (crew.icon != null)
 			{
-				UnityEngine.Object.Destroy(crew.icon.gameObject);
+				// Taken out of the grid at once, so the grid lays out only the new icons.
+				NGUITools.Destroy(crew.icon.gameObject);
 			}
 		}
 		m_crews.Clear();

@@ -289,16 +289,31 @@ static class HeroApis
         call.Changes(UserSection.Soldiers | UserSection.Ships);
     }
 
+    /// <summary>Takes crews off their heroes for the food of each one's level (req_food_fire times its rarity's fire_coefficient).</summary>
     static void ReleaseUserCrews(ApiCall call)
     {
-        foreach (long id in call.Request.LongList("user_crew_ids"))
+        List<SvUserCrewData> crews = call.Request.LongList("user_crew_ids").Select(id => call.World.Roster.Crew(id)).ToList();
+        call.World.Wallet.SpendFood(crews.Sum(c => CrewFood(call.World, c, c.level, "req_food_fire", "fire_coefficient")));
+        foreach (SvUserCrewData crew in crews)
         {
-            call.World.Roster.Crew(id).user_hero_id = 0;
+            crew.user_hero_id = 0;
         }
-        call.Changes(UserSection.Soldiers | UserSection.Ships);
+        call.Changes(UserSection.Soldiers | UserSection.Ships | UserSection.Param);
     }
 
-    /// <summary>Raises a crew one level for the food its growth type asks (crewGrowthTypeList, the next level's req_food).</summary>
+    /// <summary>
+    /// A crew's food as the client reckons it: a level's food field (crewGrowthTypeList) times the coefficient of
+    /// the crew's rarity in the rarity type of its crew_type_id (crewRarityTypeList), cut to a whole number.
+    /// </summary>
+    static int CrewFood(World world, SvUserCrewData crew, int level, string food, string coefficient)
+    {
+        JsonNode master = world.Master.Crew(crew.crew_id);
+        JsonNode step = world.Master.CrewGrowthLevel(master.Int("growth_type"), level);
+        JsonNode rarity = world.Master.Find("crewRarityTypeList", "rarity_type", master.Int("crew_type_id"))?.Arr("rarity").FirstOrDefault(r => r.Int("rarity_id") == crew.rarity);
+        return step == null ? 0 : (int)(step.Int(food) * (rarity == null ? 1f : rarity.Float(coefficient)));
+    }
+
+    /// <summary>Raises a crew one level for the food the client shows (the next level's req_food_lv times the rarity's level_up_coefficient).</summary>
     static void UpgradeUserCrew(ApiCall call)
     {
         World world = call.World;
@@ -307,8 +322,7 @@ static class HeroApis
         {
             throw ResCodes.Fail(ResCodes.PARAMETER, "the crew is at its last level");
         }
-        JsonNode next = world.Master.CrewGrowthLevel(world.Master.Crew(crew.crew_id).Int("growth_type"), crew.level + 1);
-        world.Wallet.SpendFood(next.Int("req_food"));
+        world.Wallet.SpendFood(CrewFood(world, crew, crew.level + 1, "req_food_lv", "level_up_coefficient"));
         crew.level++;
         world.Roster.UpdateStats(crew);
         call.Set("crew", crew);
@@ -324,6 +338,8 @@ static class HeroApis
         call.Changes(UserSection.Soldiers | UserSection.Ships);
     }
 
+    /// <summary>Sells free crews for their rarity's crew_price. The reply carries the gold only: the client tells the
+    /// sale from its own crew records and then removes them itself.</summary>
     static void SellUserCrews(ApiCall call)
     {
         World world = call.World;
@@ -336,7 +352,7 @@ static class HeroApis
         }
         world.Wallet.GainGold(price);
         call.Set("total_price", price);
-        call.Changes(UserSection.Soldiers | UserSection.Ships | UserSection.Param);
+        call.Changes(UserSection.Param);
     }
 
     /// <summary>
