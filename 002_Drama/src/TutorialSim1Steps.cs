@@ -260,7 +260,7 @@ public class TutorialSim1_Pub_1 : TutorialSimBase
 
 
 /// <summary>
-/// s5: in the scout scene, points at the scout button; the tap draws.
+/// s5: in the gacha scene, points at the scout button; the tap opens the scout shop.
 /// </summary>
 public class TutorialSim1_Gacha_1 : TutorialSimBase
 {
@@ -305,7 +305,8 @@ public class TutorialSim1_Gacha_1 : TutorialSimBase
 
 
 /// <summary>
-/// s5_wait_direction: waits until the hero the draw brought has been shown and tapped away.
+/// s5_wait_direction: waits until the hero recruited in the scout shop has been shown and tapped
+/// away.
 /// </summary>
 public class TutorialSim1_Gacha_WaitDirection : TutorialSimBase
 {
@@ -316,8 +317,10 @@ public class TutorialSim1_Gacha_WaitDirection : TutorialSimBase
 
 	private void WaitDirection()
 	{
+		// The shop sets the direction's end handler just before it begins, so the step joins it
+		// once it plays.
 		HeroGetDirection direction = UnityEngine.Object.FindObjectOfType<HeroGetDirection>();
-		if (direction == null)
+		if (direction == null || !direction.IsPlaying)
 		{
 			return;
 		}

@@ -1,0 +1,117 @@
+// The tutorials, run from the start as a new player meets them: the intro's island part to the intro's end,
+// and the island's, pub's and sea chart's lessons that winning a quest brings.
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+public class TutorialTests
+{
+    const string Ring = "start/ui/ui_root/ui_main/anc_center/tutorial_focus_circle/tapRegion";
+    const string Ring3D = "start/ui/ui_root/ui_main/tutorial_focus_circle/tapRegion";
+    const string Talk = "tap start/ui/ui_root/ui_drama/anc_center/drama*/m_scaling_node/m_tap\nframes 60\n";
+
+    const string Boot = "frames 1500\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\nframes 600\n";
+
+    static string TapRing(string ring) { return "wait " + ring + "\nframes 10\ntap " + ring + "\nframes 30\n"; }
+
+    // A data folder whose server holds a new account at the given intro phase, with the first quest and the
+    // given one won.
+    static string NewAccount(int intro, int quest = 0)
+    {
+        string data = GameDriver.NewData();
+        JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "new_account.json")));
+        seed["IntroTutorial"] = intro;
+        if (quest != 0) seed["Quests"] = JsonNode.Parse("[{\"quest_id\": 101, \"is_cleared\": 1}, {\"quest_id\": " + quest + ", \"is_cleared\": 1}]");
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), seed.ToJsonString());
+        return data;
+    }
+
+    // A new player at the island's phase: the guided steps build the won frigate, recruit a captain in the
+    // tavern's scout shop, upgrade the flagship and point at the sea chart; then the opening, the name,
+    // the game summary over the sea chart, and the island with the intro done.
+    [Fact]
+    public void IntroIslandPartRunsToTheIntrosEnd()
+    {
+        const string Input = "start/scene/user_name_input/";
+        string data = NewAccount(10);
+        string output = GameDriver.RunPlayer(Boot + Talk +
+            TapRing(Ring) + TapRing(Ring) + TapRing(Ring) + "frames 90\n" + TapRing(Ring3D) + "frames 100\n" + TapRing(Ring) + "frames 200\n" +
+            "tap start/ui/ui_root/ScoutUIRoot/m_grid/scout_cell(Clone)[1]/m_button\nframes 10\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/simple_hero_info/m_btn_purchase\nframes 200\n" +
+            "tap start/ui/ui_root/ui_drama/anc_center/hero_get_direction/root/charaNameLabel\nframes 30\n" +
+            "screen start/scene\n" + TapRing(Ring3D) + TapRing(Ring) + TapRing(Ring) + TapRing(Ring) +
+            "wait " + Input + "m_name_input\ntap " + Input + "m_name_input\ntype Anne\ntap " + Input + "m_ok_button\nframes 600\n" +
+            "screen start/ui/ui_root/ui_drama/anc_center/drama*/m_center_node\n" + Talk + Talk + Talk + "frames 300\nscreen start/scene", data, "--new-account");
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/ScoutUserHero(index=0, campaign_id=0) -> 0", output);
+        Assert.Contains("  sim\n", output.Substring(output.IndexOf("game/ScoutUserHero")));
+        Assert.Contains("Win quests on the sea chart", output);
+        int phase = 0;
+        foreach (int p in new[] { 11, 12, 13, 14, 15 })
+        {
+            int at = output.IndexOf("game/NotifyTutorialPhase(phase=" + p + ")");
+            Assert.True(at > phase, "phase " + p + "\n" + output);
+            phase = at;
+        }
+        Assert.Contains("  sim\n", output.Substring(phase));
+        JsonNode state = GameDriver.ServerState(data);
+        Assert.Equal(15, (int)state["IntroTutorial"]);
+        Assert.Equal("Anne", (string)state["Param"]["name"]);
+        Assert.Equal(new[] { 2, 1, 1 }, state["Ships"].AsArray().Select(s => (int)s["level"]).ToArray());
+    }
+
+    // A player past the intro who has won quest 104: on the island the lesson rings the build button, the
+    // ship to build and its build button; the next one rings the tavern and, in the pub, the scout shop's
+    // button. The server records both lessons done.
+    [Fact]
+    public void ScoutLessonsGoFromTheDockToTheScoutShop()
+    {
+        string data = NewAccount(15, 104);
+        string output = GameDriver.RunPlayer(Boot +
+            "screen start/ui/ui_root/ui_drama/anc_center/drama*/m_bottom_node\n" + Talk + TapRing(Ring) + TapRing(Ring) + TapRing(Ring) + "frames 30\n" +
+            "screen start/ui/ui_root/ui_drama/anc_center/drama*/m_bottom_node\n" + Talk + "frames 30\n" + TapRing(Ring3D) + "frames 100\n" +
+            TapRing(Ring) + "frames 100\nscreen start/scene", data, "--new-account");
+
+        Assert.Contains("Tap Build to build it.", output);
+        Assert.Contains("Use wanted posters at the tavern.", output);
+        int built = output.IndexOf("game/UpgradeUserShip(user_ship_id=1003");
+        int first = output.IndexOf("game/NotifyIngameTutorial(phase=6)");
+        int second = output.IndexOf("game/NotifyIngameTutorial(phase=36)");
+        Assert.True(built > 0 && first > built && output.IndexOf("game/Gacha()") > first && second > first, output);
+        Assert.Contains("  scout\n", output.Substring(second));
+        Assert.Equal((1L << 6) | (1L << 36), (long)GameDriver.ServerState(data)["IngameTutorial"]);
+    }
+
+    // Once quest 202 is won, the island's lesson rings the gold building's icon: the tap collects its gold.
+    [Fact]
+    public void EarnResourceLessonCollectsTheIslandsGold()
+    {
+        string data = NewAccount(15, 202);
+        string output = GameDriver.RunPlayer(Boot +
+            Talk + "screen start/ui/ui_root/ui_drama/anc_center/drama*/m_bottom_node\n" + Talk + TapRing(Ring3D) + "frames 60", data, "--new-account");
+
+        Assert.Contains("Tap the icon to collect them.", output);
+        int collected = output.IndexOf("game/CollectResources(user_product_id=1");
+        Assert.True(collected > 0 && output.IndexOf("game/NotifyIngameTutorial(phase=1)") > collected, output);
+        Assert.Equal(1L << 1, (long)GameDriver.ServerState(data)["IngameTutorial"]);
+    }
+
+    // Once quest 110 is won, the sea chart's lesson rings its PvP button; the tap opens the PvP sortie.
+    [Fact]
+    public void PvPLessonOnTheSeaChartOpensThePvPSortie()
+    {
+        string data = NewAccount(15, 110);
+        string output = GameDriver.RunPlayer(Boot +
+            "tap start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_map_button\nframes 400\n" +
+            "screen start/ui/ui_root/ui_drama/anc_center/drama*/m_bottom_node\n" + Talk + TapRing(Ring) + "frames 60\n" +
+            "screen start/ui/ui_root/ui_dialog/anc_center/sortie_select_window/m_pvp_menu", data, "--new-account");
+
+        Assert.Contains("Tap PvP.", output);
+        Assert.Contains("game/NotifyIngameTutorial(phase=18)", output);
+        Assert.DoesNotContain("no active object 'start/ui/ui_root/ui_dialog/anc_center/sortie_select_window/m_pvp_menu'", output);
+        Assert.Equal(1L << 18, (long)GameDriver.ServerState(data)["IngameTutorial"]);
+    }
+}
