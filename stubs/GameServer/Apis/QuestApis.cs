@@ -207,7 +207,7 @@ static class QuestApis
         }
         call.Set("result", result);
         call.Set("levelup", levelup);
-        call.Changes(UserSection.Param | UserSection.Cp | UserSection.Quests | UserSection.Areas | UserSection.Items | UserSection.Ships | UserSection.ShipObjs | UserSection.Soldiers);
+        call.Changes(UserSection.Param | UserSection.Cp | UserSection.Items | UserSection.Ships | UserSection.ShipObjs | UserSection.Soldiers | UserSection.Unlocks);
     }
 
     static SvQuestResultData GiveRewards(ApiCall call, JsonNode quest, int takenGold, int takenFood)
@@ -235,9 +235,33 @@ static class QuestApis
             win_landmark = quest.Int("win_landmark"),
             take_gold = Math.Max(0, takenGold),
             take_food = Math.Max(0, takenFood),
-            awakening_personal_id = quest.Int("awaken_hero_personal_id"),
+            awakening_personal_id = Awaken(call, quest.Int("awaken_hero_personal_id")),
             reward_list = rewards,
         };
+    }
+
+    /// <summary>
+    /// An awakening quest won: the player's heroes of that person awaken (awakening_type 2, their unlocks'
+    /// param_0 "2") if one has reached the person's awaken_level and none is awake yet. Gives the person's
+    /// id when they awoke, else 0.
+    /// </summary>
+    static int Awaken(ApiCall call, int personalId)
+    {
+        JsonNode personal = call.World.Master.Find("heroPersonalList", "id", personalId);
+        List<SvUserHeroData> heroes = call.State.Heroes.Where(h => h.personal_id == personalId).ToList();
+        if (personal == null || heroes.All(h => h.level < personal.Int("awaken_level")) || heroes.Any(h => h.awakening_type >= 2))
+        {
+            return 0;
+        }
+        foreach (SvUserHeroData hero in heroes)
+        {
+            hero.awakening_type = 2;
+        }
+        foreach (SvUnlockData unlock in call.State.Unlocks.Where(u => u.item_category == 6 && heroes.Any(h => h.hero_id == u.item_id)))
+        {
+            unlock.param_0 = "2";
+        }
+        return personalId;
     }
 
     /// <summary>Continuing (recovery_type 1) or recovering (2) in battle, for the quest's gems.</summary>
@@ -260,7 +284,7 @@ static class QuestApis
         call.Changes(UserSection.Cp);
     }
 
-    /// <summary>Opens an area with its first quests; no hero comes with it here (hero_data is empty).</summary>
+    /// <summary>Opens an area with its first quests; on the first opening the hero the catalog names for it joins (hero_data, else empty).</summary>
     static void OpenArea(ApiCall call)
     {
         int areaId = call.Request.Int("area_id");
@@ -268,13 +292,18 @@ static class QuestApis
         {
             throw ResCodes.Fail(ResCodes.BASE_DATA_NOT_EXIST, "no area " + areaId);
         }
+        SvUserHeroData hero = new SvUserHeroData();
         if (!call.State.Areas.Contains(areaId))
         {
             call.State.Areas.Add(areaId);
+            if (call.World.Catalog.AreaHeroes.TryGetValue(areaId, out int heroId))
+            {
+                hero = call.World.Roster.NewHero(heroId);
+            }
         }
         OfferOpenQuests(call.World);
-        call.Set("hero_data", new SvUserHeroData());
-        call.Changes(UserSection.Areas | UserSection.Quests);
+        call.Set("hero_data", hero);
+        call.Changes(UserSection.Areas | UserSection.Quests | UserSection.Soldiers | UserSection.Unlocks);
     }
 
     /// <summary>Offers the awakening quest of the hero's person (quest_id 0 when it has none).</summary>
