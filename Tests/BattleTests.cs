@@ -32,13 +32,15 @@ public class BattleTests
     const string WithHelper = "tap " + SortieWindow + "m_start_button\nframes 30\n" +
         "tap " + SortieWindow + "m_helper_root/m_helper_grid/helper_00\nframes 5\n" +
         "tap " + SortieWindow + "m_start_button\nframes 300\n";
-    // All heroes attack and the cannon fires: the battle is won.
+    // All heroes attack and the cannon fires on a tap of the enemy ship: the battle is won.
     const string Fight = "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 30\n" +
-        "tap " + Ui + "shipCommand/cannon_btn_0\nframes 1500\n";
+        "tap start/scene/battle/ShipScript(Clone)[1]/_ship_sloop_01_(Clone)/ship_col\nframes 3\n" +
+        "screen " + Ui + "shipCommand\nscreen " + Ui + "cannonTargetMng\nframes 1500\n";
 
-    // Start, all heroes attack, the cannon fires: the enemy ship sinks, the result shows the win and
-    // its score, the server records the quest cleared and offers the next; back on the map the hub
-    // shows its clear mark, the next hub is new and the clear direction names the quest.
+    // Start, all heroes attack, the cannon fires on the enemy ship (a shot used, its target marked):
+    // the enemy ship sinks, the result shows the win and its score, the server records the quest
+    // cleared and offers the next; back on the map the hub shows its clear mark, the next hub is new
+    // and the clear direction names the quest.
     [Fact]
     public void QuestBattleIsWonAndTheMapShowsTheQuestCleared()
     {
@@ -49,6 +51,7 @@ public class BattleTests
             "screen start/ui/ui_root", data);
 
         Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("(?s)labelBulletNum \"11\".*?cannonTargetMng\\s+m_target_mark", output);
         Assert.Contains("m_result_label \"WIN\"", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1, point=200", output);
         Assert.Contains("m_quest_title \"Tide Pass\"", output);
@@ -60,8 +63,9 @@ public class BattleTests
     }
 
     // A quest with an opening drama: its lines (a choice made) lead into the battle, and after the win
-    // the game comes back to the map the drama was started from, the quest cleared. (The seed player
-    // as it is: its ship's island place is also its place in the fleet that meets the enemy.)
+    // its closing drama plays (a first clear) and the game comes back to the map the drama was started
+    // from. (The seed player as it is: its ship's island place is also its place in the fleet that meets
+    // the enemy.)
     [Fact]
     public void QuestAfterItsOpeningDramaComesBackToTheMap()
     {
@@ -72,10 +76,12 @@ public class BattleTests
             Sortie.Substring(0, Sortie.IndexOf("tap " + Ui)) +
             "tap " + Drama + "m_buttons/m_skip_btn\nframes 30\ntap " + Drama + "select/m_selector/m_two_buttons/button_1/m_button_orig*\nframes 30\n" +
             "tap " + Drama + "m_buttons/m_skip_btn\nframes 300\ntap " + Ui + "m_start_btn\nframes 150\n" + Fight +
-            "tap " + Main + "result_window/m_next_button\nframes 700\nscreen start/scene", data);
+            "tap " + Main + "result_window/m_next_button\nframes 400\nscreen " + Drama + "m_scaling_node\n" +
+            "tap " + Drama + "m_scaling_node/m_tap\nframes 30\ntap " + Drama + "m_scaling_node/m_tap\nframes 30\ntap " + Drama + "m_scaling_node/m_tap\nframes 400\nscreen start/scene", data);
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Contains("They are running! Coral Bay is ours.", output);
         Assert.Matches("scene\\s+map\\s", output);
     }
 
@@ -145,6 +151,32 @@ public class BattleTests
         Assert.Contains("game/EndExpeditionBattle(quest_battle_id=10000, is_success=1", output);
         Assert.Matches("m_title \"Far Waters\"(\\s+m_new_mark)?\\s+m_clear_mark\\s+m_area_title \"Far Expedition\"", output);
         Assert.Equal(1, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 2101)["is_cleared"]);
+    }
+
+    // An event quest, as the item box leads to one: the drawing its quest gives names the event area,
+    // and its button goes to the event map, whose hub's quest starts as any other. (The seed player
+    // holding one brig drawing, the event area and quest open, its tutorials done.)
+    [Fact]
+    public void EventQuestStartsFromTheItemBoxOnTheEventMap()
+    {
+        const string Box = Dialogs + "item_box_list(Clone)_full_window/m_bg_root/item_box_list(Clone)/";
+        string data = Seeded(seed =>
+        {
+            seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 17, \"id\": 3, \"num\": 1, \"total_num\": 1}"));
+            seed["Quests"].AsArray().Add(JsonNode.Parse("{\"quest_id\": 1101, \"is_new\": 1}"));
+            seed["Areas"].AsArray().Add(11);
+            seed["IngameTutorial"] = 0x7FFFFFFFFFE;
+        });
+        string output = GameDriver.RunPlayer(ToIsland +
+            "tap " + Main + "sim_main_ui/m_tab/m_tab_button\nframes 30\ntap " + Main + "sim_main_ui/m_tab/m_item_box_button\nframes 60\n" +
+            "tap " + Box + "tabs/three/tab_2\nframes 30\nscreen " + Box + "m_ui_grid/item_box_cell(Clone)[1]/m_button_text\n" +
+            "tap " + Box + "m_ui_grid/item_box_cell(Clone)[1]/m_button_node/m_button\nframes 400\nscreen start/scene\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_11_1/m_icon_button_object\nframes 20\n" + Sortie.Substring(0, Sortie.IndexOf("tap " + Ui)), data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_button_text \"Item Box Button Get Method\\nFestival Waters\"", output);
+        Assert.Matches("scene\\s+event_map\\s", output);
+        Assert.Contains("game/StartQuestBattle(quest_id=1101, user_ship_ids=1001, helper_user_id=200001) -> 0", output);
     }
 
     // Giving up is a loss: the give-up dialog's yes ends the battle, the lost battle's dialog is
@@ -332,6 +364,84 @@ public class BattleTests
         Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "game/GetBattleHelperList"));
         Assert.Contains("game/StartQuestBattle(quest_id=103, user_ship_ids=1001, helper_user_id=200003) -> 0", output);
         Assert.Equal(19, (int)GameDriver.ServerState(data)["Param"]["stamina"]);
+    }
+
+    // A hero's skill, aimed and fired: charged, the hero's button stops the time and shows the
+    // skill's range; a drag turns it (off the enemy hero, onto his ship); the play button fires it.
+    // The weak hero, who loses this fight on her own, sinks the enemy ship with one blow.
+    [Fact]
+    public void HeroSkillAimedAndFiredSinksTheEnemyShip()
+    {
+        const string Hero = Ui + "shipSelector/m_grid/hero_button_0_0";
+        const string Timer = "screen " + Ui + "timeKeeper\n";
+        string data = Seeded(seed => { FirstTwoCleared(seed); seed["Heroes"][0]["level"] = 3; });
+        string output = GameDriver.RunPlayer(ToBattle + "tap " + Ui + "shipSelector/m_all_attack_btn\n" +
+            "wait " + Hero + "/m_skill_eff\ntap " + Hero + "\nframes 3\n" + Timer + "screen start/scene/battle/m_skill_range\n" +
+            "drag start/scene/battle/m_skill_range/skill_range_circle* -150 0\nframes 10\n" + Timer +
+            "tap " + Ui + "m_skill_play_button\nframes 30\nscreen start/scene/battle/m_sprite_manager\nframes 10\n" +
+            "screen " + Ui + "defeatInfo\nframes 300\nscreen " + Main + "result_window", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("(?s)m_time_label (\"[0-9:]+\").*?skill_range_circle\\(Clone\\) \\*.*?m_time_label \\1", output);
+        Assert.Matches("float_label_\\d \"1\\d{3}\"", output);
+        Assert.Contains("m_label \"Grace sank Sloop\"", output);
+        Assert.DoesNotContain("defeated", output);
+        Assert.Contains("m_result_label \"WIN\"", output);
+    }
+
+    // A quest won with a helper who is no friend (Cora, the second helper): after the result her
+    // friend window shows her, its request goes to the server, which holds her as asked; then the map.
+    [Fact]
+    public void AStrangersHelpEndsInAFriendRequest()
+    {
+        const string Window = Main + "result_friend/";
+        string data = Seeded(FirstTwoCleared);
+        string output = GameDriver.RunPlayer(ToBattle.Replace("helper_00", "helper_01") + Fight +
+            "tap " + Main + "result_window/m_next_button\nwait " + Window + "m_request_button\nscreen " + Window.TrimEnd('/') + "\n" +
+            "tap " + Window + "m_request_button\nframes 200\nscreen start/scene", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("StartQuestBattle(quest_id=103, user_ship_ids=1001, helper_user_id=200003)", output);
+        Assert.Matches("m_name_label \"Cora\"\\s+m_level_label \"15\"", output);
+        Assert.Contains("game/RequestFriend(user_id=200003, req_place=2) -> 0", output);
+        Assert.Matches("scene\\s+map\\s", output);
+        Assert.Equal(1, (int)GameDriver.ServerState(data)["Friends"].AsArray().First(f => (int)f["user_id"] == 200003)["status"]);
+    }
+
+    // The debug menu's replay: a battle won, REPLAY switched on, the same quest again: the battle
+    // replays the recorded one (its seed, its all-attack at the recorded frame), so it is won with
+    // no tap of the player after the start.
+    [Fact]
+    public void ReplayFromTheDebugMenuWinsTheBattleAgain()
+    {
+        string data = Seeded(FirstTwoCleared);
+        string output = GameDriver.RunPlayer(ToBattle + Fight + "tap " + Main + "result_window/m_next_button\nframes 400\n" +
+            "tap " + Dialogs + "map_quest_clear_direction/m_tap_area\nframes 60\n" +
+            "press DEBUG\npress Battle\npress REPLAY : False\npress Back\npress Close\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_1_3/m_icon_button_object\nframes 20\n" + Sortie + "frames 400\n" +
+            "screen " + Main + "result_window", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10001, is_success=1", output);
+        Assert.Matches("result_window\\s+m_result_label \"WIN\"", output);
+    }
+
+    // Defeat: a hero too weak for the quest is beaten and her ship sunk; the battle is lost as
+    // when giving up: its dialog closed, the result shows the loss, the server is told so and the
+    // quest stays open.
+    [Fact]
+    public void LosingTheShipLosesTheQuest()
+    {
+        string data = Seeded(seed => { FirstTwoCleared(seed); seed["Heroes"][0]["level"] = 3; });
+        string output = GameDriver.RunPlayer(ToBattle + "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 400\n" +
+            "screen " + Ui + "defeatInfo\ntap " + Ui + "m_giveup_dialog/m_giveup_no\nframes 400\nscreen " + Main + "result_window", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("Morgan sank Sloop", output);
+        Assert.Contains("m_result_label \"LOSE\"", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=0", output);
+        Assert.Equal(0, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 103)["is_cleared"]);
     }
 
     // The seed player as the server keeps it, changed for a test, in a new data folder.
