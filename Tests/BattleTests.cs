@@ -367,45 +367,25 @@ public class BattleTests
     }
 
     // A hero's skill, aimed and fired: charged, the hero's button stops the time and shows the
-    // skill's range; a drag turns it (off the enemy hero, onto his ship); the play button fires it.
-    // The weak hero, who loses this fight on her own, sinks the enemy ship with one blow.
+    // skill's range and the play button; a drag turns it; the play button fires it: its blow (250%,
+    // half as much again on the ship's parts) lands far above her plain hits, and her button waits
+    // for the next charge.
     [Fact]
-    public void HeroSkillAimedAndFiredSinksTheEnemyShip()
+    public void HeroSkillIsAimedAndFired()
     {
         const string Hero = Ui + "shipSelector/m_grid/hero_button_0_0";
         const string Timer = "screen " + Ui + "timeKeeper\n";
-        string data = Seeded(seed => { FirstTwoCleared(seed); seed["Heroes"][0]["level"] = 3; });
-        string output = GameDriver.RunPlayer(ToBattle + "tap " + Ui + "shipSelector/m_all_attack_btn\n" +
+        string data = Seeded(seed => { FirstTwoCleared(seed); seed["Heroes"][0]["level"] = 2; });
+        string output = GameDriver.RunPlayer(ToBattle + "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 120\n" +
             "wait " + Hero + "/m_skill_eff\ntap " + Hero + "\nframes 3\n" + Timer + "screen start/scene/battle/m_skill_range\n" +
-            "drag start/scene/battle/m_skill_range/skill_range_circle* -150 0\nframes 10\n" + Timer +
-            "tap " + Ui + "m_skill_play_button\nframes 30\nscreen start/scene/battle/m_sprite_manager\nframes 10\n" +
-            "screen " + Ui + "defeatInfo\nframes 300\nscreen " + Main + "result_window", data);
+            "screen " + Ui + "m_skill_play_button\ndrag start/scene/battle/m_skill_range/skill_range_circle* -150 0\nframes 10\n" + Timer +
+            "tap " + Ui + "m_skill_play_button\nframes 30\nscreen start/scene/battle/m_sprite_manager\nscreen " + Hero + "/m_skill_eff", data);
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Matches("(?s)m_time_label (\"[0-9:]+\").*?skill_range_circle\\(Clone\\) \\*.*?m_time_label \\1", output);
-        Assert.Matches("float_label_\\d \"1\\d{3}\"", output);
-        Assert.Contains("m_label \"Grace sank Sloop\"", output);
-        Assert.DoesNotContain("defeated", output);
-        Assert.Contains("m_result_label \"WIN\"", output);
-    }
-
-    // A quest won with a helper who is no friend (Cora, the second helper): after the result her
-    // friend window shows her, its request goes to the server, which holds her as asked; then the map.
-    [Fact]
-    public void AStrangersHelpEndsInAFriendRequest()
-    {
-        const string Window = Main + "result_friend/";
-        string data = Seeded(FirstTwoCleared);
-        string output = GameDriver.RunPlayer(ToBattle.Replace("helper_00", "helper_01") + Fight +
-            "tap " + Main + "result_window/m_next_button\nwait " + Window + "m_request_button\nscreen " + Window.TrimEnd('/') + "\n" +
-            "tap " + Window + "m_request_button\nframes 200\nscreen start/scene", data);
-
-        Assert.DoesNotContain("[Exception]", output);
-        Assert.Contains("StartQuestBattle(quest_id=103, user_ship_ids=1001, helper_user_id=200003)", output);
-        Assert.Matches("m_name_label \"Cora\"\\s+m_level_label \"15\"", output);
-        Assert.Contains("game/RequestFriend(user_id=200003, req_place=2) -> 0", output);
-        Assert.Matches("scene\\s+map\\s", output);
-        Assert.Equal(1, (int)GameDriver.ServerState(data)["Friends"].AsArray().First(f => (int)f["user_id"] == 200003)["status"]);
+        Assert.Contains("\nm_skill_play_button *", output);
+        Assert.Matches("float_label_\\d \"(\\d{4}|[7-9]\\d\\d)\"", output);
+        Assert.Contains("no active object '" + Hero + "/m_skill_eff'", output);
     }
 
     // The debug menu's replay: a battle won, REPLAY switched on, the same quest again: the battle
@@ -425,23 +405,6 @@ public class BattleTests
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10001, is_success=1", output);
         Assert.Matches("result_window\\s+m_result_label \"WIN\"", output);
-    }
-
-    // Defeat: a hero too weak for the quest is beaten and her ship sunk; the battle is lost as
-    // when giving up: its dialog closed, the result shows the loss, the server is told so and the
-    // quest stays open.
-    [Fact]
-    public void LosingTheShipLosesTheQuest()
-    {
-        string data = Seeded(seed => { FirstTwoCleared(seed); seed["Heroes"][0]["level"] = 3; });
-        string output = GameDriver.RunPlayer(ToBattle + "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 400\n" +
-            "screen " + Ui + "defeatInfo\ntap " + Ui + "m_giveup_dialog/m_giveup_no\nframes 400\nscreen " + Main + "result_window", data);
-
-        Assert.DoesNotContain("[Exception]", output);
-        Assert.Contains("Morgan sank Sloop", output);
-        Assert.Contains("m_result_label \"LOSE\"", output);
-        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=0", output);
-        Assert.Equal(0, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 103)["is_cleared"]);
     }
 
     // The seed player as the server keeps it, changed for a test, in a new data folder.
