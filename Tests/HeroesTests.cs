@@ -1,10 +1,11 @@
 // The heroes job, run from the start as a player does: the island's inn shows the player's heroes one at a
 // time; at the training camp a hero is trained with another hero and an item as materials, and the server
 // keeps the new level with the materials gone; a hero at its level cap evolves; a hero is sold from its info;
-// crews are set and released; an awakening skill shows its quests, and its quest won awakens the hero; the item
-// box uses a potion. Then the rules they rest on: training needs the food, only a hero at its cap is an
+// crews are set and released, a free crew reinforced, dismissed or fired; an awakening skill shows its quests,
+// and its quest won awakens the hero; the item box uses a potion. Then the rules they rest on: training needs the food, only a hero at its cap is an
 // evolution base and the warning can be declined, the leader, defending and locked heroes are not sold, a hero
-// takes no more crews than its slots, a potion for a full gauge is not used, no hero awakens below its level.
+// takes no more crews than its slots, a potion for a full gauge is not used, no hero awakens below its level and
+// a skip does not pass the awakening scene.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -238,14 +239,14 @@ public class HeroesTests
     }
 
     // Below the person's awaken level the quest is won and its drama plays, but no hero awakens and no
-    // awakening scene shows.
+    // awakening scene shows; at the level, skipping the drama still stops at the awakening scene.
     [Fact]
-    public void AnAwakeningQuestWonBelowTheAwakenLevelAwakensNoOne()
+    public void AwakeningNeedsTheLevelAndIsNotSkipped()
     {
+        const string ToBattle = Boot + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_1_5/m_icon_button_object\nframes 20\ntap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n";
         string data = AwakeningSeed(19);
-        string output = GameDriver.RunPlayer(Boot + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
-            "tap " + Main + "map_ui/m_map_camera/hub_1_5/m_icon_button_object\nframes 20\ntap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n" +
-            BattleToDrama + "screen start/ui/ui_root/ui_drama", data);
+        string output = GameDriver.RunPlayer(ToBattle + BattleToDrama + "screen start/ui/ui_root/ui_drama", data);
 
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
         Assert.Contains("I feel a new strength, Captain!", output);
@@ -253,6 +254,10 @@ public class HeroesTests
         JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(0, (int)state["Heroes"].AsArray().First(h => (long)h["user_hero_id"] == 2002)["awakening_type"]);
         Assert.Equal(1, (int)state["Quests"].AsArray().First(q => (int)q["quest_id"] == 105)["is_cleared"]);
+
+        output = GameDriver.RunPlayer(ToBattle + BattleToDrama.Replace("m_scaling_node/m_tap", "m_buttons/m_skip_btn") +
+            "screen start/ui/ui_root/ui_drama/anc_right", AwakeningSeed(20));
+        Assert.Contains("Awakening Get Skill Steady Hand", output);
     }
 
     // In the crew list a free crew is reinforced for the food shown; auto-selection picks only the crews below
