@@ -2,10 +2,10 @@
 // time; at the training camp a hero is trained with another hero and an item as materials, and the server
 // keeps the new level with the materials gone; a hero at its level cap evolves; a hero is sold from its info;
 // crews are set and released, a free crew reinforced, dismissed or fired; an awakening skill shows its quests,
-// and its quest won awakens the hero; the item box uses a potion. Then the rules they rest on: training needs the food, only a hero at its cap is an
-// evolution base and the warning can be declined, the leader, defending and locked heroes are not sold, a hero
-// takes no more crews than its slots, a potion for a full gauge is not used, no hero awakens below its level and
-// a skip does not pass the awakening scene.
+// and its quest won awakens the hero; the item box uses a potion. Then the rules they rest on: training needs
+// the food, only a hero at its cap is an evolution base and the warning can be declined, the leader,
+// defending and locked heroes are not sold, a hero takes no more crews than its slots, a potion for a full
+// gauge is not used, no hero awakens below its level and a skip does not pass the awakening scene.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
