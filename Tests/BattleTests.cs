@@ -32,13 +32,15 @@ public class BattleTests
     const string WithHelper = "tap " + SortieWindow + "m_start_button\nframes 30\n" +
         "tap " + SortieWindow + "m_helper_root/m_helper_grid/helper_00\nframes 5\n" +
         "tap " + SortieWindow + "m_start_button\nframes 300\n";
-    // All heroes attack and the cannon fires: the battle is won.
+    // All heroes attack and the cannon fires on a tap of the enemy ship: the battle is won.
     const string Fight = "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 30\n" +
-        "tap " + Ui + "shipCommand/cannon_btn_0\nframes 1500\n";
+        "tap start/scene/battle/ShipScript(Clone)[1]/_ship_sloop_01_(Clone)/ship_col\nframes 3\n" +
+        "screen " + Ui + "shipCommand\nscreen " + Ui + "cannonTargetMng\nframes 1500\n";
 
-    // Start, all heroes attack, the cannon fires: the enemy ship sinks, the result shows the win and
-    // its score, the server records the quest cleared and offers the next; back on the map the hub
-    // shows its clear mark, the next hub is new and the clear direction names the quest.
+    // Start, all heroes attack, the cannon fires on the enemy ship (a shot used, its target marked):
+    // the enemy ship sinks, the result shows the win and its score, the server records the quest
+    // cleared and offers the next; back on the map the hub shows its clear mark, the next hub is new
+    // and the clear direction names the quest.
     [Fact]
     public void QuestBattleIsWonAndTheMapShowsTheQuestCleared()
     {
@@ -49,6 +51,7 @@ public class BattleTests
             "screen start/ui/ui_root", data);
 
         Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("(?s)labelBulletNum \"11\".*?cannonTargetMng\\s+m_target_mark", output);
         Assert.Contains("m_result_label \"WIN\"", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1, point=200", output);
         Assert.Contains("m_quest_title \"Tide Pass\"", output);
@@ -403,6 +406,42 @@ public class BattleTests
         Assert.Contains("game/RequestFriend(user_id=200003, req_place=2) -> 0", output);
         Assert.Matches("scene\\s+map\\s", output);
         Assert.Equal(1, (int)GameDriver.ServerState(data)["Friends"].AsArray().First(f => (int)f["user_id"] == 200003)["status"]);
+    }
+
+    // The debug menu's replay: a battle won, REPLAY switched on, the same quest again: the battle
+    // replays the recorded one (its seed, its all-attack at the recorded frame), so it is won with
+    // no tap of the player after the start.
+    [Fact]
+    public void ReplayFromTheDebugMenuWinsTheBattleAgain()
+    {
+        string data = Seeded(FirstTwoCleared);
+        string output = GameDriver.RunPlayer(ToBattle + Fight + "tap " + Main + "result_window/m_next_button\nframes 400\n" +
+            "tap " + Dialogs + "map_quest_clear_direction/m_tap_area\nframes 60\n" +
+            "press DEBUG\npress Battle\npress REPLAY : False\npress Back\npress Close\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_1_3/m_icon_button_object\nframes 20\n" + Sortie + "frames 400\n" +
+            "screen " + Main + "result_window", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10001, is_success=1", output);
+        Assert.Matches("result_window\\s+m_result_label \"WIN\"", output);
+    }
+
+    // Defeat: a hero too weak for the quest is beaten and her ship sunk; the battle is lost as
+    // when giving up: its dialog closed, the result shows the loss, the server is told so and the
+    // quest stays open.
+    [Fact]
+    public void LosingTheShipLosesTheQuest()
+    {
+        string data = Seeded(seed => { FirstTwoCleared(seed); seed["Heroes"][0]["level"] = 3; });
+        string output = GameDriver.RunPlayer(ToBattle + "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 400\n" +
+            "screen " + Ui + "defeatInfo\ntap " + Ui + "m_giveup_dialog/m_giveup_no\nframes 400\nscreen " + Main + "result_window", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("Morgan sank Sloop", output);
+        Assert.Contains("m_result_label \"LOSE\"", output);
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=0", output);
+        Assert.Equal(0, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 103)["is_cleared"]);
     }
 
     // The seed player as the server keeps it, changed for a test, in a new data folder.
