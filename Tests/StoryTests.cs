@@ -146,18 +146,23 @@ public class StoryTests
         Assert.Contains("m_area_title \"Ember Sea\"", output.Substring(output.LastIndexOf("> screen " + Main + "map_ui")));
         state = GameDriver.ServerState(data);
         Assert.Contains(state["Heroes"].AsArray(), h => (int)h["hero_id"] == 1003);
-        Assert.Contains(state["Unlocks"].AsArray(), u => (int)u["item_id"] == 1003);
+        Assert.Contains(state["Unlocks"].AsArray(), u => (int)u["item_id"] == 1003 && (string)u["param_0"] == "0"); // no encounter drama
     }
 
-    // A hero drawn at the pub is met: the server unlocks it (no encounter drama: seen), and once the island
-    // has the player's data again (from the map) the archive's Characters page counts it.
+    // A hero drawn at the pub is met: the server unlocks it with its encounter drama waiting, and once the
+    // island has the player's data again (from the map) the archive's Characters page counts it and the
+    // island offers its encounter drama. (The pack's draws so far: its next hero is the captain's other form.)
     [Fact]
-    public void HeroDrawnAtThePubIsCountedAsMetInTheArchive()
+    public void HeroDrawnAtThePubIsMetWithItsEncounterWaiting()
     {
         const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
         const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
         const string Pub = "start/ui/ui_root/GachaUIRoot/m_gacha_premium/m_grid/gacha_rare(Clone)[0]/m_button_1/m_button";
         string data = GameDriver.NewData();
+        JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
+        state["GachaDraws"] = 2;
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
         string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 300\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
@@ -165,14 +170,16 @@ public class StoryTests
             "tap " + Dialog + "m_buttons/yes_no_accept\nframes 300\ntap start/ui/ui_root/ui_drama/anc_center/hero_get_direction\nframes 60\n" +
             "tap " + Dialog + "m_buttons/confirm\nframes 30\nkey back\nframes 300\n" +
             "tap start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_map_button\nframes 400\nkey back\nframes 300\n" +
+            "screen start/scene/sim/m_chara_manager/m_icon_balloon_parent\n" +
             "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
             "tap " + Archive + "top_page/table/orig_button(Clone)[2]\nframes 30\nscreen " + Archive + "chara_page", data);
 
         Assert.Contains("game/GachaExec(gacha_id=1, count=1) -> 0", output);
+        Assert.Contains("sim_unit_icon(Clone) *", output);
         Assert.Contains("totalCount \"Characters met: 3\"", output);
-        JsonNode unlock = GameDriver.ServerState(data)["Unlocks"].AsArray().Single(u => (int)u["item_id"] == 1003);
+        JsonNode unlock = GameDriver.ServerState(data)["Unlocks"].AsArray().Single(u => (int)u["item_id"] == 1004);
         Assert.Equal(6, (int)unlock["item_category"]);
-        Assert.Equal("0", (string)unlock["param_0"]);
+        Assert.Equal("-1", (string)unlock["param_0"]);
     }
 
     // A hero who joined with its encounter drama still to see wears an icon on the island; a tap plays the
