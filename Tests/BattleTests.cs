@@ -321,6 +321,20 @@ public class BattleTests
         Assert.Matches("quest_cell_00 \\*\\s+m_detail_root\\s+m_button_start \\*\\s+m_bg\\s+m_title \"Morgan's Reckoning\"", output);
     }
 
+    // The quest map's test scene: the map's auto play clears each quest that can be played in turn, the
+    // map reloading the player's quests after each (the end's reply leaves them to the map), and passes.
+    [Fact]
+    public void QuestMapTestSceneClearsTheQuestsInTurn()
+    {
+        string data = GameDriver.NewData();
+        GameDriver.RunPlayer(ToIsland, data);
+        string output = GameDriver.RunPlayer("", data, "--tests", "QuestMap");
+
+        Assert.Contains("game/StartQuestBattle(quest_id=104", output);
+        Assert.Contains("TestRunner: PASS QuestTest", output);
+        Assert.Equal(1, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 104)["is_cleared"]);
+    }
+
     // The sortie's rules: stamina short of the quest's cost asks first (here the gems refill it, and the
     // sortie goes on); no more ships than the quest's max_sortie; a ship without a hero is asked about
     // (no: the window stays); with no ship chosen a hero has nowhere to go and the start is off; the

@@ -471,7 +471,18 @@ public class MapMain : SingletonBase<MapMain>
 				data.m_is_battle_return = true;
 				data.m_is_battle_cleared = true;
 				data.m_is_pvp_battle = false;
-				done();
+				// The end's reply leaves the quests to the map's refresh (a battle's way back loads them
+				// on the way in): with no scene change, the map loads them itself.
+				m_connect.Request(GameGetUserDataRequest.Create(), (bool data_success, ServerWebResponse data_response) =>
+				{
+					if (!data_success)
+					{
+						failed();
+						return;
+					}
+					UserDataManager.SetUserData(((GameGetUserDataResponse)data_response).user_data, true);
+					done();
+				});
 			});
 		});
 	}
