@@ -292,8 +292,14 @@ public class BattleTests
             "tap " + Main + "map_ui/m_obj_sim_button\nframes 600\nscreen start/ui/ui_root/ui_drama", data);
 
         Assert.DoesNotContain("[Exception]", output);
-        Assert.Matches("map_ui\\s+m_obj_sim_button \\*\\s+m_map_camera\\s+hub_1_1\\s+m_icon_button_object \\*\\s+m_title \"Coral Port\"\\s+m_new_mark\\s+" +
-            "hub_2_2\\s+m_icon_button_object \\*\\s+m_title \"Ash Reef\"\\s+m_clear_mark\\s+m_area_title \"Ember Sea\"\\s+m_prev_area_button \\*\\s+m_obj_pvp_button", output);
+        string map = output.Substring(output.IndexOf("\nmap_ui\n"));
+        map = map.Substring(0, map.IndexOf("\n> "));
+        Assert.Matches("m_map_camera\\s+hub_1_1\\s+m_icon_button_object \\*\\s+m_title \"Coral Port\"\\s+m_new_mark\\s+" +
+            "hub_2_2\\s+m_icon_button_object \\*\\s+m_title \"Ash Reef\"\\s+m_clear_mark\\s+m_area_title \"Ember Sea\"", map);
+        Assert.Contains("m_prev_area_button *", map);
+        Assert.DoesNotContain("m_next_area_button", map);
+        Assert.DoesNotContain("m_hard_button", map);
+        Assert.DoesNotContain("hub_31", map);
         Assert.Contains("m_area_title \"Coral Sea\"", output);
         Assert.Matches("quest_cell_00 \\*(\\s+m_\\w+)*\\s+m_title \"Coral Bay\"(.|\\n)*quest_cell_01 \\*(\\s+m_\\w+)*\\s+m_title \"Coral Ghost\"", output);
         Assert.Contains("ui_drama\n[GUI]", output);
