@@ -158,6 +158,22 @@ public class EditTests
         Assert.Contains("VICTORY_CONDITION_TGT_TYPE.CHARA_ALL", source);
     }
 
+    // In the formation editor a tap on a ship selects it (its panel names it; it carries its grid); with its
+    // info shown, a tap on one of its facilities lists that facility's values.
+    [Fact]
+    public void ShipsAndTheirPartsAreSelectedByTapInTheEditor()
+    {
+        const string Sloop = EditScene + "m_fleet_set_manager/ship";
+        string output = GameDriver.RunPlayer(Start + OpenEditor + "screen " + Sloop + "\ntap " + Sloop + "\nframes 10\nscreen " + EditScene + "m_edit_ui/m_ship\n" +
+            "tap " + EditScene + "m_edit_ui/m_ship/m_info_button\nframes 10\n" +
+            "tap " + Sloop + "/_ship_sloop_01_(Clone)/_shipobj_01_/ShipObject\nframes 10\nscreen " + EditScene + "m_edit_ui/m_info\n", null, "--editor");
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("  grid_base", output);
+        Assert.Contains("m_name \"raider_sloop\"", output);
+        Assert.Contains("m_info_text \"[施設:1]\\nINDEX : 1\\nID : 1\\nLV : 3", output);
+    }
+
     // The editor's test battle: the formation's ships fight on both sides (it is won: the formation's
     // victory condition, all soldiers down, holds with none aboard), nothing goes to the server, and the
     // result's next comes back to the editor at the same formation.
@@ -220,8 +236,8 @@ public class EditTests
         }
     }
 
-    // A ship's own grid, as its level row names it, under its model: its base facility stands on a deck cell
-    // and, put on the ship, closes it to the crews' paths; the corners at the far end are sea and closed; a
+    // A ship's own grid, as its level row names it, under its model: the parts on the model stand on deck
+    // cells and, put on the ship, close them to the crews' paths; the corners at its far end are sea and closed; a
     // part off the grid is refused (no cell is closed).
     [Fact]
     public void PartsOnAShipFollowItsGrid()
@@ -242,11 +258,14 @@ public class EditTests
             ((GameObject)Object.Instantiate(Resources.Load("Prefabs/PathFinder"))).GetComponent<PathFinder>().Setup(ship.Grid);
             ShipGrid grid = ship.Grid;
 
-            Vector3 at = model.transform.Find("_baseobj_01_").position;
-            int cell = grid.GetCellIndex(at);
-            Assert.True(cell >= 0 && grid.IsShip(cell) && grid.CanPassThrough(cell));
-            ship.UpdatePathGridSolidity(at, 1, 1, true);
-            Assert.False(grid.CanPassThrough(cell));
+            foreach (string part in new[] { "_baseobj_01_", "_shipobj_01_", "_shipobj_02_", "_basecannon_01_" })
+            {
+                Vector3 at = model.transform.Find(part).position;
+                int cell = grid.GetCellIndex(at);
+                Assert.True(cell >= 0 && grid.IsShip(cell) && grid.CanPassThrough(cell), part);
+                ship.UpdatePathGridSolidity(at, 1, 1, true);
+                Assert.False(grid.CanPassThrough(cell), part);
+            }
             int corner = grid.GetCellIndex(ship.transform.position + new Vector3(2f, 0f, 4f));
             Assert.True(grid.IsOcean(corner));
             Assert.False(grid.CanPassThrough(corner));
