@@ -306,30 +306,6 @@ public class BattleTests
         Assert.DoesNotContain("game/OpenSpecialQuest", output);
     }
 
-    // A hero's awakening quest from the hero window: the quest's button there asks first, then the map
-    // opens on the quest's hub with its cell open, ready to start. (The seed player holding the quest.)
-    [Fact]
-    public void AwakeningQuestOpensOnTheMapFromTheHeroWindow()
-    {
-        const string Info = Dialogs + "sim_hero_info_new(Clone)_full_window/m_bg_root/sim_hero_info_new(Clone)/m_info_root/hero_info_content(Clone)/";
-        string data = Seeded(seed =>
-        {
-            seed["Quests"] = JsonNode.Parse("[{\"quest_id\":104,\"is_cleared\":1},{\"quest_id\":105,\"is_new\":1}]");
-            seed["IngameTutorial"] = 0x7FFFFFFFFFE;
-        });
-        string output = GameDriver.RunPlayer(ToIsland + "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_2/_sim_barracks_01_(Clone)\nframes 30\n" +
-            "tap " + Main + "SimBuildingSetUI/m_button_obj/m_normal_button/m_action_button\nframes 60\ntap " + Info + "m_arrow_right\nframes 10\n" +
-            "tap " + Info + "m_attachment/m_skill_list/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
-            "tap " + Dialogs + "sim_hero_quest_window/m_quest_list_grid/hero_quest_cell(Clone)[1]/m_quest_button\nframes 10\n" +
-            "screen " + Dialogs + "dialog_*/m_text\ntap " + Dialogs + "dialog_*/m_buttons/yes_no_accept\nframes 400\n" +
-            "screen start/scene\nscreen " + Dialogs + "map_quest_window", data);
-
-        Assert.DoesNotContain("[Exception]", output);
-        Assert.Contains("m_text \"[282828]Go to the quest for this skill?[-]\"", output);
-        Assert.Matches("scene\\s+map\\s", output);
-        Assert.Matches("quest_cell_00 \\*\\s+m_detail_root\\s+m_button_start \\*\\s+m_bg\\s+m_title \"Morgan's Reckoning\"", output);
-    }
-
     // The quest map's test scene: the map's auto play clears each quest that can be played in turn, the
     // map reloading the player's quests after each (the end's reply leaves them to the map), and passes.
     [Fact]

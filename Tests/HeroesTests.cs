@@ -215,7 +215,7 @@ public class HeroesTests
         "tap " + Ui + "shipCommand/cannon_btn_0\nframes 1500\ntap " + Main + "result_window/m_next_button\nframes 400\n" +
         "screen start/ui/ui_root/ui_drama/anc_center/drama*/m_scaling_node/m_left\ntap start/ui/ui_root/ui_drama/anc_center/drama*/m_scaling_node/m_tap\nframes 90\n";
 
-    // The awakening quest from the hero's skill: the map opens on it, the battle is won, and after the end
+    // The awakening quest from the hero's skill: the quest's button asks first, the map opens on it, the battle is won, and after the end
     // drama's line the awakening scene names the skill gained; its button leads back to the map. The server
     // keeps the hero awakened.
     [Fact]
@@ -224,10 +224,13 @@ public class HeroesTests
         string data = AwakeningSeed(20);
         string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_arrow_right\nframes 10\n" +
             "tap " + Info + "m_attachment/m_skill_list/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
-            "tap " + Dialogs + "sim_hero_quest_window/m_quest_list_grid/*[1]/m_quest_button\nframes 30\ntap " + Dialogs + "dialog_*/m_buttons/yes_no_accept\nframes 400\n" +
+            "tap " + Dialogs + "sim_hero_quest_window/m_quest_list_grid/*[1]/m_quest_button\nframes 30\nscreen " + Dialogs + "dialog_*/m_text\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/yes_no_accept\nframes 400\n" +
             BattleToDrama + "screen start/ui/ui_root/ui_drama/anc_right\ntap start/ui/ui_root/ui_drama/anc_right/dialog_*/m_buttons/system\nframes 400\nscreen start", data);
 
         Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_text \"[282828]Go to the quest for this skill?[-]\"", output);
+        Assert.Contains("game/StartQuestBattle(quest_id=105", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
         Assert.Contains("I feel a new strength, Captain!", output);
         Assert.Contains("Awakening Get Skill Steady Hand", output);
