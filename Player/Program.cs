@@ -3,7 +3,7 @@
 //   dotnet run --project Player [-- --data DIR] [--fresh] [--new-account] [--server URL] [--port N] [--scene NAME] [--frames N] [--editor]
 //   --editor plays the Unity editor's part (Application.isEditor) for the makers' tools; with it the command
 //            "scene <name>" opens a tool's scene while the game runs, as the editor's menu does (the game's
-//            scene change, in the form the tool itself returns to its scene)
+//            scene change, stacking the scene it leaves: a scene that goes back comes back there)
 //   dotnet run --project Player -- --tests NAME    runs the integration test scene Assets/Scenes/IntegrationTests/NAME
 //                                                  until its TestRunner is done; the exit code is 1 if a test failed
 // Commands on standard input, one a line:
@@ -113,7 +113,7 @@ static class Program
                         while (EngineHost.Find(arg) == null && waited.Elapsed.TotalSeconds < 30 && !EngineHost.QuitRequested) EngineHost.Frame();
                         if (EngineHost.Find(arg) == null) throw new ArgumentException("no active object '" + arg + "' after 30 s");
                         break;
-                    case "scene" when Application.isEditor: SceneManager.ChangeScene(arg, SceneManager.Type.Object, false, false, true, true, true, true); EngineHost.Frames(1); break;
+                    case "scene" when Application.isEditor: SceneManager.ChangeScene(arg, SceneManager.Type.Object, false, true, true, true, true, true); EngineHost.Frames(1); break;
                     case "key": EngineHost.Key(arg == "back" ? KeyCode.Escape : (KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
                     case "drag":
                         string[] d = arg.Split(' ');

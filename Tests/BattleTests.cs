@@ -2,7 +2,7 @@
 // into the battle scene, where the ships sail, the heroes board and fight, the cannon fires on a tap;
 // the result goes to the server and the map shows the quest cleared (or the next area). PvP starts from
 // the island's button, an expedition from the item box's drawing. The map's other ways in (special,
-// hard and awakening quests) and the rules of the map and the sortie are here too.
+// hard and awakening quests), the debug battle launcher and the rules of the map and the sortie are here too.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -401,6 +401,25 @@ public class BattleTests
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10001, is_success=1", output);
         Assert.Matches("result_window\\s+m_result_label \"WIN\"", output);
+    }
+
+    // The debug battle launcher, opened in the editor while the game runs: it lists the debug formations
+    // (the player's at the origin, the enemy's out at sea) and its battle start fights them as a test
+    // battle (no end request), whose result goes back to the island; the "next_enemy" scene
+    // (ContinueMain) starts that battle again.
+    [Fact]
+    public void DebugLauncherBattleIsWonAndStartedAgain()
+    {
+        const string Win = "tap " + Ui + "m_start_btn\nframes 150\ntap " + Ui + "shipSelector/m_all_attack_btn\nframes 1500\n" +
+            "screen " + Main + "result_window\ntap " + Main + "result_window/m_next_button\nframes 300\nscreen start/scene\n";
+        string output = GameDriver.RunPlayer(ToIsland + "scene title\nframes 120\nscreen start/scene/title\npress Battle Start\nframes 300\n" +
+            Win + "scene next_enemy\nframes 300\n" + Win, null, "--editor");
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("label PLAEYR\\s+grid\\* harbour_guard\\s+label ENEMY\\s+grid\\* coral_raiders", output);
+        Assert.Equal(2, output.Split("m_result_label \"WIN\"").Length - 1);
+        Assert.DoesNotContain("EndQuestBattle", output);
+        Assert.Equal(2, output.Split("> screen start/scene\nscene\n  sim\n").Length - 1);
     }
 
     // The seed player as the server keeps it, changed for a test, in a new data folder.

@@ -6,7 +6,8 @@ using UnityEngine;
 /// Scenes are prefabs at Assets/Resources/Prefabs/Scenes/&lt;name&gt;, built as children of this object.
 /// ChangeScene leaves the current scene for the next one, one change at a time: fade out, refresh the
 /// user data if asked, destroy the current scene with its interface group and unload its tables and content, load the next
-/// one's content and tables, build it, wait until it reports itself loaded, fade in. A scene changed
+/// one's content and tables, build it, tell it the loading is over (SendCompleteWait), wait until it reports
+/// itself loaded, fade in and tell it so (SendCompleteFadein). A scene changed
 /// to with "stack" remembers the one it left, for BackScene. LoadAdditive builds a scene beside the
 /// current one (the boot steps); those stay until removed.
 /// </summary>
@@ -40,6 +41,7 @@ public class SceneManager : SingletonBase<SceneManager>
 	private static SceneInfo s_prev = new SceneInfo(string.Empty, null);
 	private static List<ChangeSceneParam> s_stack = new List<ChangeSceneParam>();
 	private static GameObject s_current_object;
+	private static ChangeSceneParam s_following;
 	private static System.Action s_loaded_delegate;
 	private static bool s_is_done = true;
 	private static bool s_is_connecting = false;
@@ -71,6 +73,12 @@ public class SceneManager : SingletonBase<SceneManager>
 	public static void ChangeScene(ChangeSceneParam param)
 	{
 		if (param == null || Instance == null) return;
+		if (!s_is_done && s_current == s_next && param.scene != s_next.name)
+		{
+			// The scene coming in asks for another one already: it follows when this change is over.
+			s_following = param;
+			return;
+		}
 		if (!s_is_done)
 		{
 			Debug.LogWarning("SceneManager: a change to " + s_next.name + " is under way; " + param.scene + " is ignored");
@@ -121,6 +129,7 @@ public class SceneManager : SingletonBase<SceneManager>
 		BootMain.NormalBoot();
 		Instance.StopAllCoroutines();
 		s_stack.Clear();
+		s_following = null;
 		s_is_done = true;
 		s_is_connecting = false;
 		ChangeScene("boot", Type.Object, false, false, false, true, true, true);
@@ -251,6 +260,8 @@ public class SceneManager : SingletonBase<SceneManager>
 		TutorialManager.SceneChanged(param.scene);
 		if (s_loaded_delegate != null) s_loaded_delegate();
 
+		yield return null;
+		if (s_current_object != null) s_current_object.SendMessage("SendCompleteWait", SendMessageOptions.DontRequireReceiver);
 		SceneObject scene_object = s_current_object == null ? null : s_current_object.GetComponent<SceneObject>();
 		while (scene_object != null && !scene_object.IsSceneLoadCompleted()) yield return null;
 
@@ -261,6 +272,13 @@ public class SceneManager : SingletonBase<SceneManager>
 			while (!Fade.IsDone || !Loading.IsDone) yield return null;
 		}
 		TutorialManager.SceneChangeFadeInDone();
+		if (s_current_object != null) s_current_object.SendMessage("SendCompleteFadein", SendMessageOptions.DontRequireReceiver);
 		s_is_done = true;
+		if (s_following != null)
+		{
+			ChangeSceneParam following = s_following;
+			s_following = null;
+			ChangeScene(following);
+		}
 	}
 }

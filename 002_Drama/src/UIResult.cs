@@ -50,7 +50,8 @@ public class UIResult : MonoBehaviour
 		result.levelup = null;
 		result.pvp_result = null;
 
-		if (GameWork.s_map_start_data != null)
+		// A test battle (the debug launcher's) does not come from the map.
+		if (GameWork.s_map_start_data != null && btl_main.m_start_data.battle_id != BATTLE_ID.TEST)
 		{
 			GameWork.s_map_start_data.m_is_battle_return = true;
 			GameWork.s_map_start_data.m_is_battle_cleared = m_is_win && !btl_main.IsPvPBattle();
