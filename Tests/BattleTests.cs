@@ -44,7 +44,7 @@ public class BattleTests
     [Fact]
     public void QuestBattleIsWonAndTheMapShowsTheQuestCleared()
     {
-        string data = Seeded(FirstTwoCleared);
+        string data = GameDriver.Seeded(FirstTwoCleared);
         string output = GameDriver.RunPlayer(ToBattle + Fight +
             "screen " + Main + "result_window\n" +
             "tap " + Main + "result_window/m_next_button\nframes 400\n" +
@@ -70,7 +70,7 @@ public class BattleTests
     public void QuestAfterItsOpeningDramaComesBackToTheMap()
     {
         const string Drama = "start/ui/ui_root/ui_drama/anc_center/drama*/";
-        string data = Seeded(seed => { });
+        string data = GameDriver.Seeded(seed => { });
         string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
             "tap " + Main + "map_ui/m_map_camera/hub_1_1/m_icon_button_object\nframes 20\n" +
             Sortie.Substring(0, Sortie.IndexOf("tap " + Ui)) +
@@ -95,7 +95,7 @@ public class BattleTests
     {
         const string UiDrama = "start/ui/ui_root/ui_drama/anc_center/";
         const string Drama = UiDrama + "drama*/";
-        string data = Seeded(seed =>
+        string data = GameDriver.Seeded(seed =>
         {
             seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_cleared\":1},{\"quest_id\":104,\"is_new\":1}]");
             seed["Heroes"][0]["level"] = 30;
@@ -131,7 +131,7 @@ public class BattleTests
     public void ExpeditionFromTheItemBoxIsWon()
     {
         const string Box = Dialogs + "item_box_list(Clone)_full_window/m_bg_root/item_box_list(Clone)/";
-        string data = Seeded(seed =>
+        string data = GameDriver.Seeded(seed =>
         {
             seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 17, \"id\": 2, \"num\": 1, \"total_num\": 1}"));
             seed["Quests"].AsArray().Add(JsonNode.Parse("{\"quest_id\": 2101, \"is_new\": 1}"));
@@ -160,7 +160,7 @@ public class BattleTests
     public void EventQuestStartsFromTheItemBoxOnTheEventMap()
     {
         const string Box = Dialogs + "item_box_list(Clone)_full_window/m_bg_root/item_box_list(Clone)/";
-        string data = Seeded(seed =>
+        string data = GameDriver.Seeded(seed =>
         {
             seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 17, \"id\": 3, \"num\": 1, \"total_num\": 1}"));
             seed["Quests"].AsArray().Add(JsonNode.Parse("{\"quest_id\": 1101, \"is_new\": 1}"));
@@ -185,7 +185,7 @@ public class BattleTests
     [Fact]
     public void GivingUpLosesAndLeavesTheQuestOpen()
     {
-        string data = Seeded(FirstTwoCleared);
+        string data = GameDriver.Seeded(FirstTwoCleared);
         string output = GameDriver.RunPlayer(ToBattle +
             "tap " + Ui + "m_end_btn\nframes 10\n" +
             "tap " + Ui + "m_giveup_dialog/m_giveup_yes\nframes 30\n" +
@@ -233,7 +233,7 @@ public class BattleTests
     [Fact]
     public void SpecialQuestOpensOnTheWayBackFromTheMapAndStarts()
     {
-        string data = Seeded(seed => seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_new\":1}]"));
+        string data = GameDriver.Seeded(seed => seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_new\":1}]"));
         string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
             "tap " + Main + "map_ui/m_obj_sim_button\nframes 600\n" +
             "tap start/ui/ui_root/ui_drama/anc_center/drama*/m_buttons/m_skip_btn\nframes 100\n" +
@@ -254,7 +254,7 @@ public class BattleTests
     [Fact]
     public void HardMapQuestIsWonFromTheIslandsMapButton()
     {
-        string data = Seeded(seed =>
+        string data = GameDriver.Seeded(seed =>
         {
             FirstTwoCleared(seed);
             seed["Quests"] = JsonNode.Parse("[{\"quest_id\":104,\"is_cleared\":1},{\"quest_id\":3101,\"is_new\":1}]");
@@ -281,7 +281,7 @@ public class BattleTests
     [Fact]
     public void MapShowsOnlyOpenAreasAndTheQuestsHeld()
     {
-        string data = Seeded(seed =>
+        string data = GameDriver.Seeded(seed =>
         {
             seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":106,\"is_new\":1},{\"quest_id\":202,\"is_cleared\":1},{\"quest_id\":3101,\"is_new\":1}]");
             seed["Areas"].AsArray().Add(2);
@@ -329,7 +329,7 @@ public class BattleTests
     {
         const string Ships = SortieWindow + "m_select_root/m_ship_grid/";
         const string Message = "screen start/ui/ui_root/ui_system/anc_top/instant_message\n";
-        string data = Seeded(seed =>
+        string data = GameDriver.Seeded(seed =>
         {
             FirstTwoCleared(seed);
             seed["Param"]["stamina"] = 2;
@@ -371,7 +371,7 @@ public class BattleTests
     {
         const string Hero = Ui + "shipSelector/m_grid/hero_button_0_0";
         const string Timer = "screen " + Ui + "timeKeeper\n";
-        string data = Seeded(seed => { FirstTwoCleared(seed); seed["Heroes"][0]["level"] = 2; });
+        string data = GameDriver.Seeded(seed => { FirstTwoCleared(seed); seed["Heroes"][0]["level"] = 2; });
         string output = GameDriver.RunPlayer(ToBattle + "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 120\n" +
             "wait " + Hero + "/m_skill_eff\ntap " + Hero + "\nframes 3\n" + Timer + "screen start/scene/battle/m_skill_range\n" +
             "screen " + Ui + "m_skill_play_button\ndrag start/scene/battle/m_skill_range/skill_range_circle* -150 0\nframes 10\n" + Timer +
@@ -390,7 +390,7 @@ public class BattleTests
     [Fact]
     public void ReplayFromTheDebugMenuWinsTheBattleAgain()
     {
-        string data = Seeded(FirstTwoCleared);
+        string data = GameDriver.Seeded(FirstTwoCleared);
         string output = GameDriver.RunPlayer(ToBattle + Fight + "tap " + Main + "result_window/m_next_button\nframes 400\n" +
             "tap " + Dialogs + "map_quest_clear_direction/m_tap_area\nframes 60\n" +
             "press DEBUG\npress Battle\npress REPLAY : False\npress Back\npress Close\n" +
@@ -420,17 +420,6 @@ public class BattleTests
         Assert.Equal(2, output.Split("m_result_label \"WIN\"").Length - 1);
         Assert.DoesNotContain("EndQuestBattle", output);
         Assert.Equal(2, output.Split("> screen start/scene\nscene\n  sim\n").Length - 1);
-    }
-
-    // The seed player as the server keeps it, changed for a test, in a new data folder.
-    static string Seeded(System.Action<JsonNode> change)
-    {
-        string data = GameDriver.NewData();
-        JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
-        change(seed);
-        Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "server_state.json"), seed.ToJsonString());
-        return data;
     }
 
     // The first two quests cleared, the third new; a hero strong enough for it; tutorials done.

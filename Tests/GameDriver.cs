@@ -52,6 +52,17 @@ static class GameDriver
         return System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(data, "server_state.json")));
     }
 
+    // The seed player as the server keeps it, changed for a test, in a new data folder.
+    public static string Seeded(System.Action<System.Text.Json.Nodes.JsonNode> change)
+    {
+        string data = NewData();
+        System.Text.Json.Nodes.JsonNode seed = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
+        change(seed);
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "server_state.json"), seed.ToJsonString());
+        return data;
+    }
+
     // Runs the start (Player) in its own process on a fresh data folder, feeding it a script of
     // commands, and gives back everything it printed. The data folder can be passed on to a later run.
     public static string RunPlayer(string script, string data = null, params string[] options)

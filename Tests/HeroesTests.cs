@@ -198,7 +198,7 @@ public class HeroesTests
     // leader strong enough, tutorials done.
     static string AwakeningSeed(int level)
     {
-        return Seeded(seed =>
+        return GameDriver.Seeded(seed =>
         {
             seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":105,\"is_new\":1}]");
             seed["Heroes"][0]["level"] = 30;
@@ -270,7 +270,7 @@ public class HeroesTests
     {
         const string Window = Dialogs + "crew_setting(Clone)_full_window/m_bg_root/crew_setting(Clone)/";
         const string Crews = Window + "m_crew_part/";
-        string data = Seeded(seed => seed["Crews"].AsArray().Add(JsonNode.Parse("{\"user_crew_id\":3004,\"user_hero_id\":0,\"crew_id\":1,\"level\":1,\"rarity\":3,\"visual_id\":1}")));
+        string data = GameDriver.Seeded(seed => seed["Crews"].AsArray().Add(JsonNode.Parse("{\"user_crew_id\":3004,\"user_hero_id\":0,\"crew_id\":1,\"level\":1,\"rarity\":3,\"visual_id\":1}")));
         string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_attachment/m_crew_slot/m_slot_button\nframes 60\n" +
             "tap " + Crews + "m_crew_list/m_grid/crew_icon*\nframes 10\ntap " + Crews + "m_reinforce_button\nframes 30\n" +
             "tap " + Window + "m_confirm_dialog/m_ok_button\nframes 200\nscreen " + Crews + "m_crew_list\n" +
@@ -287,16 +287,6 @@ public class HeroesTests
         Assert.Equal(new long[] { 3001, 3002 }, state["Crews"].AsArray().Select(c => (long)c["user_crew_id"]).OrderBy(x => x));
         Assert.Equal(4860, (int)state["Param"]["food"]);
         Assert.Equal(5020, (int)state["Param"]["gold"]);
-    }
-
-    static string Seeded(System.Action<JsonNode> change)
-    {
-        string data = GameDriver.NewData();
-        JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
-        change(seed);
-        Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "server_state.json"), seed.ToJsonString());
-        return data;
     }
 
     static void SetState(string data, System.Action<JsonNode> change)

@@ -65,7 +65,7 @@ public class SimTests
     [Fact]
     public void LandmarkUpgradeNeedsItsGoldAndFinishesForGems()
     {
-        string data = SeededData(state =>
+        string data = GameDriver.Seeded(state =>
         {
             state["Param"]["gold"] = 500;
             JsonNode market = Landmark(state, 5011);
@@ -106,7 +106,7 @@ public class SimTests
     [Fact]
     public void CollectionStopsAtTheStorageCap()
     {
-        string data = SeededData(state => state["Param"]["gold"] = 9500);
+        string data = GameDriver.Seeded(state => state["Param"]["gold"] = 9500);
         string output = GameDriver.RunPlayer(Boot +
             "tap " + Island + "m_icon_manager/sim_icon(Clone)[2]\nframes 60\n" +
             "screen " + Param + "/m_gold_now", data);
@@ -123,7 +123,7 @@ public class SimTests
     [Fact]
     public void IslandStartShowsHelpedInfoAndTheRankingRewardOnce()
     {
-        string data = SeededData(state =>
+        string data = GameDriver.Seeded(state =>
         {
             state["BorrowedNum"] = 2;
             // The PvP tutorial (and the defence setting it leads to) done: the ranking is checked.
@@ -164,7 +164,7 @@ public class SimTests
     {
         const string Action = "tap start/ui/ui_root/ui_main/anc_center/SimBuildingSetUI/m_button_obj/m_normal_button/m_action_button\n";
         const string HeroList = Dialogs + "sim_hero_info_new(Clone)_full_window";
-        string data = SeededData(state => state["IngameTutorial"] = (long)state["IngameTutorial"] & ~(1L << 11));
+        string data = GameDriver.Seeded(state => state["IngameTutorial"] = (long)state["IngameTutorial"] & ~(1L << 11));
         string output = GameDriver.RunPlayer(Boot +
             "tap " + Island + Landmarks + "landmark_7/*\nframes 10\n" + Action + "frames 60\nscreen " + Dialogs + "dialog_*/m_text\n" +
             "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 30\n" +
@@ -191,7 +191,7 @@ public class SimTests
     public void CrewTalksOnceItsHeroReachesTheLevel()
     {
         const string Talk = Island + "m_chara_manager/m_icon_balloon_parent/";
-        string data = SeededData(state =>
+        string data = GameDriver.Seeded(state =>
         {
             state["Heroes"][0]["level"] = 10;
             // The awakening tutorial (a hero at level 10 starts it) done.
@@ -214,7 +214,7 @@ public class SimTests
     public void HeroesWalkTheIslandAndTheIconPlaysTheEncounterDrama()
     {
         const string Units = Island + "m_chara_manager/";
-        string data = SeededData(state =>
+        string data = GameDriver.Seeded(state =>
         {
             state["Heroes"].AsArray().Add(JsonNode.Parse("{\"user_hero_id\": 2003, \"user_ship_id\": 0, \"hero_id\": 1003, \"personal_id\": 3, \"rarity\": 1, \"level\": 1, \"slot_num\": 1}"));
             state["Unlocks"][0]["param_0"] = "-1";
@@ -241,7 +241,7 @@ public class SimTests
         const string Ship = Island + "m_fleet_set_manager/SimShipScript(Clone)";
         const string Friends = Dialogs + "common_tab_list*/m_bg_root/common_tab_list*/";
         // The island's chat lesson (a tutorial, not this job) done.
-        string data = SeededData(state => state["IngameTutorial"] = (long)state["IngameTutorial"] | 1L << 14);
+        string data = GameDriver.Seeded(state => state["IngameTutorial"] = (long)state["IngameTutorial"] | 1L << 14);
         string output = GameDriver.RunPlayer(Boot + "tap " + Ship + "\nframes 10\ndrag " + Ship + " 0 64\nframes 10\n" +
             "tap " + Island + Landmarks + "landmark_5/_sim_gold_ship_01_(Clone)\nframes 10\n" +
             "tap " + Menu + "m_tab/m_friend_button\nframes 60\ntap " + Friends + "tabs/three/tab_0\nframes 30\n" +
@@ -265,17 +265,6 @@ public class SimTests
         JsonNode values = JsonNode.Parse(File.ReadAllText(prefs));
         values["RANKING_END_TIME"] = "1000";
         File.WriteAllText(prefs, values.ToJsonString());
-    }
-
-    // The seed player as the server keeps it, changed for a test, in a new data folder.
-    static string SeededData(System.Action<JsonNode> change)
-    {
-        string data = GameDriver.NewData();
-        JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
-        change(state);
-        Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
-        return data;
     }
 
     static JsonNode Landmark(JsonNode state, long userLandmarkId)
