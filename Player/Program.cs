@@ -67,6 +67,8 @@ static class Program
         if (serverUrl == null)
         {
             server = new GameServer.Server(new GameServer.ServerOptions { NewAccount = newAccount, StateFile = Path.Combine(data, "server_state.json") });
+            // The server's now is its start plus the game's time, so a timer the game sees end has ended there too.
+            server.Clock.GameTime = () => TimeSpan.FromSeconds(Time.realtimeSinceStartup);
             server.Start(port, root);
             serverUrl = server.RootUrl;
         }
@@ -107,11 +109,8 @@ static class Program
                     case "press": EngineHost.PressGUI(arg); break;
                     case "type": EngineHost.TypeText(arg); break;
                     case "wait":
-                        // Frames until the object is there, as a player waits for a screen (at most 30 s: the
-                        // server's replies come in real time).
-                        var waited = System.Diagnostics.Stopwatch.StartNew();
-                        while (EngineHost.Find(arg) == null && waited.Elapsed.TotalSeconds < 30 && !EngineHost.QuitRequested) EngineHost.Frame();
-                        if (EngineHost.Find(arg) == null) throw new ArgumentException("no active object '" + arg + "' after 30 s");
+                        // Frames until the object is there, as a player waits for a screen (at most 30 s of game time).
+                        if (!EngineHost.RunUntil(() => EngineHost.Find(arg) != null || EngineHost.QuitRequested, 900)) throw new ArgumentException("no active object '" + arg + "' after 30 s");
                         break;
                     case "scene" when Application.isEditor: SceneManager.ChangeScene(arg, SceneManager.Type.Object, false, true, true, true, true, true); EngineHost.Frames(1); break;
                     case "key": EngineHost.Key(arg == "back" ? KeyCode.Escape : (KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;

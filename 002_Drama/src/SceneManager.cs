@@ -34,7 +34,7 @@ public class SceneManager : SingletonBase<SceneManager>
 	}
 
 	private const string SCENE_PATH = "Prefabs/Scenes/";
-	private const float FADE_TIME = 0.3f;
+	private const float FADE_TIME = 0.4f;
 
 	private static SceneInfo s_current = new SceneInfo(string.Empty, null);
 	private static SceneInfo s_next = new SceneInfo(string.Empty, null);

@@ -241,12 +241,13 @@ public sealed class Server : IDisposable
             }
             Log(request + " -> 0");
             World.Save();
-            JsonObject reply = new JsonObject
+            JsonObject reply = new JsonObject { ["res"] = ResCodes.OK };
+            // A reply carries the user's data only where its API changed it.
+            if (call.UserDataOverride != null || call.Changed != UserSection.None)
             {
-                ["res"] = ResCodes.OK,
-                ["user_data"] = call.UserDataOverride ?? UserDataWriter.Write(World, call.Changed),
-                ["client_wait"] = call.ClientWait,
-            };
+                reply["user_data"] = call.UserDataOverride ?? UserDataWriter.Write(World, call.Changed);
+            }
+            reply["client_wait"] = call.ClientWait;
             foreach (KeyValuePair<string, JsonNode> entry in call.Reply)
             {
                 reply[entry.Key] = entry.Value?.DeepClone();

@@ -297,13 +297,35 @@ namespace UnityEngine
 
     public sealed class WWW : IDisposable
     {
-        // How long a poll of isDone may wait for a reply already on its way: replies from a server on this
-        // machine are seen at the first poll, so runs repeat frame for frame.
-        public static int FirstPollWaitMilliseconds = 5000;
+        // A request to a server on this machine holds the frames while it is in flight, for at most this
+        // long in real time: its reply arrives in the frame after it, whatever the machine's speed (as a
+        // loopback reply does on a device), and a server that never answers still lets the game's own
+        // time-outs run.
+        public const int HoldMilliseconds = 5000;
+        static readonly List<KeyValuePair<Task, DateTime>> s_holding = new List<KeyValuePair<Task, DateTime>>();
+
+        // Not a Unity API: the HTTP plug-in's requests hold the frames too.
+        public static void HoldFrames(Uri uri, Task request)
+        {
+            if (!uri.IsLoopback) return;
+            lock (s_holding) s_holding.Add(new KeyValuePair<Task, DateTime>(request, DateTime.UtcNow.AddMilliseconds(HoldMilliseconds)));
+        }
+
+        // Called by the player loop before each frame.
+        internal static void WaitForLoopback()
+        {
+            KeyValuePair<Task, DateTime>[] holding;
+            lock (s_holding) { holding = s_holding.ToArray(); s_holding.Clear(); }
+            foreach (var h in holding)
+            {
+                TimeSpan left = h.Value - DateTime.UtcNow;
+                if (left > TimeSpan.Zero) ((IAsyncResult)h.Key).AsyncWaitHandle.WaitOne(left);
+            }
+        }
+
         static readonly HttpClient s_client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true }) { Timeout = TimeSpan.FromSeconds(60) };
 
         readonly Task m_task;
-        bool m_polled;
         byte[] m_bytes = new byte[0];
         string m_error;
         bool m_disposed;
@@ -322,6 +344,8 @@ namespace UnityEngine
             if (url != null && (url.StartsWith("http://") || url.StartsWith("https://")))
             {
                 m_task = Fetch(url, postData, headers);
+                Uri uri;
+                if (Uri.TryCreate(url, UriKind.Absolute, out uri)) HoldFrames(uri, m_task);
                 return;
             }
             string path = url == null ? "" : url.StartsWith("file://") ? Uri.UnescapeDataString(url.Substring(7)) : url;
@@ -362,19 +386,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isDone
-        {
-            get
-            {
-                if (m_task == null) return true;
-                if (!m_polled)
-                {
-                    m_polled = true;
-                    m_task.Wait(FirstPollWaitMilliseconds);
-                }
-                return m_task.IsCompleted;
-            }
-        }
+        public bool isDone { get { return m_task == null || m_task.IsCompleted; } }
 
         public float progress { get { return isDone ? 1f : 0f; } }
         public float uploadProgress { get { return isDone ? 1f : 0f; } }

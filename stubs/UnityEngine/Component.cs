@@ -91,6 +91,7 @@ namespace UnityEngine
         internal object m_waiting_for;
         internal float m_resume_time;
         internal Coroutine m_child;
+        internal Coroutine m_parent;
         internal Coroutine() { }
     }
 

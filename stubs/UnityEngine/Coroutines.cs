@@ -98,6 +98,7 @@ namespace UnityEngine
                 {
                     Coroutine child = Start(c.m_owner, nested, null);
                     if (child == null || child.m_done) continue;
+                    child.m_parent = c;
                     c.m_child = child;
                     c.m_waiting_for = child;
                 }
@@ -130,7 +131,10 @@ namespace UnityEngine
             {
                 if (c.m_done || c.m_owner.m_destroyed) continue;
                 if (!c.m_owner.m_game_object.activeInHierarchy) continue;
-                if (Ready(c, phase)) Step(c);
+                if (!Ready(c, phase)) continue;
+                Step(c);
+                // A routine waiting for this one goes on in the frame it ends, as Unity's do.
+                for (Coroutine done = c, p = c.m_parent; done.m_done && p != null && p.m_child == done && !p.m_done && !p.m_owner.m_destroyed; done = p, p = p.m_parent) Step(p);
             }
         }
 

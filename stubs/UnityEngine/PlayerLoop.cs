@@ -189,6 +189,7 @@ namespace UnityEngine
         // One frame of the player loop.
         internal static void RunFrame()
         {
+            WWW.WaitForLoopback();
             Time.BeginFrame();
             Input.BeginFrame();
 

@@ -1,5 +1,6 @@
 // Stand-in for the game server's clock: now in milliseconds since the Unix epoch (the client's server_time
-// unit), the real clock plus an offset a test may move forward. The game's day starts at 05:00 game time
+// unit), the real clock (or, where the host gives the game's time, the clock's start plus the game's time,
+// so the server and the game keep one time) plus an offset a test may move forward. The game's day starts at 05:00 game time
 // (Japan time, UTC+9, as the client's TimeUtil shows server times).
 using System;
 
@@ -10,11 +11,16 @@ public sealed class GameClock
     static readonly TimeSpan kGameZone = TimeSpan.FromHours(9);
     static readonly TimeSpan kDayStart = TimeSpan.FromHours(5);
 
+    readonly DateTimeOffset m_start = DateTimeOffset.UtcNow;
+
     public TimeSpan Offset { get; set; }
+
+    /// <summary>The game's time since its start, set by the host that runs the game; null: the real clock.</summary>
+    public Func<TimeSpan> GameTime { get; set; }
 
     public long NowMs
     {
-        get { return DateTimeOffset.UtcNow.Add(Offset).ToUnixTimeMilliseconds(); }
+        get { return (GameTime == null ? DateTimeOffset.UtcNow : m_start + GameTime()).Add(Offset).ToUnixTimeMilliseconds(); }
     }
 
     /// <summary>Moves the server's time forward (timers end, stamina comes back, a new day begins).</summary>

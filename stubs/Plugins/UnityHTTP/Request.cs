@@ -1,7 +1,7 @@
 // Stand-in for UnityHTTP's HTTP.Request, HTTP.Response, HTTP.Headers and HTTP.HTTPException: real HTTP
-// through .NET's HttpClient. Send starts the request; the game polls isDone each frame. The first poll waits
-// a bounded time (the engine's WWW.FirstPollWaitMilliseconds) for a reply already on its way, so replies
-// from a server on this machine are seen at once and runs repeat frame for frame. A non-2xx status gives a
+// through .NET's HttpClient. Send starts the request; the game polls isDone each frame. A request to a
+// server on this machine holds the frames as the engine's WWW does (WWW.HoldFrames), so its reply is seen
+// in the frame after it and runs repeat frame for frame. A non-2xx status gives a
 // Response with that status; a network failure or timeout sets exception instead.
 using System;
 using System.Collections.Generic;
@@ -75,7 +75,6 @@ namespace HTTP
         public Exception exception;
 
         Task m_task;
-        bool m_polled;
         float m_progress;
         readonly CancellationTokenSource m_abort = new CancellationTokenSource();
 
@@ -105,6 +104,7 @@ namespace HTTP
         public void Send()
         {
             m_task = Run();
+            WWW.HoldFrames(uri, m_task);
         }
 
         async Task Run()
@@ -178,19 +178,7 @@ namespace HTTP
             return e is HttpRequestException || e is IOException ? new HTTPException(e.InnerException != null ? e.InnerException.Message : e.Message) : e;
         }
 
-        public bool isDone
-        {
-            get
-            {
-                if (m_task == null) return false;
-                if (!m_polled)
-                {
-                    m_polled = true;
-                    ((IAsyncResult)m_task).AsyncWaitHandle.WaitOne(WWW.FirstPollWaitMilliseconds);
-                }
-                return m_task.IsCompleted;
-            }
-        }
+        public bool isDone { get { return m_task != null && m_task.IsCompleted; } }
 
         public float Progress { get { return m_progress; } }
 
