@@ -17,7 +17,7 @@ public class BattleTests
 
     // Boot, download, the login bonus closed: the island.
     const string ToIsland = "frames 1500\ntap " + Dialogs + "dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
-        "tap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
+        "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
         "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n";
 
     // Then the map, the third hub and its quest (it has no start drama), the sortie with the first

@@ -15,7 +15,7 @@ public class SimTests
     const string Landmarks = "_sim_homeport_islandbase_01_(Clone)/null:null/";
     // Boot, the download, and the day's login bonus received and closed.
     const string Boot = "frames 1500\n" + DownloadNow + "frames 300\n" +
-        "tap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
+        "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
         "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n";
 
     // Boot, download and the island: the login bonus (received, then closed), the seed player's
@@ -27,8 +27,7 @@ public class SimTests
         const string Missions = Dialogs + "common_tab_list*/m_bg_root/common_tab_list*/";
         string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer("frames 1500\n" + DownloadNow + "frames 300\n" +
-            "screen " + Dialogs + "\n" +
-            "tap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
+            "wait " + Dialogs + "login_bonus_got_window/m_ok_button\nscreen " + Dialogs + "\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n" +
             "screen " + Param + "\nscreen " + Island + "_sim_homeport_islandbase_01_(Clone)\n" +
             "tap " + Island + "m_icon_manager/sim_icon(Clone)[2]\nframes 60\n" +
@@ -70,7 +69,7 @@ public class SimTests
             state["Param"]["gold"] = 500;
             JsonNode market = Landmark(state, 5011);
             market["is_building"] = 1;
-            market["last_build_end_time"] = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 120000;
+            market["last_build_end_time"] = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 180000; // two minutes left after the boot
             Landmark(state, 5003)["is_building"] = 1;
             Landmark(state, 5003)["last_build_end_time"] = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 600000;
         });
@@ -100,6 +99,23 @@ public class SimTests
         Assert.Equal(0, (int)Landmark(state, 5003)["is_building"]);
         Assert.Equal(98, (int)state["Cp"]["cp_total"]);
         Assert.Equal(2, (int)Landmark(state, 5011)["level"]);
+    }
+
+    // The server keeps the game's time: an upgrade that ends while the island runs has ended on the
+    // server too, and the next request finds the landmark a level up.
+    [Fact]
+    public void UpgradeEndedOnTheIslandHasEndedOnTheServer()
+    {
+        string data = GameDriver.Seeded(state =>
+        {
+            Landmark(state, 5011)["is_building"] = 1;
+            Landmark(state, 5011)["last_build_end_time"] = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 100000;
+        });
+        string output = GameDriver.RunPlayer(Boot + "frames 1200\n" +
+            "tap " + Island + "m_icon_manager/sim_icon(Clone)[2]\nframes 60\n", data);
+
+        Assert.Contains("game/CollectResources(", output);
+        Assert.Equal(2, (int)Landmark(GameDriver.ServerState(data), 5011)["level"]);
     }
 
     // A ship's collection fills the storage only up to its cap; what does not fit stays in the ship.

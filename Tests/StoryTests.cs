@@ -72,7 +72,7 @@ public class StoryTests
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
         string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 400\n" +
-            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
+            "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
             "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
             "tap " + Archive + "top_page/table/orig_button(Clone)\nframes 30\ntap " + Archive + "second_page/areaList/grid/orig_button(Clone)\nframes 30\n" +
@@ -93,7 +93,7 @@ public class StoryTests
         const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
         const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
         string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 400\n" +
-            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
+            "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
             "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
             "tap " + Archive + "top_page/table/orig_button(Clone)[2]\nframes 30\nscreen " + Archive + "chara_page", GameDriver.NewData());
@@ -124,7 +124,7 @@ public class StoryTests
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
         string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 300\n" +
-            "tap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\ntap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n" +
+            "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\ntap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n" +
             "tap " + Main + "sim_main_ui/m_map_button\nframes 400\ntap " + Main + "map_ui/m_map_camera/hub_1_4/m_icon_button_object\nframes 20\n" +
             "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n" +
             "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00/m_detail_root/m_button_start\nframes 30\n" +
@@ -164,7 +164,7 @@ public class StoryTests
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
         string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 300\n" +
-            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
+            "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
             "tap start/scene/sim/m_icon_manager/sim_icon(Clone)[0]\nframes 300\ntap " + Pub + "\nframes 30\n" +
             "tap " + Dialog + "m_buttons/yes_no_accept\nframes 300\ntap start/ui/ui_root/ui_drama/anc_center/hero_get_direction\nframes 60\n" +
@@ -194,7 +194,7 @@ public class StoryTests
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
         string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 400\n" +
-            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
+            "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
             "screen " + Icons + "\ntap " + Icons + "/sim_unit_icon(Clone)\nframes 200\nscreen " + Drama + "m_scaling_node/m_left\n" +
             Tap + "frames 30\nscreen " + Drama + "m_scaling_node/m_right\n" + Tap + "frames 60\nscreen " + Icons, data);
