@@ -102,7 +102,7 @@ static class Program
             {
                 switch (parts[0])
                 {
-                    case "quit": server?.Stop(); return 0;
+                    case "quit": EngineHost.Stop(); server?.Stop(); return 0;
                     case "screen": Console.Write(EngineHost.ReadScreen(arg)); break;
                     case "frames": EngineHost.Frames(int.Parse(arg)); break;
                     case "tap": EngineHost.Tap(arg); break;
@@ -128,6 +128,7 @@ static class Program
                 Console.WriteLine("! " + e.Message);
             }
         }
+        EngineHost.Stop();
         server?.Stop();
         return 0;
     }

@@ -25,6 +25,12 @@ public abstract class DataTableLoader : DataLoaderBase
 	protected override void Awake()
 	{
 		base.Awake();
+		// A loader of the same class still on this object (one being unloaded, destroyed at the end of
+		// the frame) gives its place and tables over to this one at once, so its end keeps them.
+		foreach (Component old in GetComponents(GetType()))
+		{
+			if (old != this) DataTableManager.Remove((DataTableLoader)old);
+		}
 		DataTableManager.Add(this);
 	}
 

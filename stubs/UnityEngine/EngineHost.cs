@@ -43,6 +43,9 @@ namespace UnityEngine
 
         public static void Frame() { PlayerLoop.RunFrame(); }
 
+        // The game stops (the host quits or the game called Application.Quit): the scripts hear of it.
+        public static void Stop() { PlayerLoop.Quit(); }
+
         public static void Frames(int n)
         {
             for (int i = 0; i < n && !Application.quitRequested; i++) PlayerLoop.RunFrame();

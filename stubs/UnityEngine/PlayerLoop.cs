@@ -256,6 +256,12 @@ namespace UnityEngine
                 if (!go.m_destroyed && go.m_transform.m_parent == null && !go.m_dont_destroy_on_load) go.DestroyNow();
         }
 
+        // The game stops: OnApplicationQuit to the live scripts, as Unity sends it before the application quits.
+        internal static void Quit()
+        {
+            foreach (MonoBehaviour mb in Live()) Call(mb, "OnApplicationQuit");
+        }
+
         // Back to an empty world: for a fresh start in the same process (tests).
         internal static void Reset()
         {

@@ -1,5 +1,5 @@
 // Stand-in for the game server's user APIs: the base data, the whole user data at boot, another
-// player's island (a friend visit), items and their use, collecting the resource products, the open
+// player's own island (a friend visit), items and their use, collecting the resource products, the open
 // areas and the options.
 using System;
 using System.Collections.Generic;
@@ -56,42 +56,39 @@ static class UserApis
     }
 
     /// <summary>
-    /// Another player's island for a visit: their name and level, the player's own island layout, and one
-    /// ship carrying their leader hero. The client reads it from user_data, so it replaces the player's sections there.
+    /// Another player's island for a visit: their name and level, their own landmarks and ships as the seed
+    /// keeps them, the first ship carrying their leader hero. The client reads it from user_data, so it
+    /// replaces the player's sections there.
     /// </summary>
     static void GetUserDataOthers(ApiCall call)
     {
         int userId = call.Request.Int("user_id");
         SvFriendProfileData other = SocialApis.FindPlayer(call, userId);
         World world = call.World;
+        OtherPlayer island = world.Catalog.Players.FirstOrDefault(p => p.Profile.user_id == userId)
+            ?? throw ResCodes.Fail(ResCodes.FRIEND_NOT_FOUND, "no island of player " + userId);
 
-        SvShipAllData ship = world.Roster.ForeignShip(1, 1, 1, SocialApis.LeaderHero(world, other), 0);
+        SvShipAllData[] ships = island.Ships.Select((seed, i) =>
+        {
+            SvShipAllData ship = world.Roster.ForeignShip(seed.key, seed.ship_id, seed.level, i == 0 ? SocialApis.LeaderHero(world, other) : null, 0);
+            ship.pos_x = seed.pos_x;
+            ship.pos_y = seed.pos_y;
+            ship.sortie_index = seed.sortie_index;
+            ship.placement_id = seed.placement_id;
+            return ship;
+        }).ToArray();
 
         JsonObject data = new JsonObject
         {
-            ["ships"] = Json.ToNode(new[] { ship }),
-            ["soldiers"] = Json.ToNode(ship.soldiers),
+            ["ships"] = Json.ToNode(ships),
+            ["soldiers"] = Json.ToNode(ships.SelectMany(s => s.soldiers).ToArray()),
             ["param"] = Json.ToNode(new SvUserParam { name = other.name, level = other.level }),
-            ["landmarks"] = Json.ToNode(IslandOf(world)),
+            ["landmarks"] = Json.ToNode(island.Landmarks),
             ["new_badge_flags"] = world.State.NewBadgeFlags,
         };
         call.Set("user_id", userId);
         call.Set("server_time", world.Now);
         call.OverrideUserData(data);
-    }
-
-    /// <summary>Another player's island: the player's own layout, nothing building, under ids of its own.</summary>
-    static SvLandmarkAllData[] IslandOf(World world)
-    {
-        return world.State.Landmarks.Select((landmark, i) =>
-        {
-            SvLandmarkAllData copy = Json.Copy(landmark);
-            copy.user_landmark_id = i + 1;
-            copy.is_building = 0;
-            copy.last_build_start_time = 0;
-            copy.last_build_end_time = 0;
-            return copy;
-        }).ToArray();
     }
 
     /// <summary>Uses one item: resource tickets give their resource, recovery items fill stamina or PvP cost.</summary>

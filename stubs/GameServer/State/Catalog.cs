@@ -33,9 +33,14 @@ public sealed class Catalog
     public int EnemyHeroId = 1002;
 }
 
-/// <summary>Another player: the friend code they are searched by and their profile (status 0).</summary>
+/// <summary>
+/// Another player: the friend code they are searched by, their profile (status 0) and their island (its
+/// landmarks and their ships; the first ship carries their leader hero).
+/// </summary>
 public sealed class OtherPlayer
 {
     public int FriendCode;
     public SvFriendProfileData Profile = new();
+    public List<SvLandmarkAllData> Landmarks = new();
+    public List<SvShipAllData> Ships = new();
 }
