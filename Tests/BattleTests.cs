@@ -416,7 +416,7 @@ public class BattleTests
             Win + "scene next_enemy\nframes 300\n" + Win, null, "--editor");
 
         Assert.DoesNotContain("[Exception]", output);
-        Assert.Matches("label PLAEYR\\s+grid\\* harbour_guard\\s+label ENEMY\\s+grid\\* coral_raiders", output);
+        Assert.Matches("label PLAEYR\\s+grid\\* HARBOUR_GUARD\\s+label ENEMY\\s+grid\\* CORAL_RAIDERS", output);
         Assert.Equal(2, output.Split("m_result_label \"WIN\"").Length - 1);
         Assert.DoesNotContain("EndQuestBattle", output);
         Assert.Equal(2, output.Split("> screen start/scene\nscene\n  sim\n").Length - 1);

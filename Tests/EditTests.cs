@@ -133,26 +133,31 @@ public class EditTests
         if (File.Exists(saved)) File.Delete(saved);
         const string Edit = "start/scene/edit/";
         const string Quest = "tap " + Edit + "m_edit_ui/m_main/m_quest_input\ntype ";
-        string output = GameDriver.RunPlayer(Start + "scene edit\nframes 60\npress PRODUCT DATA\nframes 90\nscreen " + Edit + "m_edit_ui/m_main/m_current_formation\n" +
+        string output;
+        try
+        {
+            output = GameDriver.RunPlayer(Start + "scene edit\nframes 60\npress PRODUCT DATA\nframes 90\nscreen " + Edit + "m_edit_ui/m_main/m_current_formation\n" +
             Quest + "raiders\nkey Return\nframes 5\nscreen " + Edit + "m_edit_ui/m_message\n" +
             "tap " + Edit + "_other_rtsarea_ocean_01_01_(Clone)/surface\nframes 10\nscreen " + Edit + "m_edit_ui/m_main/m_placement_list\n" +
             "tap " + Edit + "m_edit_ui/m_main/m_placement_list/m_grid/edit_placement_part(Clone)[1]/m_button\nframes 10\n" +
             "tap " + Edit + "m_edit_ui/m_main/m_save_button\nframes 10\nscreen " + Edit + "m_edit_ui\n" +
             Quest + "!\nkey Return\nframes 5\nscreen " + Edit + "m_edit_ui/m_message\n", null, "--editor");
+        }
+        finally { RemoveWrittenOnStop(); }
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("game/GetFormationTeamList() -> 0", output);
-        Assert.Contains("m_txt \"coral_raiders\"", output);
+        Assert.Contains("m_txt \"CORAL_RAIDERS\"", output);
         Assert.Contains("m_power \"3400\"", output);
         Assert.Contains("m_power \"5150\"", output);
-        Assert.Contains("m_message \"coral_raiders", output);
+        Assert.Contains("m_message \"CORAL_RAIDERS", output);
         // The placement list is the quest's that is typed (letters and digits only).
         Assert.Contains("m_message \"QUEST_ID:raiders", output);
         Assert.Contains("m_txt \"raider_frigate\"", output);
         Assert.DoesNotContain("m_txt \"escort_brig\"", output);
         Assert.Contains("m_message \"半角", output);
         string source = File.ReadAllText(saved);
-        Assert.Contains("\"coral_raiders\"", source);
+        Assert.Contains("\"CORAL_RAIDERS\"", source);
         Assert.Matches("new BtlShipFormationOneData\\(\\s*1,\\s*2,\\s*8f,\\s*6f", source);
         Assert.Equal(2, Regex.Matches(source, "new BtlShipFormationOneData\\(\\s*1,\\s*2,").Count);
         Assert.Contains("VICTORY_CONDITION_TGT_TYPE.CHARA_ALL", source);
@@ -174,24 +179,85 @@ public class EditTests
         Assert.Contains("m_info_text \"[施設:1]\\nINDEX : 1\\nID : 1\\nLV : 3", output);
     }
 
-    // The editor's test battle: the formation's ships fight on both sides (it is won: the formation's
-    // victory condition, all soldiers down, holds with none aboard), nothing goes to the server, and the
-    // result's next comes back to the editor at the same formation.
+    // The editor's test battle: the formation's ships, a brig put out and saved with them, fight on both
+    // sides on their grids (it is won: the formation's victory condition, all soldiers down, holds with none
+    // aboard), nothing goes to the server, and the result's next comes back to the editor at the same formation.
     [Fact]
     public void TestBattleStartsFromTheEditorAndComesBack()
     {
         const string Ui = "start/ui/ui_root/ui_main/anc_center/";
-        string output = GameDriver.RunPlayer(Start + OpenEditor + "tap " + EditScene + "m_edit_ui/m_main/m_battle_button\n" +
-            "frames 300\nscreen start/scene/battle\ntap " + Ui + "BattleUIRoot/m_start_btn\n" +
-            "frames 300\nscreen " + Ui + "result_window\ntap " + Ui + "result_window/m_next_button\n" +
-            "frames 60\nwait " + EditScene + "m_edit_ui/m_main/m_current_formation\nframes 10\nscreen " + EditScene + "m_edit_ui/m_main/m_current_formation\n", null, "--editor");
+        string output;
+        try
+        {
+            output = GameDriver.RunPlayer(Start + OpenEditor + "tap " + EditScene + "_other_rtsarea_ocean_01_01_(Clone)/surface\nframes 10\n" +
+                "tap " + EditScene + "m_edit_ui/m_main/m_placement_list/m_grid/edit_placement_part(Clone)/m_button\nframes 10\n" +
+                "tap " + EditScene + "m_edit_ui/m_main/m_save_button\nframes 10\ntap " + EditScene + "m_edit_ui/m_main/m_battle_button\n" +
+                "frames 300\nscreen start/scene/battle\ntap " + Ui + "BattleUIRoot/m_start_btn\n" +
+                "frames 300\nscreen " + Ui + "result_window\ntap " + Ui + "result_window/m_next_button\n" +
+                "frames 60\nwait " + EditScene + "m_edit_ui/m_main/m_current_formation\nframes 10\nscreen " + EditScene + "m_edit_ui/m_main/m_current_formation\n", null, "--editor");
+        }
+        finally { RemoveWrittenOnStop(); }
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Equal(2, Regex.Matches(output, "ShipScript\\(Clone\\) \\*\\s+_ship_sloop_01_").Count);
         Assert.Equal(2, Regex.Matches(output, "ShipScript\\(Clone\\) \\*\\s+_ship_frigate_01_").Count);
+        Assert.Equal(2, Regex.Matches(output, "ShipScript\\(Clone\\) \\*\\s+_ship_brig_01_\\(Clone\\)\\s+_grid_").Count);
         Assert.Contains("m_result_label \"WIN\"", output);
         Assert.DoesNotContain("Battle(", output);
-        Assert.Contains("m_txt \"coral_raiders\"", output[output.LastIndexOf("m_current_formation")..]);
+        Assert.Contains("m_txt \"CORAL_RAIDERS\"", output[output.LastIndexOf("m_current_formation")..]);
+    }
+
+    // The editor's formation list (Load) shows each formation with its quest, template and power; the search
+    // word keeps the names holding it (upper-cased, as the editor names formations), and a row makes its formation
+    // the current one. The victory mode lists its conditions. New and Rename take a name typed in their field:
+    // one starting with a digit is refused.
+    [Fact]
+    public void FormationsAreListedSearchedMadeAndRenamedInTheEditor()
+    {
+        const string Main = EditScene + "m_edit_ui/m_main/";
+        const string Name = "tap " + Main + "m_new_formation_input\ntype ";
+        string output = GameDriver.RunPlayer(Start + OpenEditor + "tap " + Main + "m_load_button\nframes 10\nscreen " + Main + "m_formation_list\n" +
+            "tap " + Main + "m_search_input\ntype guard\nkey Return\nframes 10\nscreen " + Main + "m_formation_list\n" +
+            "tap " + Main + "m_formation_list/m_grid/edit_formation_part(Clone)/m_button\nframes 10\nscreen " + Main + "m_current_formation\n" +
+            "tap " + Main + "m_victory_mode_toggle\nframes 10\nscreen " + Main + "m_victory_cond_list\n" +
+            "tap " + Main + "m_new_button\nframes 10\n" + Name + "1fleet\nkey Return\nframes 5\nscreen " + EditScene + "m_edit_ui/m_message\n" +
+            "tap " + Main + "m_bg/m_event\nframes 10\ntap " + Main + "m_new_button\nframes 10\n" + Name + "storm_fleet\nkey Return\nframes 10\n" +
+            "tap " + Main + "m_rename_button\nframes 10\n" + Name + "_2\nkey Return\nframes 10\nscreen " + Main + "m_current_formation\n", null, "--editor");
+
+        Assert.DoesNotContain("[Exception]", output);
+        string[] screens = output.Split("> screen ");
+        Assert.Matches("m_quest_id \"raiders\"\\s+m_template_id \"1\"\\s+m_power \"3400\"(\\s+m_mark_\\w+)*\\s+m_txt \"CORAL_RAIDERS\"(.*\\n)*.*m_txt \"HARBOUR_GUARD\"", screens[1]);
+        Assert.Contains("m_txt \"HARBOUR_GUARD\"", screens[2]);
+        Assert.DoesNotContain("CORAL_RAIDERS", screens[2]);
+        Assert.Contains("m_txt \"HARBOUR_GUARD\"", screens[3]);
+        Assert.Contains("m_txt \"兵の全滅\"", screens[4]);
+        Assert.Contains("m_message \"先頭に数字", screens[5]);
+        Assert.Contains("m_txt \"STORM_FLEET_2\"", screens[6]);
+    }
+
+    // Reload reads the tables again: the formation and the placement list are there as before. The formations
+    // saved in the session are written to their files (the table's binary, the source) when the game stops.
+    [Fact]
+    public void ReloadKeepsTheTablesAndTheStopWritesTheSavedFormations()
+    {
+        const string Main = EditScene + "m_edit_ui/m_main/";
+        string binary = Path.Combine(GameDriver.ProjectRoot, "Assets/Download/Data/GameConst/formation_data.txt");
+        string output, written;
+        try
+        {
+            output = GameDriver.RunPlayer(Start + OpenEditor + "tap " + Main + "m_save_button\nframes 10\n" +
+                "tap " + Main + "m_reload_button\nframes 30\nscreen " + Main + "m_current_formation\n" +
+                "tap " + EditScene + "_other_rtsarea_ocean_01_01_(Clone)/surface\nframes 10\nscreen " + Main + "m_placement_list\n", null, "--editor");
+            written = File.Exists(binary) ? File.ReadAllText(binary) : "";
+        }
+        finally { RemoveWrittenOnStop(); }
+
+        Assert.DoesNotContain("[Exception]", output);
+        string reloaded = output.Substring(output.IndexOf("m_reload_button"));
+        Assert.Contains("m_txt \"CORAL_RAIDERS\"", reloaded);
+        Assert.Contains("m_txt \"escort_brig\"", reloaded);
+        Assert.Contains("CORAL_RAIDERS", written);
+        Assert.Contains("HARBOUR_GUARD", written);
     }
 
     // A ship's grid as the grid editor saves it and the battle reads it: the cells' kinds and passing come
@@ -278,6 +344,16 @@ public class EditTests
             Application.isEditor = false;
             GridDataManager.Clear();
         }
+    }
+
+    // What the editor writes to the project when it stops after a save (the formation files of the makers'
+    // tools), taken away again.
+    static void RemoveWrittenOnStop()
+    {
+        foreach (string dir in new[] { "Assets/Download/Data/GameConst", "Assets/Editor/Convert" })
+            if (Directory.Exists(Path.Combine(GameDriver.ProjectRoot, dir))) Directory.Delete(Path.Combine(GameDriver.ProjectRoot, dir), true);
+        foreach (string file in new[] { "tools/Convert/Tool/csv/formation_id_map.csv", "server/svtool/convert/in/formation_data.csv" })
+            File.Delete(Path.Combine(GameDriver.ProjectRoot, file));
     }
 
     // A player's data after a first start, with the server's state changed as given.

@@ -2,6 +2,7 @@
 // shows the seed player's buildings, ships and values, the day's login bonus, and its own actions
 // reach the server.
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -172,16 +173,38 @@ public class SimTests
         Assert.Single(GameDriver.ServerState(data)["Presents"].AsArray(), p => (string)p["title"] == "PvP ranking");
     }
 
+    // A landmark's info button opens its info window: its name, level, effect and flavour; the close
+    // button closes it.
+    [Fact]
+    public void LandmarkInfoWindowShowsTheLandmark()
+    {
+        const string Info = Dialogs + "sim_landmark_info_window";
+        string output = GameDriver.RunPlayer(Boot +
+            "tap " + Island + Landmarks + "landmark_11/_sim_market_01_(Clone)\nframes 10\n" +
+            "tap start/ui/ui_root/ui_main/anc_center/SimBuildingSetUI/m_button_obj/m_normal_button/m_info_button1\nframes 30\n" +
+            "screen " + Info + "\ntap " + Info + "/m_window/close\nframes 30\nscreen " + Dialogs);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_title_label \"Market\"", output);
+        Assert.Contains("m_level \"Lv.1\"", output);
+        Assert.Contains("m_effect \"Trade resources.\"", output);
+        Assert.Contains("m_flavor \"Goods from every port.\"", output);
+        Assert.DoesNotContain("sim_landmark_info_window", output.Substring(output.LastIndexOf("> screen " + Dialogs)));
+    }
+
     // A landmark's action goes by its type: the training camp waits for its tutorial (a dialog says so,
     // the scene stays), the market hands over the gems it made, the inn opens the hero list, the pub
-    // leads to the gacha.
+    // leads to the gacha. The inn and tavern of the island (types 9 and 11) have no action: no button.
     [Fact]
     public void LandmarkActionsGoByType()
     {
         const string Action = "tap start/ui/ui_root/ui_main/anc_center/SimBuildingSetUI/m_button_obj/m_normal_button/m_action_button\n";
         const string HeroList = Dialogs + "sim_hero_info_new(Clone)_full_window";
         string data = GameDriver.Seeded(state => state["IngameTutorial"] = (long)state["IngameTutorial"] & ~(1L << 11));
+        const string Buttons = "start/ui/ui_root/ui_main/anc_center/SimBuildingSetUI/m_button_obj/m_normal_button";
         string output = GameDriver.RunPlayer(Boot +
+            "tap " + Island + Landmarks + "landmark_4/*\nframes 10\nscreen " + Buttons + "\ntap " + Island + Landmarks + "landmark_4/*\nframes 10\n" +
+            "tap " + Island + Landmarks + "landmark_3/*\nframes 10\nscreen " + Buttons + "\ntap " + Island + Landmarks + "landmark_3/*\nframes 10\n" +
             "tap " + Island + Landmarks + "landmark_7/*\nframes 10\n" + Action + "frames 60\nscreen " + Dialogs + "dialog_*/m_text\n" +
             "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 30\n" +
             "tap " + Island + Landmarks + "landmark_11/_sim_market_01_(Clone)\nframes 10\n" + Action + "frames 60\n" +
@@ -191,6 +214,9 @@ public class SimTests
             "tap " + Island + Landmarks + "landmark_1/_sim_headquarters_01_(Clone)\nframes 10\n" + Action + "frames 300\nscreen start/scene", data);
 
         Assert.DoesNotContain("[Exception]", output);
+        string[] rows = output.Split("> screen " + Buttons + "\n");
+        Assert.Equal(3, rows.Length);
+        Assert.All(rows.Skip(1), row => Assert.Matches("^m_normal_button\n  m_info_button1 \\*\n  m_upgrade_button \\*\n(    .*\n)*\\[GUI\\]", row));
         Assert.Contains("m_text \"[282828]Finish the tutorial first.[-]\"", output);
         Assert.DoesNotContain("compose", output);
         Assert.Contains("game/CollectResources(user_product_id=3, value=5", output);
@@ -249,7 +275,8 @@ public class SimTests
     }
 
     // Leaving the island sends the fleet's moves before the scene changes: a ship dragged, then a visit
-    // to a friend from the friend list (the friend's data is fetched first). The friend's island shows the friend, the leader on the friend's
+    // to a friend from the friend list (the friend's data is fetched first). The friend's island shows the friend,
+    // the friend's own landmarks (an observatory the player has not) and ships, the leader on the first
     // ship; the way home brings back the player's own island with its heroes.
     [Fact]
     public void LeavingSendsTheMovesAndTheFriendsIslandLeadsBackHome()
@@ -269,7 +296,10 @@ public class SimTests
         Assert.Contains("game/MoveUserShip(user_ship_id=1001, pos_x=8, pos_y=8, placement_id=1) -> 0", screens[0]);
         Assert.Contains("m_player_name \"Anne\"", screens[1]);
         Assert.Matches(@"^scene\n  sim_friend\n", screens[1]);
-        Assert.Matches(@"m_hero_set_pos\n +SimCharaScript\(Clone\) \*\n +_chara_hero_03_", screens[1]);
+        Assert.Matches(@"SimShipScript\(Clone\) \*\n +m_hero_set_pos\n +SimCharaScript\(Clone\) \*\n +_chara_hero_03_\(Clone\)\n(.*\n)*? +_ship_frigate_01_\(Clone\)", screens[1]);
+        Assert.Matches(@"SimShipScript\(Clone\) \*\n +m_hero_set_pos\n +_ship_sloop_01_\(Clone\)", screens[1]);
+        Assert.Contains("_sim_observatory_01_", screens[1]);
+        Assert.DoesNotContain("_sim_observatory_01_", screens[2]);
         Assert.Matches(@"^scene\n  sim\n", screens[2]);
         Assert.Matches(@"stand_\d\n +SimCharaScript\(Clone\) \*\n +_chara_hero_02_", screens[2]);
     }
