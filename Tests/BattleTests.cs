@@ -37,6 +37,12 @@ public class BattleTests
         "tap start/scene/battle/ShipScript(Clone)[1]/_ship_sloop_01_(Clone)/ship_col\nframes 3\n" +
         "screen " + Ui + "shipCommand\nscreen " + Ui + "cannonTargetMng\nframes 1500\n";
 
+    // The item box's drawings, the frigate drawing's way to get it: the expedition map.
+    const string Box = Dialogs + "item_box_list(Clone)_full_window/m_bg_root/item_box_list(Clone)/";
+    const string ToExpedition = "tap " + Main + "sim_main_ui/m_tab/m_tab_button\nframes 30\ntap " + Main + "sim_main_ui/m_tab/m_item_box_button\nframes 60\n" +
+        "tap " + Box + "tabs/three/tab_2\nframes 30\n" +
+        "tap " + Box + "m_ui_grid/item_box_cell(Clone)[1]/m_button_node/m_button\nframes 400\n";
+
     // Start, all heroes attack, the cannon fires on the enemy ship (a shot used, its target marked):
     // the enemy ship sinks, the result shows the win and its score, the server records the quest
     // cleared and offers the next; back on the map the hub shows its clear mark, the next hub is new
@@ -60,6 +66,19 @@ public class BattleTests
         JsonNode[] quests = state["Quests"].AsArray().ToArray();
         Assert.Equal(1, (int)quests.First(q => (int)q["quest_id"] == 103)["is_cleared"]);
         Assert.Equal(1, (int)quests.First(q => (int)q["quest_id"] == 104)["is_new"]);
+    }
+
+    // The helper's hero fights beside the player's own: it rides the flagship as its second team, with
+    // its button named as a friend's.
+    [Fact]
+    public void HelpersHeroFightsInTheQuestBattle()
+    {
+        string data = GameDriver.Seeded(FirstTwoCleared);
+        string output = GameDriver.RunPlayer(ToBattle + "screen " + Ui + "shipSelector/m_grid", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/StartQuestBattle(quest_id=103, user_ship_ids=1001, helper_user_id=200001) -> 0", output);
+        Assert.Matches("hero_button_0_0 \\*(\\s+\\w+)*\\s+hero_button_0_1 \\*(\\s+\\w+)*\\s+m_name_label \"Btl Lbl Friend\"", output);
     }
 
     // A quest with an opening drama: its lines (a choice made) lead into the battle, and after the win
@@ -123,34 +142,56 @@ public class BattleTests
     }
 
     // An expedition, as the item box leads to one: a drawing short of its count names the expedition
-    // quest that gives it, and its button goes to the expedition map; there the quest's sortie asks
-    // the server for the expedition's helpers and starts it; won, both fleets' state goes to the
-    // server and the expedition map shows the quest cleared. (The seed player holding one frigate
-    // drawing, the expedition area and quest open.)
+    // quest that gives it, and its button goes to the expedition map, whose area the server opens on the
+    // first visit with its quest; the quest's sortie asks the server for the expedition's helpers and
+    // starts it; won, both fleets' state goes to the server, the expedition's drawing is given and the
+    // expedition map shows the quest cleared. (The seed player holding one frigate drawing.)
     [Fact]
     public void ExpeditionFromTheItemBoxIsWon()
     {
-        const string Box = Dialogs + "item_box_list(Clone)_full_window/m_bg_root/item_box_list(Clone)/";
         string data = GameDriver.Seeded(seed =>
         {
             seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 17, \"id\": 2, \"num\": 1, \"total_num\": 1}"));
-            seed["Quests"].AsArray().Add(JsonNode.Parse("{\"quest_id\": 2101, \"is_new\": 1}"));
-            seed["Areas"].AsArray().Add(21);
         });
-        string output = GameDriver.RunPlayer(ToIsland +
-            "tap " + Main + "sim_main_ui/m_tab/m_tab_button\nframes 30\ntap " + Main + "sim_main_ui/m_tab/m_item_box_button\nframes 60\n" +
-            "tap " + Box + "tabs/three/tab_2\nframes 30\n" +
-            "tap " + Box + "m_ui_grid/item_box_cell(Clone)[1]/m_button_node/m_button\nframes 400\n" +
+        string output = GameDriver.RunPlayer(ToIsland + ToExpedition +
             "tap " + Main + "map_ui/m_map_camera/hub_21_1/m_icon_button_object\nframes 20\n" + Sortie.Replace("m_start_button\nframes 30", "m_start_button\nframes 90") + Fight +
             "tap " + Main + "result_window/m_next_button\nframes 400\n" +
             "screen " + Main + "map_ui", data);
 
         Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/OpenArea(area_id=21) -> 0", output);
         Assert.Contains("game/ReadyExpeditionBattle(quest_id=2101) -> 0", output);
         Assert.Contains("game/StartExpeditionBattle(quest_id=2101, user_ship_ids=1001, helper_user_id=200001) -> 0", output);
         Assert.Contains("game/EndExpeditionBattle(quest_battle_id=10000, is_success=1", output);
-        Assert.Matches("m_title \"Far Waters\"(\\s+m_new_mark)?\\s+m_clear_mark\\s+m_area_title \"Far Expedition\"", output);
-        Assert.Equal(1, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 2101)["is_cleared"]);
+        Assert.Matches("m_title \"Far Waters\"\\s+m_clear_mark\\s+m_area_title \"Far Expedition\"", output);
+        JsonNode state = GameDriver.ServerState(data);
+        JsonNode quest = state["Quests"].AsArray().First(q => (int)q["quest_id"] == 2101);
+        Assert.Equal(1, (int)quest["is_cleared"]);
+        Assert.Equal(0, (int)quest["is_new"]);
+        Assert.Equal(2, (int)state["Items"].AsArray().First(i => (int)i["category"] == 17 && (int)i["id"] == 2)["num"]);
+    }
+
+    // An expedition lost keeps what the battle left of both fleets: the next battle starts from it (the
+    // enemy ship's damaged parts, the helper's hero's wounds), and given up at once it ends as it began.
+    [Fact]
+    public void ExpeditionLostCarriesTheDamageIntoTheNextBattle()
+    {
+        string sortie = "tap " + Main + "map_ui/m_map_camera/hub_21_1/m_icon_button_object\nframes 20\n" + Sortie.Replace("m_start_button\nframes 30", "m_start_button\nframes 90");
+        const string GiveUp = "tap " + Ui + "m_end_btn\nframes 10\ntap " + Ui + "m_giveup_dialog/m_giveup_yes\nframes 400\n";
+        string data = GameDriver.Seeded(seed => seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 17, \"id\": 2, \"num\": 1, \"total_num\": 1}")));
+        string output = GameDriver.RunPlayer(ToIsland + ToExpedition + sortie +
+            "tap " + Ui + "shipSelector/m_all_attack_btn\nframes 30\ntap start/scene/battle/ShipScript(Clone)[1]/_ship_sloop_01_(Clone)/ship_col\nframes 500\n" + GiveUp +
+            "tap " + Main + "result_window/m_next_button\nframes 400\n" + sortie + GiveUp, data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        System.Text.RegularExpressions.MatchCollection ends = System.Text.RegularExpressions.Regex.Matches(output,
+            "game/EndExpeditionBattle\\(quest_battle_id=\\d+, is_success=0, .*my_hero_data=(.*), enemy_ship_basic_facility_hp=900000:(\\d+), enemy_ship_add_facility_hp=(\\S+),");
+        Assert.Equal(2, ends.Count);
+        Assert.True(int.Parse(ends[0].Groups[2].Value) < 500);
+        Assert.Matches(";200001\\d+:9\\d\\d,", ends[0].Groups[1].Value);
+        Assert.Equal(ends[0].Groups[2].Value, ends[1].Groups[2].Value);
+        Assert.Equal(ends[0].Groups[3].Value, ends[1].Groups[3].Value);
+        Assert.Equal(ends[0].Groups[1].Value.Split(';')[1].Split(',')[0], ends[1].Groups[1].Value.Split(';')[1].Split(',')[0]);
     }
 
     // An event quest, as the item box leads to one: the drawing its quest gives names the event area,
@@ -159,7 +200,6 @@ public class BattleTests
     [Fact]
     public void EventQuestStartsFromTheItemBoxOnTheEventMap()
     {
-        const string Box = Dialogs + "item_box_list(Clone)_full_window/m_bg_root/item_box_list(Clone)/";
         string data = GameDriver.Seeded(seed =>
         {
             seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 17, \"id\": 3, \"num\": 1, \"total_num\": 1}"));
@@ -179,9 +219,8 @@ public class BattleTests
         Assert.Contains("game/StartQuestBattle(quest_id=1101, user_ship_ids=1001, helper_user_id=200001) -> 0", output);
     }
 
-    // Giving up is a loss: the give-up dialog's yes ends the battle, the lost battle's dialog is
-    // closed, the result shows the loss; the server is told so, the quest stays open and new, and the
-    // map shows no clear.
+    // Giving up is a loss: the give-up dialog's yes ends the battle and is not asked again, the result
+    // shows the loss; the server is told so, the quest stays open and new, and the map shows no clear.
     [Fact]
     public void GivingUpLosesAndLeavesTheQuestOpen()
     {
@@ -189,12 +228,13 @@ public class BattleTests
         string output = GameDriver.RunPlayer(ToBattle +
             "tap " + Ui + "m_end_btn\nframes 10\n" +
             "tap " + Ui + "m_giveup_dialog/m_giveup_yes\nframes 30\n" +
-            "tap " + Ui + "m_giveup_dialog/m_giveup_no\nframes 400\n" +
+            "screen " + Ui + "m_giveup_dialog\nframes 400\n" +
             "screen " + Main + "result_window\n" +
             "tap " + Main + "result_window/m_next_button\nframes 300\n" +
             "screen " + Main + "map_ui", data);
 
         Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("no active object '" + Ui + "m_giveup_dialog'", output);
         Assert.Contains("m_result_label \"LOSE\"", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=0, point=0", output);
         Assert.Matches("m_title \"Tide Pass\"\\s+m_new_mark\\s+m_area_title", output);
@@ -202,9 +242,10 @@ public class BattleTests
         Assert.Equal(0, (int)quest["is_cleared"]);
     }
 
-    // PvP from the island's button: the sortie sends the fleet, the server finds the opponent, the
-    // enemy shown is taken when the pick time runs out and the battle starts; won, the end goes to the
-    // server (rank points, the attack log) and the island comes back.
+    // PvP from the island's button: the sortie spends a PvP cost and sends the fleet, the server finds
+    // the opponent, the enemy shown is taken when the pick time runs out and the battle starts; won, the
+    // end goes to the server (rank points, the opponent's from its own, the attack log) and the island
+    // comes back.
     [Fact]
     public void PvPBattleFromTheIslandIsWon()
     {
@@ -217,7 +258,7 @@ public class BattleTests
             "screen " + Main + "sim_main_ui/m_map_button", data);
 
         Assert.DoesNotContain("[Exception]", output);
-        Assert.Contains("game/ReadyPvPBattle(defence_log_id=0", output);
+        Assert.Contains("game/ConsumePvPCost() -> 0\n[server] game/ReadyPvPBattle(defence_log_id=0", output);
         Assert.Contains("game/StartPvPBattle(user_id=200001) -> 0", output);
         Assert.Contains("game/EndPvPBattle(pvp_battle_id=1, is_success=1", output);
         Assert.Contains("m_result_label \"WIN\"", output);
@@ -225,6 +266,41 @@ public class BattleTests
         JsonNode pvp = GameDriver.ServerState(data)["PvP"];
         Assert.Equal(1020, (int)pvp["RankPoint"]);
         Assert.Equal(1, (int)pvp["AttackLogs"][0]["is_succeed"]);
+        Assert.Equal(900 + 20 * 12 - 20, (int)pvp["AttackLogs"][0]["rank_point"]); // Anne, level 12, lost 20
+        Assert.Equal(4, (int)GameDriver.ServerState(data)["Param"]["pvp_cost"]);
+    }
+
+    // With no PvP cost left the sortie asks first: the recovery dialog's potion refills it and the sortie
+    // goes on, spending one; with neither potion nor gems the gems are short and there is no sortie.
+    [Fact]
+    public void PvPWithoutCostOffersThePotionOrGemsAndIsRefusedWithout()
+    {
+        const string Try = "tap " + Main + "sim_main_ui/m_pvp_button/m_pvp_button\nframes 60\ntap " + SortieWindow + "m_start_button\nframes 30\n";
+        string potion = GameDriver.Seeded(seed =>
+        {
+            seed["Param"]["pvp_cost"] = 0;
+            seed["Param"]["pvp_cost_max_time"] = 4102444800000; // full again only far ahead
+            seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 9, \"id\": 0, \"num\": 1, \"total_num\": 1}"));
+        });
+        string output = GameDriver.RunPlayer(ToIsland + Try + "tap " + Dialogs + "dialog_stamina_recovery/m_btn_potion\nframes 60\n", potion);
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/UseItem(category=9, id=0) -> 0\n", output);
+        Assert.Contains("game/ConsumePvPCost() -> 0\n[server] game/ReadyPvPBattle(defence_log_id=0", output);
+        Assert.Equal(4, (int)GameDriver.ServerState(potion)["Param"]["pvp_cost"]);
+
+        string none = GameDriver.Seeded(seed =>
+        {
+            seed["Param"]["pvp_cost"] = 0;
+            seed["Param"]["pvp_cost_max_time"] = 4102444800000;
+            seed["Cp"] = JsonNode.Parse("{\"cp_free\": 0, \"cp_buy\": 0, \"cp_total\": 0}");
+        });
+        output = GameDriver.RunPlayer(ToIsland + Try + "screen " + Dialogs + "dialog_stamina_recovery\n" +
+            "tap " + Dialogs + "dialog_stamina_recovery/m_btn_cp\nframes 60\nscreen " + Dialogs + "dialog_/m_text", none);
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.DoesNotContain("m_btn_potion", output);
+        Assert.Contains("m_text \"[282828]You do not have enough gems.[-]\"", output);
+        Assert.DoesNotContain("game/ConsumePvPCost", output);
+        Assert.DoesNotContain("game/ReadyPvPBattle", output);
     }
 
     // A special quest: back on the island from the map with its trigger quest cleared, its drama plays,

@@ -58,6 +58,7 @@ public static class BtlStart
 			start.quest_battle_id = res.quest_battle_id;
 			SetQuestStage(start, quest);
 			start.player_data[1] = CreateEnemyData(res.enemy_ships, new Vector3(res.enemy_pos_x, 0f, res.enemy_pos_y), res.enemy_dir);
+			AddFriendHero(player, res.friend_hero);
 
 			SetMapStartData(false, 0, false);
 			CampaignUtil.StartBattle(QUEST_CAMPAIGNS, false);
@@ -90,6 +91,7 @@ public static class BtlStart
 			start.quest_battle_id = res.quest_battle_id;
 			SetQuestStage(start, quest);
 			start.player_data[1] = CreateEnemyData(res.enemy_ships, BtlDef.PvP_ENEMY_INIT_POS, 0f);
+			AddFriendHero(player, res.friend_hero);
 			if (save_data != null)
 			{
 				start.expedition_my_ship = ToShipTable(save_data.my_ships);
@@ -230,6 +232,23 @@ public static class BtlStart
 			enemy.ship_data[i] = SortieSelectWindow.CreateShipData(ships[i]);
 		}
 		return enemy;
+	}
+
+	/// <summary>
+	/// The helper's hero rides the flagship as its second team (see BtlFunc.IsFriendHero). The
+	/// flagship is the player's own ship, so the battle gets a copy of it with the team added.
+	/// </summary>
+	private static void AddFriendHero(BtlStartPlayerData player, SvSoldierTeamObj friend_hero)
+	{
+		if (friend_hero == null || friend_hero.hero == null || friend_hero.hero.hero_id == 0 || player.ship_data == null || player.ship_data.Length == 0)
+		{
+			return;
+		}
+		SvShipAllData ship = SortieSelect.CopyShip(player.ship_data[0].ship_all_data);
+		List<SvSoldierTeamObj> teams = new List<SvSoldierTeamObj>(ship.soldiers);
+		teams.Add(friend_hero);
+		ship.soldiers = teams.ToArray();
+		player.ship_data[0].ship_all_data = ship;
 	}
 
 	private static string GetUserShipIds(BtlStartPlayerData player)

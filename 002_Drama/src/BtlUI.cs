@@ -247,10 +247,14 @@ public class BtlUI : MonoBehaviour
 
 	/// <summary>
 	/// Opens the give-up dialog. During the battle "yes" gives up; once the battle is over either
-	/// button only closes it.
+	/// button only closes it. The loss that follows a give-up does not ask again.
 	/// </summary>
 	public void OpenGiveUpDialog()
 	{
+		if (BtlMain.GetBtlMain().m_game_param.m_is_give_up)
+		{
+			return;
+		}
 		m_is_giveup_open = true;
 		SetActive(m_giveup_dialog, true);
 	}

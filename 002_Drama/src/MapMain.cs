@@ -175,6 +175,13 @@ public class MapMain : SingletonBase<MapMain>
 			}
 		}
 
+		int expedition_area = (m_series_id == SERIES_EXPEDITION && m_area_ids.Length > 0) ? m_area_ids[0] : 0;
+		if (expedition_area != 0 && !QuestUtil.IsAreaOpened(expedition_area) && BaseDataManager.GetMapEnable(expedition_area))
+		{
+			OpenExpedition(expedition_area);
+			return;
+		}
+
 		if (data.m_is_open_quest)
 		{
 			// A jump: the asked hub in view with its quest window, the quest's cell open.
@@ -186,6 +193,25 @@ public class MapMain : SingletonBase<MapMain>
 			}
 		}
 		Finish(false);
+	}
+
+	/// <summary>
+	/// The expedition map's first visit: the server opens its area (enabled in the map list) with
+	/// its quests, and the map shows their hubs.
+	/// </summary>
+	private void OpenExpedition(int area_id)
+	{
+		m_proc.Func = Wait;
+		m_connect.Request(GameOpenAreaRequest.Create(area_id), (bool success, ServerWebResponse response) =>
+		{
+			if (success)
+			{
+				UserDataManager.Areas[area_id] = true;
+				m_map_func.BuildHubs();
+				m_map_func.LookAtArea(area_id, 0f);
+			}
+			Finish(false);
+		});
 	}
 
 	/// <summary>

@@ -9,6 +9,8 @@ public static class SortieSelect
 {
 	public static SortieSelectWindow m_window;
 
+	private const int PVP_COST = 1;	// a PvP sortie's cost (the server's ConsumePvPCost spends one)
+
 	/// <summary>
 	/// The player's ships that can sail, by record key: built, not being rebuilt, and no resource
 	/// ship (those only carry gold and food home).
@@ -165,12 +167,31 @@ public static class SortieSelect
 
 	/// <summary>
 	/// Sets out against another player: a new opponent (defence_log_id 0), or the one of a defence
-	/// log for a revenge.
+	/// log for a revenge. A sortie costs one PvP cost, spent on the server; short of it, the
+	/// recovery dialog offers the potion or the gems first.
 	/// </summary>
 	public static void SortiePvP(List<SvShipAllData> ships, long defence_log_id, bool is_revenge)
 	{
-		PrepareFleet(ships, null);
-		BtlStart.ReadyPvPBattle(defence_log_id, is_revenge);
+		if (!ResourceConsumeManager.HasEnough(ConsumeType.PvPCost, PVP_COST))
+		{
+			// The gem refill reports "not consumed" after its purchase: the cost itself decides.
+			ResourceConsumeManager.PlayInstruction(ConsumeType.PvPCost, PVP_COST, (bool recovered) =>
+			{
+				if (ResourceConsumeManager.HasEnough(ConsumeType.PvPCost, PVP_COST))
+				{
+					SortiePvP(ships, defence_log_id, is_revenge);
+				}
+			});
+			return;
+		}
+		ResourceConsumeManager.Consume(ConsumeType.PvPCost, PVP_COST, (bool consumed) =>
+		{
+			if (consumed)
+			{
+				PrepareFleet(ships, null);
+				BtlStart.ReadyPvPBattle(defence_log_id, is_revenge);
+			}
+		}, true, GameConsumePvPCostRequest.Create());
 	}
 
 	private static void PrepareFleet(List<SvShipAllData> ships, SvFriendProfileData helper)

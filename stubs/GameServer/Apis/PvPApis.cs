@@ -117,22 +117,26 @@ static class PvPApis
         int gold = won ? Math.Max(0, call.Request.Int("gold")) : 0;
         int food = won ? Math.Max(0, call.Request.Int("food")) : 0;
         SvUserParam param = call.State.Param;
+        SvRankingPlayer theirs = RankingApis.Ranked(call).First(p => p.user_id == opponent.user_id);
         SvPvPResultData result = new SvPvPResultData
         {
             my_rank_before = pvp.Rank,
             my_rank_point_before = pvp.RankPoint,
             my_deco_point_before = param.deco_point,
-            opponent_rank_point_before = 1000,
+            opponent_rank_point_before = theirs.point,
         };
         pvp.RankPoint = Math.Max(0, pvp.RankPoint + (won ? kWinRankPoint : kLoseRankPoint));
         param.deco_point += won ? kWinDecoPoint : 0;
         world.Wallet.GainGold(gold);
         world.Wallet.GainFood(food);
+        List<SvRankingPlayer> ranked = RankingApis.Ranked(call);
         result.my_rank = pvp.Rank;
         result.my_rank_point = pvp.RankPoint;
         result.my_deco_point = param.deco_point;
         result.opponent_rank_point = result.opponent_rank_point_before - (won ? kWinRankPoint : kLoseRankPoint);
-        result.opponent_rank = 2;
+        // The opponent's place with its new points among the others (as the ranking orders them).
+        result.opponent_rank = 1 + ranked.Count(p => p.user_id != opponent.user_id &&
+            (p.point > result.opponent_rank_point || (p.point == result.opponent_rank_point && p.user_id < opponent.user_id)));
 
         pvp.AttackLogs.Add(new SvPvPBattleAttackLog
         {

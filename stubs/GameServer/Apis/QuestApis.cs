@@ -1,7 +1,8 @@
 // Stand-in for the game server's quest and battle APIs: the quests on offer (a quest opens when the quest
 // its activate_parameter names is cleared, or with its area; clearing into a new area opens that area),
 // accepting, a battle's ready / start (stamina) / end (rewards, clear, levels), continuing for gems, the
-// helpers, the treasure box, awakening and special quests, and the expedition the same way.
+// helpers, the treasure box, awakening and special quests, and the expedition the same way (its prize on a
+// win; what a lost battle left of both fleets is kept for the next one).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -359,7 +360,7 @@ static class QuestApis
         JsonNode quest = call.World.Master.Quest(Quest(call, call.Request.Int("quest_id")).quest_id);
         call.Set("enemy_ships", EnemyShips(call.World, quest));
         call.Set("helper_list", Helpers(call));
-        call.Set("save_data", new SvExpeditionSaveData());
+        call.Set("save_data", call.State.ExpeditionSaves.TryGetValue(quest.Int("id"), out SvExpeditionSaveData save) ? save : new SvExpeditionSaveData());
     }
 
     static void StartExpeditionBattle(ApiCall call)
@@ -378,12 +379,65 @@ static class QuestApis
         SvQuestResultData result = new SvQuestResultData();
         if (call.Request.Int("is_success") != 0)
         {
-            result = GiveRewards(call, call.World.Master.Quest(battle.QuestId), 0, 0);
-            Quest(call, battle.QuestId).is_cleared = 1;
+            JsonNode quest = call.World.Master.Quest(battle.QuestId);
+            result = GiveRewards(call, quest, 0, 0);
+            // The expedition's own prize (the item box names it as the way to get it).
+            if (quest.Int("win_sp_item_kind") != 0)
+            {
+                call.World.Wallet.GiveReward(new SvItemData { category = quest.Int("win_sp_item_kind"), id = quest.Int("win_sp_item_id"), num = 1 });
+            }
+            SvQuestAllData userQuest = Quest(call, battle.QuestId);
+            userQuest.is_cleared = 1;
+            userQuest.is_new = 0;
+            call.State.ExpeditionSaves.Remove(battle.QuestId);
             OfferOpenQuests(call.World);
+        }
+        else
+        {
+            // Both fleets as the battle left them ("key:hp,hp;key:hp" and "user_hero_id:hp,skill,skill_wait;..."): the next battle goes on from there.
+            call.State.ExpeditionSaves[battle.QuestId] = new SvExpeditionSaveData
+            {
+                my_ships = SaveShips(call.Request.Str("my_ship_basic_facility_hp"), call.Request.Str("my_ship_add_facility_hp")),
+                my_heroes = SaveHeroes(call.Request.Str("my_hero_data")),
+                enemy_ships = SaveShips(call.Request.Str("enemy_ship_basic_facility_hp"), call.Request.Str("enemy_ship_add_facility_hp")),
+                enemy_heroes = SaveHeroes(call.Request.Str("enemy_hero_data")),
+            };
         }
         call.Set("result", result);
         call.Changes(UserSection.Param | UserSection.Cp | UserSection.Quests | UserSection.Areas | UserSection.Items | UserSection.Ships | UserSection.ShipObjs);
+    }
+
+    static SvExpeditionSaveShip[] SaveShips(string basic, string add)
+    {
+        Dictionary<long, int[]> adds = Entries(add).ToDictionary(e => e.Key, e => e.Value);
+        return Entries(basic).Select(e => new SvExpeditionSaveShip
+        {
+            user_ship_id = e.Key,
+            basic_facility_hp = e.Value,
+            add_facility_hp = adds.TryGetValue(e.Key, out int[] hp) ? hp : [],
+        }).ToArray();
+    }
+
+    static SvExpeditionSaveHero[] SaveHeroes(string data)
+    {
+        return Entries(data).Select(e => new SvExpeditionSaveHero
+        {
+            user_hero_id = e.Key,
+            hp = e.Value.ElementAtOrDefault(0),
+            skill = e.Value.ElementAtOrDefault(1),
+            skill_wait = e.Value.ElementAtOrDefault(2),
+        }).ToArray();
+    }
+
+    /// <summary>"id:n,n;id:n" as (id, numbers) pairs.</summary>
+    static IEnumerable<KeyValuePair<long, int[]>> Entries(string text)
+    {
+        foreach (string entry in text.Split(';', StringSplitOptions.RemoveEmptyEntries))
+        {
+            string[] parts = entry.Split(':');
+            int[] numbers = parts.Length < 2 ? [] : parts[1].Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+            yield return new KeyValuePair<long, int[]>(long.Parse(parts[0]), numbers);
+        }
     }
 
     static void ResetUserExpedition(ApiCall call)

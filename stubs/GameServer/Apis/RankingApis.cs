@@ -22,7 +22,7 @@ static class RankingApis
     }
 
     /// <summary>Everyone ranked by point (the player's is their PvP rank point; the others' follow from their level).</summary>
-    static List<SvRankingPlayer> Ranked(ApiCall call)
+    internal static List<SvRankingPlayer> Ranked(ApiCall call)
     {
         PlayerState state = call.State;
         SvUserHeroData leader = state.Heroes.FirstOrDefault(h => h.is_leader != 0) ?? state.Heroes.FirstOrDefault() ?? new SvUserHeroData();

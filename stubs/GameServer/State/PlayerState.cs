@@ -60,6 +60,8 @@ public sealed class PlayerState
     public PvPState PvP = new();
     /// <summary>The battle started and not yet ended (StartQuestBattle to EndQuestBattle).</summary>
     public BattleState Battle;
+    /// <summary>What the last battle of each expedition quest (by id) left of both fleets, until a win ends it.</summary>
+    public Dictionary<int, SvExpeditionSaveData> ExpeditionSaves = new();
     public ScoutState Scout = new();
     /// <summary>Gacha draws so far: draws go round a pack's lineup in order.</summary>
     public long GachaDraws;
