@@ -93,6 +93,7 @@ static class Program
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
         {
+            string raw = line.TrimStart();
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
@@ -106,7 +107,7 @@ static class Program
                     case "screen": Console.Write(EngineHost.ReadScreen(arg)); break;
                     case "frames": EngineHost.Frames(int.Parse(arg)); break;
                     case "tap": EngineHost.Tap(arg); break;
-                    case "press": EngineHost.PressGUI(arg); break;
+                    case "press": EngineHost.PressGUI(raw.Substring(raw.IndexOf(' ') + 1).TrimEnd('\r')); break; // the button's text as typed, its spaces kept
                     case "type": EngineHost.TypeText(arg); break;
                     case "wait":
                         // Frames until the object is there, as a player waits for a screen (at most 30 s of game time).

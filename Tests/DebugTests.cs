@@ -21,7 +21,7 @@ public class DebugTests
         string output = GameDriver.RunPlayer(string.Join("\n",
             "frames 30", "press DEBUG", "frames 1", "screen start/debug",
             "press Battle", "frames 1", "press OCEAN : None", "frames 1", "screen start/debug", "press Back",
-            "press LOG View", "frames 1", "screen start/debug", "press Back",
+            "press LOG View", "frames 1", "press   >  ", "frames 1", "screen start/debug", "press Back",
             "press A/B Test", "frames 1", "screen start/debug", "press Back",
             "press Close", "frames 1", "screen start/debug"));
 
@@ -34,7 +34,8 @@ public class DebugTests
         // A press of the ocean button moves to the next ocean.
         Assert.Contains("button OCEAN : 01_01", s[1]);
         Assert.Contains("button Back", s[1]);
-        Assert.Contains("------- Log[ Log ] -------", s[2]);
+        // The log view's "  >  " (its spaces are the button's text) turns to the warnings.
+        Assert.Contains("------- Log[ Warning ] -------", s[2]);
         Assert.Contains("Debug A/B Group - NO GROUP", s[3]);
         Assert.Contains("button DEBUG", s[4]);
         Assert.DoesNotContain("button Battle", s[4]);

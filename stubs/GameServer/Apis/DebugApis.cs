@@ -57,10 +57,11 @@ static class DebugApis
         }
     }
 
-    /// <summary>Names the account (account_id or dbg_account_id; empty keeps the current one), registered anew: its terms
-    /// consent is not given yet.</summary>
+    /// <summary>Registers a new account (account_id or dbg_account_id; empty keeps the current id) with a new account's
+    /// state: its terms consent is not given yet.</summary>
     static void DbgRegistAccount(ApiCall call)
     {
+        call.World.Seed(true);
         string account = call.Request.Str(call.Request.First("account_id", "dbg_account_id"));
         if (account.Length > 0)
         {
@@ -119,7 +120,8 @@ static class DebugApis
         call.Changes(UserSection.Param | UserSection.Cp);
     }
 
-    /// <summary>Takes an amount of one resource (param_type: gold, food, cp, stamina, pvp_cost, deco_point, or a ConsumeType number), down to 0 at most.</summary>
+    /// <summary>Takes an amount of one resource (param_type: gold, food, cp, stamina, pvp_cost, deco_point, or a ConsumeType number), down to 0 at
+    /// most; gold and food short are made up in gems, as the game's spending does.</summary>
     static void DbgConsumeResource(ApiCall call)
     {
         int amount = Math.Max(0, call.Request.Int("use_amount"));
@@ -137,7 +139,7 @@ static class DebugApis
                 break;
             case "2":
             case "food":
-                param.food = Math.Max(0, param.food - amount);
+                call.World.Wallet.SpendFood(amount);
                 break;
             case "3":
             case "stamina":
@@ -154,7 +156,7 @@ static class DebugApis
                 param.deco_point = Math.Max(0, param.deco_point - amount);
                 break;
             default:
-                param.gold = Math.Max(0, param.gold - amount);
+                call.World.Wallet.SpendGold(amount);
                 break;
         }
         call.Set("param", param);
