@@ -16,7 +16,7 @@ public class BattleTests
     const string SortieWindow = Dialogs + "sortie_select_window/";
 
     // Boot, download, the login bonus closed: the island.
-    const string ToIsland = "frames 1500\ntap " + Dialogs + "dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
+    const string ToIsland = "frames 1500\n" + GameDriver.Download + "frames 300\n" +
         "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
         "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n";
 

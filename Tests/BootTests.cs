@@ -4,10 +4,8 @@ using Xunit;
 
 public class BootTests
 {
-    const string DownloadNow = "start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny";
-
     [Fact]
-    public void NewDeviceRegistersLogsInAndIsOfferedTheDownload()
+    public void NewDeviceRegistersLogsInAndIsAskedForTheDownload()
     {
         string output = GameDriver.RunPlayer("frames 1500\nscreen start/ui/ui_root/ui_dialog");
 
@@ -16,7 +14,7 @@ public class BootTests
         int login = output.IndexOf("game/Login(account_id=acc");
         int userData = output.IndexOf("game/GetUserData()");
         Assert.True(regist > 0 && login > regist && userData > login, output);
-        Assert.Contains("\"Download now\"", output);
+        Assert.Contains("of data now?", output);
     }
 
     [Fact]
@@ -82,35 +80,40 @@ public class BootTests
         string state = System.IO.Path.Combine(data, "server_state.json");
         System.IO.File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(state), "\"IntroTutorial\":\\d+", "\"IntroTutorial\":12"));
 
-        string output = GameDriver.RunPlayer("frames 1500\ntap " + DownloadNow + "\nwait " + Input + "m_name_input\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "wait " + Input + "m_name_input\n" +
             "tap " + Input + "m_name_input\ntype Anne\ntap " + Input + "m_ok_button\nframes 60", data);
 
         int name = output.IndexOf("game/InputUserName(name=Anne) -> 0");
         Assert.True(name > 0 && output.IndexOf("game/NotifyTutorialPhase(phase=13)") > name, output);
     }
 
-    // The download dialog's replies: "Download now" fetches the content, "Later" and the back key
-    // (the window's close) do not; "don't ask again" with "Later" skips the dialog from then on.
+    // The boot's downloads: the forced one (one button) brings what the boot and the island need; on the
+    // optional one, "Download now" fetches the rest, "Later" and the back key (the window's close) go on to the
+    // island without it; "don't ask again" with "Later" skips the dialog from then on.
     [Fact]
     public void DownloadDialogRepliesDecideTheDownload()
     {
         const string Dialog = "start/ui/ui_root/ui_dialog/anc_center/dialog_*";
-        foreach (var (script, fetched) in new[] {
-            (Dialog + "/m_buttons/no_yes_deny", true),
-            (Dialog + "/m_buttons/no_yes_accept", false) })
+        const string Forced = "frames 1500\ntap " + Dialog + "/m_buttons/confirm\nwait " + Dialog + "/m_buttons/no_yes_deny\n";
+        const string Island = "\nwait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button";
+        foreach (var (reply, fetched) in new[] {
+            ("tap " + Dialog + "/m_buttons/no_yes_deny", true),
+            ("tap " + Dialog + "/m_buttons/no_yes_accept", false),
+            ("key back", false) })
         {
             string data = GameDriver.NewData();
-            GameDriver.RunPlayer("frames 1500\ntap " + script + "\nframes 2500", data);
-            Assert.Equal(fetched, System.IO.File.Exists(System.IO.Path.Combine(data, "Downloads", "Assets", "Download", "Data", "Localization_AssetBundle.txt.unity3d")));
+            string output = GameDriver.RunPlayer(Forced + reply + Island, data);
+            string downloads = System.IO.Path.Combine(data, "Downloads", "Assets", "Download", "Data");
+            Assert.DoesNotContain("[Exception]", output);
+            Assert.Contains("game/GetLoginBonus() -> 0", output);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(downloads, "Localization_AssetBundle.txt.unity3d")), output);
+            Assert.Equal(fetched, System.IO.File.Exists(System.IO.Path.Combine(downloads, "Drama", "English", "main", "chapter01", "captain_joins.txt.unity3d")));
         }
 
-        string back = GameDriver.NewData();
-        string output = GameDriver.RunPlayer("frames 1500\nkey back\nframes 100", back);
-        Assert.Contains("Localization_AssetBundle.txt is not downloaded", output);
-
         string noMore = GameDriver.NewData();
-        GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "/m_check_box\ntap " + Dialog + "/m_buttons/no_yes_accept\nframes 300", noMore);
-        string again = GameDriver.RunPlayer("frames 1500\nscreen", noMore);
+        GameDriver.RunPlayer(Forced + "tap " + Dialog + "/m_check_box\ntap " + Dialog + "/m_buttons/no_yes_accept\nframes 300", noMore);
+        string again = GameDriver.RunPlayer("frames 1500\nscreen" + Island, noMore);
         Assert.DoesNotContain("Download now", again);
+        Assert.Contains("game/GetLoginBonus() -> 0", again);
     }
 }

@@ -13,7 +13,7 @@ using Xunit;
 
 public class EditTests
 {
-    const string Start = "frames 1500\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
+    const string Start = "frames 1500\n" + GameDriver.Download + "frames 300\n" +
         "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
         "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n";
     const string Ship = "start/scene/sim/m_fleet_set_manager/SimShipScript(Clone)";

@@ -12,6 +12,11 @@ static class GameDriver
 {
     public static readonly string ProjectRoot = FindRoot();
 
+    // The boot's downloads: the forced one's "Download" (what the boot, the island and the intro need), then the
+    // optional one's "Download now" (the rest).
+    public const string Download = "tap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/confirm\n" +
+        "wait start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\n";
+
     static string FindRoot()
     {
         for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)

@@ -15,7 +15,7 @@ public class HeroesTests
 {
     const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
     const string Main = "start/ui/ui_root/ui_main/anc_center/";
-    const string Boot = "frames 1500\ntap " + Dialogs + "dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
+    const string Boot = "frames 1500\n" + GameDriver.Download + "frames 300\n" +
         "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\ntap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n";
     const string Action = "frames 30\ntap " + Main + "SimBuildingSetUI/m_button_obj/m_normal_button/m_action_button\n";
     const string Inn = "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_2/_sim_barracks_01_(Clone)\n" + Action + "frames 60\n";

@@ -14,7 +14,7 @@ public class ShopTests
     const string Accept = Dialogs + "dialog_/m_buttons/yes_no_accept";
 
     // Boot, download, the login bonus closed, then the pub's icon on the island opens the gacha.
-    const string ToGacha = "frames 1500\ntap " + Dialogs + "dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
+    const string ToGacha = "frames 1500\n" + GameDriver.Download + "frames 300\n" +
         "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
         "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n" +
         "tap start/scene/sim/m_icon_manager/sim_icon(Clone)[0]\nframes 300\n";

@@ -7,7 +7,7 @@ using Xunit;
 
 public class SimTests
 {
-    const string DownloadNow = "tap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\n";
+    const string DownloadNow = GameDriver.Download;
     const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
     const string Param = "start/ui/ui_root/ui_main/anc_center/common_pl_parameter(Clone)";
     const string Island = "start/scene/sim/";
@@ -17,6 +17,17 @@ public class SimTests
     const string Boot = "frames 1500\n" + DownloadNow + "frames 300\n" +
         "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
         "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n";
+
+    // Sound: the boot registers the downloaded cue sheets; the island's BGM and a button's SE reach CriWare.
+    [Fact]
+    public void IslandPlaysItsBgmAndAButtonsSe()
+    {
+        string output = GameDriver.RunPlayer(Boot);
+
+        Assert.DoesNotContain("Load Failed.", output);
+        Assert.Contains("CriAtomSource.Play BGM SIM_01", output);
+        Assert.Contains("CriAtomSource.Play SE SYS_02", output.Substring(output.IndexOf("login_bonus_window/m_window/close")));
+    }
 
     // Boot, download and the island: the login bonus (received, then closed), the seed player's
     // figures and landmarks; the gold ship's icon collects its gold, the mail box's presents and a

@@ -8,10 +8,10 @@ using Xunit;
 public class SocialTests
 {
     const string Main = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/";
-    const string Download = "start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny";
+    const string Download = "start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/confirm";
     const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
     // Boot, the download, the day's login bonus closed, and time for the chat to connect.
-    const string Island = "wait " + Download + "\nframes 600\ntap " + Download + "\n" +
+    const string Island = "wait " + Download + "\nframes 600\n" + GameDriver.Download +
         "wait " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
         "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 900\n";
     const string Chat = "start/ui/ui_root/ui_dialog/anc_center/chat_log_window/";

@@ -20,7 +20,7 @@ public class StoryTests
     {
         string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer("frames 1500\nscreen " + Dialog + "m_text\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 200\n" +
-            "tap " + Dialog + "m_buttons/no_yes_deny\nframes 400\nscreen " + Drama + "m_narration\n" + Tap + Tap + Tap + Tap +
+            GameDriver.Download + "frames 400\nscreen " + Drama + "m_narration\n" + Tap + Tap + Tap + Tap +
             "screen " + Drama + "select\ntap " + Drama + "select/m_selector/m_two_buttons/button_2/m_button_orig*\nframes 60\n" +
             "screen " + Drama + "m_scaling_node/m_left\n" + Tap + Tap + "frames 60", data, "--new-account");
 
@@ -47,7 +47,7 @@ public class StoryTests
         state["IntroTutorial"] = 10;
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
-        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 600\nscreen " + Drama + "m_bottom_node\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 600\nscreen " + Drama + "m_bottom_node\n" +
             Tap + "screen " + Drama + "m_bottom_node\nscreen start/ui/ui_root/ui_main/anc_center/tutorial_focus_circle", data, "--new-account");
 
         Assert.DoesNotContain("Do you have data to bring over from another device?", output);
@@ -71,7 +71,7 @@ public class StoryTests
         state["Quests"] = JsonNode.Parse("[{\"quest_id\": 101, \"is_cleared\": 1}, {\"quest_id\": 102}]");
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
-        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 400\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 400\n" +
             "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
             "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
@@ -92,7 +92,7 @@ public class StoryTests
     {
         const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
         const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
-        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 400\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 400\n" +
             "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
             "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
@@ -123,7 +123,7 @@ public class StoryTests
         state["IngameTutorial"] = 0x7FFFFFFFFFE;
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
-        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 300\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 300\n" +
             "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\ntap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n" +
             "tap " + Main + "sim_main_ui/m_map_button\nframes 400\ntap " + Main + "map_ui/m_map_camera/hub_1_4/m_icon_button_object\nframes 20\n" +
             "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n" +
@@ -163,7 +163,7 @@ public class StoryTests
         state["GachaDraws"] = 2;
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
-        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 300\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 300\n" +
             "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
             "tap start/scene/sim/m_icon_manager/sim_icon(Clone)[0]\nframes 300\ntap " + Pub + "\nframes 30\n" +
@@ -193,7 +193,7 @@ public class StoryTests
         state["Unlocks"] = JsonNode.Parse("[{\"item_id\": 1001, \"item_category\": 6, \"param_0\": \"-1\"}]");
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
-        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 400\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 400\n" +
             "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
             "screen " + Icons + "\ntap " + Icons + "/sim_unit_icon(Clone)\nframes 200\nscreen " + Drama + "m_scaling_node/m_left\n" +

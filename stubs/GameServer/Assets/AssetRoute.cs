@@ -19,6 +19,10 @@ public sealed class AssetRoute
     const string kDownloadFolder = "Assets/Download";
     const string kBundleSuffix = ".unity3d";
     static readonly string[] s_rawExtensions = { "acb", "awb", "acf" };
+    // The story dramas that neither the boot, the island nor the intro plays (a hero's encounter, the second area's
+    // prologue, a later quest's end): offered by the optional download dialog only (tag "common_load"). All else comes
+    // with the forced download too (tag "tutorial", the download_tutorial scene).
+    static readonly string[] s_optional = { "Data/Drama/English/main/chapter01/captain_joins.", "Data/Drama/English/main/chapter01/ember_sea.", "Data/Drama/English/main/chapter01/q105_end." };
 
     readonly string m_projectRoot;
     readonly string m_version;
@@ -72,9 +76,12 @@ public sealed class AssetRoute
             }
             string relative = Path.GetRelativePath(m_projectRoot, file).Replace('\\', '/');
             string path = relative.Substring(0, relative.LastIndexOf('/') + 1);
-            string top = TopFolder(Path.GetRelativePath(root, file).Replace('\\', '/'));
+            string under = Path.GetRelativePath(root, file).Replace('\\', '/');
+            string top = TopFolder(under);
             string type = IsRaw(file) ? "rawdata" : "asset";
-            string tags = top.Length == 0 ? "common_load" : "common_load," + top.ToLowerInvariant();
+            // Sound is only downloaded (CriWare reads the stored files): the boot's common_load does not load it.
+            string tags = IsRaw(file) ? "tutorial"
+                : (top.Length == 0 ? "common_load" : "common_load," + top.ToLowerInvariant()) + (s_optional.Any(under.StartsWith) ? "" : ",tutorial");
             string category = top.Length == 0 ? "common" : top;
             long size = new FileInfo(file).Length;
             list.Append(string.Join("|", type, Path.GetFileNameWithoutExtension(file), ext, path, "-1", category, Md5(file), "0", tags, size)).Append('\n');

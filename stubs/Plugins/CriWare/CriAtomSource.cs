@@ -1,5 +1,5 @@
 // Stand-in for CRI ADX2's CriAtomSource (a component that plays cues of one cue sheet) and
-// CriAtomExPlayback (the handle of one play). There is no sound: a played cue counts as playing for a short
+// CriAtomExPlayback (the handle of one play). There is no sound: a played cue is logged and counts as playing for a short
 // fixed time of unscaled game time, or until stopped when it loops; a cue of a sheet that is not loaded fails.
 using System.Collections.Generic;
 using UnityEngine;
@@ -95,7 +95,11 @@ public class CriAtomSource : MonoBehaviour
             Debug.LogWarning("CriAtomSource: cue sheet '" + m_cueSheet + "' is not loaded (cue " + cueName + ")");
             state.failed = true;
         }
-        else m_plays.Add(state);
+        else
+        {
+            Debug.Log("CriAtomSource.Play " + m_cueSheet + " " + cueName);
+            m_plays.Add(state);
+        }
         m_last = state;
         return CriAtomExPlayback.Start(state);
     }
