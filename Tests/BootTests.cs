@@ -29,6 +29,31 @@ public class BootTests
         Assert.Contains("game/Login(account_id=acc", output);
     }
 
+    // Login takes only the device that registered the account, or the hash its transfer password gave: another
+    // device that saved the account's id is refused (no data is read) until it brings that hash.
+    [Fact]
+    public void LoginTakesOnlyTheRegisteringDeviceOrTheTransferHash()
+    {
+        string data = GameDriver.NewData();
+        GameDriver.RunPlayer("frames 300", data);
+        string state = System.IO.Path.Combine(data, "server_state.json");
+        System.IO.File.WriteAllText(state, System.IO.File.ReadAllText(state).Replace("\"TransferHash\":\"\"", "\"TransferHash\":\"" + LoginUtil.CreateHash("secret1") + "\""));
+        string prefs = System.IO.Path.Combine(data, "PlayerPrefs.json");
+        System.Text.Json.Nodes.JsonNode device = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(prefs));
+        device["__uuid__"] = "OTHER-DEVICE";
+        foreach (string hash in new[] { "", LoginUtil.CreateHash("secret2"), LoginUtil.CreateHash("secret1") })
+        {
+            device["account_hash"] = hash;
+            System.IO.File.WriteAllText(prefs, device.ToJsonString());
+            string output = GameDriver.RunPlayer("frames 300", data);
+
+            bool transferred = hash == LoginUtil.CreateHash("secret1");
+            Assert.Contains("game/Login(account_id=acc100001", output);
+            Assert.Equal(transferred, output.Contains("game/GetBaseData("));
+            Assert.Equal(!transferred, output.Contains(") -> 201 "));
+        }
+    }
+
     // Terms renewed since the last consent: the game waits on the terms dialog, whose accept sends
     // the consent before the base data is read.
     [Fact]
@@ -46,14 +71,27 @@ public class BootTests
         Assert.True(consent > output.IndexOf("\"The Terms of Service have been updated\"") && output.IndexOf("game/GetUserData()") > consent, output);
     }
 
-    // A new account's first question: bring data over. A wrong transfer password is refused with the
+    // A new account has not agreed to the terms: they come first, under the first-time caption; "Read the
+    // terms" opens the terms address in a web view, and the accept sends the consent.
+    [Fact]
+    public void NewAccountIsAskedToAcceptTheTerms()
+    {
+        string output = GameDriver.RunPlayer("frames 900\nscreen start/ui/ui_root/ui_dialog\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/dialog_policy/m_buttons/check\nframes 10\n" + GameDriver.Terms + "frames 100", null, "--new-account");
+
+        Assert.Contains("m_title_label \"Terms of Service\"", output);
+        Assert.Contains("/web/kiyaku", output.Substring(output.IndexOf("WebViewObject.LoadURL")));
+        Assert.Contains("game/ConcentToKiyaku() -> 0", output);
+    }
+
+    // A new account's first question after the terms: bring data over. A wrong transfer password is refused with the
     // server's message; the right one takes the account over and boots again as it.
     [Fact]
     public void AccountTransferNeedsTheAccountsPassword()
     {
         const string Window = "start/ui/ui_root/ui_dialog/anc_center/transfer_window/";
         string data = GameDriver.NewData();
-        GameDriver.RunPlayer("frames 900", data, "--new-account");
+        GameDriver.RunPlayer("frames 900\n" + GameDriver.Terms + "frames 300", data, "--new-account");
         string state = System.IO.Path.Combine(data, "server_state.json");
         System.IO.File.WriteAllText(state, System.IO.File.ReadAllText(state).Replace("\"TransferHash\":\"\"", "\"TransferHash\":\"" + LoginUtil.CreateHash("secret1") + "\""));
         string script = "frames 900\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_accept\nframes 30\n" +
@@ -80,7 +118,7 @@ public class BootTests
         string state = System.IO.Path.Combine(data, "server_state.json");
         System.IO.File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(state), "\"IntroTutorial\":\\d+", "\"IntroTutorial\":12"));
 
-        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "wait " + Input + "m_name_input\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Terms + GameDriver.Download + "wait " + Input + "m_name_input\n" +
             "tap " + Input + "m_name_input\ntype Anne\ntap " + Input + "m_ok_button\nframes 60", data);
 
         int name = output.IndexOf("game/InputUserName(name=Anne) -> 0");
@@ -112,8 +150,8 @@ public class BootTests
 
         string noMore = GameDriver.NewData();
         GameDriver.RunPlayer(Forced + "tap " + Dialog + "/m_check_box\ntap " + Dialog + "/m_buttons/no_yes_accept\nframes 300", noMore);
-        string again = GameDriver.RunPlayer("frames 1500\nscreen" + Island, noMore);
+        string again = GameDriver.RunPlayer("frames 1500\nscreen\nwait start/scene/sim\nscreen start/scene", noMore);
         Assert.DoesNotContain("Download now", again);
-        Assert.Contains("game/GetLoginBonus() -> 0", again);
+        Assert.Contains("\n  sim\n", again);
     }
 }

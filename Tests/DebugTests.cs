@@ -54,6 +54,38 @@ public class DebugTests
         Assert.Contains("game/Login(account_id=acc", output);
     }
 
+    // The picker's "account" entry registers a debug account on the picked server, saves it and boots as it.
+    [Fact]
+    public void DebugAccountRegistersAndBootsAsIt()
+    {
+        string output = GameDriver.RunPlayer("frames 30\npress dev-local\npress account\nframes 900", null, "--scene", "start_debug");
+
+        int regist = output.IndexOf("dbg/DbgRegistAccount(");
+        Assert.True(regist > 0 && output.IndexOf("game/Login(account_id=acc100001", regist) > regist, output);
+    }
+
+    // Start boots on the server picked in the picker: "free" (its saved address) names a second server.
+    [Fact]
+    public void DebugStartBootsOnThePickedServer()
+    {
+        GameServer.Server second = new GameServer.Server();
+        System.Threading.Tasks.Task.Run(() => second.Start(0, GameDriver.ProjectRoot)).Wait();
+        try
+        {
+            string data = GameDriver.NewData();
+            System.IO.Directory.CreateDirectory(data);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(data, "PlayerPrefs.json"), "{\"free_adress\":\"" + second.RootUrl + "\"}");
+            string output = GameDriver.RunPlayer("frames 30\npress free\npress Start\nframes 900", data, "--scene", "start_debug");
+
+            Assert.DoesNotContain("game/Login(", output);
+            Assert.Contains(second.Calls, c => c.Api == "game/Login");
+        }
+        finally
+        {
+            second.Stop();
+        }
+    }
+
     // The ship upgrade scene, on a device that has the game's content (as in the editor, where it is
     // local): each test logs in with a debug account (on the stand-in, never the test server address
     // the code names), accepts the new account's terms and reaches the island; the upgrade test's

@@ -12,9 +12,12 @@ static class GameDriver
 {
     public static readonly string ProjectRoot = FindRoot();
 
+    // A new account's first question after the login: the terms, accepted.
+    public const string Terms = "wait start/ui/ui_root/ui_dialog/anc_center/dialog_policy/m_buttons/accept\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_policy/m_buttons/accept\n";
+
     // The boot's downloads: the forced one's "Download" (what the boot, the island and the intro need), then the
     // optional one's "Download now" (the rest).
-    public const string Download = "tap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/confirm\n" +
+    public const string Download = "wait start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/confirm\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/confirm\n" +
         "wait start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\n";
 
     static string FindRoot()

@@ -19,7 +19,7 @@ public class StoryTests
     public void NewPlayerIntroPlaysItsDramaToTheFirstBattle()
     {
         string data = GameDriver.NewData();
-        string output = GameDriver.RunPlayer("frames 1500\nscreen " + Dialog + "m_text\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 200\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Terms + "wait " + Dialog + "m_buttons/no_yes_deny\nscreen " + Dialog + "m_text\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 200\n" +
             GameDriver.Download + "frames 400\nscreen " + Drama + "m_narration\n" + Tap + Tap + Tap + Tap +
             "screen " + Drama + "select\ntap " + Drama + "select/m_selector/m_two_buttons/button_2/m_button_orig*\nframes 60\n" +
             "screen " + Drama + "m_scaling_node/m_left\n" + Tap + Tap + "frames 60", data, "--new-account");
@@ -47,7 +47,7 @@ public class StoryTests
         state["IntroTutorial"] = 10;
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
-        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 600\nscreen " + Drama + "m_bottom_node\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Terms + GameDriver.Download + "frames 600\nscreen " + Drama + "m_bottom_node\n" +
             Tap + "screen " + Drama + "m_bottom_node\nscreen start/ui/ui_root/ui_main/anc_center/tutorial_focus_circle", data, "--new-account");
 
         Assert.DoesNotContain("Do you have data to bring over from another device?", output);

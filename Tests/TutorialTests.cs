@@ -11,7 +11,7 @@ public class TutorialTests
     const string Ring3D = "start/ui/ui_root/ui_main/tutorial_focus_circle/tapRegion";
     const string Talk = "tap start/ui/ui_root/ui_drama/anc_center/drama*/m_scaling_node/m_tap\nframes 60\n";
 
-    const string Boot = "frames 1500\n" + GameDriver.Download + "frames 600\n";
+    const string Boot = "frames 1500\n" + GameDriver.Terms + GameDriver.Download + "frames 600\n";
 
     static string TapRing(string ring) { return "wait " + ring + "\nframes 10\ntap " + ring + "\nframes 30\n"; }
 

@@ -13,6 +13,7 @@ public class DebugAccountMain : SceneObject
 		// This loads the get_url scene alongside this one; RegisterID does nothing until
 		// NetworkContext.commonURL is no longer empty.
 		SceneManager.LoadAdditive("get_url");
+		m_Proc.Func = RegisterID;
 	}
 
 	protected override void OnSingletonDestroy ()

@@ -34,6 +34,8 @@ public class GetRootUrlsMain : SingletonBase<GetRootUrlsMain>
 	private void GetRootUrls()
 	{
 		m_proc.Func = null;
+		// A debug start boots on the server its scene picker chose.
+		if (!string.IsNullOrEmpty(ServerDef.debug_rootURL)) NetworkContext.rootURL = ServerDef.debug_rootURL;
 		if (!string.IsNullOrEmpty(NetworkContext.rootURL))
 		{
 			m_ready = true;

@@ -1,5 +1,6 @@
 // Stand-in for the game server's account APIs: the server addresses (GetRootUrls, GetUrl: every URL points
-// at this server), registering and logging in (one player: any device registering gets that account),
+// at this server), registering and logging in (one player: any device registering gets that account; only that
+// device, or one with its transfer password's hash, logs in),
 // the terms, the A/B group, the player's name, account transfer, and the server's date and codes.
 using System;
 using System.Globalization;
@@ -60,25 +61,28 @@ static class AccountApis
         call.Set("credit_url", server.WebUrl + "credit");
     }
 
-    /// <summary>Hands the device the player's account (there is one player; a second registration gets the same one).</summary>
+    /// <summary>Hands the device the player's account (there is one player; a second registration gets the same one),
+    /// made now if it has none: a new account has not yet agreed to the terms.</summary>
     static void RegistAccount(ApiCall call)
     {
         if (call.State.AccountId.Length == 0)
         {
             call.State.AccountId = "acc" + call.State.UserId;
+            call.State.KiyakuConsent = 0;
         }
         call.State.Uuid = call.Request.Str("uuid");
         call.Set("account_id", call.State.AccountId);
     }
 
-    /// <summary>Logs in as the player (whatever account id came: the stand-in has one); tells the tutorial progress and the terms state.</summary>
+    /// <summary>Logs in as the player: only the device that registered the account, or one with the hash its transfer
+    /// password gave; tells the tutorial progress and the terms state.</summary>
     static void Login(ApiCall call)
     {
-        string account = call.Request.Str("account_id");
-        if (account.Length > 0 && account != call.State.AccountId)
+        string hash = call.Request.Str("hash");
+        if (call.Request.Str("account_id") != call.State.AccountId
+            || (call.Request.Str("uuid") != call.State.Uuid && (hash.Length == 0 || hash != call.State.TransferHash)))
         {
-            // A client that kept an account id from another run of the server takes over the one player.
-            call.State.AccountId = account;
+            throw ResCodes.Fail(ResCodes.LOGIN_ERROR, "no account with this id for this device");
         }
         call.Set("intro_tutorial", call.State.IntroTutorial);
         call.Set("ingame_tutorial", call.State.IngameTutorial);

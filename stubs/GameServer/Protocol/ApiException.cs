@@ -20,6 +20,7 @@ public static class ResCodes
     public const int OK = 0;
     public const int ERROR = 1;
     public const int MAINTENANCE = -4;
+    public const int LOGIN_ERROR = 201;
     public const int ILLEGAL_ARGUMENT = 10000;
     public const int LESS_CP = 10100;
     public const int LESS_GOLD = 10101;
