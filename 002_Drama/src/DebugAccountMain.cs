@@ -72,9 +72,10 @@ public class DebugAccountMain : SceneObject
 
 			m_account_id		= res.account_id;
 
-			// All saved prefs are wiped first, so only the new account id and an empty hash remain
-			// when boot runs.
+			// All saved prefs are wiped first, so only the new account id, an empty hash and the
+			// server it was registered on remain when boot runs.
 			PlayerPrefs.DeleteAll();
+			PlayerPrefs.SetString(ServerDef.SERVER_URL_PLAYER_PREF, NetworkContext.rootURL);
 			PlayerPrefs.SetString("account_hash",string.Empty);
 			PlayerPrefs.SetString("account_id",m_account_id);
 
