@@ -4,10 +4,8 @@ using Xunit;
 
 public class BootTests
 {
-    const string DownloadNow = "start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny";
-
     [Fact]
-    public void NewDeviceRegistersLogsInAndIsOfferedTheDownload()
+    public void NewDeviceRegistersLogsInAndIsAskedForTheDownload()
     {
         string output = GameDriver.RunPlayer("frames 1500\nscreen start/ui/ui_root/ui_dialog");
 
@@ -16,7 +14,7 @@ public class BootTests
         int login = output.IndexOf("game/Login(account_id=acc");
         int userData = output.IndexOf("game/GetUserData()");
         Assert.True(regist > 0 && login > regist && userData > login, output);
-        Assert.Contains("\"Download now\"", output);
+        Assert.Contains("of data now?", output);
     }
 
     [Fact]
@@ -29,6 +27,31 @@ public class BootTests
 
         Assert.DoesNotContain("game/RegistAccount(", output);
         Assert.Contains("game/Login(account_id=acc", output);
+    }
+
+    // Login takes only the device that registered the account, or the hash its transfer password gave: another
+    // device that saved the account's id is refused (no data is read) until it brings that hash.
+    [Fact]
+    public void LoginTakesOnlyTheRegisteringDeviceOrTheTransferHash()
+    {
+        string data = GameDriver.NewData();
+        GameDriver.RunPlayer("frames 300", data);
+        string state = System.IO.Path.Combine(data, "server_state.json");
+        System.IO.File.WriteAllText(state, System.IO.File.ReadAllText(state).Replace("\"TransferHash\":\"\"", "\"TransferHash\":\"" + LoginUtil.CreateHash("secret1") + "\""));
+        string prefs = System.IO.Path.Combine(data, "PlayerPrefs.json");
+        System.Text.Json.Nodes.JsonNode device = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(prefs));
+        device["__uuid__"] = "OTHER-DEVICE";
+        foreach (string hash in new[] { "", LoginUtil.CreateHash("secret2"), LoginUtil.CreateHash("secret1") })
+        {
+            device["account_hash"] = hash;
+            System.IO.File.WriteAllText(prefs, device.ToJsonString());
+            string output = GameDriver.RunPlayer("frames 300", data);
+
+            bool transferred = hash == LoginUtil.CreateHash("secret1");
+            Assert.Contains("game/Login(account_id=acc100001", output);
+            Assert.Equal(transferred, output.Contains("game/GetBaseData("));
+            Assert.Equal(!transferred, output.Contains(") -> 201 "));
+        }
     }
 
     // Terms renewed since the last consent: the game waits on the terms dialog, whose accept sends
@@ -48,14 +71,27 @@ public class BootTests
         Assert.True(consent > output.IndexOf("\"The Terms of Service have been updated\"") && output.IndexOf("game/GetUserData()") > consent, output);
     }
 
-    // A new account's first question: bring data over. A wrong transfer password is refused with the
+    // A new account has not agreed to the terms: they come first, under the first-time caption; "Read the
+    // terms" opens the terms address in a web view, and the accept sends the consent.
+    [Fact]
+    public void NewAccountIsAskedToAcceptTheTerms()
+    {
+        string output = GameDriver.RunPlayer("frames 900\nscreen start/ui/ui_root/ui_dialog\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/dialog_policy/m_buttons/check\nframes 10\n" + GameDriver.Terms + "frames 100", null, "--new-account");
+
+        Assert.Contains("m_title_label \"Terms of Service\"", output);
+        Assert.Contains("/web/kiyaku", output.Substring(output.IndexOf("WebViewObject.LoadURL")));
+        Assert.Contains("game/ConcentToKiyaku() -> 0", output);
+    }
+
+    // A new account's first question after the terms: bring data over. A wrong transfer password is refused with the
     // server's message; the right one takes the account over and boots again as it.
     [Fact]
     public void AccountTransferNeedsTheAccountsPassword()
     {
         const string Window = "start/ui/ui_root/ui_dialog/anc_center/transfer_window/";
         string data = GameDriver.NewData();
-        GameDriver.RunPlayer("frames 900", data, "--new-account");
+        GameDriver.RunPlayer("frames 900\n" + GameDriver.Terms + "frames 300", data, "--new-account");
         string state = System.IO.Path.Combine(data, "server_state.json");
         System.IO.File.WriteAllText(state, System.IO.File.ReadAllText(state).Replace("\"TransferHash\":\"\"", "\"TransferHash\":\"" + LoginUtil.CreateHash("secret1") + "\""));
         string script = "frames 900\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_accept\nframes 30\n" +
@@ -82,35 +118,40 @@ public class BootTests
         string state = System.IO.Path.Combine(data, "server_state.json");
         System.IO.File.WriteAllText(state, System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(state), "\"IntroTutorial\":\\d+", "\"IntroTutorial\":12"));
 
-        string output = GameDriver.RunPlayer("frames 1500\ntap " + DownloadNow + "\nwait " + Input + "m_name_input\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Terms + GameDriver.Download + "wait " + Input + "m_name_input\n" +
             "tap " + Input + "m_name_input\ntype Anne\ntap " + Input + "m_ok_button\nframes 60", data);
 
         int name = output.IndexOf("game/InputUserName(name=Anne) -> 0");
         Assert.True(name > 0 && output.IndexOf("game/NotifyTutorialPhase(phase=13)") > name, output);
     }
 
-    // The download dialog's replies: "Download now" fetches the content, "Later" and the back key
-    // (the window's close) do not; "don't ask again" with "Later" skips the dialog from then on.
+    // The boot's downloads: the forced one (one button) brings what the boot and the island need; on the
+    // optional one, "Download now" fetches the rest, "Later" and the back key (the window's close) go on to the
+    // island without it; "don't ask again" with "Later" skips the dialog from then on.
     [Fact]
     public void DownloadDialogRepliesDecideTheDownload()
     {
         const string Dialog = "start/ui/ui_root/ui_dialog/anc_center/dialog_*";
-        foreach (var (script, fetched) in new[] {
-            (Dialog + "/m_buttons/no_yes_deny", true),
-            (Dialog + "/m_buttons/no_yes_accept", false) })
+        const string Forced = "frames 1500\ntap " + Dialog + "/m_buttons/confirm\nwait " + Dialog + "/m_buttons/no_yes_deny\n";
+        const string Island = "\nwait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button";
+        foreach (var (reply, fetched) in new[] {
+            ("tap " + Dialog + "/m_buttons/no_yes_deny", true),
+            ("tap " + Dialog + "/m_buttons/no_yes_accept", false),
+            ("key back", false) })
         {
             string data = GameDriver.NewData();
-            GameDriver.RunPlayer("frames 1500\ntap " + script + "\nframes 2500", data);
-            Assert.Equal(fetched, System.IO.File.Exists(System.IO.Path.Combine(data, "Downloads", "Assets", "Download", "Data", "Localization_AssetBundle.txt.unity3d")));
+            string output = GameDriver.RunPlayer(Forced + reply + Island, data);
+            string downloads = System.IO.Path.Combine(data, "Downloads", "Assets", "Download", "Data");
+            Assert.DoesNotContain("[Exception]", output);
+            Assert.Contains("game/GetLoginBonus() -> 0", output);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(downloads, "Localization_AssetBundle.txt.unity3d")), output);
+            Assert.Equal(fetched, System.IO.File.Exists(System.IO.Path.Combine(downloads, "Drama", "English", "main", "chapter01", "captain_joins.txt.unity3d")));
         }
 
-        string back = GameDriver.NewData();
-        string output = GameDriver.RunPlayer("frames 1500\nkey back\nframes 100", back);
-        Assert.Contains("Localization_AssetBundle.txt is not downloaded", output);
-
         string noMore = GameDriver.NewData();
-        GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "/m_check_box\ntap " + Dialog + "/m_buttons/no_yes_accept\nframes 300", noMore);
-        string again = GameDriver.RunPlayer("frames 1500\nscreen", noMore);
+        GameDriver.RunPlayer(Forced + "tap " + Dialog + "/m_check_box\ntap " + Dialog + "/m_buttons/no_yes_accept\nframes 300", noMore);
+        string again = GameDriver.RunPlayer("frames 1500\nscreen\nwait start/scene/sim\nscreen start/scene", noMore);
         Assert.DoesNotContain("Download now", again);
+        Assert.Contains("\n  sim\n", again);
     }
 }

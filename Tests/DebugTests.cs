@@ -55,6 +55,38 @@ public class DebugTests
         Assert.Contains("game/Login(account_id=acc", output);
     }
 
+    // The picker's "account" entry registers a debug account on the picked server, saves it and boots as it.
+    [Fact]
+    public void DebugAccountRegistersAndBootsAsIt()
+    {
+        string output = GameDriver.RunPlayer("frames 30\npress dev-local\npress account\nframes 900", null, "--scene", "start_debug");
+
+        int regist = output.IndexOf("dbg/DbgRegistAccount(");
+        Assert.True(regist > 0 && output.IndexOf("game/Login(account_id=acc100001", regist) > regist, output);
+    }
+
+    // Start boots on the server picked in the picker: "free" (its saved address) names a second server.
+    [Fact]
+    public void DebugStartBootsOnThePickedServer()
+    {
+        GameServer.Server second = new GameServer.Server();
+        System.Threading.Tasks.Task.Run(() => second.Start(0, GameDriver.ProjectRoot)).Wait();
+        try
+        {
+            string data = GameDriver.NewData();
+            System.IO.Directory.CreateDirectory(data);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(data, "PlayerPrefs.json"), "{\"free_adress\":\"" + second.RootUrl + "\"}");
+            string output = GameDriver.RunPlayer("frames 30\npress free\npress Start\nframes 900", data, "--scene", "start_debug");
+
+            Assert.DoesNotContain("game/Login(", output);
+            Assert.Contains(second.Calls, c => c.Api == "game/Login");
+        }
+        finally
+        {
+            second.Stop();
+        }
+    }
+
     // The ship upgrade scene, on a device that has the game's content (as in the editor, where it is
     // local): each test logs in with a debug account (on the stand-in, never the test server address
     // the code names), accepts the new account's terms and reaches the island; the upgrade test's
@@ -63,7 +95,7 @@ public class DebugTests
     public void RunnerRunsATestSceneAndReportsEachTest()
     {
         string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        GameDriver.RunPlayer("frames 1500\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\nframes 1500", data);
+        GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 1500", data);
 
         string output = GameDriver.RunPlayer("", data, "--tests", "ShipUpgrade");
 
