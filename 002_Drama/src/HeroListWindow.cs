@@ -42,6 +42,7 @@ public class HeroListWindow : FullWindowBase
 			m_hero_info = HeroInfoContent.Create(m_info_root);
 			m_hero_info.Setup(m_user_hero_ids[0], true, true, true, null);
 			m_hero_info.SetArrowButton(OnClickHeroInfoArrow);
+			m_hero_info.mSellCompleteDelegate = OnSellComplete;
 		}
 		else
 		{
@@ -73,6 +74,14 @@ public class HeroListWindow : FullWindowBase
 			return;
 		}
 		m_hero_info.FavoriteHerorequest(() => base.OnFullWindowCloseButton(go));
+	}
+
+	// A hero sold leaves the list; the one after it is shown.
+	private void OnSellComplete()
+	{
+		int i = m_user_hero_ids.IndexOf(m_hero_info.SelectedUserHeroID);
+		m_user_hero_ids = GetHeroOrder();
+		m_hero_info.Reset(m_user_hero_ids[i % m_user_hero_ids.Count], false);
 	}
 
 	private void OnClickHeroInfoArrow(bool right)
