@@ -126,7 +126,8 @@ namespace UnityEngine
         {
             AnimationState s = Existing(name);
             if (s != null || name == null) return s;
-            AddClip(new AnimationClip { name = name }, name);
+            // The default clip (a prefab line may give it a name and length) is one of the component's clips.
+            AddClip(m_clip != null && m_clip.name == name ? m_clip : new AnimationClip { name = name }, name);
             return Existing(name);
         }
 
