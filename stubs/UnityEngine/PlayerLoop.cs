@@ -7,6 +7,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
+// NGUI's stand-in asks which objects are being destroyed at the end of the frame.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Plugins")]
+
 namespace UnityEngine
 {
     // Engine-side components that advance with the frame (animations, particles, rigidbodies).
@@ -116,6 +119,12 @@ namespace UnityEngine
         internal static void ScheduleDestroy(Object obj, float delay)
         {
             s_destroy_queue.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, delay)));
+        }
+
+        // An object whose Destroy falls due at the end of this frame: still there, but on its way out.
+        internal static bool DestroyPending(Object obj)
+        {
+            return s_destroy_queue.Any(p => ReferenceEquals(p.Key, obj) && p.Value <= Time.time);
         }
 
         internal static void DestroyComponent(Component c)

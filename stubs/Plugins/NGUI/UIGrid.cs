@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIGrid: lays its (active) children out in cells of cellWidth x cellHeight, row
+// Stand-in for NGUI's UIGrid: lays its (active, not being destroyed) children out in cells of cellWidth x cellHeight, row
 // by row (or column by column), maxPerLine to a line, sorted as asked, placed around its pivot. It
 // repositions once when it starts and again when repositionNow is set, then calls onReposition.
 using UnityEngine;
@@ -44,6 +44,8 @@ public class UIGrid : UIWidgetContainer
         for (int i = 0; i < t.childCount; ++i)
         {
             Transform child = t.GetChild(i);
+            // A child being destroyed is not laid out (its destroy comes at the end of the frame).
+            if (PlayerLoop.DestroyPending(child.gameObject)) continue;
             if (!hideInactive || child.gameObject.activeSelf) list.Add(child);
         }
         if (sorting != Sorting.None)
