@@ -94,7 +94,7 @@ static class UserApis
         }).ToArray();
     }
 
-    /// <summary>Uses one item: resource tickets give their resource, recovery items fill stamina or PvP cost.</summary>
+    /// <summary>Uses one item: resource tickets give their resource up to its cap, recovery items fill stamina or PvP cost.</summary>
     static void UseItem(ApiCall call)
     {
         int category = call.Request.Int("category");
@@ -105,7 +105,9 @@ static class UserApis
         JsonNode ticket = world.Master.ResourceTicket(category, id);
         if (ticket != null)
         {
-            world.Wallet.GainGold(ticket.Int("resource_val"));
+            // A ticket past the cap gives up to the cap (the client's "round" dialog says so).
+            SvUserParam param = call.State.Param;
+            world.Wallet.GainGold(Math.Min(ticket.Int("resource_val"), Math.Max(0, param.gold_max - param.gold)));
         }
         else if (category == kStaminaItem || category == kStaminaFullItem)
         {
