@@ -269,7 +269,10 @@ public class SimMainUITab : MonoBehaviour
     private void OnClickItemBoxButton(GameObject go)
     {
         CloseTab();
+        // The box is the island's: made in its group, it goes with the scene its buttons change to.
+        UIManager.BeginGroup("sim");
         ItemBoxWindow.CreateAndOpen();
+        UIManager.EndGroup();
     }
     /// <summary>
     /// ずかんボタン押下時
