@@ -1,11 +1,13 @@
 // The heroes job, run from the start as a player does: the island's inn shows the player's heroes one at a
 // time; at the training camp a hero is trained with another hero and an item as materials, and the server
-// keeps the new level with the materials gone; a hero at its level cap evolves; a hero is sold from its info;
-// crews are set and released, a free crew reinforced, dismissed or fired; an awakening skill shows its quests,
-// and its quest won awakens the hero; the item box uses a potion. Then the rules they rest on: training needs
-// the food, only a hero at its cap is an evolution base and the warning can be declined, the leader,
-// defending and locked heroes are not sold, a hero takes no more crews than its slots, a potion for a full
-// gauge is not used, no hero awakens below its level and a skip does not pass the awakening scene.
+// keeps the new level with the materials gone, also with five materials; a hero at its level cap evolves; a hero
+// is sold from its info and leaves the inn's list; crews are set and released, a free crew reinforced, dismissed
+// or fired; an awakening skill shows its quests, and its quest won awakens the hero; the item box uses a potion,
+// its list is laid out anew after an item runs out and a tab switch, and it closes with the scene. Then the rules
+// they rest on: training needs the food, only a hero at its cap is an evolution base and the warning can be
+// declined, the leader, defending and locked heroes are not sold, a hero takes no more crews than its slots, a
+// potion for a full gauge is not used, a gold ticket past the cap gives up to the cap and none at the cap, no
+// hero awakens below its level and a skip does not pass the awakening scene.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -46,6 +48,28 @@ public class HeroesTests
         Assert.Equal(4770, (int)state["Param"]["food"]);
     }
 
+    // Training with five materials (three heroes and a manual twice): the materials fly, the hero levels and the
+    // consumed heroes leave the list.
+    [Fact]
+    public void TrainingTakesFiveMaterials()
+    {
+        string data = GameDriver.Seeded(seed =>
+        {
+            for (int id = 2003; id <= 2005; id++)
+                seed["Heroes"].AsArray().Add(JsonNode.Parse("{\"user_hero_id\":" + id + ",\"user_ship_id\":0,\"hero_id\":1002,\"personal_id\":2,\"rarity\":1,\"level\":1,\"slot_num\":1}"));
+        });
+        string output = GameDriver.RunPlayer(Boot + Train.Replace("cell_0/item_icon*\n", "cell_3/hero_icon*\nframes 30\ntap " + List + "cell_4/hero_icon*\nframes 30\n" +
+            "tap " + List + "cell_0/item_icon*\nframes 30\ntap " + List + "cell_0/item_icon*\n") + "screen " + Main + "compose_select", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/Combine(user_hero_id=2001, material_user_hero_ids=2002_2003_2004, item_ids=1_1,", output);
+        Assert.Contains("m_level_now \"Lv.4\"", output);
+        Assert.Equal(3, output.Substring(output.LastIndexOf("> screen")).Split("hero_icon(Clone)").Length - 1); // the base and the two left in the list
+        JsonNode state = GameDriver.ServerState(data);
+        Assert.Equal(new long[] { 2001, 2005 }, state["Heroes"].AsArray().Select(h => (long)h["user_hero_id"]));
+        Assert.Equal(4, (int)state["Heroes"][0]["level"]);
+    }
+
     // Short of food, training offers to make up the food for gems and sends nothing.
     [Fact]
     public void TrainingWithoutTheFoodIsNotSent()
@@ -76,6 +100,26 @@ public class HeroesTests
         JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(2001, (long)Assert.Single(state["Heroes"].AsArray())["user_hero_id"]);
         Assert.Equal(5100, (int)state["Param"]["gold"]);
+    }
+
+    // A hero sold from the inn's list leaves it: once the result is closed the next hero is shown and the arrows
+    // go round the heroes left.
+    [Fact]
+    public void ASoldHeroLeavesTheInnsList()
+    {
+        string data = GameDriver.Seeded(seed =>
+        {
+            seed["Heroes"][1]["level"] = 2;
+            seed["Heroes"].AsArray().Add(JsonNode.Parse("{\"user_hero_id\":2003,\"user_ship_id\":0,\"hero_id\":1002,\"personal_id\":2,\"rarity\":1,\"level\":3,\"slot_num\":1}"));
+        });
+        string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_arrow_right\nframes 10\ntap " + Info + "m_sell_button/m_sell_button\nframes 30\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60\ntap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 30\nscreen " + Info + "m_status\n" +
+            "tap " + Info + "m_arrow_right\nframes 10\ntap " + Info + "m_arrow_right\nframes 10\nscreen " + Info + "m_status", data);
+
+        Assert.Contains("game/SellUserHeroes(user_hero_ids=2002) -> 0", output);
+        string after = output.Substring(output.IndexOf("> screen " + Info));
+        Assert.DoesNotContain("m_level \"Lv 2\"", after);
+        Assert.Equal(2, after.Split("m_level \"Lv 3\"").Length - 1);
     }
 
     // A skill that opens with awakening leads from the hero's info to its awakening quests.
@@ -192,6 +236,69 @@ public class HeroesTests
         JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(22, (int)state["Param"]["stamina"]);
         Assert.Equal(1, (int)state["Items"].AsArray().First(i => (int)i["category"] == 9)["num"]);
+    }
+
+    const string ItemBox = Dialogs + "item_box_list(Clone)_full_window/";
+    const string ItemCells = ItemBox + "m_bg_root/item_box_list(Clone)/m_ui_grid/item_box_cell(Clone)";
+    const string ItemTabs = ItemBox + "m_bg_root/item_box_list(Clone)/tabs/three/";
+    const string OpenItemBox = "tap " + Main + "sim_main_ui/m_tab/m_tab_button\nframes 30\ntap " + Main + "sim_main_ui/m_tab/m_item_box_button\nframes 60\n";
+
+    // The item box's list is laid out anew when an item runs out and on a tab switch: with the PvP potion used up
+    // the gold ticket (now in its place) is used, and on the poster tab the complete poster leads to the scout.
+    [Fact]
+    public void TheItemBoxListIsUsableAfterAnItemRunsOutAndATabSwitch()
+    {
+        string data = GameDriver.Seeded(seed =>
+        {
+            seed["Param"]["pvp_cost"] = 0;
+            seed["Param"]["pvp_cost_max_time"] = 4102444800000;
+            seed["IngameTutorial"] = (long)seed["IngameTutorial"] | (1L << 6); // the scout tutorial seen
+            seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 9, \"id\": 1, \"num\": 1, \"total_num\": 1}"));
+            seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 16, \"id\": 500, \"num\": 1, \"total_num\": 1}"));
+            seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 18, \"id\": 1002, \"num\": 10, \"total_num\": 10}"));
+        });
+        string output = GameDriver.RunPlayer(Boot + OpenItemBox + "tap " + ItemCells + "[3]/m_button_node/m_button\nframes 30\n" +
+            "tap " + ItemCells + "[3]/m_button_node/m_button\nframes 30\ntap " + ItemTabs + "tab_1\nframes 30\n" +
+            "tap " + ItemCells + "/m_button_node/m_button\nframes 300\nscreen start/scene", data);
+
+        Assert.Contains("game/UseItem(category=9, id=1) -> 0", output);
+        Assert.Contains("game/UseItem(category=16, id=500) -> 0", output);
+        Assert.Equal(5500, (int)GameDriver.ServerState(data)["Param"]["gold"]);
+        Assert.Matches("scene\\s+scout\\s", output.Substring(output.LastIndexOf("> screen")));
+    }
+
+    // A gold ticket's id is its amount: past the cap the player is asked first and the server gives up to the
+    // cap; at the cap the ticket is refused without asking the server.
+    [Fact]
+    public void AGoldTicketPastTheCapIsRoundedAndAtTheCapRefused()
+    {
+        string data = GameDriver.Seeded(seed =>
+        {
+            seed["Param"]["gold"] = 9800;
+            seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 16, \"id\": 500, \"num\": 2, \"total_num\": 2}"));
+        });
+        string output = GameDriver.RunPlayer(Boot + OpenItemBox + "tap " + ItemCells + "[3]/m_button_node/m_button\nframes 30\nscreen " + Dialogs + "dialog_*/m_text\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/yes_no_accept\nframes 30\nscreen " + ItemBox + "m_gold_label\n" +
+            "tap " + ItemCells + "[3]/m_button_node/m_button\nframes 5\nscreen start/ui/ui_root/ui_system/anc_top/instant_message", data);
+
+        Assert.Contains("Item Box Warning Resource Ticket Round", output);
+        Assert.Contains("m_gold_label \"10,000\"", output);
+        Assert.Contains("message \"Item Box Warning Resource Ticket Full\"", output);
+        Assert.Single(output.Split("game/UseItem(category=16, id=500) -> 0").Skip(1));
+        JsonNode state = GameDriver.ServerState(data);
+        Assert.Equal(10000, (int)state["Param"]["gold"]);
+        Assert.Equal(1, (int)state["Items"].AsArray().First(i => (int)i["category"] == 16)["num"]);
+    }
+
+    // A training manual's button leads from the item box to the training camp, and the box goes with the island.
+    [Fact]
+    public void TheItemBoxClosesWithTheScene()
+    {
+        string output = GameDriver.RunPlayer(Boot + OpenItemBox + "tap " + ItemCells + "[0]/m_button_node/m_button\nframes 300\nscreen start", GameDriver.NewData());
+
+        string screen = output.Substring(output.LastIndexOf("> screen start"));
+        Assert.Matches("scene\\s+compose\\s", screen);
+        Assert.DoesNotContain("item_box_list", screen);
     }
 
     // The awakening quest open (the hero at the person's awaken level or not), the first quests cleared, the
