@@ -40,7 +40,7 @@ public class BattleTests
     // Start, all heroes attack, the cannon fires on the enemy ship (a shot used, its target marked):
     // the enemy ship sinks, the result shows the win and its score, the server records the quest
     // cleared and offers the next; back on the map the hub shows its clear mark, the next hub is new
-    // and the clear direction names the quest.
+    // and the clear direction names the quest and its rewards.
     [Fact]
     public void QuestBattleIsWonAndTheMapShowsTheQuestCleared()
     {
@@ -55,6 +55,7 @@ public class BattleTests
         Assert.Contains("m_result_label \"WIN\"", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1, point=200", output);
         Assert.Contains("m_quest_title \"Tide Pass\"", output);
+        Assert.Contains("m_message \"Rewards: 200 gold, 200 food, 0 gems\"", output);
         Assert.Matches("hub_1_3\\s+m_icon_button_object \\*\\s+m_title \"Tide Pass\"\\s+m_clear_mark\\s+hub_1_4\\s+m_icon_button_object \\*\\s+m_title \"Storm Cape\"\\s+m_new_mark", output);
         JsonNode state = GameDriver.ServerState(data);
         JsonNode[] quests = state["Quests"].AsArray().ToArray();

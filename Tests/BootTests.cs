@@ -19,6 +19,26 @@ public class BootTests
         Assert.Contains("\"Download now\"", output);
     }
 
+    // The tracking through the start: the login's key starts deltaDNA, the gameStarted event carries the
+    // player's figures (sent once the user data is read), Noah's banner shows, and each window opened is told.
+    [Fact]
+    public void TrackingStartsAtLoginWithThePlayersFiguresAndTellsTheWindowsOpened()
+    {
+        const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
+        string output = GameDriver.RunPlayer("frames 1500\ntap " + DownloadNow + "\nframes 300\n" +
+            "wait " + Dialogs + "login_bonus_got_window/m_ok_button");
+
+        int start = output.IndexOf("DDNA.StartSDK 00000000000000000000000000000000 user acc100001");
+        int userData = output.IndexOf("game/GetUserData() -> 0");
+        int started = output.IndexOf("DDNA.RecordEvent gameStarted ");
+        Assert.True(start > output.IndexOf("game/Login(") && userData > start && started > userData, output);
+        Assert.Contains("\"totalCoins\":5000,\"totalGems\":100,", output);
+        Assert.Contains("\"userLevel\":1,", output);
+        Assert.Contains("\"gameUserId\":100001}", output);
+        Assert.Contains("Noah.ShowBannerView BANNER_300_100", output);
+        Assert.Contains("\"UIName\":\"login_bonus_window\",\"UIAction\":\"View\"", output);
+    }
+
     [Fact]
     public void ReturningDeviceLogsInWithoutRegistering()
     {

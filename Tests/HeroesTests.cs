@@ -46,7 +46,7 @@ public class HeroesTests
         Assert.Equal(4770, (int)state["Param"]["food"]);
     }
 
-    // Short of food, training offers to make up the food for gems and sends nothing.
+    // Short of food, training offers to make up the food missing for gems and sends nothing.
     [Fact]
     public void TrainingWithoutTheFoodIsNotSent()
     {
@@ -57,36 +57,45 @@ public class HeroesTests
         string output = GameDriver.RunPlayer("frames 900\n" + Train + "screen " + Dialogs + "dialog_*", data);
 
         Assert.Contains("textResource", output);
+        Assert.Contains("m_text \"[282828]You are 180 food short. Make up the difference with gems?[-]\"", output);
         Assert.DoesNotContain("game/Combine(", output);
         Assert.Equal(2, GameDriver.ServerState(data)["Heroes"].AsArray().Count);
     }
 
-    // From the inn's hero info a hero is sold for gold once confirmed; the leader is refused.
+    // From the inn's hero info a hero is sold for gold once confirmed (the dialogs name it and its price);
+    // the leader is refused.
     [Fact]
     public void AHeroIsSoldFromItsInfoButNotTheLeader()
     {
         string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_sell_button/m_sell_button\nframes 5\n" +
             "screen start/ui/ui_root/ui_system/anc_top/instant_message\ntap " + Info + "m_arrow_right\nframes 10\n" +
-            "tap " + Info + "m_sell_button/m_sell_button\nframes 30\ntap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60", data);
+            "tap " + Info + "m_sell_button/m_sell_button\nframes 30\nscreen " + Dialogs + "dialog_*\ntap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60\n" +
+            "screen " + Dialogs + "dialog_*", data);
 
         Assert.Contains("message \"Hero Sell Cant Sell Is Leader\"", output);
         Assert.Single(output.Split("game/SellUserHeroes(").Skip(1));
         Assert.Contains("game/SellUserHeroes(user_hero_ids=2002) -> 0", output);
+        Assert.Contains("m_text \"[282828]Sell Morgan (rarity 1) for 100 gold?[-]\"", output);
+        Assert.Contains("m_text \"[282828]Sold Morgan (rarity 1) for 100 gold.[-]\"", output);
         JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(2001, (long)Assert.Single(state["Heroes"].AsArray())["user_hero_id"]);
         Assert.Equal(5100, (int)state["Param"]["gold"]);
     }
 
-    // A skill that opens with awakening leads from the hero's info to its awakening quests.
+    // A skill that opens with awakening leads from the hero's info to its awakening quests, with the level
+    // the awakening needs and its reward.
     [Fact]
     public void AnAwakeningSkillShowsItsQuests()
     {
         string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_arrow_right\nframes 10\n" +
             "tap " + Info + "m_attachment/m_skill_list/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
-            "screen " + Dialogs + "sim_hero_quest_window/m_quest_list_grid", GameDriver.NewData());
+            "screen " + Dialogs + "sim_hero_quest_window", GameDriver.NewData());
 
         Assert.Contains("m_title \"Morgan's Reckoning\"", output);
+        Assert.Contains("m_title_label \"Morgan's Awakening\"", output);
+        Assert.Contains("m_need_level_label \"Needs level 20\"", output);
+        Assert.Contains("m_reward_label \"Reward: 5 gems\"", output);
     }
 
     // A hero defending a ship is not sold, nor once locked (the lock is told first); the lock reaches the server

@@ -58,7 +58,7 @@ public class SimTests
     }
 
     // Landmark upgrades are paid in gold: short of it, the upgrade is not sent and the shortage dialog
-    // offers gems instead. A cancelled upgrade gives back half its gold. A landmark being built is
+    // offers gems for the gold missing. A cancelled upgrade gives back half its gold. A landmark being built is
     // finished now for a gem a minute left (rounded up), which the server takes and records with the
     // new level, and the level-up shows.
     [Fact]
@@ -78,7 +78,7 @@ public class SimTests
             "tap " + Island + Landmarks + "landmark_1/_sim_headquarters_01_(Clone)\nframes 10\n" +
             "tap " + Buttons + "m_normal_button/m_upgrade_button\nframes 10\n" +
             "tap " + Dialogs + "sim_landmark_upgrade_info_window/m_upgrade_button\nframes 30\n" +
-            "screen " + Dialogs + "dialog_*/m_window\n" +
+            "screen " + Dialogs + "dialog_*\n" +
             "tap " + Dialogs + "dialog_*/m_window/close\nframes 30\n" +
             "tap " + Island + Landmarks + "landmark_3/_sim_tavern_01_(Clone)\nframes 10\n" +
             "tap " + Buttons + "m_upgrading_button/m_cancel_button\nframes 10\n" +
@@ -90,6 +90,9 @@ public class SimTests
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("\"Not enough gold\"", output);
+        // The dialog names the gold missing (1,000 for the upgrade, 500 held) and the gems held.
+        Assert.Contains("m_text \"[282828]You are 500 gold short. Make up the difference with gems?[-]\"", output);
+        Assert.Matches("textResource \"You have +100\"", output);
         Assert.DoesNotContain("game/UpgradeUserLandmark(", output);
         Assert.Contains("game/CancelUserLandmark(user_landmark_id=5003) -> 0", output);
         Assert.Contains("game/ImmediateBuildUserLandmark(user_landmark_id=5011, cp=2) -> 0", output);

@@ -149,6 +149,21 @@ public class SocialTests
         Assert.Contains("tab_3\n", screens[2]);
     }
 
+    // The rewards tab: each reward's ranks (one rank, or from and to), and the player's own rank.
+    [Fact]
+    public void RankingRewardsTabShowsTheRanksOfEachReward()
+    {
+        string output = GameDriver.RunPlayer(Island +
+            "tap " + Main + "m_tab/m_ranking_button\nframes 60\ntap " + Ranking + "tabs/tab_2\nframes 60\n" +
+            "screen " + Ranking + "lists/reward");
+
+        Assert.DoesNotContain("[Exception]", output);
+        string screen = output.Substring(output.IndexOf("> screen "));
+        Assert.Matches("m_item_name1 \"Captain's Contract×3\"\\s+m_item_name2\\s+m_rank \"Rank 1\"", screen);
+        Assert.Contains("m_rank \"Rank 2～Rank 10\"", screen);
+        Assert.Matches("\\n  m_rank \"Rank 4\"", screen);
+    }
+
     [Fact]
     public void PvPLogShowsARaidOnTheIslandSendsAFriendRequestAndTakesRevenge()
     {

@@ -59,6 +59,7 @@ public class WindowContentBase : WindowBase
 
 	public virtual void Open()
 	{
+		ButtonClickTextFinder.setOpenWindow(gameObject.name);
 		m_window.Open();
 	}
 

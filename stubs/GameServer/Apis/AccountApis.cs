@@ -41,7 +41,7 @@ static class AccountApis
     /// server takes (a value there means "update the app").</summary>
     static void GetUrl(ApiCall call, Server server)
     {
-        call.Set("functions", UserApis.Functions());
+        call.Set("functions", UserApis.Functions(call.State));
         call.Set("asset_bundle_url", server.AssetUrl);
         call.Set("base_data_url", server.RootUrl);
         call.Set("notice_url", server.WebUrl + "notice");
@@ -86,8 +86,7 @@ static class AccountApis
         call.Set("kiyaku_consent", call.State.KiyakuConsent);
         call.Set("server_time", call.World.Now);
         call.Set("item_reward_list", HelpedRewards(call));
-        // Empty: the analytics service is not started and the default A/B group is used.
-        call.Set("ddna_app_key", "");
+        call.Set("ddna_app_key", call.World.Catalog.DdnaAppKey);
         call.State.BorrowedNum = 0;
     }
 

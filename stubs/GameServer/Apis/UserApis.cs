@@ -32,7 +32,7 @@ static class UserApis
         router.Add("game/NotifyShipDisplay", NotifyShipDisplay);
     }
 
-    public static SvGameFunctionData Functions()
+    public static SvGameFunctionData Functions(PlayerState state)
     {
         return new SvGameFunctionData
         {
@@ -42,7 +42,7 @@ static class UserApis
             enable_picture_book = 1,
             enable_pvp = 1,
             enable_ranking = 1,
-            enable_noah = 0,
+            enable_noah = state.EnableNoah,
         };
     }
 
@@ -51,7 +51,7 @@ static class UserApis
         call.Set("user_id", call.State.UserId);
         call.Set("friend_code", call.State.FriendCode);
         call.Set("server_time", call.World.Now);
-        call.Set("functions", Functions());
+        call.Set("functions", Functions(call.State));
         call.Changes(UserSection.All);
     }
 

@@ -29,6 +29,8 @@ public sealed class Catalog
     public List<SvProductID> CpProducts = new();
     public List<SvLoginBonus> LoginBonusCalendar = new();
     public List<SvRankingReward> RankingRewards = new();
+    /// <summary>The analytics (deltaDNA) environment key Login hands the client; empty leaves the analytics unstarted.</summary>
+    public string DdnaAppKey = "";
     /// <summary>The hero an enemy ship carries in a quest battle.</summary>
     public int EnemyHeroId = 1002;
 }

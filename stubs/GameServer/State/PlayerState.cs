@@ -24,6 +24,8 @@ public sealed class PlayerState
     public long IngameTutorial;
     /// <summary>How many times other players borrowed this player's hero (Login's borrowed_num).</summary>
     public int BorrowedNum;
+    /// <summary>1 where the ad banners (Noah) are on for the player (the functions' enable_noah).</summary>
+    public int EnableNoah;
     /// <summary>The end of the last PvP ranking period whose reward was given.</summary>
     public long PvPRewardedEnd;
     /// <summary>The next id handed to a new ship, hero, crew, landmark, object, present or battle.</summary>
