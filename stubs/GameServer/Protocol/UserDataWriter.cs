@@ -1,6 +1,7 @@
 // Stand-in for the game server's "user_data" writer: the UserData sections a reply carries, in the shape
 // the client's ParseStruct_UserData reads (ships with their soldiers and objects, soldiers as hero teams,
-// areas as ids, the friend summary...). new_badge_flags is always written: the client takes it from every reply.
+// areas as ids, the friend summary...). new_badge_flags is always written: the client takes it from every
+// user_data it gets.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
