@@ -1,6 +1,6 @@
 // Stand-in for the game server's shared content: the other players a reply needs (friend search, battle
 // helpers, rankings, PvP opponents, chat), the gacha packs with their lineups, the scout and shop lineups,
-// the gem products, the login bonus calendar and the ranking rewards. Read from Data/catalog.json.
+// the gem products, the login bonus calendar, the ranking rewards and the analytics key. Read from Data/catalog.json.
 using System.Collections.Generic;
 using GameServer.Models;
 
