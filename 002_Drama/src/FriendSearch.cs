@@ -115,7 +115,7 @@ public class FriendSearch : MonoBehaviour
 	void OnChanged_Input()
 	{
 		bool enable = false;
-		// Only length is checked; a nine-character value with non-digits makes int.Parse throw.
+		// Only length is checked here: the field takes digits only (its integer validation).
 		// Any nine-digit value fits in an int, maximum 999999999.
 		if( m_input.value.Length == FRIEND_CODE_LENGTH ){
 			int f_code = int.Parse( m_input.value );

@@ -177,6 +177,7 @@ public class FriendWindow : MonoBehaviour
 			// confirms; on failure nothing changes locally.
 			m_RelasedFunc();
 			this.m_window.RemoveChildAll();
+			m_dynamic_content.GetChildren().Clear();
 			SetContents();
 		}
 	}
@@ -193,6 +194,7 @@ public class FriendWindow : MonoBehaviour
 		{
 			m_ApprovedFunc();
 			this.m_window.RemoveChildAll();
+			m_dynamic_content.GetChildren().Clear();
 			SetContents();
 		}
 	}
@@ -209,6 +211,7 @@ public class FriendWindow : MonoBehaviour
 		{
 			m_DenyedFunc();
 			this.m_window.RemoveChildAll();
+			m_dynamic_content.GetChildren().Clear();
 			SetContents();
 		}
 	}

@@ -10,7 +10,7 @@ public class HelpWebView : ActionWebView
 
 	protected override void Start()
 	{
-		// The address is set before base.Start, which makes the web view.
+		// The address is set before base.Start, which loads it.
 		m_URL = NetworkContext.helpWebURL;
 
 		base.Start();

@@ -9,7 +9,7 @@ public class PolicyWebView : ActionWebView
     protected override void Start()
     {
         
-        // The URL must be set before base.Start, which creates the web view object.
+        // The URL must be set before base.Start, which loads it.
         m_URL = NetworkContext.policyWebURL;
 
         base.Start();

@@ -60,22 +60,28 @@ public class ScoutUI : PubShopUIBase
 	#region リストの作成
 	/// <summary>
 	/// Builds the cells again: premium items, the lineup (bought slots stay as empty places), then
-	/// the wanted posters that can be exchanged.
+	/// the wanted posters that can be exchanged. keep_premium keeps the premium cells as they are
+	/// (a reset's reply has no premium items; a cell shows what was bought since the fetch).
 	/// </summary>
-	private void AlignCell()
+	private void AlignCell(bool keep_premium = false)
 	{
+		List<ScoutCell> kept = new List<ScoutCell>();
 		foreach (ScoutCell old in m_cells)
 		{
-			if (old != null)
+			if (keep_premium && old != null && old.data != null && old.data.PurchaseCategory == Scout.PurchaceCategory.PremiumItem)
+			{
+				kept.Add(old);
+			}
+			else if (old != null)
 			{
 				m_grid.RemoveChild(old.transform);
 				old.transform.parent = null;
 				Destroy(old.gameObject);
 			}
 		}
-		m_cells = new List<ScoutCell>();
+		m_cells = kept;
 
-		foreach (var item in m_premium_items)
+		foreach (var item in keep_premium ? new SvUserPremiumItemData[0] : m_premium_items)
 		{
 			var cell = CreateCell();
 			AddToGrid(cell.gameObject);
@@ -280,7 +286,7 @@ public class ScoutUI : PubShopUIBase
 					m_scout_items = api.scout_items ?? new SvUserScoutItemData[0];
 					m_scout_crew_datas = api.scout_crew_datas ?? new SvUserCrewData[0];
 					m_reset_cp = api.reset_cp;
-					AlignCell();
+					AlignCell(true);
 				}
 			});
 	}

@@ -1,5 +1,6 @@
 // Stand-in for the game server's ranking APIs: the weekly rankings (the player among the catalog's
-// players by points), the PvP ranking and its reward information. The period is the current week.
+// players by points) with the week before's (the catalog's), the PvP ranking and its reward information. The
+// period is the current week.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -89,8 +90,8 @@ static class RankingApis
     static void GetUserRanking(ApiCall call)
     {
         PutRanking(call, call.Request.Int("ranking_id", 1));
-        call.Set("pre_top_players", Array.Empty<SvRankingPlayer>());
-        call.Set("pre_my_rank", Ranked(call).First(p => p.user_id == call.State.UserId));
+        call.Set("pre_top_players", call.World.Catalog.PreviousRanking);
+        call.Set("pre_my_rank", call.World.Catalog.PreviousRanking.FirstOrDefault(p => p.user_id == call.State.UserId) ?? new SvRankingPlayer());
     }
 
     static void GetUserPvPRanking(ApiCall call)

@@ -43,6 +43,9 @@ static class ShopApis
     const int kItemDecoPoint = 27;
     /// <summary>The lineup_id of an entry already bought (the client's ScoutItem_Lineup.PURCHASED_ID).</summary>
     const int kPurchasedLineupId = -1;
+    // SvCampaignData.type (the client's CampaignTypeDef) of the scout's sales.
+    const int kCampaignScoutReset = 8;
+    const int kCampaignScout = 17;
     // Gem products (shopProductList item categories) the stand-in knows.
     const int kStaminaFullCategory = 19;
     const int kPvPCostFullCategory = 25;
@@ -239,10 +242,21 @@ static class ShopApis
         call.Set("reset_cp", world.Catalog.ScoutResetCp);
     }
 
+    /// <summary>
+    /// A price under the sale the client names (campaign_id not 0) when a campaign of that type runs now: param1
+    /// percent of it, as the client's CampaignUtil.GetCost counts.
+    /// </summary>
+    static int CampaignPrice(ApiCall call, int price, int type)
+    {
+        long now = call.World.Now;
+        SvCampaignData campaign = call.State.Campaign.FirstOrDefault(c => c.type == type && c.start <= now && now < c.end);
+        return call.Request.Int("campaign_id") == 0 || campaign == null ? price : price * campaign.param1 / 100;
+    }
+
     static void ResetUserScoutLineup(ApiCall call)
     {
         World world = call.World;
-        world.Wallet.SpendCp(world.Catalog.ScoutResetCp);
+        world.Wallet.SpendCp(CampaignPrice(call, world.Catalog.ScoutResetCp, kCampaignScoutReset));
         RenewScout(world, true);
         call.Set("scout_items", ScoutOffer(world));
         call.Set("scout_crew_datas", world.Catalog.ScoutCrews);
@@ -262,7 +276,7 @@ static class ShopApis
         {
             throw ResCodes.Fail(ResCodes.PARAMETER, "the entry at " + index + " is another kind");
         }
-        int price = lineup.Int("price");
+        int price = CampaignPrice(call, lineup.Int("price"), kCampaignScout);
         switch (lineup.Int("resource_type"))
         {
             case kCostGold:
@@ -424,7 +438,7 @@ static class ShopApis
         {
             throw ResCodes.Fail(ResCodes.PREMIUM_ITEM_RESTOCK_NOT_YET, "sold out until restocked");
         }
-        Spend(world, item.point_type, item.price);
+        Spend(world, item.point_type, CampaignPrice(call, item.price, kCampaignScout));
         SvSoldierTeamObj got = null;
         if (item.item_type == kItemHero)
         {

@@ -1,6 +1,6 @@
 // Stand-in for the game server's shared content: the other players a reply needs (friend search, battle
 // helpers, rankings, PvP opponents, chat), the gacha packs with their lineups, the scout and shop lineups,
-// the gem products, the login bonus calendar and the ranking rewards. Read from Data/catalog.json.
+// the gem products, the login bonus calendar, the ranking rewards and last week's ranking. Read from Data/catalog.json.
 using System.Collections.Generic;
 using GameServer.Models;
 
@@ -29,6 +29,8 @@ public sealed class Catalog
     public List<SvProductID> CpProducts = new();
     public List<SvLoginBonus> LoginBonusCalendar = new();
     public List<SvRankingReward> RankingRewards = new();
+    /// <summary>The ranking of the week before (the ranking window's last-week tab), the player among them by user_id.</summary>
+    public List<SvRankingPlayer> PreviousRanking = new();
     /// <summary>The hero an enemy ship carries in a quest battle.</summary>
     public int EnemyHeroId = 1002;
 }

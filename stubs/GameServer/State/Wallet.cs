@@ -237,10 +237,34 @@ public sealed class Wallet
         item.num -= num;
     }
 
-    /// <summary>A reward record of the master data or a present (category, id, num) put into the item box.</summary>
+    /// <summary>
+    /// A reward record of the master data or a present (category, id, num), credited by its kind: gold (1), food (2),
+    /// gems (3), free gacha points (26) and decoration points (27), as the client's premium shop reads point_type;
+    /// anything else goes into the item box.
+    /// </summary>
     public void GiveReward(SvItemData reward)
     {
-        GiveItem(reward.category, reward.id, reward.num);
+        switch (reward.category)
+        {
+            case 1:
+                GainGold(reward.num);
+                break;
+            case 2:
+                GainFood(reward.num);
+                break;
+            case 3:
+                GainCp(reward.num);
+                break;
+            case 26:
+                Param.free_gacha_point += reward.num;
+                break;
+            case 27:
+                Param.deco_point += reward.num;
+                break;
+            default:
+                GiveItem(reward.category, reward.id, reward.num);
+                break;
+        }
     }
 
     // --- player experience ---
