@@ -1,6 +1,6 @@
 // The pub's shops, run from the start as a player does: from the island's pub the gacha draws a hero for
-// free gacha points, the scout shop sells its lineup and renews it for gems; what is short is refused and
-// an unpaid store grants nothing.
+// free gacha points, the scout shop sells its lineup and premium items (at a sale's prices while one runs)
+// and renews it for gems; what is short is refused and an unpaid store grants nothing.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -12,6 +12,7 @@ public class ShopTests
     const string Gacha = "start/ui/ui_root/GachaUIRoot/";
     const string FreePull = Gacha + "m_gacha_free/m_grid/gacha_free(Clone)/m_button_single/m_button";
     const string Accept = Dialogs + "dialog_/m_buttons/yes_no_accept";
+    const string Cells = "start/ui/ui_root/ScoutUIRoot/m_grid/";
 
     // Boot, download, the login bonus closed, then the pub's icon on the island opens the gacha.
     const string ToGacha = "frames 1500\ntap " + Dialogs + "dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
@@ -75,7 +76,6 @@ public class ShopTests
     public void ScoutSellsItsLineupAndResetsItForGems()
     {
         string data = GameDriver.NewData();
-        const string Cells = "start/ui/ui_root/ScoutUIRoot/m_grid/";
         string output = GameDriver.RunPlayer(ToGacha + "tap " + Gacha + "m_btn_scout\nframes 300\n" +
             "tap " + Cells + "scout_cell(Clone)[1]/m_button\nframes 10\n" +
             "tap " + Dialogs + "simple_hero_info/m_btn_purchase\nframes 300\n" +
@@ -96,6 +96,50 @@ public class ShopTests
         Assert.Equal(4500, (int)state["Param"]["gold"]);
         Assert.Equal(90, (int)state["Cp"]["cp_total"]);
         Assert.Contains(state["Heroes"].AsArray(), h => (int)h["hero_id"] == 1002);
+    }
+
+    // Scout sales (a campaign running: 50% off scouting and 50% off the reset): the server takes the sale
+    // prices the shop shows and the client takes.
+    [Fact]
+    public void ScoutSalesAreChargedAtTheSalePrice()
+    {
+        string data = GameDriver.Seeded(state => state["Campaign"] = JsonNode.Parse(
+            "[ { \"campaign_id\": 701, \"start\": 0, \"end\": 4102444800000, \"type\": 17, \"param1\": 50 }," +
+            "  { \"campaign_id\": 702, \"start\": 0, \"end\": 4102444800000, \"type\": 8, \"param1\": 50 } ]"));
+        string output = GameDriver.RunPlayer(ToGacha + "tap " + Gacha + "m_btn_scout\nframes 300\n" +
+            "tap " + Cells + "scout_cell(Clone)[1]/m_button\nframes 10\n" +
+            "tap " + Dialogs + "simple_hero_info/m_btn_purchase\nframes 300\n" +
+            "tap start/ui/ui_root/ui_drama/anc_center/hero_get_direction\nframes 30\n" +
+            "tap start/ui/ui_root/ScoutUIRoot/m_btn_reset\nframes 10\ntap " + Accept + "\nframes 100\n" +
+            "screen start/ui/ui_root/bar_top", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/ScoutUserHero(index=0, campaign_id=17) -> 0", output);
+        Assert.Contains("game/ResetUserScoutLineup(campaign_id=702) -> 0", output);
+        Assert.Contains("m_gold_label \"4,750\"", output);
+        Assert.Contains("m_gem_label \"95\"", output);
+        JsonNode state = GameDriver.ServerState(data);
+        Assert.Equal(4750, (int)state["Param"]["gold"]);
+        Assert.Equal(95, (int)state["Cp"]["cp_total"]);
+    }
+
+    // A premium item bought is sold out until restocked; a lineup reset leaves it so.
+    [Fact]
+    public void PremiumItemBoughtStaysSoldOutAfterAReset()
+    {
+        string data = GameDriver.NewData();
+        string output = GameDriver.RunPlayer(ToGacha + "tap " + Gacha + "m_btn_scout\nframes 300\n" +
+            "tap " + Cells + "scout_cell(Clone)[0]/m_button\nframes 10\n" +
+            "tap " + Dialogs + "item_info_window/m_btn_purchase\nframes 100\n" +
+            "tap start/ui/ui_root/ScoutUIRoot/m_btn_reset\nframes 10\ntap " + Accept + "\nframes 100\n" +
+            "screen " + Cells + "scout_cell(Clone)[0]", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Single(Calls(output, "game/PurchasePremiumItem(lineup_id=1, campaign_id=0) -> 0"));
+        Assert.Contains("game/ResetUserScoutLineup(campaign_id=0) -> 0", output);
+        Assert.Contains("m_txt_restock_time \"8h 0m left\"", output.Split("> screen ")[1]);
+        JsonNode state = GameDriver.ServerState(data);
+        Assert.Equal(40, (int)state["Cp"]["cp_total"]);
     }
 
     static string[] Calls(string output, string call)

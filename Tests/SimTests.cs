@@ -57,6 +57,45 @@ public class SimTests
         Assert.Equal(1, (int)state["DailyMissions"][0]["is_received"]);
     }
 
+    // A reward is credited by its kind: a daily mission's gold and gems go to the player's gold and gems,
+    // not into the item box.
+    [Fact]
+    public void MissionRewardOfGoldAndGemsIsCreditedByKind()
+    {
+        string data = GameDriver.Seeded(state => state["DailyMissions"][0]["reward_list"] = JsonNode.Parse(
+            "[ { \"category\": 1, \"id\": 0, \"num\": 250 }, { \"category\": 3, \"id\": 0, \"num\": 15 } ]"));
+        string output = GameDriver.RunPlayer(Boot +
+            "tap " + Menu + "m_mission_button\nframes 60\n" +
+            "tap " + Dialogs + "common_tab_list*/m_bg_root/common_tab_list*/m_ui_grid/daily_event_cell(Clone)/m_complete_button/m_reward_button\nframes 60\n" +
+            "screen " + Param, data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/ReceiveUserDailyMissionItem(mission_id=1, campaign_id=0) -> 0", output);
+        Assert.Contains("m_gold_now \"5,250\"", output);
+        Assert.Contains("m_gem_now \"115\"", output);
+        JsonNode state = GameDriver.ServerState(data);
+        Assert.Equal(5250, (int)state["Param"]["gold"]);
+        Assert.Equal(115, (int)state["Cp"]["cp_total"]);
+        Assert.DoesNotContain(state["Items"].AsArray(), i => (int)i["category"] == 1 || (int)i["category"] == 3);
+    }
+
+    // The island's banner shows base data's banner (it takes taps once shown); a tap opens its page in the
+    // news window, which closes.
+    [Fact]
+    public void IslandBannerOpensItsPage()
+    {
+        const string Banner = Menu + "m_banner_button/rotation_banner";
+        string output = GameDriver.RunPlayer(Boot + "frames 300\n" +
+            "tap " + Banner + "\nframes 30\nscreen " + Dialogs + "info_window\n" +
+            "tap " + Dialogs + "info_window/m_window/close\nframes 30\nscreen " + Dialogs);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("WebViewObject.LoadURL http://127.0.0.1:[0-9]+/web/banner/welcome", output);
+        string[] screens = output.Split("> screen ");
+        Assert.Contains("m_webview", screens[1]);
+        Assert.DoesNotContain("info_window", screens[2]);
+    }
+
     // Landmark upgrades are paid in gold: short of it, the upgrade is not sent and the shortage dialog
     // offers gems instead. A cancelled upgrade gives back half its gold. A landmark being built is
     // finished now for a gem a minute left (rounded up), which the server takes and records with the

@@ -101,6 +101,41 @@ public class SocialTests
         Assert.DoesNotContain("friend_list_cell", output);
     }
 
+    // Accepting one of two requests (Bart's, the newer) keeps the other in the list (the list is built again
+    // from new cells).
+    [Fact]
+    public void FriendRequestsListKeepsTheOtherRequestAfterAnAccept()
+    {
+        string data = PlayerWith(state => state["Friends"].AsArray().Add(JsonNode.Parse(
+            "{ \"user_id\": 200003, \"level\": 15, \"name\": \"Cora\", \"hero_id\": 1004, \"hero_rarity\": 3, \"hero_level\": 25, \"status\": 2 }")));
+        string output = GameDriver.RunPlayer(Island +
+            "tap " + Main + "m_tab/m_friend_button\nframes 60\n" +
+            "tap " + Friends + "tabs/three/tab_1\nframes 30\n" +
+            "tap " + Friends + "m_ui_grid/cell_0/button_0\nframes 60\n" +
+            "screen " + Friends + "m_ui_grid", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/AcceptFriendRequest(user_id=200002) -> 0", output);
+        string list = output.Split("> screen ")[1];
+        Assert.Contains("m_friend_name \"Cora\"", list);
+        Assert.DoesNotContain("\"Bart\"", list);
+    }
+
+    // The friend code field takes nine digits only: letters typed into it are left out.
+    [Fact]
+    public void FriendCodeFieldTakesNineDigitsOnly()
+    {
+        string output = GameDriver.RunPlayer(Island +
+            "tap " + Main + "m_tab/m_friend_button\nframes 60\n" +
+            "tap " + Friends + "tabs/three/tab_2\nframes 30\n" +
+            "tap " + Search + "m_input\ntype 2000ab03001-77\ntap " + Search + "m_search_button\nframes 60\n" +
+            "screen " + Search + "m_cell_root", PlayerWith());
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/SearchFriend(friend_code=200003001) -> 0", output);
+        Assert.Contains("m_friend_name \"Cora\"", output);
+    }
+
     [Fact]
     public void ChatChannelsKeepTheirOwnTalkALinkedHeroShowsAndAHiddenPlayerIsNotShown()
     {
@@ -130,11 +165,12 @@ public class SocialTests
     }
 
     [Fact]
-    public void RankingListsPlayersByRankWithThePlayersOwnRowPinned()
+    public void RankingListsThisWeekAndLastWeekByRankWithThePlayersOwnRowPinned()
     {
         string output = GameDriver.RunPlayer(Island +
             "tap " + Main + "m_tab/m_ranking_button\nframes 60\n" +
-            "screen " + Ranking + "lists/total\nscreen " + Ranking + "tabs");
+            "screen " + Ranking + "lists/total\nscreen " + Ranking + "tabs\n" +
+            "tap " + Ranking + "tabs/tab_3\nframes 30\nscreen " + Ranking + "lists/prev");
 
         Assert.Contains("game/GetUserRanking(top_num=0, ranking_id=1) -> 0", output);
         string[] screens = output.Split("> screen ");
@@ -145,8 +181,12 @@ public class SocialTests
         string pinned = list.Substring(list.IndexOf("player_node"));
         Assert.Contains("m_player_cell_frame", pinned);
         Assert.Contains("m_rank \"4\"", pinned);
-        // No previous week: its tab takes no taps.
-        Assert.Contains("tab_3\n", screens[2]);
+        // Last week's ranking (the seed's): its tab opens it, the player's row pinned.
+        Assert.Contains("tab_3 *", screens[2]);
+        string prev = screens[3];
+        int anne1 = prev.IndexOf("\"Anne\""), me1 = prev.IndexOf("\"Captain\""), cora1 = prev.IndexOf("\"Cora\"");
+        Assert.True(anne1 > 0 && anne1 < me1 && me1 < cora1, prev);
+        Assert.Contains("m_rank \"2\"", prev.Substring(prev.IndexOf("player_node")));
     }
 
     [Fact]
