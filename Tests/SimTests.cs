@@ -57,24 +57,31 @@ public class SimTests
         Assert.Equal(1, (int)state["DailyMissions"][0]["is_received"]);
     }
 
-    // A reward is credited by its kind: a daily mission's gold and gems go to the player's gold and gems,
-    // not into the item box.
+    // A reward is credited by its kind: a present's gold and gems and a daily mission's gold go to the
+    // player's gold and gems, not into the item box (the present, seeded in a state file, is in the box).
     [Fact]
-    public void MissionRewardOfGoldAndGemsIsCreditedByKind()
+    public void PresentAndMissionRewardsOfGoldAndGemsAreCreditedByKind()
     {
-        string data = GameDriver.Seeded(state => state["DailyMissions"][0]["reward_list"] = JsonNode.Parse(
-            "[ { \"category\": 1, \"id\": 0, \"num\": 250 }, { \"category\": 3, \"id\": 0, \"num\": 15 } ]"));
+        string data = GameDriver.Seeded(state =>
+        {
+            state["Presents"][0]["reward_list"] = JsonNode.Parse("[ { \"category\": 1, \"id\": 0, \"num\": 700 }, { \"category\": 3, \"id\": 0, \"num\": 15 } ]");
+            state["DailyMissions"][0]["reward_list"] = JsonNode.Parse("[ { \"category\": 1, \"id\": 0, \"num\": 250 } ]");
+        });
         string output = GameDriver.RunPlayer(Boot +
+            "tap " + Menu + "m_tab/m_mail_button\nframes 60\n" +
+            "tap " + Dialogs + "present_box_list*/m_bg_root/present_box_list*/m_receive_all_button\nframes 300\n" +
+            "tap " + Dialogs + "present_box_list*/m_close_button\nframes 30\n" +
             "tap " + Menu + "m_mission_button\nframes 60\n" +
             "tap " + Dialogs + "common_tab_list*/m_bg_root/common_tab_list*/m_ui_grid/daily_event_cell(Clone)/m_complete_button/m_reward_button\nframes 60\n" +
             "screen " + Param, data);
 
         Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("game/ReceivePresent(", output);
         Assert.Contains("game/ReceiveUserDailyMissionItem(mission_id=1, campaign_id=0) -> 0", output);
-        Assert.Contains("m_gold_now \"5,250\"", output);
+        Assert.Contains("m_gold_now \"5,950\"", output);
         Assert.Contains("m_gem_now \"115\"", output);
         JsonNode state = GameDriver.ServerState(data);
-        Assert.Equal(5250, (int)state["Param"]["gold"]);
+        Assert.Equal(5950, (int)state["Param"]["gold"]);
         Assert.Equal(115, (int)state["Cp"]["cp_total"]);
         Assert.DoesNotContain(state["Items"].AsArray(), i => (int)i["category"] == 1 || (int)i["category"] == 3);
     }

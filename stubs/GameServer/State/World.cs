@@ -29,6 +29,7 @@ public sealed class World
         {
             State = Json.ReadFile<PlayerState>(m_stateFile);
             SeedOthers();
+            StartTimes();
         }
         else Seed(newAccount);
     }
@@ -74,6 +75,22 @@ public sealed class World
     {
         State = Json.ReadFile<PlayerState>(Path.Combine(m_dataFolder, newAccount ? "new_account.json" : "player.json"));
         SeedOthers();
+        StartTimes();
+        // Hero and crew figures follow from the master data, so the seed needs only ids and levels.
+        foreach (SvUserHeroData hero in State.Heroes)
+        {
+            Roster.UpdateStats(hero);
+        }
+        foreach (SvUserCrewData crew in State.Crews)
+        {
+            Roster.UpdateStats(crew);
+        }
+        Timers.Tick();
+    }
+
+    /// <summary>Times a state leaves at 0 (the seed's, or a state file written from it) start from now.</summary>
+    void StartTimes()
+    {
         long now = Now;
         foreach (SvProductAllData product in State.Products)
         {
@@ -104,16 +121,6 @@ public sealed class World
                 player.last_play_time = now;
             }
         }
-        // Hero and crew figures follow from the master data, so the seed needs only ids and levels.
-        foreach (SvUserHeroData hero in State.Heroes)
-        {
-            Roster.UpdateStats(hero);
-        }
-        foreach (SvUserCrewData crew in State.Crews)
-        {
-            Roster.UpdateStats(crew);
-        }
-        Timers.Tick();
     }
 
     /// <summary>The other players and the chat server's rooms and messages are the catalog's, not the
