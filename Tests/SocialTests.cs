@@ -101,13 +101,13 @@ public class SocialTests
         Assert.DoesNotContain("friend_list_cell", output);
     }
 
-    // Accepting one of two requests (Bart's, the newer) keeps the other in the list (the list is built again
+    // Accepting one of two requests (Bart's, the last to play) keeps the other in the list (the list is built again
     // from new cells).
     [Fact]
     public void FriendRequestsListKeepsTheOtherRequestAfterAnAccept()
     {
         string data = PlayerWith(state => state["Friends"].AsArray().Add(JsonNode.Parse(
-            "{ \"user_id\": 200003, \"level\": 15, \"name\": \"Cora\", \"hero_id\": 1004, \"hero_rarity\": 3, \"hero_level\": 25, \"status\": 2 }")));
+            "{ \"user_id\": 200003, \"level\": 15, \"name\": \"Cora\", \"hero_id\": 1004, \"hero_rarity\": 3, \"hero_level\": 25, \"status\": 2, \"last_play_time\": 1 }")));
         string output = GameDriver.RunPlayer(Island +
             "tap " + Main + "m_tab/m_friend_button\nframes 60\n" +
             "tap " + Friends + "tabs/three/tab_1\nframes 30\n" +
