@@ -1,6 +1,6 @@
 // Stand-in for the game server's shared content: the other players a reply needs (friend search, battle
 // helpers, rankings, PvP opponents, chat, their islands for a visit), the gacha packs with their lineups, the scout and shop lineups,
-// the gem products, the login bonus calendar, the ranking rewards and the analytics key. Read from Data/catalog.json.
+// the gem products, the login bonus calendar, the ranking rewards, last week's ranking and the analytics key. Read from Data/catalog.json.
 using System.Collections.Generic;
 using GameServer.Models;
 
@@ -31,6 +31,9 @@ public sealed class Catalog
     public List<SvRankingReward> RankingRewards = new();
     /// <summary>The analytics (deltaDNA) environment key Login hands the client; empty leaves the analytics unstarted.</summary>
     public string DdnaAppKey = "";
+
+    /// <summary>The ranking of the week before (the ranking window's last-week tab), the player among them by user_id.</summary>
+    public List<SvRankingPlayer> PreviousRanking = new();
     /// <summary>The hero an enemy ship carries in a quest battle.</summary>
     public int EnemyHeroId = 1002;
 }
