@@ -23,7 +23,7 @@ public class BootTests
     public void TrackingStartsAtLoginWithThePlayersFiguresAndTellsTheWindowsOpened()
     {
         const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
-        string output = GameDriver.RunPlayer("frames 1500\ntap " + DownloadNow + "\nframes 300\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 300\n" +
             "wait " + Dialogs + "login_bonus_got_window/m_ok_button");
 
         int start = output.IndexOf("DDNA.StartSDK 00000000000000000000000000000000 user acc100001");
