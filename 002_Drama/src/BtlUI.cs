@@ -100,8 +100,9 @@ public class BtlUI : MonoBehaviour
 			bool show = btl_main.m_skill_manager.IsSkillStopMode();
 			if (m_skill_play_button.gameObject.activeSelf != show) { m_skill_play_button.gameObject.SetActive(show); }
 		}
-		// In auto play the heroes go into the fight on their own.
-		if (btl_main.m_mode == BATTLE_MODE.BATTLE && btl_main.m_auto_mode == AUTO_MODE.ON && !btl_main.IsTimerStarted())
+		// In auto play, and in the intro's battles (whose lessons never send them), the heroes go
+		// into the fight on their own.
+		if (btl_main.m_mode == BATTLE_MODE.BATTLE && (btl_main.m_auto_mode == AUTO_MODE.ON || TutorialManager.IsTutorial) && !btl_main.IsTimerStarted())
 		{
 			AllAttack();
 		}
