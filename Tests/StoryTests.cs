@@ -85,6 +85,27 @@ public class StoryTests
         Assert.Contains("  sim\n", output);
     }
 
+    // The archive lists a won quest only when it has a drama to replay ("NONE" or an empty name is none):
+    // of the first sea area's four won quests, Tide Pass and Storm Cape have neither drama.
+    [Fact]
+    public void ArchiveLeavesOutWonQuestsWithoutADrama()
+    {
+        const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
+        const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
+        string data = GameDriver.Seeded(s => s["Quests"] = JsonNode.Parse("[{\"quest_id\": 101, \"is_cleared\": 1}, {\"quest_id\": 102, \"is_cleared\": 1}, {\"quest_id\": 103, \"is_cleared\": 1}, {\"quest_id\": 104, \"is_cleared\": 1}]"));
+        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 400\n" +
+            "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
+            "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
+            "tap " + Archive + "top_page/table/orig_button(Clone)\nframes 30\nscreen " + Archive + "second_page/dramaList", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("title \"Coral Bay\"", output);
+        Assert.Contains("title \"Gull Rock\"", output);
+        Assert.DoesNotContain("Tide Pass", output);
+        Assert.DoesNotContain("Storm Cape", output);
+    }
+
     // The archive's Characters page counts the heroes met (the seed's unlock rows) and opens on the first
     // one's story: her meeting drama to replay and her caption.
     [Fact]

@@ -28,6 +28,51 @@ public class TutorialTests
         return data;
     }
 
+    // A new account from its boot: "no" to the transfer, the download, the opening drama, the first battle's
+    // lesson (start, the raider as the guns' target, the gunner's skill once it is charged, Next), its end
+    // drama, the sea chart's lesson to the second quest's sortie, the second battle, the ship it won and
+    // the way home, the island's part and the name: the intro ends on the island with its login bonus.
+    [Fact]
+    public void IntroPlaysFromANewAccountsBootToTheIsland()
+    {
+        const string Dialog = "start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny";
+        const string Drama = "start/ui/ui_root/ui_drama/anc_center/drama*/";
+        const string Say = "wait " + Drama + "m_scaling_node/m_tap\n" + Talk;
+        const string Lesson = "wait " + Drama + "m_bottom_node/m_box/m_arrow\nscreen " + Drama + "m_bottom_node\n" + Talk;
+        const string Next = "start/ui/ui_root/ui_main/anc_center/result_window/m_next_button";
+        const string Input = "start/scene/user_name_input/";
+        string data = GameDriver.NewData();
+        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "\nframes 200\ntap " + Dialog + "\nframes 400\n" +
+            Say + Say + Say + Say + "tap " + Drama + "select/m_selector/m_two_buttons/button_2/m_button_orig*\nframes 60\n" + Say + "frames 300\n" +
+            Lesson + TapRing(Ring) + Lesson + TapRing(Ring3D) + Lesson + TapRing(Ring) + TapRing(Ring) + Lesson + TapRing(Ring) + "frames 300\n" +
+            Say + Say + "frames 300\n" + Lesson + TapRing(Ring) + TapRing(Ring) + TapRing(Ring) + Lesson + Lesson + TapRing(Ring) + TapRing(Ring) + "frames 300\n" +
+            Say + Say + "frames 300\n" + Lesson + TapRing(Ring) + "wait " + Next + "\nframes 30\ntap " + Next + "\nframes 300\n" +
+            Say + Say + "frames 300\n" + Lesson + TapRing(Ring) + Lesson + TapRing(Ring) + "frames 300\n" +
+            Talk + TapRing(Ring) + TapRing(Ring) + TapRing(Ring) + "frames 90\n" + TapRing(Ring3D) + "frames 100\n" + TapRing(Ring) + "frames 200\n" +
+            "tap start/ui/ui_root/ScoutUIRoot/m_grid/scout_cell(Clone)[1]/m_button\nframes 10\n" +
+            "tap start/ui/ui_root/ui_dialog/anc_center/simple_hero_info/m_btn_purchase\nframes 200\n" +
+            "tap start/ui/ui_root/ui_drama/anc_center/hero_get_direction/root/charaNameLabel\nframes 30\n" +
+            TapRing(Ring3D) + TapRing(Ring) + TapRing(Ring) + TapRing(Ring) +
+            "wait " + Input + "m_name_input\ntap " + Input + "m_name_input\ntype Anne\ntap " + Input + "m_ok_button\nframes 600\n" +
+            Talk + Talk + Talk + "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nscreen start/scene", data, "--new-account");
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.DoesNotContain("! no active object", output);
+        int at = 0;
+        foreach (string step in new[] { "Tap Start to begin the battle.", "Tap the raider to aim every gun at it.", "Your gunner's skill is ready!",
+            "Victory! Tap Next to go on.", "NotifyTutorialPhase(phase=4)", "Tap Gull Rock to see its quest.", "NotifyTutorialPhase(phase=6)",
+            "This time the battle is yours to lead.", "NotifyTutorialPhase(phase=8)", "The raiders left a ship behind.", "NotifyTutorialPhase(phase=10)",
+            "game/InputUserName(name=Anne) -> 0", "NotifyTutorialPhase(phase=15)", "  sim\n" })
+        {
+            int next = output.IndexOf(step, at);
+            Assert.True(next > at, step + "\n" + output);
+            at = next;
+        }
+        JsonNode state = GameDriver.ServerState(data);
+        Assert.Equal(15, (int)state["IntroTutorial"]);
+        Assert.Equal(new[] { 101, 102 }, state["Quests"].AsArray().Where(q => (int)q["is_cleared"] == 1).Select(q => (int)q["quest_id"]).ToArray());
+    }
+
     // A new player at the island's phase: the guided steps build the won frigate, recruit a captain in the
     // tavern's scout shop, upgrade the flagship and point at the sea chart; then the opening, the name,
     // the game summary over the sea chart, and the island with the intro done.

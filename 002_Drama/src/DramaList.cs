@@ -159,6 +159,8 @@ public class DramaList : MonoBehaviour {
       if ( user_data.is_cleared == 0 ) { continue; } // 終了していない物語は表示しない
       if ( !BaseDataManager.GetBaseData().questList.ContainsKey( user_data.quest_id ) ) { continue; }
       SvQuestData quest_data = BaseDataManager.GetBaseData().questList[ user_data.quest_id ];
+      // A quest with neither a start nor an end drama has nothing to replay.
+      if ( !IsValidDrama( quest_data.start_drama_name ) && !IsValidDrama( quest_data.end_drama_name ) ) { continue; }
       if ( kind != null ) {
         bool matched = false;
         foreach ( var k in kind ) {

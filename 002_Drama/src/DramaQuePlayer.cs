@@ -7,7 +7,11 @@ public class DramaQuePlayer {
 
   Queue< string > dramaQueue = new Queue<string>();
 
-  public void RequestQueue( string drama_name ) { dramaQueue.Enqueue( drama_name ); }
+  public void RequestQueue( string drama_name ) {
+    // "NONE" or an empty name is no drama (as DramaList.IsValidDrama has it): nothing to play.
+    if ( string.IsNullOrEmpty( drama_name ) || drama_name == "NONE" ) { return; }
+    dramaQueue.Enqueue( drama_name );
+  }
 
   /// <summary>
   /// Plays each queued drama in order behind black fades, with a white loading screen between
