@@ -87,9 +87,9 @@ public class BattleTests
 
     // Winning an area's last story quest opens the next area: after the clear direction and the
     // ship the quest gave, the new area's prologue is skipped (to its picture help and the join of the
-    // hero it brings), and the map moves on to the new area with its first hub new; the server holds
-    // the area, its first quest and the ship. (The seed player, with the first area's other quests
-    // cleared and a stronger hero, its tutorials done.)
+    // hero it brings), and the map has the new area with its first hub new; the hard sea, opened with it,
+    // has its lesson there. The server holds the area, its first quest and the ship. (The seed player, with
+    // the first area's other quests cleared and a stronger hero, its tutorials but those two done.)
     [Fact]
     public void WinningAnAreasLastQuestOpensTheNextArea()
     {
@@ -99,7 +99,7 @@ public class BattleTests
         {
             seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_cleared\":1},{\"quest_id\":104,\"is_new\":1}]");
             seed["Heroes"][0]["level"] = 30;
-            seed["IngameTutorial"] = 0x7FFFFFFFFFE;
+            seed["IngameTutorial"] = 0x7FFFFFFFFFE & ~(1L << 23 | 1L << 42); // all but the share-quest and hard-sea lessons done
         });
         string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
             "tap " + Main + "map_ui/m_map_camera/hub_1_4/m_icon_button_object\nframes 20\n" + Sortie + Fight +
@@ -109,12 +109,13 @@ public class BattleTests
             "tap " + Dialogs + "map_ship_got_window/m_ok_button\nframes 300\n" +
             "tap " + Drama + "m_buttons/m_skip_btn\nframes 30\ntap " + UiDrama + "tutorial_explanation/m_next\nframes 30\n" +
             "tap " + UiDrama + "dialog_/m_buttons/system\nframes 200\n" +
-            "screen " + Main + "map_ui", data);
+            "screen " + Drama + "m_bottom_node\ntap " + Drama + "m_scaling_node/m_tap\nframes 60\nscreen " + Main + "map_ui", data);
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
         Assert.Contains("m_name \"Frigate\"", output);
-        Assert.Contains("m_area_title \"Ember Sea\"", output);
+        Assert.Contains("Coral Sea (Hard) is open!", output);
+        Assert.Contains("game/NotifyIngameTutorial(phase=42)", output);
         Assert.Matches("m_title \"Ember Port\"\\s+m_new_mark", output);
         JsonNode state = GameDriver.ServerState(data);
         Assert.Contains(2, state["Areas"].AsArray().Select(a => (int)a));
@@ -154,8 +155,9 @@ public class BattleTests
     }
 
     // An event quest, as the item box leads to one: the drawing its quest gives names the event area,
-    // and its button goes to the event map, whose hub's quest starts as any other. (The seed player
-    // holding one brig drawing, the event area and quest open, its tutorials done.)
+    // and its button goes to the event map, where the share quest's lesson speaks; the hub's quest starts
+    // as any other. (The seed player holding one brig drawing, the event area and quest open, its
+    // tutorials but the share quest's and the hard sea's done.)
     [Fact]
     public void EventQuestStartsFromTheItemBoxOnTheEventMap()
     {
@@ -165,17 +167,19 @@ public class BattleTests
             seed["Items"].AsArray().Add(JsonNode.Parse("{\"category\": 17, \"id\": 3, \"num\": 1, \"total_num\": 1}"));
             seed["Quests"].AsArray().Add(JsonNode.Parse("{\"quest_id\": 1101, \"is_new\": 1}"));
             seed["Areas"].AsArray().Add(11);
-            seed["IngameTutorial"] = 0x7FFFFFFFFFE;
+            seed["IngameTutorial"] = 0x7FFFFFFFFFE & ~(1L << 23 | 1L << 42); // all but the share-quest and hard-sea lessons done
         });
         string output = GameDriver.RunPlayer(ToIsland +
             "tap " + Main + "sim_main_ui/m_tab/m_tab_button\nframes 30\ntap " + Main + "sim_main_ui/m_tab/m_item_box_button\nframes 60\n" +
             "tap " + Box + "tabs/three/tab_2\nframes 30\nscreen " + Box + "m_ui_grid/item_box_cell(Clone)[1]/m_button_text\n" +
             "tap " + Box + "m_ui_grid/item_box_cell(Clone)[1]/m_button_node/m_button\nframes 400\nscreen start/scene\n" +
+            "screen start/ui/ui_root/ui_drama/anc_center/drama*/m_bottom_node\ntap start/ui/ui_root/ui_drama/anc_center/drama*/m_scaling_node/m_tap\nframes 60\n" +
             "tap " + Main + "map_ui/m_map_camera/hub_11_1/m_icon_button_object\nframes 20\n" + Sortie.Substring(0, Sortie.IndexOf("tap " + Ui)), data);
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("m_button_text \"Item Box Button Get Method\\nFestival Waters\"", output);
         Assert.Matches("scene\\s+event_map\\s", output);
+        Assert.Contains("You have a share quest!", output);
         Assert.Contains("game/StartQuestBattle(quest_id=1101, user_ship_ids=1001, helper_user_id=200001) -> 0", output);
     }
 
@@ -427,6 +431,6 @@ public class BattleTests
     {
         seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_new\":1}]");
         seed["Heroes"][0]["level"] = 30;
-        seed["IngameTutorial"] = 0x7FFFFFFFFFE;
+        seed["IngameTutorial"] = 0x7FFFFFFFFFE & ~(1L << 23 | 1L << 42);
     }
 }

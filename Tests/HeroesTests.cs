@@ -203,7 +203,7 @@ public class HeroesTests
             seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":105,\"is_new\":1}]");
             seed["Heroes"][0]["level"] = 30;
             seed["Heroes"][1]["level"] = level;
-            seed["IngameTutorial"] = 0x7FFFFFFFFFE;
+            seed["IngameTutorial"] = 0x7FFFFFFFFFE & ~(1L << 23 | 1L << 42);
         });
     }
 

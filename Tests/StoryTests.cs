@@ -128,7 +128,8 @@ public class StoryTests
 
     // Winning an area's last quest opens the next area, and the hero it brings joins at the end of the area's
     // prologue: its narration, a screen shake, a voiced line, the picture help on heroes, then the join
-    // message; the map comes back on the new area. The server holds the hero and its unlock.
+    // message; the map comes back, where the hard sea opened with the area has its lesson. The server holds
+    // the hero and its unlock.
     [Fact]
     public void HeroAnOpenedAreaBringsJoinsAtTheEndOfItsPrologue()
     {
@@ -141,7 +142,7 @@ public class StoryTests
         JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
         state["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_cleared\":1},{\"quest_id\":104,\"is_new\":1}]");
         state["Heroes"][0]["level"] = 30;
-        state["IngameTutorial"] = 0x7FFFFFFFFFE;
+        state["IngameTutorial"] = 0x7FFFFFFFFFE & ~(1L << 23 | 1L << 42);
         Directory.CreateDirectory(data);
         File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
         string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 300\n" +
@@ -156,7 +157,7 @@ public class StoryTests
             "tap " + Dialogs + "map_ship_got_window/m_ok_button\nframes 300\nscreen " + Drama + "m_narration\n" + Tap + "frames 60\n" +
             "screen " + Drama + "m_scaling_node/m_left\n" + Tap + "screen " + UiDrama + "tutorial_explanation\n" +
             "tap " + UiDrama + "tutorial_explanation/m_next\nframes 60\nscreen " + UiDrama + "dialog_\n" +
-            "tap " + UiDrama + "dialog_/m_buttons/system\nframes 200\nscreen " + Main + "map_ui", data);
+            "tap " + UiDrama + "dialog_/m_buttons/system\nframes 200\nscreen " + Drama + "m_bottom_node\n" + Tap + "frames 60\nscreen " + Main + "map_ui", data);
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("game/OpenArea(area_id=2) -> 0", output);
@@ -164,7 +165,8 @@ public class StoryTests
         Assert.Contains("m_label \"[282828]A navigator who knows these waters has come to sail with us![-]\"", output);
         Assert.Contains("m_page \"1/1\"", output);
         Assert.Contains("m_text \"[282828]Finn has joined your fleet![-]\"", output);
-        Assert.Contains("m_area_title \"Ember Sea\"", output.Substring(output.LastIndexOf("> screen " + Main + "map_ui")));
+        Assert.Contains("Coral Sea (Hard) is open!", output);
+        Assert.Contains("m_title \"Ember Port\"", output.Substring(output.LastIndexOf("> screen " + Main + "map_ui")));
         state = GameDriver.ServerState(data);
         Assert.Contains(state["Heroes"].AsArray(), h => (int)h["hero_id"] == 1003);
         Assert.Contains(state["Unlocks"].AsArray(), u => (int)u["item_id"] == 1003 && (string)u["param_0"] == "0"); // no encounter drama

@@ -144,6 +144,29 @@ public class TutorialTests
         Assert.Equal(1L << 1, (long)GameDriver.ServerState(data)["IngameTutorial"]);
     }
 
+    // The sea chart's talk-only lessons, each where its condition holds and its bit alone is not done: a
+    // share quest held (map_17) and the hard sea open (map_25). The tap on its line ends it as done.
+    [Fact]
+    public void SeaChartLessonsOnShareQuestsAndTheHardSeaPlay()
+    {
+        const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
+        foreach (var (phase, line, change) in new (int, string, System.Action<JsonNode>)[] {
+            (23, "You have a share quest!", s => { s["Quests"].AsArray().Add(JsonNode.Parse("{\"quest_id\": 1101, \"is_new\": 1}")); s["Areas"].AsArray().Add(11); }),
+            (42, "Coral Sea (Hard) is open!", s => { s["Quests"] = JsonNode.Parse("[{\"quest_id\": 104, \"is_cleared\": 1}, {\"quest_id\": 3101, \"is_new\": 1}]"); s["Areas"].AsArray().Add(31); }) })
+        {
+            string data = GameDriver.Seeded(s => { change(s); s["IngameTutorial"] = 0x7FFFFFFFFFE & ~(1L << phase); });
+            string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialogs + "dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
+                "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
+                "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\ntap start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_map_button\nframes 400\n" +
+                "screen start/ui/ui_root/ui_drama/anc_center/drama*/m_bottom_node\n" + Talk, data);
+
+            Assert.DoesNotContain("[Exception]", output);
+            Assert.Contains(line, output);
+            Assert.Contains("game/NotifyIngameTutorial(phase=" + phase + ")", output);
+            Assert.Equal(0x7FFFFFFFFFE, (long)GameDriver.ServerState(data)["IngameTutorial"]);
+        }
+    }
+
     // Once quest 110 is won, the sea chart's lesson rings its PvP button; the tap opens the PvP sortie.
     [Fact]
     public void PvPLessonOnTheSeaChartOpensThePvPSortie()

@@ -102,7 +102,7 @@ public class BtlUI : MonoBehaviour
 		}
 		// In auto play, and in the intro's battles (whose lessons never send them), the heroes go
 		// into the fight on their own.
-		if (btl_main.m_mode == BATTLE_MODE.BATTLE && (btl_main.m_auto_mode == AUTO_MODE.ON || TutorialManager.IsTutorial) && !btl_main.IsTimerStarted())
+		if (btl_main.m_mode == BATTLE_MODE.BATTLE && (btl_main.m_auto_mode == AUTO_MODE.ON || !TutorialManager.IsIntroDone) && !btl_main.IsTimerStarted())
 		{
 			AllAttack();
 		}
