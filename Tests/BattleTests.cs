@@ -252,9 +252,9 @@ public class BattleTests
         Assert.Equal(1, (int)GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 106)["is_new"]);
     }
 
-    // The hard map: once its first area is open the map's hard button leads there; the island's map
-    // button then goes straight back to it; its quest is won like any other and the clear direction
-    // bears the hard mark. (The first area cleared, the hard area and its quest open.)
+    // The hard map: once its first area is open the map has its lesson, and the map's hard button leads
+    // there; the island's map button then goes straight back to it; its quest is won like any other and
+    // the clear direction bears the hard mark. (The first area cleared, the hard area and its quest open.)
     [Fact]
     public void HardMapQuestIsWonFromTheIslandsMapButton()
     {
@@ -265,12 +265,14 @@ public class BattleTests
             seed["Areas"].AsArray().Add(31);
         });
         string output = GameDriver.RunPlayer(ToIsland + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+            "screen start/ui/ui_root/ui_drama/anc_center/drama*/m_bottom_node\ntap start/ui/ui_root/ui_drama/anc_center/drama*/m_scaling_node/m_tap\nframes 60\n" +
             "tap " + Main + "map_ui/m_hard_button\nframes 300\ntap " + Main + "map_ui/m_obj_sim_button\nframes 600\n" +
             "tap " + Main + "sim_main_ui/m_map_button\nframes 300\nscreen start/scene\n" +
             "tap " + Main + "map_ui/m_map_camera/hub_31_1/m_icon_button_object\nframes 20\n" + Sortie + Fight +
             "tap " + Main + "result_window/m_next_button\nframes 400\nscreen start/ui/ui_root", data);
 
         Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("Coral Sea (Hard) is open!", output);
         Assert.Matches("scene\\s+hard_map\\s", output);
         Assert.Contains("game/StartQuestBattle(quest_id=3101, user_ship_ids=1001, helper_user_id=200001) -> 0", output);
         Assert.Matches("m_title \"Dread Bay\"\\s+m_clear_mark\\s+m_area_title \"Coral Sea \\(Hard\\)\"", output);
