@@ -42,7 +42,7 @@ public class TutorialTests
         const string Next = "start/ui/ui_root/ui_main/anc_center/result_window/m_next_button";
         const string Input = "start/scene/user_name_input/";
         string data = GameDriver.NewData();
-        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "\nframes 200\ntap " + Dialog + "\nframes 400\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Terms + "tap " + Dialog + "\nframes 200\n" + GameDriver.Download + "frames 400\n" +
             Say + Say + Say + Say + "tap " + Drama + "select/m_selector/m_two_buttons/button_2/m_button_orig*\nframes 60\n" + Say + "frames 300\n" +
             Lesson + TapRing(Ring) + Lesson + TapRing(Ring3D) + Lesson + TapRing(Ring) + TapRing(Ring) + Lesson + TapRing(Ring) + "frames 300\n" +
             Say + Say + "frames 300\n" + Lesson + TapRing(Ring) + TapRing(Ring) + TapRing(Ring) + Lesson + Lesson + TapRing(Ring) + TapRing(Ring) + "frames 300\n" +
