@@ -93,7 +93,7 @@ public class StoryTests
         const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
         const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
         string data = GameDriver.Seeded(s => s["Quests"] = JsonNode.Parse("[{\"quest_id\": 101, \"is_cleared\": 1}, {\"quest_id\": 102, \"is_cleared\": 1}, {\"quest_id\": 103, \"is_cleared\": 1}, {\"quest_id\": 104, \"is_cleared\": 1}]"));
-        string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialog + "m_buttons/no_yes_deny\nframes 400\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 400\n" +
             "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
             "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +

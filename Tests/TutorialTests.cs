@@ -42,7 +42,7 @@ public class TutorialTests
         const string Next = "start/ui/ui_root/ui_main/anc_center/result_window/m_next_button";
         const string Input = "start/scene/user_name_input/";
         string data = GameDriver.NewData();
-        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Terms + "tap " + Dialog + "\nframes 200\n" + GameDriver.Download + "frames 400\n" +
+        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Terms + "wait " + Dialog + "\ntap " + Dialog + "\nframes 200\n" + GameDriver.Download + "frames 400\n" +
             Say + Say + Say + Say + "tap " + Drama + "select/m_selector/m_two_buttons/button_2/m_button_orig*\nframes 60\n" + Say + "frames 300\n" +
             Lesson + TapRing(Ring) + Lesson + TapRing(Ring3D) + Lesson + TapRing(Ring) + TapRing(Ring) + Lesson + TapRing(Ring) + "frames 300\n" +
             Say + Say + "frames 300\n" + Lesson + TapRing(Ring) + TapRing(Ring) + TapRing(Ring) + Lesson + Lesson + TapRing(Ring) + TapRing(Ring) + "frames 300\n" +
@@ -155,7 +155,7 @@ public class TutorialTests
             (42, "Coral Sea (Hard) is open!", s => { s["Quests"] = JsonNode.Parse("[{\"quest_id\": 104, \"is_cleared\": 1}, {\"quest_id\": 3101, \"is_new\": 1}]"); s["Areas"].AsArray().Add(31); }) })
         {
             string data = GameDriver.Seeded(s => { change(s); s["IngameTutorial"] = 0x7FFFFFFFFFE & ~(1L << phase); });
-            string output = GameDriver.RunPlayer("frames 1500\ntap " + Dialogs + "dialog_*/m_buttons/no_yes_deny\nframes 300\n" +
+            string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 300\n" +
                 "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
                 "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\ntap start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_map_button\nframes 400\n" +
                 "screen start/ui/ui_root/ui_drama/anc_center/drama*/m_bottom_node\n" + Talk, data);
