@@ -384,6 +384,36 @@ public class BattleTests
         Assert.Contains("no active object '" + Hero + "/m_skill_eff'", output);
     }
 
+    // A walk on a deck whose straight line is blocked: in a quest battle (run by Player's own start in
+    // this process, so the battle's objects can be looked at), the cell amidships of the player's ship is
+    // closed, as a part standing there closes it; the hero walks from its post at the bow to the deck
+    // before the parts at the stern round it, by the side cells the ship's path search gives, and arrives.
+    [Fact]
+    public void HeroWalksRoundWhatBlocksItsWayOnTheDeck()
+    {
+        PlayInProcess(ToBattle, GameDriver.Seeded(FirstTwoCleared));
+        CharaBase hero = BtlMain.GetBtlMain().GetCharaSoldier(0, 0);
+        Ship ship = BtlMain.GetBtlMain().GetShip(0, 0);
+        ShipGrid grid = ship.Grid;
+        int bow = grid.GetCellIndex(hero.GetPosition());
+        int aft = grid.ColumnCount + grid.GetColumn(bow);
+        int middle = grid.RowCount / 2 * grid.ColumnCount + grid.GetColumn(bow);
+        ship.UpdatePathGridSolidity(grid.GetCellCenter(middle), 1, 1, true);
+
+        System.Collections.Generic.List<int> cells = new System.Collections.Generic.List<int> { bow };
+        for (int i = 0; i < 300 && !hero.m_move_controller.CalcTargetMove(grid.GetCellCenter(aft), 0.5f, hero.GetMoveSpeed(true), true); i++)
+        {
+            UnityEngine.EngineHost.Frame();
+            int cell = grid.GetCellIndex(hero.GetPosition());
+            if (cell != cells.Last()) cells.Add(cell);
+        }
+
+        Assert.Empty(UnityEngine.EngineHost.Exceptions);
+        Assert.Equal(aft, cells.Last());
+        Assert.DoesNotContain(middle, cells);
+        Assert.Contains(cells, c => grid.GetRow(c) == grid.GetRow(middle));
+    }
+
     // The debug menu's replay: a battle won, REPLAY switched on, the same quest again: the battle
     // replays the recorded one (its seed, its all-attack at the recorded frame), so it is won with
     // no tap of the player after the start.
@@ -423,6 +453,25 @@ public class BattleTests
     }
 
     // The first two quests cleared, the third new; a hero strong enough for it; tutorials done.
+    // Player's own start in this process: the script as its standard input ("quit" last); the world it
+    // leaves goes on running in the test.
+    static void PlayInProcess(string script, string data)
+    {
+        System.IO.TextReader input = System.Console.In;
+        System.IO.TextWriter output = System.Console.Out;
+        System.Console.SetIn(new StringReader(script + "\nquit\n"));
+        System.Console.SetOut(System.IO.TextWriter.Null);
+        try
+        {
+            System.Type.GetType("Program, Player", true).GetMethod("Main", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { new[] { "--data", data } });
+        }
+        finally
+        {
+            System.Console.SetIn(input);
+            System.Console.SetOut(output);
+        }
+    }
+
     static void FirstTwoCleared(JsonNode seed)
     {
         seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_new\":1}]");

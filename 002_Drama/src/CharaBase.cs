@@ -38,6 +38,7 @@ public class CharaBase : BtlObject
 		get { CharaHero hero = this as CharaHero; return (hero != null) ? hero.m_skill_controller : null; }
 	}
 	public CharaMoveController m_move_controller;
+	public CharaMoveControllerGround m_move_cont_ground;	// a walker's (m_move_controller too)
 	public CharaShadow m_shadow;
 
 	// AI
@@ -99,7 +100,8 @@ public class CharaBase : BtlObject
 		}
 		else
 		{
-			m_move_controller = new CharaMoveController();
+			m_move_cont_ground = new CharaMoveControllerGround();
+			m_move_controller = m_move_cont_ground;
 		}
 		m_move_controller.Load(this);
 	}
@@ -1023,6 +1025,10 @@ public class CharaBase : BtlObject
 		m_dead = true;
 		m_dead_timer = Mathf.Max(dead_timer, 0.01f);
 		m_tgt_object = null;
+		if (m_move_cont_ground != null)
+		{
+			m_move_cont_ground.m_chara_path_finding.Release();
+		}
 		EndEffectPlayAll();
 		StopStatusChangeEffect();
 		m_motion = BTL_MOTION.NONE;

@@ -4,7 +4,8 @@ using UnityEngine;
 /// Movement of a walking character: it walks over ship decks toward its target, swims where no
 /// deck is under it, and stands on its ship while the AI is stopped. Exec picks one ExecMove_*
 /// step from the owner's state (AI stopped, attacking or defending side, sea, air, ship, mast);
-/// CharaMoveControllerFly overrides them for flyers.
+/// CharaMoveControllerFly overrides them for flyers; CharaMoveControllerGround walks a deck by its
+/// ship's path search.
 /// </summary>
 [System.Serializable]
 public class CharaMoveController
@@ -230,7 +231,7 @@ public class CharaMoveController
 	/// Steps toward tgt_pos over the ground plane by speed; true once within range. Without
 	/// isDirect (already in range) it does not move.
 	/// </summary>
-	public bool CalcTargetMove(Vector3 tgt_pos, float range, float speed, bool isDirect)
+	public virtual bool CalcTargetMove(Vector3 tgt_pos, float range, float speed, bool isDirect)
 	{
 		Vector3 pos = m_owner.GetPosition();
 		Vector3 d = tgt_pos - pos;

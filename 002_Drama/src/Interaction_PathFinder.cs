@@ -1,8 +1,10 @@
 using UnityEngine;
+using SimpleAI.Navigation;
 
 /// <summary>
 /// Ties a pooled path agent to the path finder of the ship it serves: Init points the agent's
-/// path requests at that ship's path manager (and so at that ship's grid).
+/// path requests at that ship's path manager (and so at that ship's grid). RequestPath asks it for
+/// a path; the agent's answer (a later frame) leaves the path found here, or none.
 /// </summary>
 public class Interaction_PathFinder : MonoBehaviour
 {
@@ -11,6 +13,8 @@ public class Interaction_PathFinder : MonoBehaviour
 
 	public int PlayerIndex { get; private set; }
 	public int ShipIndex { get; private set; }
+	public bool IsRequested { get; private set; }
+	public Vector3[] SolutionPath { get; private set; }
 
 	public void Load()
 	{
@@ -38,5 +42,24 @@ public class Interaction_PathFinder : MonoBehaviour
 			m_path_agent.CancelActiveRequest();
 			m_path_agent.m_pathManager = finder.m_path_manager;
 		}
+	}
+
+	// Positions in the path finder's space (Ship.ConvertBtlWorldToPathFind).
+	public void RequestPath(Vector3 start, Vector3 end)
+	{
+		SolutionPath = null;
+		IsRequested = m_path_agent.RequestPath(start, end);
+	}
+
+	void OnPathRequestSucceeded(IPathRequestQuery request)
+	{
+		SolutionPath = request.GetSolutionPath();
+		IsRequested = false;
+	}
+
+	void OnPathRequestFailed()
+	{
+		SolutionPath = null;
+		IsRequested = false;
 	}
 }
