@@ -384,34 +384,38 @@ public class BattleTests
         Assert.Contains("no active object '" + Hero + "/m_skill_eff'", output);
     }
 
-    // A walk on a deck whose straight line is blocked: in a quest battle (run by Player's own start in
-    // this process, so the battle's objects can be looked at), the cell amidships of the player's ship is
-    // closed, as a part standing there closes it; the hero walks from its post at the bow to the deck
-    // before the parts at the stern round it, by the side cells the ship's path search gives, and arrives.
+    // A walk on a deck whose straight line is blocked: in a quest battle (run by Player's own start in a
+    // load context of its own, so the battle's objects can be looked at), the cell amidships of the
+    // player's ship is closed, as a part standing there closes it; the hero walks from its post at the bow
+    // to the deck before the parts at the stern round it, by the side cells the ship's path search
+    // gives, and arrives.
     [Fact]
     public void HeroWalksRoundWhatBlocksItsWayOnTheDeck()
     {
-        PlayInProcess(ToBattle, GameDriver.Seeded(FirstTwoCleared));
-        CharaBase hero = BtlMain.GetBtlMain().GetCharaSoldier(0, 0);
-        Ship ship = BtlMain.GetBtlMain().GetShip(0, 0);
-        ShipGrid grid = ship.Grid;
+        GameContext game = GameContext.Play(ToBattle, GameDriver.Seeded(FirstTwoCleared));
+        dynamic main = game.Type("Assembly-CSharp", "BtlMain").GetMethod("GetBtlMain").Invoke(null, null);
+        dynamic hero = main.GetCharaSoldier(0, 0);
+        dynamic ship = main.GetShip(0, 0);
+        dynamic grid = ship.Grid;
         int bow = grid.GetCellIndex(hero.GetPosition());
         int aft = grid.ColumnCount + grid.GetColumn(bow);
         int middle = grid.RowCount / 2 * grid.ColumnCount + grid.GetColumn(bow);
         ship.UpdatePathGridSolidity(grid.GetCellCenter(middle), 1, 1, true);
 
+        System.Type host = game.Type("UnityEngine", "UnityEngine.EngineHost");
         System.Collections.Generic.List<int> cells = new System.Collections.Generic.List<int> { bow };
-        for (int i = 0; i < 300 && !hero.m_move_controller.CalcTargetMove(grid.GetCellCenter(aft), 0.5f, hero.GetMoveSpeed(true), true); i++)
+        for (int i = 0; i < 300 && !(bool)hero.m_move_controller.CalcTargetMove(grid.GetCellCenter(aft), 0.5f, hero.GetMoveSpeed(true), true); i++)
         {
-            UnityEngine.EngineHost.Frame();
+            host.GetMethod("Frame").Invoke(null, null);
             int cell = grid.GetCellIndex(hero.GetPosition());
             if (cell != cells.Last()) cells.Add(cell);
         }
 
-        Assert.Empty(UnityEngine.EngineHost.Exceptions);
+        Assert.Empty((System.Collections.IEnumerable)host.GetProperty("Exceptions").GetValue(null));
         Assert.Equal(aft, cells.Last());
         Assert.DoesNotContain(middle, cells);
-        Assert.Contains(cells, c => grid.GetRow(c) == grid.GetRow(middle));
+        Assert.Contains(cells, c => (int)grid.GetRow(c) == (int)grid.GetRow(middle));
+        game.Unload();
     }
 
     // The debug menu's replay: a battle won, REPLAY switched on, the same quest again: the battle
@@ -453,22 +457,42 @@ public class BattleTests
     }
 
     // The first two quests cleared, the third new; a hero strong enough for it; tutorials done.
-    // Player's own start in this process: the script as its standard input ("quit" last); the world it
-    // leaves goes on running in the test.
-    static void PlayInProcess(string script, string data)
+    // The game's assemblies (the game, the stand-ins, Player) loaded anew beside the tests' own, so the
+    // game's statics stay out of the other tests; Play runs Player's own start there with the script as
+    // its standard input ("quit" last), and the world it leaves goes on in the test.
+    class GameContext : System.Runtime.Loader.AssemblyLoadContext
     {
-        System.IO.TextReader input = System.Console.In;
-        System.IO.TextWriter output = System.Console.Out;
-        System.Console.SetIn(new StringReader(script + "\nquit\n"));
-        System.Console.SetOut(System.IO.TextWriter.Null);
-        try
+        static readonly string[] Own = { "Assembly-CSharp", "UnityEngine", "Plugins", "GameServer", "Player" };
+
+        GameContext() : base(true) { }
+
+        protected override System.Reflection.Assembly Load(System.Reflection.AssemblyName name)
         {
-            System.Type.GetType("Program, Player", true).GetMethod("Main", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { new[] { "--data", data } });
+            return Own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(System.AppContext.BaseDirectory, name.Name + ".dll")) : null;
         }
-        finally
+
+        public System.Type Type(string assembly, string name)
         {
-            System.Console.SetIn(input);
-            System.Console.SetOut(output);
+            return LoadFromAssemblyName(new System.Reflection.AssemblyName(assembly)).GetType(name, true);
+        }
+
+        public static GameContext Play(string script, string data)
+        {
+            GameContext context = new GameContext();
+            System.IO.TextReader input = System.Console.In;
+            System.IO.TextWriter output = System.Console.Out;
+            System.Console.SetIn(new StringReader(script + "\nquit\n"));
+            System.Console.SetOut(System.IO.TextWriter.Null);
+            try
+            {
+                context.Type("Player", "Program").GetMethod("Main", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { new[] { "--data", data } });
+            }
+            finally
+            {
+                System.Console.SetIn(input);
+                System.Console.SetOut(output);
+            }
+            return context;
         }
     }
 

@@ -311,7 +311,8 @@ namespace UnityEngine
             Type t;
             if (s_cache.TryGetValue(name, out t)) return t;
             t = null;
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            // The scripts loaded beside this engine (a host may load the game twice, each copy with its own engine).
+            foreach (Assembly a in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(TypeFinder).Assembly).Assemblies)
             {
                 Type[] types;
                 try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
