@@ -49,7 +49,8 @@ public class CharaBase : BtlObject
 	public bool m_go_ship;						// its ship has set off
 	public float m_attack_timer;				// seconds to the next normal attack
 	public float m_spawn_timer;
-	public Vector3 m_home_pos;					// where a defender returns to
+	public Vector3 m_home_pos;					// where a defender returns to, in m_home_base's space (GetHomePos)
+	private Transform m_home_base;				// the ship (or node) it was set on, which it moves with
 	public BtlObject m_last_atk_object;
 
 	// motion
@@ -150,7 +151,8 @@ public class CharaBase : BtlObject
 			pos = ship.Grid.GetCellCenter(setup_data.cell_idx);
 		}
 		transform.position = pos;
-		m_home_pos = pos;
+		m_home_base = parent;
+		m_home_pos = (parent != null) ? parent.InverseTransformPoint(pos) : pos;
 		m_boarding_wait = true;
 		m_go_ship = false;
 		if (m_shadow == null)
@@ -315,6 +317,14 @@ public class CharaBase : BtlObject
 	{
 		sprite_stock.offset_pos = Vector3.zero;
 		sprite_stock.disp_timer = m_hp_disp_time;
+	}
+
+	/// <summary>
+	/// Where a defender returns to: its place on the ship it was set on, wherever that ship is now.
+	/// </summary>
+	public Vector3 GetHomePos()
+	{
+		return (m_home_base != null) ? m_home_base.TransformPoint(m_home_pos) : m_home_pos;
 	}
 
 	public AD_TYPE GetMyAD()

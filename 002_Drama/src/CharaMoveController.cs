@@ -150,7 +150,7 @@ public class CharaMoveController
 		if (defense && !m_reserve_point.IsValid())
 		{
 			float def_range = (m_owner.m_sv_unit_type_data != null) ? m_owner.m_sv_unit_type_data.def_range : 0f;
-			Vector3 d = goal - m_owner.m_home_pos;
+			Vector3 d = goal - m_owner.GetHomePos();
 			d.y = 0f;
 			if (def_range > 0f && d.magnitude > def_range + m_owner.GetAttackRange())
 			{
@@ -177,7 +177,7 @@ public class CharaMoveController
 
 	private void ReturnHome()
 	{
-		if (CalcTargetMove(m_owner.m_home_pos, 0.5f, m_owner.GetMoveSpeed(true), true))
+		if (CalcTargetMove(m_owner.GetHomePos(), 0.5f, m_owner.GetMoveSpeed(true), true))
 		{
 			m_owner.SetNextMotion(m_ocean ? BTL_MOTION.SWIM : BTL_MOTION.IDLE, false);
 		}
