@@ -22,7 +22,7 @@ public class CharaPathFinding
 
 	/// <summary>
 	/// Asks for a way from start to end (world positions) on the ship ship_idx of player pl_idx.
-	/// The way found before stays until the answer, unless it was on another ship.
+	/// The way found before stays until the answer, unless it was on another ship or no agent is free.
 	/// </summary>
 	public void RequestCalcFindPath(Vector3 start, Vector3 end, int pl_idx, int ship_idx)
 	{
@@ -37,6 +37,10 @@ public class CharaPathFinding
 		if (m_agent != null)
 		{
 			m_agent.m_path_finder.RequestPath(ship.ConvertBtlWorldToPathFind(start), ship.ConvertBtlWorldToPathFind(end));
+		}
+		else
+		{
+			m_cells.Clear();
 		}
 	}
 
