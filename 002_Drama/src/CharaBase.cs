@@ -38,6 +38,7 @@ public class CharaBase : BtlObject
 		get { CharaHero hero = this as CharaHero; return (hero != null) ? hero.m_skill_controller : null; }
 	}
 	public CharaMoveController m_move_controller;
+	public CharaMoveControllerGround m_move_cont_ground;	// a walker's (m_move_controller too)
 	public CharaShadow m_shadow;
 
 	// AI
@@ -48,7 +49,8 @@ public class CharaBase : BtlObject
 	public bool m_go_ship;						// its ship has set off
 	public float m_attack_timer;				// seconds to the next normal attack
 	public float m_spawn_timer;
-	public Vector3 m_home_pos;					// where a defender returns to
+	public Vector3 m_home_pos;					// where a defender returns to, in m_home_base's space (GetHomePos)
+	private Transform m_home_base;				// the ship (or node) it was set on, which it moves with
 	public BtlObject m_last_atk_object;
 
 	// motion
@@ -99,7 +101,8 @@ public class CharaBase : BtlObject
 		}
 		else
 		{
-			m_move_controller = new CharaMoveController();
+			m_move_cont_ground = new CharaMoveControllerGround();
+			m_move_controller = m_move_cont_ground;
 		}
 		m_move_controller.Load(this);
 	}
@@ -148,7 +151,8 @@ public class CharaBase : BtlObject
 			pos = ship.Grid.GetCellCenter(setup_data.cell_idx);
 		}
 		transform.position = pos;
-		m_home_pos = pos;
+		m_home_base = parent;
+		m_home_pos = (parent != null) ? parent.InverseTransformPoint(pos) : pos;
 		m_boarding_wait = true;
 		m_go_ship = false;
 		if (m_shadow == null)
@@ -313,6 +317,14 @@ public class CharaBase : BtlObject
 	{
 		sprite_stock.offset_pos = Vector3.zero;
 		sprite_stock.disp_timer = m_hp_disp_time;
+	}
+
+	/// <summary>
+	/// Where a defender returns to: its place on the ship it was set on, wherever that ship is now.
+	/// </summary>
+	public Vector3 GetHomePos()
+	{
+		return (m_home_base != null) ? m_home_base.TransformPoint(m_home_pos) : m_home_pos;
 	}
 
 	public AD_TYPE GetMyAD()
@@ -1023,6 +1035,10 @@ public class CharaBase : BtlObject
 		m_dead = true;
 		m_dead_timer = Mathf.Max(dead_timer, 0.01f);
 		m_tgt_object = null;
+		if (m_move_cont_ground != null)
+		{
+			m_move_cont_ground.m_chara_path_finding.Release();
+		}
 		EndEffectPlayAll();
 		StopStatusChangeEffect();
 		m_motion = BTL_MOTION.NONE;

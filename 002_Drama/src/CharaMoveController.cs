@@ -4,7 +4,8 @@ using UnityEngine;
 /// Movement of a walking character: it walks over ship decks toward its target, swims where no
 /// deck is under it, and stands on its ship while the AI is stopped. Exec picks one ExecMove_*
 /// step from the owner's state (AI stopped, attacking or defending side, sea, air, ship, mast);
-/// CharaMoveControllerFly overrides them for flyers.
+/// CharaMoveControllerFly overrides them for flyers; CharaMoveControllerGround walks a deck by its
+/// ship's path search.
 /// </summary>
 [System.Serializable]
 public class CharaMoveController
@@ -149,7 +150,7 @@ public class CharaMoveController
 		if (defense && !m_reserve_point.IsValid())
 		{
 			float def_range = (m_owner.m_sv_unit_type_data != null) ? m_owner.m_sv_unit_type_data.def_range : 0f;
-			Vector3 d = goal - m_owner.m_home_pos;
+			Vector3 d = goal - m_owner.GetHomePos();
 			d.y = 0f;
 			if (def_range > 0f && d.magnitude > def_range + m_owner.GetAttackRange())
 			{
@@ -176,7 +177,7 @@ public class CharaMoveController
 
 	private void ReturnHome()
 	{
-		if (CalcTargetMove(m_owner.m_home_pos, 0.5f, m_owner.GetMoveSpeed(true), true))
+		if (CalcTargetMove(m_owner.GetHomePos(), 0.5f, m_owner.GetMoveSpeed(true), true))
 		{
 			m_owner.SetNextMotion(m_ocean ? BTL_MOTION.SWIM : BTL_MOTION.IDLE, false);
 		}
@@ -230,7 +231,7 @@ public class CharaMoveController
 	/// Steps toward tgt_pos over the ground plane by speed; true once within range. Without
 	/// isDirect (already in range) it does not move.
 	/// </summary>
-	public bool CalcTargetMove(Vector3 tgt_pos, float range, float speed, bool isDirect)
+	public virtual bool CalcTargetMove(Vector3 tgt_pos, float range, float speed, bool isDirect)
 	{
 		Vector3 pos = m_owner.GetPosition();
 		Vector3 d = tgt_pos - pos;
