@@ -74,6 +74,20 @@ public class DebugTests
         Assert.Contains("TestRunner: done: 6 tests,", output);
     }
 
+    // The drama scene on the downloaded content: the drama files and texts, each quest's dramas, and the
+    // gauge animation on the header's coin and food gauges (anc_top_left/root_resource_*) all pass.
+    [Fact]
+    public void DramaSceneTestsPassOnTheContent()
+    {
+        string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        GameDriver.RunPlayer("frames 1500\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\nframes 1500", data);
+
+        string output = GameDriver.RunPlayer("", data, "--tests", "Drama");
+
+        Assert.Contains("TestRunner: PASS GaugeAnimationTest4Integration", output);
+        Assert.Contains("TestRunner: done: 4 tests, 4 passed, 0 failed, 0 timed out", output);
+    }
+
     // TestNetWorkAccessor.ExtendTime and TestWaitForSeconds give the running test more time for its
     // server calls; with no test running they change nothing. The debug menus lay out on a 960x640
     // base screen scaled by the smaller ratio, and DebugManager's grid cells divide the real screen.

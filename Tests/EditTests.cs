@@ -258,7 +258,7 @@ public class EditTests
             ((GameObject)Object.Instantiate(Resources.Load("Prefabs/PathFinder"))).GetComponent<PathFinder>().Setup(ship.Grid);
             ShipGrid grid = ship.Grid;
 
-            foreach (string part in new[] { "_baseobj_01_", "_shipobj_01_", "_shipobj_02_", "_basecannon_01_" })
+            foreach (string part in new[] { "_base_broken_01_/_baseobjroot_01_/_baseobj_01_", "_shipobj_01_", "_shipobj_02_", "_basecannon_01_" })
             {
                 Vector3 at = model.transform.Find(part).position;
                 int cell = grid.GetCellIndex(at);

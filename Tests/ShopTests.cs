@@ -52,7 +52,7 @@ public class ShopTests
         string data = GameDriver.NewData();
         string output = GameDriver.RunPlayer(ToGacha +
             "tap " + Gacha + "m_gacha_premium/m_grid/gacha_rare(Clone)[0]/m_button_10/m_button\nframes 30\n" +
-            "tap " + Accept + "\nframes 30\n" +
+            "tap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\n" +
             "tap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\n" +
             "tap " + Dialogs + "shop_window/m_grid/shop_cell(Clone)\nframes 30\ntap " + Accept + "\nframes 30\n" +
             "screen " + Dialogs + "dialog_\ntap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\n" +

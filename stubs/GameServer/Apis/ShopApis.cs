@@ -84,7 +84,8 @@ static class ShopApis
 
     /// <summary>
     /// The packs as this player sees them after their draws: a limited pack counts its draws left (and is gone at none),
-    /// a first price level with a count of draws (remain_count) counts down to the second level.
+    /// a first price level with a count of draws (remain_count) counts down to the second level, and a pack grouped under
+    /// a pack that is gone stands on its own.
     /// </summary>
     static List<SvGachaPack> Packs(ApiCall call)
     {
@@ -106,6 +107,13 @@ static class ShopApis
                 shown.state_1.remain_count = Math.Max(0, pack.state_1.remain_count - pulls);
             }
             packs.Add(shown);
+        }
+        foreach (SvGachaPack shown in packs)
+        {
+            if (shown.group_gacha_id > 0 && !packs.Exists(p => p.id == shown.group_gacha_id))
+            {
+                shown.group_gacha_id = 0;
+            }
         }
         return packs;
     }
