@@ -112,7 +112,7 @@ public class DebugTests
     public void DramaSceneTestsPassOnTheContent()
     {
         string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        GameDriver.RunPlayer("frames 1500\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_deny\nframes 1500", data);
+        GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 1500", data);
 
         string output = GameDriver.RunPlayer("", data, "--tests", "Drama");
 
