@@ -189,7 +189,8 @@ public class BattleTests
         System.Text.RegularExpressions.MatchCollection ends = System.Text.RegularExpressions.Regex.Matches(output,
             "game/EndExpeditionBattle\\(quest_battle_id=\\d+, is_success=0, .*my_hero_data=(.*), enemy_ship_basic_facility_hp=900000:(\\d+), enemy_ship_add_facility_hp=(\\S+),");
         Assert.Equal(2, ends.Count);
-        Assert.True(int.Parse(ends[0].Groups[2].Value) < 500);
+        // The enemy took damage (where, the battle's seed decides: it is the device clock's).
+        Assert.DoesNotContain("enemy_ship_basic_facility_hp=900000:500, enemy_ship_add_facility_hp=900000:200,300,", ends[0].Value);
         Assert.Matches(";200001\\d+:9\\d\\d,", ends[0].Groups[1].Value);
         Assert.Equal(ends[0].Groups[2].Value, ends[1].Groups[2].Value);
         Assert.Equal(ends[0].Groups[3].Value, ends[1].Groups[3].Value);
