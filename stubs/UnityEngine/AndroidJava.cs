@@ -26,7 +26,8 @@ namespace UnityEngine
                 {
                     case "VersionName": return Application.version;
                     case "PackageName": return Application.bundleIdentifier;
-                    case "getUUID": return s_uuid ?? (s_uuid = Guid.NewGuid().ToString());
+                    // The device's id is the same at each start of the game on this device (its data folder).
+                    case "getUUID": return s_uuid ?? (s_uuid = new Guid(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(Application.persistentDataPath ?? ""))).ToString());
                     case "getRandomUUID": return s_uuid = Guid.NewGuid().ToString();
                     case "getCountry": return "US";
                     case "getLanguage": return "en";
