@@ -62,6 +62,24 @@ public class BattleTests
         Assert.Equal(1, (int)quests.First(q => (int)q["quest_id"] == 104)["is_new"]);
     }
 
+    // A won quest battle gives the sortie's heroes experience: the quest's stamina times ten (as the
+    // player gets), times the observatory's level coefficient (level 2: 1.2); a hero left ashore gets none.
+    [Fact]
+    public void WonQuestBattleGivesTheSortiesHeroesExpByTheObservatory()
+    {
+        string data = GameDriver.Seeded(seed =>
+        {
+            FirstTwoCleared(seed);
+            seed["Landmarks"].AsArray().Add(JsonNode.Parse("{\"user_landmark_id\":5016,\"landmark_id\":16,\"level\":2,\"type\":16}"));
+        });
+        string output = GameDriver.RunPlayer(ToBattle + Fight, data);
+
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        JsonNode[] heroes = GameDriver.ServerState(data)["Heroes"].AsArray().ToArray();
+        Assert.Equal(36, (int)heroes.First(h => (int)h["user_hero_id"] == 2001)["exp"]);
+        Assert.Equal(0, (int)heroes.First(h => (int)h["user_hero_id"] == 2002)["exp"]);
+    }
+
     // A quest with an opening drama: its lines (a choice made) lead into the battle, and after the win
     // its closing drama plays (a first clear) and the game comes back to the map the drama was started
     // from. (The seed player as it is: its ship's island place is also its place in the fleet that meets
@@ -180,8 +198,8 @@ public class BattleTests
     }
 
     // Giving up is a loss: the give-up dialog's yes ends the battle, the lost battle's dialog is
-    // closed, the result shows the loss; the server is told so, the quest stays open and new, and the
-    // map shows no clear.
+    // closed, the result shows the loss; the server is told so, the quest stays open and new (its hero
+    // gets no experience), and the map shows no clear.
     [Fact]
     public void GivingUpLosesAndLeavesTheQuestOpen()
     {
@@ -198,8 +216,10 @@ public class BattleTests
         Assert.Contains("m_result_label \"LOSE\"", output);
         Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=0, point=0", output);
         Assert.Matches("m_title \"Tide Pass\"\\s+m_new_mark\\s+m_area_title", output);
-        JsonNode quest = GameDriver.ServerState(data)["Quests"].AsArray().First(q => (int)q["quest_id"] == 103);
+        JsonNode state = GameDriver.ServerState(data);
+        JsonNode quest = state["Quests"].AsArray().First(q => (int)q["quest_id"] == 103);
         Assert.Equal(0, (int)quest["is_cleared"]);
+        Assert.Equal(0, (int)state["Heroes"][0]["exp"]);
     }
 
     // PvP from the island's button: the sortie sends the fleet, the server finds the opponent, the

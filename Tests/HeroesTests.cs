@@ -83,7 +83,7 @@ public class HeroesTests
     public void AnAwakeningSkillShowsItsQuests()
     {
         string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_arrow_right\nframes 10\n" +
-            "tap " + Info + "m_attachment/m_skill_list/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
+            "tap " + Info + "m_attachment/m_skill_list/m_scroll_view/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
             "screen " + Dialogs + "sim_hero_quest_window/m_quest_list_grid", GameDriver.NewData());
 
         Assert.Contains("m_title \"Morgan's Reckoning\"", output);
@@ -223,7 +223,7 @@ public class HeroesTests
     {
         string data = AwakeningSeed(20);
         string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_arrow_right\nframes 10\n" +
-            "tap " + Info + "m_attachment/m_skill_list/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
+            "tap " + Info + "m_attachment/m_skill_list/m_scroll_view/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
             "tap " + Dialogs + "sim_hero_quest_window/m_quest_list_grid/*[1]/m_quest_button\nframes 30\nscreen " + Dialogs + "dialog_*/m_text\n" +
             "tap " + Dialogs + "dialog_*/m_buttons/yes_no_accept\nframes 400\n" +
             BattleToDrama + "screen start/ui/ui_root/ui_drama/anc_right\ntap start/ui/ui_root/ui_drama/anc_right/dialog_*/m_buttons/system\nframes 400\nscreen start", data);

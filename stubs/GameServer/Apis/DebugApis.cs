@@ -61,7 +61,7 @@ static class DebugApis
     /// state: its terms consent is not given yet.</summary>
     static void DbgRegistAccount(ApiCall call)
     {
-        call.World.Seed(true);
+        call.World.Seed(true, true);
         string account = call.Request.Str(call.Request.First("account_id", "dbg_account_id"));
         if (account.Length > 0)
         {
@@ -82,7 +82,7 @@ static class DebugApis
     {
         string account = call.State.AccountId;
         string uuid = call.State.Uuid;
-        call.World.Seed(true);
+        call.World.Seed(true, true);
         call.State.AccountId = account;
         call.State.Uuid = uuid;
         call.Changes(UserSection.All);
@@ -282,22 +282,29 @@ static class DebugApis
         call.Changes(UserSection.Quests | UserSection.Areas);
     }
 
-    /// <summary>Clears a quest (quest_id), or every quest on offer, and opens what follows.</summary>
+    /// <summary>Clears a quest (quest_id) and opens what follows, or clears every quest, those it opens too.</summary>
     static void DbgClearUserQuest(ApiCall call)
     {
         int questId = call.Request.Int("quest_id");
         if (questId != 0)
         {
             QuestApis.OfferQuest(call.World, questId).is_cleared = 1;
+            QuestApis.OfferOpenQuests(call.World);
         }
         else
         {
-            foreach (SvQuestAllData quest in call.State.Quests)
+            int offered;
+            do
             {
-                quest.is_cleared = 1;
+                foreach (SvQuestAllData quest in call.State.Quests)
+                {
+                    quest.is_cleared = 1;
+                }
+                offered = call.State.Quests.Count;
+                QuestApis.OfferOpenQuests(call.World);
             }
+            while (call.State.Quests.Count > offered);
         }
-        QuestApis.OfferOpenQuests(call.World);
         call.Changes(UserSection.Quests | UserSection.Areas);
     }
 

@@ -20,6 +20,7 @@ static class QuestApis
     const float kEnemyPosX = 0f;
     const float kEnemyPosY = 40f;
     const float kEnemyDir = 180f;
+    const int kObservatory = 16;
 
     public static void Register(ApiRouter router)
     {
@@ -185,7 +186,8 @@ static class QuestApis
     /// <summary>
     /// Ends the battle. A win clears the quest and gives its rewards (win_gold/food/gem, reward_list,
     /// win_ship_list ships) plus what was plundered (gold, food), player experience (the stamina spent times
-    /// ten) and opens the quests that follow.
+    /// ten; the sortie's heroes get as much, times the observatory's level coefficient) and opens the quests
+    /// that follow.
     /// </summary>
     static void EndQuestBattle(ApiCall call)
     {
@@ -203,11 +205,24 @@ static class QuestApis
             userQuest.is_new = 0;
             userQuest.best_point = Math.Max(userQuest.best_point, call.Request.Int("point"));
             levelup = world.Wallet.GainExp(quest.Int("stamina_cost") * 10);
+            int heroExp = (int)Math.Round(quest.Int("stamina_cost") * 10 * ObservatoryCoefficient(world));
+            foreach (SvUserHeroData hero in call.State.Heroes.Where(h => battle.UserShipIds.Contains(h.user_ship_id)))
+            {
+                world.Roster.AddExp(hero, heroExp);
+            }
             OfferOpenQuests(world);
         }
         call.Set("result", result);
         call.Set("levelup", levelup);
         call.Changes(UserSection.Param | UserSection.Cp | UserSection.Items | UserSection.Ships | UserSection.ShipObjs | UserSection.Soldiers | UserSection.Unlocks);
+    }
+
+    /// <summary>The observatory's (landmark 16) coefficient at its level; 1 without one.</summary>
+    static float ObservatoryCoefficient(World world)
+    {
+        SvLandmarkAllData observatory = world.State.Landmarks.FirstOrDefault(l => l.landmark_id == kObservatory);
+        JsonNode level = observatory == null ? null : world.Master.LandmarkLevel(kObservatory, observatory.level);
+        return level == null ? 1f : level.Float("coefficient");
     }
 
     static SvQuestResultData GiveRewards(ApiCall call, JsonNode quest, int takenGold, int takenFood)

@@ -68,12 +68,16 @@ public sealed class World
 
     /// <summary>
     /// Puts the seeded state in place: Data/player.json (intro tutorial finished, a ship with a hero) or
-    /// Data/new_account.json (intro tutorial at 0). Times the seed leaves at 0 start from now.
+    /// Data/new_account.json (intro tutorial at 0). Times the seed leaves at 0 start from now. An account
+    /// registered or started over in a running world (keepOthers) finds its other players and chat as they are.
     /// </summary>
-    public void Seed(bool newAccount)
+    public void Seed(bool newAccount, bool keepOthers = false)
     {
         State = Json.ReadFile<PlayerState>(Path.Combine(m_dataFolder, newAccount ? "new_account.json" : "player.json"));
-        SeedOthers();
+        if (!keepOthers)
+        {
+            SeedOthers();
+        }
         long now = Now;
         foreach (SvProductAllData product in State.Products)
         {
@@ -117,7 +121,8 @@ public sealed class World
     }
 
     /// <summary>The other players and the chat server's rooms and messages are the catalog's, not the
-    /// player's state: they start anew whenever the server starts or is seeded.</summary>
+    /// player's state: they start anew whenever the server starts or is seeded (not when a debug
+    /// registration gives the player a new account).</summary>
     void SeedOthers()
     {
         foreach (OtherPlayer player in Catalog.Players.Where(p => p.Profile.last_play_time == 0))
