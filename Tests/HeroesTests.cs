@@ -134,7 +134,7 @@ public class HeroesTests
     {
         string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_arrow_right\nframes 10\n" +
             "tap " + Info + "m_attachment/m_skill_list/m_scroll_view/m_grid/hero_skill_cell(Clone)[1]/m_awoke_quest_button\nframes 30\n" +
-            "screen " + Dialogs + "sim_hero_quest_window/m_quest_list_grid", GameDriver.NewData());
+            "screen " + Dialogs + "sim_hero_quest_window", GameDriver.NewData());
 
         Assert.Contains("m_title \"Morgan's Reckoning\"", output);
         Assert.Contains("m_title_label \"Morgan's Awakening\"", output);
