@@ -11,6 +11,12 @@ public class StoryTests
     const string Dialog = "start/ui/ui_root/ui_dialog/anc_center/dialog_*/";
     const string Drama = "start/ui/ui_root/ui_drama/anc_center/drama*/";
     const string Tap = "tap " + Drama + "m_scaling_node/m_tap\nframes 30\n";
+    const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
+    const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
+    // Boot, both downloads, and the day's login bonus received and closed: the island.
+    const string ToIsland = "frames 1500\n" + GameDriver.Download + "frames 400\n" +
+        "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
+        "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n";
 
     // A new player: after boot the game asks about taking over another device's data (no), downloads,
     // and the intro's first drama plays (the story's opening lines, a choice whose branch is spoken); at
@@ -64,16 +70,8 @@ public class StoryTests
     [Fact]
     public void ArchiveReplaysAWonQuestsDramaWithItsLog()
     {
-        const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
-        const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
-        string data = GameDriver.NewData();
-        JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
-        state["Quests"] = JsonNode.Parse("[{\"quest_id\": 101, \"is_cleared\": 1}, {\"quest_id\": 102}]");
-        Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
-        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 400\n" +
-            "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
-            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
+        string data = GameDriver.Seeded(state => state["Quests"] = JsonNode.Parse("[{\"quest_id\": 101, \"is_cleared\": 1}, {\"quest_id\": 102}]"));
+        string output = GameDriver.RunPlayer(ToIsland +
             "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
             "tap " + Archive + "top_page/table/orig_button(Clone)\nframes 30\ntap " + Archive + "second_page/areaList/grid/orig_button(Clone)\nframes 30\n" +
             "screen " + Archive + "second_page/dramaList\ntap " + Archive + "second_page/dramaList/grid/drama_cell(Clone)/play_button\nframes 200\n" +
@@ -90,12 +88,8 @@ public class StoryTests
     [Fact]
     public void ArchiveLeavesOutWonQuestsWithoutADrama()
     {
-        const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
-        const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
         string data = GameDriver.Seeded(s => s["Quests"] = JsonNode.Parse("[{\"quest_id\": 101, \"is_cleared\": 1}, {\"quest_id\": 102, \"is_cleared\": 1}, {\"quest_id\": 103, \"is_cleared\": 1}, {\"quest_id\": 104, \"is_cleared\": 1}]"));
-        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 400\n" +
-            "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
-            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
+        string output = GameDriver.RunPlayer(ToIsland +
             "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
             "tap " + Archive + "top_page/table/orig_button(Clone)\nframes 30\nscreen " + Archive + "second_page/dramaList", data);
 
@@ -111,11 +105,7 @@ public class StoryTests
     [Fact]
     public void ArchiveCharactersPageShowsAMetHerosStory()
     {
-        const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
-        const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
-        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 400\n" +
-            "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
-            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
+        string output = GameDriver.RunPlayer(ToIsland +
             "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
             "tap " + Archive + "top_page/table/orig_button(Clone)[2]\nframes 30\nscreen " + Archive + "chara_page", GameDriver.NewData());
 
@@ -138,13 +128,12 @@ public class StoryTests
         const string Ui = Main + "BattleUIRoot/";
         const string Sortie = Dialogs + "sortie_select_window/";
         const string UiDrama = "start/ui/ui_root/ui_drama/anc_center/";
-        string data = GameDriver.NewData();
-        JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
-        state["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_cleared\":1},{\"quest_id\":104,\"is_new\":1}]");
-        state["Heroes"][0]["level"] = 30;
-        state["IngameTutorial"] = 0x7FFFFFFFFFE & ~(1L << 23 | 1L << 42);
-        Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
+        string data = GameDriver.Seeded(state =>
+        {
+            state["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_cleared\":1},{\"quest_id\":104,\"is_new\":1}]");
+            state["Heroes"][0]["level"] = 30;
+            state["IngameTutorial"] = 0x7FFFFFFFFFE & ~(1L << 23 | 1L << 42);
+        });
         string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 300\n" +
             "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\ntap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n" +
             "tap " + Main + "sim_main_ui/m_map_button\nframes 400\ntap " + Main + "map_ui/m_map_camera/hub_1_4/m_icon_button_object\nframes 20\n" +
@@ -167,7 +156,7 @@ public class StoryTests
         Assert.Contains("m_text \"[282828]Finn has joined your fleet![-]\"", output);
         Assert.Contains("Coral Sea (Hard) is open!", output);
         Assert.Contains("m_title \"Ember Port\"", output.Substring(output.LastIndexOf("> screen " + Main + "map_ui")));
-        state = GameDriver.ServerState(data);
+        JsonNode state = GameDriver.ServerState(data);
         Assert.Contains(state["Heroes"].AsArray(), h => (int)h["hero_id"] == 1003);
         Assert.Contains(state["Unlocks"].AsArray(), u => (int)u["item_id"] == 1003 && (string)u["param_0"] == "0"); // no encounter drama
     }
@@ -178,14 +167,8 @@ public class StoryTests
     [Fact]
     public void HeroDrawnAtThePubIsMetWithItsEncounterWaiting()
     {
-        const string Menu = "start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_tab/";
-        const string Archive = "start/ui/ui_root/ui_dialog/anc_center/drama_collection(Clone)_full_window/m_bg_root/drama_collection(Clone)/";
         const string Pub = "start/ui/ui_root/GachaUIRoot/m_gacha_premium/m_grid/gacha_rare(Clone)[0]/m_button_1/m_button";
-        string data = GameDriver.NewData();
-        JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
-        state["GachaDraws"] = 2;
-        Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
+        string data = GameDriver.Seeded(state => state["GachaDraws"] = 2);
         string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 300\n" +
             "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
@@ -211,14 +194,8 @@ public class StoryTests
     public void JoinedHerosEncounterDramaPlaysFromItsIconOnce()
     {
         const string Icons = "start/scene/sim/m_chara_manager/m_icon_balloon_parent";
-        string data = GameDriver.NewData();
-        JsonNode state = JsonNode.Parse(File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "player.json")));
-        state["Unlocks"] = JsonNode.Parse("[{\"item_id\": 1001, \"item_category\": 6, \"param_0\": \"-1\"}]");
-        Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
-        string output = GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 400\n" +
-            "wait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\ntap start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button\nframes 30\n" +
-            "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
+        string data = GameDriver.Seeded(state => state["Unlocks"] = JsonNode.Parse("[{\"item_id\": 1001, \"item_category\": 6, \"param_0\": \"-1\"}]"));
+        string output = GameDriver.RunPlayer(ToIsland +
             "screen " + Icons + "\ntap " + Icons + "/sim_unit_icon(Clone)\nframes 200\nscreen " + Drama + "m_scaling_node/m_left\n" +
             Tap + "frames 30\nscreen " + Drama + "m_scaling_node/m_right\n" + Tap + "frames 60\nscreen " + Icons, data);
 
