@@ -51,7 +51,7 @@ public class HeroAwokenQuestWindowCell : MonoBehaviour
 			return;
 		}
 		SeManager.PlaySelect();
-		// The window goes first: it belongs to no scene's interface and would stay over the map.
+		// The window goes first, leaving the jump's question alone over the scene.
 		HeroAwokenQuestWindow window = GetComponentInParent<HeroAwokenQuestWindow>();
 		if (window != null)
 		{

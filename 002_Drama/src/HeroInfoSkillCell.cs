@@ -46,6 +46,9 @@ public class HeroInfoSkillCell : MonoBehaviour
 			return;
 		}
 		SeManager.PlaySelect();
+		// The window is the scene's interface: made in its group, it goes with the scene.
+		UIManager.BeginGroup(SceneManager.CurrentScene.name);
 		HeroAwokenQuestWindow.AwaokenQuestData(m_hero_id);
+		UIManager.EndGroup();
 	}
 }
