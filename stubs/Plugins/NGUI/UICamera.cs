@@ -141,12 +141,29 @@ public class UICamera : MonoBehaviour
             RaycastHit[] hits = Physics.RaycastAll(ray, dist, mask);
             if (hits.Length == 0) continue;
             hit = hits[0];
+            // A raycast with no tap of the host's (the game's own, at a point) takes the hit NGUI ranks in
+            // front, the highest raycast depth; a tap keeps the host's target.
+            if (Input.s_target == null)
+                foreach (RaycastHit h in hits)
+                    if (RaycastDepth(h.collider.gameObject) > RaycastDepth(hit.collider.gameObject)) hit = h;
             lastHit = hit;
             currentCamera = c;
             return true;
         }
         hit = new RaycastHit();
         return false;
+    }
+
+    // NGUI's raycast depth: the object's widget's (its panel's depth * 1000 plus its own), else the lowest
+    // of its children's widgets, else 0.
+    static int RaycastDepth(GameObject go)
+    {
+        UIWidget w = go.GetComponent<UIWidget>();
+        if (w != null) return (w.panel != null ? w.panel.depth * 1000 : 0) + w.depth;
+        int depth = int.MaxValue;
+        foreach (UIWidget c in go.GetComponentsInChildren<UIWidget>())
+            if (c.enabled) depth = Mathf.Min(depth, (c.panel != null ? c.panel.depth * 1000 : 0) + c.depth);
+        return depth == int.MaxValue ? 0 : depth;
     }
 
     void Awake()
