@@ -104,27 +104,49 @@ public class BootTests
         Assert.Contains("game/ConcentToKiyaku() -> 0", output);
     }
 
-    // A new account's first question after the terms: bring data over. A wrong transfer password is refused with the
-    // server's message; the right one takes the account over and boots again as it.
+    // A new account's first question after the terms, on the boot that made it: bring data over. A wrong transfer
+    // password is refused with the server's message; the right one takes the account over and boots again as it.
     [Fact]
     public void AccountTransferNeedsTheAccountsPassword()
     {
         const string Window = "start/ui/ui_root/ui_dialog/anc_center/transfer_window/";
-        string data = GameDriver.NewData();
-        GameDriver.RunPlayer("frames 900\n" + GameDriver.Terms + "frames 300", data, "--new-account");
-        string state = System.IO.Path.Combine(data, "server_state.json");
-        System.IO.File.WriteAllText(state, System.IO.File.ReadAllText(state).Replace("\"TransferHash\":\"\"", "\"TransferHash\":\"" + LoginUtil.CreateHash("secret1") + "\""));
-        string script = "frames 900\ntap start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_accept\nframes 30\n" +
+        const string Yes = "start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_accept";
+        string script = "frames 900\n" + GameDriver.Terms + "wait " + Yes + "\ntap " + Yes + "\nframes 30\n" +
             "tap " + Window + "m_account_id\ntype acc100001\ntap " + Window + "m_password\ntype {0}\ntap " + Window + "m_ok_button\nframes 600\nscreen";
 
-        string wrong = GameDriver.RunPlayer(string.Format(script, "secret2"), data);
-        string right = GameDriver.RunPlayer(string.Format(script, "secret1"), data);
+        string wrong = GameDriver.RunPlayer(string.Format(script, "secret2"), NewAccountWithTransferPassword("secret1"));
+        string right = GameDriver.RunPlayer(string.Format(script, "secret1"), NewAccountWithTransferPassword("secret1"));
 
         Assert.Contains("common/AccountTransfer(account_id=acc100001", wrong);
         Assert.Contains("\"[282828]no account with this id and password[-]\"", wrong);
         int transfer = right.IndexOf("common/AccountTransfer(account_id=acc100001");
         Assert.True(transfer > 0 && right.IndexOf("game/Login(account_id=acc100001, uuid=", transfer) > transfer, right);
         Assert.Contains("hash=" + LoginUtil.CreateHash("secret1"), right.Substring(right.IndexOf("game/Login(", transfer)));
+    }
+
+    // Only the boot that made the account asks about bringing data over: a later boot of the same new account goes on
+    // with the intro.
+    [Fact]
+    public void TransferQuestionComesOnlyOnTheBootThatMadeTheAccount()
+    {
+        const string Question = "start/ui/ui_root/ui_dialog/anc_center/dialog_*/m_buttons/no_yes_accept";
+        string data = GameDriver.NewData();
+        string first = GameDriver.RunPlayer("frames 900\n" + GameDriver.Terms + "wait " + Question + "\nframes 10", data, "--new-account");
+        string later = GameDriver.RunPlayer("frames 900", data);
+
+        Assert.DoesNotContain("NotifyTutorialPhase", first);
+        Assert.Contains("game/NotifyTutorialPhase(phase=1) -> 0", later);
+    }
+
+    // A data folder whose server holds a new account (not registered yet) with a transfer password.
+    static string NewAccountWithTransferPassword(string password)
+    {
+        string data = GameDriver.NewData();
+        System.Text.Json.Nodes.JsonNode seed = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(GameDriver.ProjectRoot, "stubs", "GameServer", "Data", "new_account.json")));
+        seed["TransferHash"] = LoginUtil.CreateHash(password);
+        System.IO.Directory.CreateDirectory(data);
+        System.IO.File.WriteAllText(System.IO.Path.Combine(data, "server_state.json"), seed.ToJsonString());
+        return data;
     }
 
     // A new player who reached the name input (intro phase 12) names the captain: the server takes the

@@ -120,6 +120,22 @@ public class DebugTests
         Assert.Contains("TestRunner: done: 4 tests, 4 passed, 0 failed, 0 timed out", output);
     }
 
+    // The tutorial scene on the downloaded content: the debug account the test registers was not made by the
+    // boot's login, so the intro skips the transfer question, and its first phase there, the tutorial's
+    // download, ends with no input, as Mantis3471 (its monkey removed) waits for.
+    [Fact]
+    public void TutorialSceneTestPassesOnTheContent()
+    {
+        string data = GameDriver.NewData();
+        GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 1500", data);
+
+        string output = GameDriver.RunPlayer("", data, "--tests", "Tutorial");
+
+        int download = output.IndexOf("game/NotifyTutorialPhase(phase=1) -> 0");
+        Assert.True(download > 0 && output.IndexOf("TestRunner: PASS Mantis3471", download) > download, output);
+        Assert.Contains("TestRunner: done: 1 tests, 1 passed, 0 failed, 0 timed out", output);
+    }
+
     // TestNetWorkAccessor.ExtendTime and TestWaitForSeconds give the running test more time for its
     // server calls; with no test running they change nothing. The debug menus lay out on a 960x640
     // base screen scaled by the smaller ratio, and DebugManager's grid cells divide the real screen.

@@ -3,7 +3,9 @@ using System;
 /// <summary>
 /// First intro phase of a new account: asks whether the player brings data over from another
 /// device. Yes opens the transfer window (a transfer that succeeds stores the account and downloads
-/// again, so the intro is left); backing out of it asks again. No goes on with the intro.
+/// again, so the intro is left); backing out of it asks again. No goes on with the intro. Only the
+/// boot whose login has just made the account asks (LoginMain.isNewAccount); an account the device
+/// already held (a later boot, a debug registration) goes on at once.
 /// </summary>
 public class TutorialDataTransfer : TutorialPhaseBase
 {
@@ -18,6 +20,11 @@ public class TutorialDataTransfer : TutorialPhaseBase
 		base.Begin(callbackDone);
 
 		m_is_alive = true;
+		if (!LoginMain.Instance.isNewAccount)
+		{
+			End();
+			return;
+		}
 		OpenConfirm();
 	}
 
