@@ -5,8 +5,9 @@ using UnityEngine;
 
 /// <summary>
 /// Result of a draw: each hero drawn gets the hero-get reveal (the player taps it away), then one
-/// dialog lists everything drawn. eventDirectionEnd fires when that dialog is closed, and the
-/// object removes itself.
+/// dialog lists everything drawn (the free gacha's result) or, without m_list_heroes (the premium
+/// result), only what is not a hero, and none when that is nothing. eventDirectionEnd fires when
+/// the result is over, and the object removes itself.
 /// </summary>
 public class GachaDirection_Free : MonoBehaviour
 {
@@ -16,6 +17,8 @@ public class GachaDirection_Free : MonoBehaviour
 	private const int UNLOCK_TYPE_HERO = 6;
 
 	public event Action eventDirectionEnd;
+
+	public bool m_list_heroes = true;
 
 	private SvItemData[] m_items;
 	private bool[] m_is_new;
@@ -89,10 +92,11 @@ public class GachaDirection_Free : MonoBehaviour
 			m_hero_direction = null;
 		}
 
-		if (0 < m_items.Length)
+		SvItemData[] listed = Array.FindAll(m_items, (SvItemData item) => item != null && (m_list_heroes || !IsHero(item)));
+		if (0 < listed.Length)
 		{
 			bool closed = false;
-			ItemUtil.ShowItemGetDialog(m_items, null, (WindowResponse.Reply rep) => closed = true);
+			ItemUtil.ShowItemGetDialog(listed, null, (WindowResponse.Reply rep) => closed = true);
 			while (!closed)
 			{
 				yield return null;

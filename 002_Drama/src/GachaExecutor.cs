@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// Draws a gacha: checks the draw again, pays through the pack's consumer (gems, free gacha
 /// points...) together with the draw request, or sends the request alone for ticket packs, which
-/// GachaUtil.CanGacha has checked; then plays the result and updates the user data from the
-/// reply. IsExecuting stays true from the press until the result has been seen.
+/// GachaUtil.CanGacha has checked; then plays the result (the free gacha's for packs paid with free
+/// gacha points, the premium one for the others) and updates the user data from the reply.
+/// IsExecuting stays true from the press until the result has been seen.
 /// </summary>
 public class GachaExecutor : MonoBehaviour
 {
@@ -15,6 +16,8 @@ public class GachaExecutor : MonoBehaviour
 	public event Action<GameGachaExecResponse> eventExecuted;
 
 	private IGachaDirectionPlayer m_player;
+	private IGachaDirectionPlayer m_player_free;
+	private IGachaDirectionPlayer m_player_rare;
 	private ConnectBase m_connect = new ConnectBase();
 	private GameGachaExecResponse m_response;
 	private int m_spent_category;
@@ -24,8 +27,10 @@ public class GachaExecutor : MonoBehaviour
 
 	private void Awake()
 	{
-		m_player = gameObject.AddComponent<GachaDirectionPlayer_Free>();
-		m_player.SetEndEvent(OnDirectionEnd);
+		m_player_free = gameObject.AddComponent<GachaDirectionPlayer_Free>();
+		m_player_free.SetEndEvent(OnDirectionEnd);
+		m_player_rare = gameObject.AddComponent<GachaDirectionPlayer_Rare>();
+		m_player_rare.SetEndEvent(OnDirectionEnd);
 	}
 
 	public void DoGacha(SvGachaPack pack, int count)
@@ -41,6 +46,7 @@ public class GachaExecutor : MonoBehaviour
 		}
 		IsExecuting = true;
 		m_response = null;
+		m_player = (GachaUtil.GetContentType(pack) == GachaTypeDef.Normal) ? m_player_free : m_player_rare;
 
 		m_spent_category = GachaUtil.GetPrimaryTicket_BetweenG1G2(pack);
 		m_spent_amount = GachaUtil.GetTotalPrice(pack, count);
