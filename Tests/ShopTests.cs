@@ -70,6 +70,28 @@ public class ShopTests
         Assert.Equal(2, state["Heroes"].AsArray().Count); // the seed's two heroes, none granted
     }
 
+    // A premium ten-draw: each hero drawn is revealed and tapped away, then one dialog lists only what is
+    // not a hero; its OK ends the result, and the gacha page takes the next draw.
+    [Fact]
+    public void PremiumDrawRevealsItsHeroesAndListsOnlyTheRest()
+    {
+        string data = GameDriver.Seeded(state => { state["Cp"]["cp_free"] = 1000; state["Cp"]["cp_total"] = 1000; });
+        string reveal = "tap start/ui/ui_root/ui_drama/anc_center/hero_get_direction\nframes 100\n";
+        string output = GameDriver.RunPlayer(ToGacha +
+            "tap " + Gacha + "m_gacha_premium/m_grid/gacha_rare(Clone)[0]/m_button_10/m_button\nframes 30\n" +
+            "tap " + Dialogs + "dialog_/m_buttons/confirm\nframes 200\n" + string.Concat(Enumerable.Repeat(reveal, 5)) +
+            "screen " + Dialogs + "dialog_\ntap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\n" +
+            "tap " + Gacha + "m_gacha_premium/m_grid/gacha_rare(Clone)[0]/m_button_1/m_button\nframes 30\nscreen " + Dialogs + "dialog_", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.DoesNotContain("! no active object", output);
+        Assert.Single(Calls(output, "game/GachaExec(gacha_id=4, count=10) -> 0"));
+        Assert.Contains("m_text \"[282828]Training Manual\\nTraining Manual\\nTraining Manual\\nTraining Manual\\nTraining Manual\\nYou received:\\n[-]\"", output);
+        Assert.Contains("m_text \"[282828]Draw Captains' Tavern x1?[-]\"", output);
+        JsonNode state = GameDriver.ServerState(data);
+        Assert.Equal(7, state["Heroes"].AsArray().Count); // the seed's two and the five drawn
+    }
+
     // The scout shop (from the gacha): a hero bought for gold leaves its poster empty; the reset takes its
     // gems and puts the hero on offer again.
     [Fact]

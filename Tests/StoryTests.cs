@@ -174,7 +174,7 @@ public class StoryTests
             "tap start/ui/ui_root/ui_dialog/anc_center/login_bonus_window/m_window/close\nframes 30\n" +
             "tap start/scene/sim/m_icon_manager/sim_icon(Clone)[0]\nframes 300\ntap " + Pub + "\nframes 30\n" +
             "tap " + Dialog + "m_buttons/confirm\nframes 300\ntap start/ui/ui_root/ui_drama/anc_center/hero_get_direction\nframes 60\n" +
-            "tap " + Dialog + "m_buttons/confirm\nframes 30\nkey back\nframes 300\n" +
+            "key back\nframes 300\n" +
             "tap start/ui/ui_root/ui_main/anc_center/sim_main_ui/m_map_button\nframes 400\nkey back\nframes 300\n" +
             "screen start/scene/sim/m_chara_manager/m_icon_balloon_parent\n" +
             "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +

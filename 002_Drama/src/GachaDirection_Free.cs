@@ -84,6 +84,12 @@ public class GachaDirection_Free : MonoBehaviour
 			{
 				yield return null;
 			}
+			// The tap fades the reveal out, and the fade's end hides it: the next one begins after.
+			UIComponentFader fader = m_hero_direction.GetComponent<UIComponentFader>();
+			while (fader != null && fader.IsFading)
+			{
+				yield return null;
+			}
 		}
 
 		if (m_hero_direction != null)
