@@ -55,14 +55,24 @@ public class DebugTests
         Assert.Contains("game/Login(account_id=acc", output);
     }
 
-    // The picker's "account" entry registers a debug account on the picked server, saves it and boots as it.
+    // The picker's "account" entry registers a debug account on the picked server, saves it and boots as it;
+    // pressed again on the device that holds that account, it makes a new one with its own user id and friend
+    // code (the one before stays among the other players).
     [Fact]
     public void DebugAccountRegistersAndBootsAsIt()
     {
-        string output = GameDriver.RunPlayer("frames 30\npress dev-local\npress account\nframes 900", null, "--scene", "start_debug");
+        string data = GameDriver.NewData();
+        const string Account = "frames 30\npress dev-local\npress account\nframes 900";
+        string output = GameDriver.RunPlayer(Account, data, "--scene", "start_debug");
 
         int regist = output.IndexOf("dbg/DbgRegistAccount(");
         Assert.True(regist > 0 && output.IndexOf("game/Login(account_id=acc100001", regist) > regist, output);
+
+        string again = GameDriver.RunPlayer(Account, data, "--scene", "start_debug");
+
+        regist = again.IndexOf("dbg/DbgRegistAccount(");
+        Assert.True(regist > 0 && again.IndexOf("game/Login(account_id=acc100002", regist) > regist, again);
+        Assert.Equal(100002001, (int)GameDriver.ServerState(data)["FriendCode"]);
     }
 
     // Start boots on the server picked in the picker: "free" (its saved address) names a second server.

@@ -1,11 +1,12 @@
 // Stand-in for the game server's account APIs: the server addresses (GetRootUrls, GetUrl: every URL points
-// at this server), registering and logging in (one player: any device registering gets that account; only that
-// device, or one with its transfer password's hash, logs in),
+// at this server), registering and logging in (one player: a device registering gets that account, but the device
+// that holds it registering again gets a new one; only that device, or one with its transfer password's hash, logs in),
 // the terms, the A/B group, the player's name, account transfer, and the server's date and codes.
 using System;
 using System.Globalization;
 using GameServer.Models;
 using GameServer.Protocol;
+using GameServer.State;
 
 namespace GameServer.Apis;
 
@@ -61,10 +62,15 @@ static class AccountApis
         call.Set("credit_url", server.WebUrl + "credit");
     }
 
-    /// <summary>Hands the device the player's account (there is one player; a second registration gets the same one),
-    /// made now if it has none: a new account has not yet agreed to the terms.</summary>
+    /// <summary>Hands the device the player's account (there is one player; another device registering gets the same one),
+    /// made now if it has none: a new account has not yet agreed to the terms. The device that holds the account
+    /// registering again gets a new account.</summary>
     static void RegistAccount(ApiCall call)
     {
+        if (call.Request.Str("uuid") == call.State.Uuid)
+        {
+            NewAccount(call);
+        }
         if (call.State.AccountId.Length == 0)
         {
             call.State.AccountId = "acc" + call.State.UserId;
@@ -72,6 +78,22 @@ static class AccountApis
         }
         call.State.Uuid = call.Request.Str("uuid");
         call.Set("account_id", call.State.AccountId);
+    }
+
+    /// <summary>Puts a new account's state in place in the same world. Registered from the device that holds the account, the
+    /// account stays in the world as one of the other players (its profile, friend code and island) and the new one takes
+    /// the next user id and friend code.</summary>
+    public static void NewAccount(ApiCall call)
+    {
+        PlayerState old = call.State;
+        SvFriendProfileData profile = SocialApis.Profile(call, old.UserId);
+        call.World.Seed(true, true);
+        if (old.Uuid.Length > 0 && old.Uuid == call.Request.Str("uuid"))
+        {
+            call.World.Catalog.Players.Add(new OtherPlayer { FriendCode = old.FriendCode, Profile = profile, Landmarks = old.Landmarks, Ships = old.Ships });
+            call.State.UserId = old.UserId + 1;
+            call.State.FriendCode = old.FriendCode + 1000;
+        }
     }
 
     /// <summary>Logs in as the player: only the device that registered the account, or one with the hash its transfer

@@ -57,11 +57,11 @@ static class DebugApis
         }
     }
 
-    /// <summary>Registers a new account (account_id or dbg_account_id; empty keeps the current id) with a new account's
-    /// state: its terms consent is not given yet.</summary>
+    /// <summary>Registers a new account (account_id or dbg_account_id; empty names it by its user id) with a new account's
+    /// state (AccountApis.NewAccount): its terms consent is not given yet.</summary>
     static void DbgRegistAccount(ApiCall call)
     {
-        call.World.Seed(true, true);
+        AccountApis.NewAccount(call);
         string account = call.Request.Str(call.Request.First("account_id", "dbg_account_id"));
         if (account.Length > 0)
         {

@@ -50,7 +50,7 @@ static class SocialApis
     }
 
     /// <summary>The player's own profile (as others see it), or another player's.</summary>
-    static SvFriendProfileData Profile(ApiCall call, int userId)
+    public static SvFriendProfileData Profile(ApiCall call, int userId)
     {
         if (userId != call.State.UserId)
         {

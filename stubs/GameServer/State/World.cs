@@ -20,7 +20,6 @@ public sealed class World
         m_stateFile = stateFile;
         m_dataFolder = dataFolder;
         Master = new MasterData(Path.Combine(dataFolder, "basedata"));
-        Catalog = Json.ReadFile<Catalog>(Path.Combine(dataFolder, "catalog.json"));
         Clock = new GameClock();
         Wallet = new Wallet(this);
         Roster = new Roster(this);
@@ -44,7 +43,7 @@ public sealed class World
 
     public PlayerState State { get; private set; }
     public MasterData Master { get; }
-    public Catalog Catalog { get; }
+    public Catalog Catalog { get; private set; }
     public GameClock Clock { get; }
     public Wallet Wallet { get; }
     public Roster Roster { get; }
@@ -128,10 +127,11 @@ public sealed class World
     }
 
     /// <summary>The other players and the chat server's rooms and messages are the catalog's, not the
-    /// player's state: they start anew whenever the server starts or is seeded (not when a debug
-    /// registration gives the player a new account).</summary>
+    /// player's state: they start anew whenever the server starts or is seeded (not when a registration
+    /// gives the player a new account, which may leave the account before it among the other players).</summary>
     void SeedOthers()
     {
+        Catalog = Json.ReadFile<Catalog>(Path.Combine(m_dataFolder, "catalog.json"));
         foreach (OtherPlayer player in Catalog.Players.Where(p => p.Profile.last_play_time == 0))
         {
             player.Profile.last_play_time = Now;
