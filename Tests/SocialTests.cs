@@ -143,7 +143,7 @@ public class SocialTests
             "tap " + Main + "m_chat_button\nframes 60\n" +
             "tap " + Chat + "m_input\ntype Ahoy channel four\ntap " + Chat + "m_send_button\nframes 120\n" +
             "tap " + Chat + "m_chanel_list/m_ui_grid/chat_channel_toggle*[2]/m_toggle\nframes 120\n" +
-            "screen " + Chat + "tabs/channel\nscreen " + Chat + "m_chat_log_list\n" +
+            "screen " + Chat + "tabs\nscreen " + Chat + "m_chat_log_list\n" +
             "tap " + Chat + "tabs/all\nframes 10\nscreen " + Chat + "m_chat_log_list\n" +
             "tap " + Chat + "m_chat_log_list/m_ui_grid/chat_log_cell*[1]/chat_button_cell*/button\nframes 60\n" +
             "screen " + HeroWindow + "\ntap " + HeroWindow + "m_window/close\nframes 30\n" +
@@ -155,6 +155,7 @@ public class SocialTests
         Assert.Contains("chatsv/ChatGroupRoomCreate(channel=2, ", output);
         string[] screens = output.Split("> screen ");
         Assert.Contains("\"Chat Channel Tab 2\"", screens[1]);
+        Assert.Contains("label \"Chat All Tab\"", screens[1]);
         Assert.DoesNotContain("Ahoy channel four", screens[2]);
         Assert.Contains("[Anne]", screens[3]);
         // Anne's linked hero, with its skill.
