@@ -1,5 +1,6 @@
 // The boot job, run from the start as a player does: a new device registers, logs in, reads the base
 // and user data and is offered the download; a returning device logs in with the account it saved.
+using System.Linq;
 using Xunit;
 
 public class BootTests
@@ -195,5 +196,21 @@ public class BootTests
         string again = GameDriver.RunPlayer("frames 1500\nscreen\nwait start/scene/sim\nscreen start/scene", noMore);
         Assert.DoesNotContain("Download now", again);
         Assert.Contains("\n  sim\n", again);
+    }
+    // Content changed on the server since the device stored it (each stored file's MD5 in the version file
+    // stale) is downloaded again once: the next start finds it current and asks nothing.
+    [Fact]
+    public void ContentUpdatedSinceIsDownloadedOnce()
+    {
+        string data = GameDriver.NewData();
+        GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 300", data);
+        string versions = System.IO.Path.Combine(data, "Downloads", "VersionAssetBundleFiles.txt");
+        System.IO.File.WriteAllLines(versions, System.IO.File.ReadAllLines(versions).Select(l => l.Split(':')[0] + ":0:0"));
+
+        string update = GameDriver.RunPlayer("frames 600\n" + GameDriver.Download + "frames 300", data);
+        string next = GameDriver.RunPlayer("frames 600\nscreen start/ui/ui_root/ui_dialog", data);
+
+        Assert.DoesNotContain("! no active object", update);
+        Assert.DoesNotContain("dialog_", next.Split("> screen ")[1]);
     }
 }

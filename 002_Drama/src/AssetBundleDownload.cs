@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -112,8 +113,9 @@ public class AssetBundleDownload : SingletonBase<AssetBundleDownload>
 			File.WriteAllBytes(path, m_www.bytes);
 			ABD.FileMD5[data.id] = data.md5;
 			ABD.FileRevision[data.id] = data.revision;
+			// The whole file is written again: the reader (AssetBundleData.CheckDataVersion) keeps an id's first line.
 			if (m_keep_versions)
-				File.AppendAllText(ABD.GetAssetDownloadPath() + VERSION_FILE, data.id + ":" + data.md5 + ":" + data.revision + "\n");
+				File.WriteAllLines(ABD.GetAssetDownloadPath() + VERSION_FILE, ABD.FileMD5.Select(p => p.Key + ":" + p.Value + ":" + (ABD.FileRevision.ContainsKey(p.Key) ? ABD.FileRevision[p.Key] : 0)));
 		}
 		catch (IOException ex)
 		{
