@@ -45,6 +45,23 @@ public class ShopTests
         Assert.Contains(state["Heroes"].AsArray(), h => (int)h["hero_id"] == 1002);
     }
 
+    // A bulk pull that spends the points leaves the single button: the bulk buttons are put away with their prices.
+    [Fact]
+    public void FreeBulkPullLeavesOnlyTheSingleButtonAndItsPrice()
+    {
+        string data = GameDriver.Seeded(state => state["Param"]["free_gacha_point"] = 400);
+        string output = GameDriver.RunPlayer(ToGacha +
+            "tap " + Gacha + "m_tab_free\nframes 10\ntap " + Gacha + "m_gacha_free/m_grid/gacha_free(Clone)/m_button_10/m_button\nframes 30\n" +
+            "tap " + Accept + "\nframes 300\ntap start/ui/ui_root/ui_drama/anc_center/hero_get_direction\nframes 100\n" +
+            "tap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\nscreen " + Gacha + "m_gacha_free", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Single(Calls(output, "game/GachaExec(gacha_id=2, count=2) -> 0"));
+        string screen = output.Split("> screen ")[1];
+        Assert.Contains("m_label \"x1 ", screen);
+        Assert.DoesNotContain("x2 ", screen);
+    }
+
     // Ten premium draws cost more gems than held: the shortage dialog leads to the gem shop, where the
     // store takes no payment, so nothing is drawn and no gem is given.
     [Fact]
