@@ -62,6 +62,20 @@ public class ShopTests
         Assert.DoesNotContain("x2 ", screen);
     }
 
+    // The step-up pack's first step is its cheap one; once it is drawn, the button shows the price now in force.
+    [Fact]
+    public void StepUpButtonShowsTheNextStepsPriceAfterTheFirst()
+    {
+        string data = GameDriver.Seeded(state => { });
+        string output = GameDriver.RunPlayer(ToGacha +
+            "tap " + Gacha + "m_gacha_premium/m_grid/gacha_rare(Clone)[2]/m_button_ticket/m_button\nframes 30\n" +
+            "tap " + Dialogs + "dialog_/m_buttons/confirm\nframes 300\ntap start/ui/ui_root/ui_drama/anc_center/hero_get_direction\nframes 100\n" +
+            "screen " + Gacha + "m_gacha_premium/m_grid/gacha_rare(Clone)[2]", data);
+
+        Assert.Single(Calls(output, "game/GachaExec(gacha_id=5, count=1) -> 0"));
+        Assert.Contains("m_label \"x1              30\"", output.Split("> screen ")[1]);
+    }
+
     // Ten premium draws cost more gems than held: the shortage dialog leads to the gem shop, where the
     // store takes no payment, so nothing is drawn and no gem is given.
     [Fact]

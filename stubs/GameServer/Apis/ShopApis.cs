@@ -87,7 +87,7 @@ static class ShopApis
 
     /// <summary>
     /// The packs as this player sees them after their draws: a limited pack counts its draws left (and is gone at none),
-    /// a first price level with a count of draws (remain_count) counts down to the second level, and a pack grouped under
+    /// a first price level with a count of draws (remain_count) counts down to the second level, shown then as the first, and a pack grouped under
     /// a pack that is gone stands on its own.
     /// </summary>
     static List<SvGachaPack> Packs(ApiCall call)
@@ -108,6 +108,11 @@ static class ShopApis
             if (pack.state_1.remain_count > 0)
             {
                 shown.state_1.remain_count = Math.Max(0, pack.state_1.remain_count - pulls);
+                // The client shows state_1's price (GachaContent_Rare, GachaButton.SetState): the level in force stands there.
+                if (shown.state_1.remain_count == 0 && shown.state_2.point > 0)
+                {
+                    shown.state_1 = shown.state_2;
+                }
             }
             packs.Add(shown);
         }
