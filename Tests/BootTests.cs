@@ -167,14 +167,14 @@ public class BootTests
         Assert.True(name > 0 && output.IndexOf("game/NotifyTutorialPhase(phase=13)") > name, output);
     }
 
-    // The boot's downloads: the forced one (one button) brings what the boot and the island need; on the
+    // The boot's downloads: the forced one (one button; its close button does not put it off) brings what the boot and the island need; on the
     // optional one, "Download now" fetches the rest, "Later" and the back key (the window's close) go on to the
     // island without it; "don't ask again" with "Later" skips the dialog from then on.
     [Fact]
     public void DownloadDialogRepliesDecideTheDownload()
     {
         const string Dialog = "start/ui/ui_root/ui_dialog/anc_center/dialog_*";
-        const string Forced = "frames 1500\ntap " + Dialog + "/m_buttons/confirm\nwait " + Dialog + "/m_buttons/no_yes_deny\n";
+        const string Forced = "frames 1500\ntap " + Dialog + "/m_window/close\nframes 30\ntap " + Dialog + "/m_buttons/confirm\nwait " + Dialog + "/m_buttons/no_yes_deny\n";
         const string Island = "\nwait start/ui/ui_root/ui_dialog/anc_center/login_bonus_got_window/m_ok_button";
         foreach (var (reply, fetched) in new[] {
             ("tap " + Dialog + "/m_buttons/no_yes_deny", true),

@@ -343,6 +343,8 @@ public class DownloadMain : SingletonBase<DownloadMain>
                             true);
         if (m_is_tutorial_download)
         {
+            // Nor does the window's close (x) button cancel it: the boot needs this content.
+            dialog.m_window.EnableCloseButton = false;
             dialog.m_window.AndroidBackKeyDelegate = () =>
             {
                 // During the tutorial download, the back key offers to quit the app instead of
