@@ -2,7 +2,7 @@
 // time; at the training camp a hero is trained with another hero and an item as materials, and the server
 // keeps the new level with the materials gone, also with five materials; a hero at its level cap evolves; a hero
 // is sold from its info and leaves the inn's list; crews are set and released, a free crew reinforced, dismissed
-// or fired; an awakening skill shows its quests, and its quest won awakens the hero; the item box uses a potion,
+// or fired; the leader is picked from the header's list; an awakening skill shows its quests, and its quest won awakens the hero; the item box uses a potion,
 // its list is laid out anew after an item runs out and a tab switch, and it closes with the scene. Then the rules
 // they rest on: training needs the food, only a hero at its cap is an evolution base and the warning can be
 // declined, the leader, defending and locked heroes are not sold, a hero takes no more crews than its slots, a
@@ -245,6 +245,25 @@ public class HeroesTests
         JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(22, (int)state["Param"]["stamina"]);
         Assert.Equal(1, (int)state["Items"].AsArray().First(i => (int)i["category"] == 9)["num"]);
+    }
+
+    // The header's leader button lists the other heroes; its sort conditions show only when the sort button is
+    // pressed, and one picked is shown and closes them; the hero picked becomes the leader on the server.
+    [Fact]
+    public void TheLeaderIsPickedFromTheHeadersSortedList()
+    {
+        const string Menu = Dialogs + "m_leader_button_tab_menu/";
+        string data = GameDriver.NewData();
+        string output = GameDriver.RunPlayer(Boot + "tap " + Main + "common_pl_parameter(Clone)/m_leader_button\nframes 60\nscreen " + Menu + "m_sort_button\n" +
+            "tap " + Menu + "m_sort_button/m_sort_button\nframes 10\ntap " + Menu + "m_sort_button/m_list_root/m_list_grid/m_filter_button_prefab(Clone)[1]\nframes 10\n" +
+            "screen " + Menu + "m_sort_button\ntap " + Menu + "m_list/m_dynamic_scroll/cell_0/m_item_button\nframes 60", data);
+
+        string[] screens = output.Split("> screen ");
+        Assert.DoesNotContain("  m_list_grid", screens[1]);
+        Assert.Contains("m_sort_title \"SORT_Level\"", screens[2]);
+        Assert.DoesNotContain("  m_list_grid", screens[2]);
+        Assert.Contains("game/SetLeader(user_hero_id=2002) -> 0", output);
+        Assert.Equal(1, (int)GameDriver.ServerState(data)["Heroes"].AsArray().First(h => (long)h["user_hero_id"] == 2002)["is_leader"]);
     }
 
     const string ItemBox = Dialogs + "item_box_list(Clone)_full_window/";
