@@ -30,6 +30,19 @@ public class SimTests
         Assert.Contains("CriAtomSource.Play SE SYS_02", output.Substring(output.IndexOf("login_bonus_window/m_window/close")));
     }
 
+    // The options are kept: BGM switched off stays off at the next start, muted before the island's BGM plays.
+    [Fact]
+    public void BgmSwitchedOffStaysOffAtTheNextStart()
+    {
+        string data = GameDriver.NewData();
+        GameDriver.RunPlayer(Boot + "tap " + Menu + "m_tab/m_option_button\nframes 30\ntap " + Dialogs + "option_01/m_bgm_button\nframes 10", data);
+
+        string output = GameDriver.RunPlayer("frames 600\nwait start/scene/sim\nframes 30", data);
+
+        int mute = output.IndexOf("CriAtomExCategory.Mute BGM True");
+        Assert.True(mute > 0 && output.IndexOf("CriAtomSource.Play BGM SIM_01") > mute, output);
+    }
+
     // Boot, download and the island: the login bonus (received, then closed), the seed player's
     // figures and landmarks; the gold ship's icon collects its gold, the mail box's presents and a
     // completed daily mission are received, and the server keeps it all.

@@ -26,8 +26,8 @@ public class CriAtomWrapper
 
   public static bool InitializeACF()
   {
-    // The ACF is registered at most once. If the file is missing, the method returns false, and a
-    // later call tries again.
+    // The ACF is registered at most once, and the saved volumes are put in its categories. If the file is
+    // missing, the method returns false, and a later call tries again.
     if (!mInitialiazed)
     {
       string path = ResourceLoader.GetRawFilePath(DATA_PATH + "Valletor_Audio.acf");
@@ -35,6 +35,7 @@ public class CriAtomWrapper
       if (System.IO.File.Exists(path))
       {
         CriAtomEx.RegisterAcf(null, path);
+        SetCurrentVolume();
         mInitialiazed = true;
       }
     }

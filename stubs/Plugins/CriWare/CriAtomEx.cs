@@ -1,5 +1,5 @@
 // Stand-in for CRI ADX2's CriAtomEx (the ACF registration) and CriAtomExCategory (category volume and
-// mute): the state is kept, with no sound.
+// mute): the state is kept, with no sound; a mute is logged.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,5 +22,5 @@ public static class CriAtomExCategory
 
     public static void SetVolume(string name, float volume) { s_volume[name] = volume; }
 
-    public static void Mute(string name, bool mute) { s_mute[name] = mute; }
+    public static void Mute(string name, bool mute) { s_mute[name] = mute; Debug.Log("CriAtomExCategory.Mute " + name + " " + mute); }
 }
