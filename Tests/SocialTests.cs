@@ -170,7 +170,7 @@ public class SocialTests
         string output = GameDriver.RunPlayer(Island +
             "tap " + Main + "m_tab/m_ranking_button\nframes 60\n" +
             "screen " + Ranking + "lists/total\nscreen " + Ranking + "tabs\n" +
-            "tap " + Ranking + "tabs/tab_3\nframes 30\nscreen " + Ranking + "lists/prev");
+            "tap " + Ranking + "tabs/tab_3\nframes 30\nscreen " + Ranking + "lists/prev\nscreen " + Ranking + "m_sort_button");
 
         Assert.Contains("game/GetUserRanking(top_num=0, ranking_id=1) -> 0", output);
         string[] screens = output.Split("> screen ");
@@ -187,6 +187,9 @@ public class SocialTests
         int anne1 = prev.IndexOf("\"Anne\""), me1 = prev.IndexOf("\"Captain\""), cora1 = prev.IndexOf("\"Cora\"");
         Assert.True(anne1 > 0 && anne1 < me1 && me1 < cora1, prev);
         Assert.Contains("m_rank \"2\"", prev.Substring(prev.IndexOf("player_node")));
+        // The sort conditions show only when the sort button is pressed.
+        Assert.Contains("m_sort_title \"Weekly Plunder\"", screens[4]);
+        Assert.DoesNotContain("m_filter_button_prefab", screens[4]);
     }
 
     // The rewards tab: each reward's ranks (one rank, or from and to), and the player's own rank.
