@@ -65,6 +65,7 @@ public class HeroesTests
         Assert.Contains("game/Combine(user_hero_id=2001, material_user_hero_ids=2002_2003_2004, item_ids=1_1,", output);
         Assert.Contains("m_level_now \"Lv.4\"", output);
         Assert.Equal(3, output.Substring(output.LastIndexOf("> screen")).Split("hero_icon(Clone)").Length - 1); // the base and the two left in the list
+        Assert.DoesNotContain("m_list_grid", output.Substring(output.LastIndexOf("> screen"))); // the sort conditions wait for their button
         JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(new long[] { 2001, 2005 }, state["Heroes"].AsArray().Select(h => (long)h["user_hero_id"]));
         Assert.Equal(4, (int)state["Heroes"][0]["level"]);
