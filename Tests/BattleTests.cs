@@ -489,6 +489,23 @@ public class BattleTests
         Assert.Contains("no active object '" + Hero + "/m_skill_eff'", output);
     }
 
+    // The battle menu: its speed button doubles the battle's time (the clock, started by the all-attack,
+    // runs 2.4 seconds in 1.2 seconds' frames), its label showing it; close closes it.
+    [Fact]
+    public void BattleMenuDoublesTheSpeedAndCloses()
+    {
+        const string Menu = Dialogs + "battle_menu/";
+        const string Timer = "screen " + Ui + "timeKeeper\n";
+        string output = GameDriver.RunPlayer(ToBattle + "tap " + Ui + "m_menu_btn\nframes 1\ntap " + Menu + "m_speed_btn\nscreen " + Menu + "m_speed_label\n" +
+            "tap " + Ui + "shipSelector/m_all_attack_btn\n" + Timer + "frames 36\n" + Timer + "tap " + Menu + "m_close_btn\nframes 10\nscreen " + Dialogs + "battle_menu",
+            GameDriver.Seeded(FirstTwoCleared));
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_speed_label \"x2\"", output);
+        Assert.Matches("m_time_label \"03:00\"(.|\\n)*m_time_label \"02:58\"", output);
+        Assert.Contains("no active object '" + Dialogs + "battle_menu'", output);
+    }
+
     // A walk on a deck whose straight line is blocked: in a quest battle (run by Player's own start in a
     // load context of its own, so the battle's objects can be looked at), the cell amidships of the
     // player's ship is closed, as a part standing there closes it; the hero walks from its post at the bow
