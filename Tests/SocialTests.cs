@@ -216,7 +216,7 @@ public class SocialTests
             "tap " + ErrorDialog + "m_buttons/confirm\nframes 30\n" +
             "tap " + Log + "tabs/two/tab_1\nframes 30\nscreen " + Log + "m_center_label\n" +
             "tap " + Log + "tabs/two/tab_0\nframes 30\ntap " + Log + "m_ui_grid/log_cell*/m_button_revenge\nframes 60\n" +
-            "screen " + Dialogs + "sortie_select_window/m_caption\nscreen " + LogWindow, data);
+            "screen " + Dialogs + "sortie_select_window/m_caption\nscreen " + LogWindow + "\ntap " + Dialogs + "sortie_select_window/m_start_button\nframes 600", data);
 
         Assert.DoesNotContain("[Exception]", output);
         string[] screens = output.Split("> screen ");
@@ -227,10 +227,11 @@ public class SocialTests
         Assert.Contains("game/RequestFriend(user_id=200003, req_place=4) -> 0", output);
         Assert.Equal(1, (int)Friend(data, 200003)["status"]);
         Assert.Contains("m_center_label \"Log No Atk Log Msg\"", screens[2]);
-        // Revenge on Cora: the log closes (its new raid read) for the revenge's sortie.
+        // Revenge on Cora: the log closes (its new raid read) for the revenge's sortie, whose battle is with her.
         Assert.Contains("m_caption \"Sortie Select Revenge Cora\"", screens[3]);
         Assert.Contains("no active object", screens[4]);
         Assert.Contains("game/OpenPvPLog(read_ids=9001) -> 0", output);
+        Assert.Contains("game/StartPvPBattle(user_id=200003) -> 0", output);
         Assert.Equal(0, (int)GameDriver.ServerState(data)["PvP"]["DefenceLogs"][0]["is_new"]);
     }
 

@@ -73,12 +73,13 @@ static class PvPApis
         call.Set("points", Points());
     }
 
-    /// <summary>Finds an opponent; searching again (ready_count above 0) costs gold.</summary>
+    /// <summary>Finds an opponent (for a revenge, defence_log_id's attacker); searching again (ready_count above 0) costs gold.</summary>
     static void ReadyPvPBattle(ApiCall call)
     {
         int readyCount = call.Request.Int("ready_count");
         call.World.Wallet.SpendGold(kSearchGold * readyCount);
-        SvFriendProfileData opponent = Opponent(call, readyCount);
+        SvPvPBattleDefenceLog revenge = call.State.PvP.DefenceLogs.FirstOrDefault(l => l.defence_log_id == call.Request.Long("defence_log_id"));
+        SvFriendProfileData opponent = revenge != null ? SocialApis.FindPlayer(call, revenge.user_id) : Opponent(call, readyCount);
         call.State.PvP.OpponentUserId = opponent.user_id;
         call.Set("opponent_data", BattleData(call, opponent));
         call.Set("points", Points());
