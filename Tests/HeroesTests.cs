@@ -186,15 +186,16 @@ public class HeroesTests
         Assert.Equal(4980, (int)GameDriver.ServerState(data)["Param"]["food"]);
     }
 
-    // Evolution: below its level cap the leader is no base; at its cap it evolves with a hero of its rarity,
-    // once the warning is accepted (declined, nothing is sent).
+    // Evolution: the camp's keeper says her line; below its level cap the leader is no base; at its cap it
+    // evolves with a hero of its rarity, once the warning is accepted (declined, nothing is sent).
     [Fact]
     public void AHeroAtItsCapEvolvesWithAMaterialOfItsRarity()
     {
         const string ToEvolution = "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_7/_sim_training_01_(Clone)\n" + Action +
             "frames 200\ntap " + Main + "compose_main/m_initiation_button\nframes 60\ntap " + List + "cell_0/hero_icon*\nframes 30\n";
         string data = GameDriver.NewData();
-        string output = GameDriver.RunPlayer(Boot + ToEvolution + "screen " + List, data);
+        string output = GameDriver.RunPlayer(Boot + ToEvolution + "screen " + List + "\nscreen " + Main + "compose_main/m_chara_serif", data);
+        Assert.Contains("m_chara_serif \"Train your heroes here, Captain.\"", output);
         Assert.Contains("m_unable_label \"Compose Cant Select Level\"", output);
         Assert.DoesNotContain("m_select_single", output);
 
