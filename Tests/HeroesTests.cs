@@ -221,7 +221,7 @@ public class HeroesTests
     }
 
     // The item box: a stamina potion fills the stamina and one is gone; a PvP potion with the PvP cost full is
-    // refused without asking the server.
+    // refused without asking the server; the poster tab, with no poster held, says so.
     [Fact]
     public void TheItemBoxUsesAPotionButNotForAFullGauge()
     {
@@ -237,7 +237,8 @@ public class HeroesTests
 
         string output = GameDriver.RunPlayer("frames 900\ntap " + Tab + "m_tab_button\nframes 30\ntap " + Tab + "m_item_box_button\nframes 60\n" +
             "tap " + Cells + "[3]/m_button_node/m_button\nframes 5\nscreen start/ui/ui_root/ui_system/anc_top/instant_message\n" +
-            "tap " + Cells + "[2]/m_button_node/m_button\nframes 30\nscreen " + Dialogs + "item_box_list(Clone)_full_window/m_stamina_label", data);
+            "tap " + Cells + "[2]/m_button_node/m_button\nframes 30\nscreen " + Dialogs + "item_box_list(Clone)_full_window/m_stamina_label\n" +
+            "tap " + ItemTabs + "tab_1\nframes 30\nscreen " + ItemBox + "m_bg_root/item_box_list(Clone)/m_center_label", data);
 
         Assert.Contains("message \"Item Box Warning Pvp Potion\"", output);
         Assert.DoesNotContain("game/UseItem(category=9", output);
@@ -246,6 +247,7 @@ public class HeroesTests
         JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(22, (int)state["Param"]["stamina"]);
         Assert.Equal(1, (int)state["Items"].AsArray().First(i => (int)i["category"] == 9)["num"]);
+        Assert.Contains("m_center_label \"You have no wanted posters.\"", output);
     }
 
     const string ItemBox = Dialogs + "item_box_list(Clone)_full_window/";
