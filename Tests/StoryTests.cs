@@ -84,20 +84,24 @@ public class StoryTests
     }
 
     // The archive lists a won quest only when it has a drama to replay ("NONE" or an empty name is none):
-    // of the first sea area's four won quests, Tide Pass and Storm Cape have neither drama.
+    // of the first sea area's four won quests, Tide Pass and Storm Cape have neither drama; back goes to the top page.
     [Fact]
     public void ArchiveLeavesOutWonQuestsWithoutADrama()
     {
         string data = GameDriver.Seeded(s => s["Quests"] = JsonNode.Parse("[{\"quest_id\": 101, \"is_cleared\": 1}, {\"quest_id\": 102, \"is_cleared\": 1}, {\"quest_id\": 103, \"is_cleared\": 1}, {\"quest_id\": 104, \"is_cleared\": 1}]"));
         string output = GameDriver.RunPlayer(ToIsland +
             "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
-            "tap " + Archive + "top_page/table/orig_button(Clone)\nframes 30\nscreen " + Archive + "second_page/dramaList", data);
+            "tap " + Archive + "top_page/table/orig_button(Clone)\nframes 30\nscreen " + Archive + "second_page/dramaList\nscreen " + Archive +
+            "\ntap " + Archive.Replace("m_bg_root/drama_collection(Clone)/", "") + "m_backbutton/backButtonRoot/backButton\nframes 30\nscreen " + Archive + "top_page/table", data);
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("title \"Coral Bay\"", output);
         Assert.Contains("title \"Gull Rock\"", output);
         Assert.DoesNotContain("Tide Pass", output);
         Assert.DoesNotContain("Storm Cape", output);
+        // The archive's window is the one around it (no second, idle one inside), whose back button goes back to the top page.
+        Assert.DoesNotContain("m_full_window", output);
+        Assert.Contains("label \"Main Story\"", output);
     }
 
     // The archive's Characters page counts the heroes met (the seed's unlock rows) and opens on the first
