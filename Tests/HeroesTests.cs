@@ -187,20 +187,24 @@ public class HeroesTests
     }
 
     // In the crew setting the hero button opens the side list of the other heroes, sorted by rarity (the sort named, its
-    // rows without the ship list's "not built" label); a row picked, the setting shows that hero.
+    // rows without the ship list's "not built" label); a row's info shows that hero (nothing to buy); a row picked, the
+    // setting shows that hero.
     [Fact]
     public void CrewSettingPicksAnotherHeroFromTheSideList()
     {
         const string Crews = Dialogs + "crew_setting(Clone)_full_window/m_bg_root/crew_setting(Clone)/";
         const string Menu = Dialogs + "m_hero_part_tab_menu/";
         string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_attachment/m_crew_slot/m_slot_button\nframes 60\n" +
-            "tap " + Crews + "m_hero_part/m_hero_select_button\nframes 60\nscreen " + Menu + "\ntap " + Menu + "m_list/m_dynamic_scroll/cell_0/m_item_button\nframes 60\n" +
+            "tap " + Crews + "m_hero_part/m_hero_select_button\nframes 60\nscreen " + Menu + "\ntap " + Menu + "m_list/m_dynamic_scroll/cell_0/m_info_button\nframes 30\n" +
+            "screen " + Dialogs + "chat_hero_window\ntap " + Dialogs + "chat_hero_window/m_window/close\nframes 30\ntap " + Menu + "m_list/m_dynamic_scroll/cell_0/m_item_button\nframes 60\n" +
             "screen " + Crews + "m_hero_part/m_hero_name", GameDriver.NewData());
 
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("m_sort_title \"Rarity\"", output);
         Assert.Contains("m_level_label \"Lv 1\"", output);
         Assert.DoesNotContain("Ship Building List Not Building", output);
+        Assert.Contains("m_title_label \"Morgan (Musketeers)\"", output);
+        Assert.DoesNotContain("m_btn_purchase", output);
         Assert.Contains("m_hero_name \"Morgan\"", output);
     }
 
