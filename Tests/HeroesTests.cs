@@ -208,6 +208,24 @@ public class HeroesTests
         Assert.Contains("m_hero_name \"Morgan\"", output);
     }
 
+    // The training list's sort button: its list of conditions, Level picked, orders the heroes by level (the leader,
+    // first by rarity, after the level 5 hero) and names the condition.
+    [Fact]
+    public void TheTrainingListIsSortedByTheConditionPicked()
+    {
+        const string Sort = Main + "compose_select/m_hero_list/m_sort_button/";
+        string data = GameDriver.Seeded(seed => seed["Heroes"].AsArray().Add(JsonNode.Parse("{\"user_hero_id\":2003,\"user_ship_id\":0,\"hero_id\":1002,\"personal_id\":2,\"rarity\":1,\"level\":5,\"slot_num\":1}")));
+        string output = GameDriver.RunPlayer(Boot + "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_7/_sim_training_01_(Clone)\n" + Action +
+            "frames 200\ntap " + Main + "compose_main/m_training_button\nframes 60\nscreen " + List + "cell_1\ntap " + Sort + "m_sort_button\nframes 30\n" +
+            "tap " + Sort + "m_list_grid/m_filter_button_prefab(Clone)[1]\nframes 30\nscreen " + Sort + "m_sort_title\nscreen " + List, data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("cell_1\\s+hero_icon\\(Clone\\) \\*(\\s+\\w+)*\\s+m_level \"Lv 1\"\\s+m_leader", output);
+        Assert.Contains("m_sort_title \"Level\"", output);
+        string list = output.Substring(output.LastIndexOf("> screen "));
+        Assert.Matches("cell_1\\s+hero_icon\\(Clone\\) \\*(\\s+\\w+)*\\s+m_level \"Lv 5\"(.|\\n)*cell_2(\\s+\\S+)*\\s+m_level \"Lv 1\"\\s+m_leader", list);
+    }
+
     // Evolution: the camp's keeper says her line; below its level cap the leader is no base; at its cap it
     // evolves with a hero of its rarity, once the warning is accepted (declined, nothing is sent).
     [Fact]
