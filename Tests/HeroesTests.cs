@@ -187,15 +187,56 @@ public class HeroesTests
         Assert.Equal(4980, (int)GameDriver.ServerState(data)["Param"]["food"]);
     }
 
-    // Evolution: below its level cap the leader is no base; at its cap it evolves with a hero of its rarity,
-    // once the warning is accepted (declined, nothing is sent).
+    // In the crew setting the hero button opens the side list of the other heroes, sorted by rarity (the sort named, its
+    // rows without the ship list's "not built" label); a row's info shows that hero (nothing to buy); a row picked, the
+    // setting shows that hero.
+    [Fact]
+    public void CrewSettingPicksAnotherHeroFromTheSideList()
+    {
+        const string Crews = Dialogs + "crew_setting(Clone)_full_window/m_bg_root/crew_setting(Clone)/";
+        const string Menu = Dialogs + "m_hero_part_tab_menu/";
+        string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_attachment/m_crew_slot/m_slot_button\nframes 60\n" +
+            "tap " + Crews + "m_hero_part/m_hero_select_button\nframes 60\nscreen " + Menu + "\ntap " + Menu + "m_list/m_dynamic_scroll/cell_0/m_info_button\nframes 30\n" +
+            "screen " + Dialogs + "chat_hero_window\ntap " + Dialogs + "chat_hero_window/m_window/close\nframes 30\ntap " + Menu + "m_list/m_dynamic_scroll/cell_0/m_item_button\nframes 60\n" +
+            "screen " + Crews + "m_hero_part/m_hero_name", GameDriver.NewData());
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_sort_title \"Rarity\"", output);
+        Assert.Contains("m_level_label \"Lv 1\"", output);
+        Assert.DoesNotContain("Ship Building List Not Building", output);
+        Assert.Contains("m_title_label \"Morgan (Musketeers)\"", output);
+        Assert.DoesNotContain("m_btn_purchase", output);
+        Assert.Contains("m_hero_name \"Morgan\"", output);
+    }
+
+    // The training list's sort button: its list of conditions, Level picked, orders the heroes by level (the leader,
+    // first by rarity, after the level 5 hero) and names the condition.
+    [Fact]
+    public void TheTrainingListIsSortedByTheConditionPicked()
+    {
+        const string Sort = Main + "compose_select/m_hero_list/m_sort_button/";
+        string data = GameDriver.Seeded(seed => seed["Heroes"].AsArray().Add(JsonNode.Parse("{\"user_hero_id\":2003,\"user_ship_id\":0,\"hero_id\":1002,\"personal_id\":2,\"rarity\":1,\"level\":5,\"slot_num\":1}")));
+        string output = GameDriver.RunPlayer(Boot + "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_7/_sim_training_01_(Clone)\n" + Action +
+            "frames 200\ntap " + Main + "compose_main/m_training_button\nframes 60\nscreen " + List + "cell_1\ntap " + Sort + "m_sort_button\nframes 30\n" +
+            "tap " + Sort + "m_list_root/m_list_grid/m_filter_button_prefab(Clone)[1]\nframes 30\nscreen " + Sort + "m_sort_title\nscreen " + List, data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("cell_1\\s+hero_icon\\(Clone\\) \\*(\\s+\\w+)*\\s+m_level \"Lv 1\"\\s+m_leader", output);
+        Assert.Contains("m_sort_title \"Level\"", output);
+        string list = output.Substring(output.LastIndexOf("> screen "));
+        Assert.Matches("cell_1\\s+hero_icon\\(Clone\\) \\*(\\s+\\w+)*\\s+m_level \"Lv 5\"(.|\\n)*cell_2(\\s+\\S+)*\\s+m_level \"Lv 1\"\\s+m_leader", list);
+    }
+
+    // Evolution: the camp's keeper says her line; below its level cap the leader is no base; at its cap it
+    // evolves with a hero of its rarity, once the warning is accepted (declined, nothing is sent).
     [Fact]
     public void AHeroAtItsCapEvolvesWithAMaterialOfItsRarity()
     {
         const string ToEvolution = "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_7/_sim_training_01_(Clone)\n" + Action +
             "frames 200\ntap " + Main + "compose_main/m_initiation_button\nframes 60\ntap " + List + "cell_0/hero_icon*\nframes 30\n";
         string data = GameDriver.NewData();
-        string output = GameDriver.RunPlayer(Boot + ToEvolution + "screen " + List, data);
+        string output = GameDriver.RunPlayer(Boot + ToEvolution + "screen " + List + "\nscreen " + Main + "compose_main/m_chara_serif", data);
+        Assert.Contains("m_chara_serif \"Train your heroes here, Captain.\"", output);
         Assert.Contains("m_unable_label \"Compose Cant Select Level\"", output);
         Assert.DoesNotContain("m_select_single", output);
 
@@ -221,7 +262,7 @@ public class HeroesTests
     }
 
     // The item box: a stamina potion fills the stamina and one is gone; a PvP potion with the PvP cost full is
-    // refused without asking the server.
+    // refused without asking the server; the poster tab, with no poster held, says so.
     [Fact]
     public void TheItemBoxUsesAPotionButNotForAFullGauge()
     {
@@ -237,7 +278,8 @@ public class HeroesTests
 
         string output = GameDriver.RunPlayer("frames 900\ntap " + Tab + "m_tab_button\nframes 30\ntap " + Tab + "m_item_box_button\nframes 60\n" +
             "tap " + Cells + "[3]/m_button_node/m_button\nframes 5\nscreen start/ui/ui_root/ui_system/anc_top/instant_message\n" +
-            "tap " + Cells + "[2]/m_button_node/m_button\nframes 30\nscreen " + Dialogs + "item_box_list(Clone)_full_window/m_stamina_label", data);
+            "tap " + Cells + "[2]/m_button_node/m_button\nframes 30\nscreen " + Dialogs + "item_box_list(Clone)_full_window/m_stamina_label\n" +
+            "tap " + ItemTabs + "tab_1\nframes 30\nscreen " + ItemBox + "m_bg_root/item_box_list(Clone)/m_center_label", data);
 
         Assert.Contains("message \"Item Box Warning Pvp Potion\"", output);
         Assert.DoesNotContain("game/UseItem(category=9", output);
@@ -246,6 +288,7 @@ public class HeroesTests
         JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(22, (int)state["Param"]["stamina"]);
         Assert.Equal(1, (int)state["Items"].AsArray().First(i => (int)i["category"] == 9)["num"]);
+        Assert.Contains("m_center_label \"You have no wanted posters.\"", output);
     }
 
     // The header's leader button lists the other heroes; its sort conditions show only when the sort button is
@@ -261,7 +304,7 @@ public class HeroesTests
 
         string[] screens = output.Split("> screen ");
         Assert.DoesNotContain("  m_list_grid", screens[1]);
-        Assert.Contains("m_sort_title \"SORT_Level\"", screens[2]);
+        Assert.Contains("m_sort_title \"Level\"", screens[2]);
         Assert.DoesNotContain("  m_list_grid", screens[2]);
         Assert.Contains("game/SetLeader(user_hero_id=2002) -> 0", output);
         Assert.Equal(1, (int)GameDriver.ServerState(data)["Heroes"].AsArray().First(h => (long)h["user_hero_id"] == 2002)["is_leader"]);
