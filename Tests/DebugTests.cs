@@ -97,6 +97,14 @@ public class DebugTests
         }
     }
 
+    // Runs a test scene on a new device that has downloaded the game's content first, as in the editor.
+    static string RunTestScene(string scene)
+    {
+        string data = GameDriver.NewData();
+        GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 1500", data);
+        return GameDriver.RunPlayer("", data, "--tests", scene);
+    }
+
     // The ship upgrade scene, on a device that has the game's content (as in the editor, where it is
     // local): each test logs in with a debug account (on the stand-in, never the test server address
     // the code names), accepts the new account's terms and reaches the island; the upgrade test's
@@ -104,10 +112,7 @@ public class DebugTests
     [Fact]
     public void RunnerRunsATestSceneAndReportsEachTest()
     {
-        string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 1500", data);
-
-        string output = GameDriver.RunPlayer("", data, "--tests", "ShipUpgrade");
+        string output = RunTestScene("ShipUpgrade");
 
         int regist = output.IndexOf("[server] dbg/DbgRegistAccount(");
         Assert.True(regist >= 0 && output.IndexOf("[server] game/ConcentToKiyaku() -> 0") > regist, output);
@@ -121,10 +126,7 @@ public class DebugTests
     [Fact]
     public void DramaSceneTestsPassOnTheContent()
     {
-        string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 1500", data);
-
-        string output = GameDriver.RunPlayer("", data, "--tests", "Drama");
+        string output = RunTestScene("Drama");
 
         Assert.Contains("TestRunner: PASS GaugeAnimationTest4Integration", output);
         Assert.Contains("TestRunner: done: 4 tests, 4 passed, 0 failed, 0 timed out", output);
@@ -136,10 +138,7 @@ public class DebugTests
     [Fact]
     public void TutorialSceneTestPassesOnTheContent()
     {
-        string data = GameDriver.NewData();
-        GameDriver.RunPlayer("frames 1500\n" + GameDriver.Download + "frames 1500", data);
-
-        string output = GameDriver.RunPlayer("", data, "--tests", "Tutorial");
+        string output = RunTestScene("Tutorial");
 
         int download = output.IndexOf("game/NotifyTutorialPhase(phase=1) -> 0");
         Assert.True(download > 0 && output.IndexOf("TestRunner: PASS Mantis3471", download) > download, output);

@@ -10,6 +10,8 @@ public class GachaDirectionPlayer_Free : MonoBehaviour, IGachaDirectionPlayer {
 	private Action eventDirectionEnd;
 	private bool is_playing;
 	public bool IsPlaying { get { return this.is_playing; } }
+	// Off for the premium result: the heroes are revealed, and only what is not a hero is listed.
+	public bool m_list_heroes = true;
 
 	public void Play(GameGachaExecResponse resp)
 	{
@@ -25,6 +27,7 @@ public class GachaDirectionPlayer_Free : MonoBehaviour, IGachaDirectionPlayer {
 	{
 		//【v2.1.0　ガチャ】Freeガチャ用の演出を新設
 		var d = GachaDirection_Free.Create();
+		d.m_list_heroes = m_list_heroes;
 		d.Begin(items);
 		// The handler is attached after Begin, so an end raised inside Begin would be missed.
 		d.eventDirectionEnd += OnEnd;

@@ -29,8 +29,10 @@ public class GachaExecutor : MonoBehaviour
 	{
 		m_player_free = gameObject.AddComponent<GachaDirectionPlayer_Free>();
 		m_player_free.SetEndEvent(OnDirectionEnd);
-		m_player_rare = gameObject.AddComponent<GachaDirectionPlayer_Rare>();
-		m_player_rare.SetEndEvent(OnDirectionEnd);
+		GachaDirectionPlayer_Free rare = gameObject.AddComponent<GachaDirectionPlayer_Free>();
+		rare.m_list_heroes = false;
+		rare.SetEndEvent(OnDirectionEnd);
+		m_player_rare = rare;
 	}
 
 	public void DoGacha(SvGachaPack pack, int count)
