@@ -579,45 +579,6 @@ public class BattleTests
     }
 
     // The first two quests cleared, the third new; a hero strong enough for it; tutorials done.
-    // The game's assemblies (the game, the stand-ins, Player) loaded anew beside the tests' own, so the
-    // game's statics stay out of the other tests; Play runs Player's own start there with the script as
-    // its standard input ("quit" last), and the world it leaves goes on in the test.
-    class GameContext : System.Runtime.Loader.AssemblyLoadContext
-    {
-        static readonly string[] Own = { "Assembly-CSharp", "UnityEngine", "Plugins", "GameServer", "Player" };
-
-        GameContext() : base(true) { }
-
-        protected override System.Reflection.Assembly Load(System.Reflection.AssemblyName name)
-        {
-            return Own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(System.AppContext.BaseDirectory, name.Name + ".dll")) : null;
-        }
-
-        public System.Type Type(string assembly, string name)
-        {
-            return LoadFromAssemblyName(new System.Reflection.AssemblyName(assembly)).GetType(name, true);
-        }
-
-        public static GameContext Play(string script, string data)
-        {
-            GameContext context = new GameContext();
-            System.IO.TextReader input = System.Console.In;
-            System.IO.TextWriter output = System.Console.Out;
-            System.Console.SetIn(new StringReader(script + "\nquit\n"));
-            System.Console.SetOut(System.IO.TextWriter.Null);
-            try
-            {
-                context.Type("Player", "Program").GetMethod("Main", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { new[] { "--data", data } });
-            }
-            finally
-            {
-                System.Console.SetIn(input);
-                System.Console.SetOut(output);
-            }
-            return context;
-        }
-    }
-
     static void FirstTwoCleared(JsonNode seed)
     {
         seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":103,\"is_new\":1}]");

@@ -3,6 +3,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -95,5 +96,50 @@ static class GameDriver
             p.WaitForExit();
             return output + err.Result;
         }
+    }
+}
+
+// The game's assemblies (the game, the stand-ins, Player) loaded anew beside the tests' own, so the
+// game's statics stay out of the other tests; Play runs Player's own start there with the script as
+// its standard input ("quit" last), after the test's own calls into the context (before), keeps what it
+// printed (Output), and the world it leaves goes on in the test.
+class GameContext : System.Runtime.Loader.AssemblyLoadContext
+{
+    static readonly string[] Own = { "Assembly-CSharp", "UnityEngine", "Plugins", "GameServer", "Player" };
+
+    GameContext() : base(true) { }
+
+    public string Output { get; private set; }
+
+    protected override System.Reflection.Assembly Load(System.Reflection.AssemblyName name)
+    {
+        return Own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(System.AppContext.BaseDirectory, name.Name + ".dll")) : null;
+    }
+
+    public System.Type Type(string assembly, string name)
+    {
+        return LoadFromAssemblyName(new System.Reflection.AssemblyName(assembly)).GetType(name, true);
+    }
+
+    public static GameContext Play(string script, string data, System.Action<GameContext> before = null)
+    {
+        GameContext context = new GameContext();
+        if (before != null) before(context);
+        System.IO.TextReader input = System.Console.In;
+        System.IO.TextWriter output = System.Console.Out;
+        StringWriter printed = new StringWriter();
+        System.Console.SetIn(new StringReader(script + "\nquit\n"));
+        System.Console.SetOut(printed);
+        try
+        {
+            context.Type("Player", "Program").GetMethod("Main", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { new[] { "--data", data } });
+        }
+        finally
+        {
+            System.Console.SetIn(input);
+            System.Console.SetOut(output);
+        }
+        context.Output = printed.ToString();
+        return context;
     }
 }

@@ -1,6 +1,7 @@
 // The pub's shops, run from the start as a player does: from the island's pub the gacha draws a hero for
 // free gacha points, the scout shop sells its lineup and premium items (at a sale's prices while one runs)
-// and renews it for gems; what is short is refused and an unpaid store grants nothing.
+// and renews it for gems; what is short is refused, an unpaid store grants nothing and a paid purchase
+// credits its gems.
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -19,6 +20,14 @@ public class ShopTests
         "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
         "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\n" +
         "tap start/scene/sim/m_icon_manager/sim_icon(Clone)[0]\nframes 300\n";
+
+    // Ten premium draws, short of gems: the shortage dialog's button opens the gem shop, and its pack is
+    // bought (the confirmation accepted).
+    const string ToGemPurchase = ToGacha +
+        "tap " + Gacha + "m_gacha_premium/m_grid/gacha_rare(Clone)[0]/m_button_10/m_button\nframes 30\n" +
+        "tap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\n" +
+        "tap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\n" +
+        "tap " + Dialogs + "shop_window/m_grid/shop_cell(Clone)\nframes 30\nscreen " + Dialogs + "dialog_\ntap " + Accept + "\nframes 30\n";
 
     // The free tab's pull: confirm, the hero is revealed and tapped away, the result is confirmed; the
     // server has made the hero and taken the points. A second pull is refused for want of points.
@@ -77,28 +86,49 @@ public class ShopTests
     }
 
     // Ten premium draws cost more gems than held: the shortage dialog leads to the gem shop, where the
-    // store takes no payment, so nothing is drawn and no gem is given.
+    // server starts the purchase but the store takes no payment, so it is not completed: nothing is drawn
+    // and no gem is given.
     [Fact]
     public void GemsShortRefuseThePullAndTheUnpaidStoreGrantsNothing()
     {
         string data = GameDriver.NewData();
-        string output = GameDriver.RunPlayer(ToGacha +
-            "tap " + Gacha + "m_gacha_premium/m_grid/gacha_rare(Clone)[0]/m_button_10/m_button\nframes 30\n" +
-            "tap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\n" +
-            "tap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\n" +
-            "tap " + Dialogs + "shop_window/m_grid/shop_cell(Clone)\nframes 30\ntap " + Accept + "\nframes 30\n" +
+        string output = GameDriver.RunPlayer(ToGemPurchase +
             "screen " + Dialogs + "dialog_\ntap " + Dialogs + "dialog_/m_buttons/confirm\nframes 30\n" +
             "tap " + Dialogs + "shop_window/m_window/close\nframes 30\nscreen start/ui/ui_root/bar_top", data);
 
         Assert.DoesNotContain("[Exception]", output);
-        Assert.Contains("gem_pack_01: the store does not offer this product, not paid", output);
+        Assert.Contains("m_text \"[282828]Buy Gem Pouch for USD 0.99?[-]\"", output);
+        Assert.Single(Calls(output, "google/StartIapPurchaseGoogle(product_id=gem_pack_01) -> 0"));
+        Assert.Matches("InAppPurchase.Purchase gem_pack_01 iap\\d+: not paid", output);
         Assert.Contains("m_text \"[282828]The purchase was not completed.[-]\"", output);
         Assert.DoesNotContain("game/GachaExec(", output);
-        Assert.DoesNotContain("IapPurchase", output);
+        Assert.DoesNotContain("CompleteIapPurchase", output);
         Assert.Contains("m_gem_label \"100\"", output);
         JsonNode state = GameDriver.ServerState(data);
         Assert.Equal(100, (int)state["Cp"]["cp_total"]);
         Assert.Equal(2, state["Heroes"].AsArray().Count); // the seed's two heroes, none granted
+    }
+
+    // The same purchase with the store told to pay it (the test's own call, in Player's start run in the
+    // test's process): the server completes it with the store's receipt and credits the pack's 10 gems as
+    // paid gems, the header shows them, the purchase is tracked, and no "not completed" dialog opens.
+    [Fact]
+    public void PaidGemPurchaseCreditsThePacksGems()
+    {
+        string data = GameDriver.NewData();
+        GameContext game = GameContext.Play(ToGemPurchase + "tap " + Dialogs + "shop_window/m_window/close\nframes 30\nscreen start/ui/ui_root/bar_top", data,
+            context => context.Type("Plugins", "InAppPurchase").GetMethod("PayNextPurchase", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, null));
+        string output = game.Output;
+        game.Unload();
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Matches("google/CompleteIapPurchaseGoogle\\(uniq_id=iap\\d+, receipt=stand-in receipt gem_pack_01 iap\\d+\\) -> 0", output);
+        Assert.Contains("AppsFlyer.trackRichEvent af_purchase", output);
+        Assert.DoesNotContain("The purchase was not completed.", output);
+        Assert.Contains("m_gem_label \"110\"", output);
+        JsonNode state = GameDriver.ServerState(data);
+        Assert.Equal(110, (int)state["Cp"]["cp_total"]);
+        Assert.Equal(10, (int)state["Cp"]["cp_buy"]);
     }
 
     // A premium ten-draw: each hero drawn is revealed and tapped away, then one dialog lists only what is

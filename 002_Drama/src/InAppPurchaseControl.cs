@@ -5,9 +5,10 @@ using UnityEngine;
 /// <summary>
 /// The game's side of billing, over the InAppPurchase plug-in. StartInitialize (at login) asks
 /// the server which gem products it sells, registers them with the store and, once the store has
-/// answered, keeps one ProductInfo per product (Products). Purchase pays for a product through
-/// the store; a product the store does not offer cannot be paid for, and the purchase ends
-/// unpaid.
+/// answered, keeps one ProductInfo per product (Products). Purchase buys a product: the server
+/// starts the purchase, the store takes the payment and, once paid, the server completes it with
+/// the store's receipt and credits the gems (its user_data), and the purchase is tracked. A
+/// product the store does not offer, or a payment the store does not take, ends unpaid.
 /// </summary>
 public class InAppPurchaseControl : SingletonBase<InAppPurchaseControl>
 {
@@ -37,6 +38,13 @@ public class InAppPurchaseControl : SingletonBase<InAppPurchaseControl>
 	private SvProductID[] m_server_products;
 	private ConnectBase m_connect;
 	private bool m_initializing = false;
+
+	/// <summary>
+	/// The purchase waiting for the store: its product, the server's id of it, and who is told.
+	/// </summary>
+	private ProductInfo m_purchase_product;
+	private string m_purchase_uniq_id;
+	private Action<bool> m_purchase_finished;
 
 	public bool IsReady { get; private set; }
 
@@ -72,6 +80,10 @@ public class InAppPurchaseControl : SingletonBase<InAppPurchaseControl>
 
 	private void Update()
 	{
+		if (m_purchase_product != null && InAppPurchase.IsPurchaseFinished())
+		{
+			CompletePurchase();
+		}
 		if (!m_initializing || m_server_products == null || !InAppPurchase.IsProductsDownloaded())
 		{
 			return;
@@ -91,6 +103,7 @@ public class InAppPurchaseControl : SingletonBase<InAppPurchaseControl>
 			InAppPurchase.ProductInfo store = new InAppPurchase.ProductInfo();
 			info.inStore = InAppPurchase.GetProductInfo(product.product_id, ref store);
 			info.currency = info.inStore ? store.currency : string.Empty;
+			info.priceMicros = store.priceMicros;
 			m_products.Add(info);
 		}
 		IsReady = true;
@@ -102,7 +115,8 @@ public class InAppPurchaseControl : SingletonBase<InAppPurchaseControl>
 	}
 
 	/// <summary>
-	/// Pays for a product through the store; finished gets true once it is paid.
+	/// Buys a product through the server and the store; finished gets true once it is paid and
+	/// credited.
 	/// </summary>
 	public void Purchase(string product_id, Action<bool> finished)
 	{
@@ -111,18 +125,61 @@ public class InAppPurchaseControl : SingletonBase<InAppPurchaseControl>
 		if (info == null || !InAppPurchase.GetProductInfo(product_id, ref store))
 		{
 			Debug.Log("InAppPurchaseControl.Purchase " + product_id + ": the store does not offer this product, not paid");
-			if (finished != null)
-			{
-				finished(false);
-			}
+			End(finished, false);
 			return;
 		}
 
-		// The store offers the product but the plug-in has no way here to take the payment.
-		Debug.Log("InAppPurchaseControl.Purchase " + product_id + ": no payment taken, not paid");
+		m_connect.Request(GoogleStartIapPurchaseGoogleRequest.Create(product_id), (bool success, ServerWebResponse response) =>
+			{
+				if (!success)
+				{
+					End(finished, false);
+					return;
+				}
+				GoogleStartIapPurchaseGoogleResponse res = (GoogleStartIapPurchaseGoogleResponse)response;
+				m_purchase_product = info;
+				m_purchase_uniq_id = res.uniq_id;
+				m_purchase_finished = finished;
+				InAppPurchase.Purchase(res.item_id, res.uniq_id);
+			});
+	}
+
+	/// <summary>
+	/// The store has answered: a paid purchase is completed on the server with the store's receipt.
+	/// </summary>
+	private void CompletePurchase()
+	{
+		ProductInfo info = m_purchase_product;
+		Action<bool> finished = m_purchase_finished;
+		m_purchase_product = null;
+		m_purchase_finished = null;
+
+		InAppPurchase.TransactionInfo transaction = new InAppPurchase.TransactionInfo();
+		if (!InAppPurchase.GetTransactionInfo(ref transaction))
+		{
+			Debug.Log("InAppPurchaseControl.Purchase " + info.productID + ": the store took no payment, not paid");
+			End(finished, false);
+			return;
+		}
+		m_connect.Request(GoogleCompleteIapPurchaseGoogleRequest.Create(m_purchase_uniq_id, transaction.receipt), (bool success, ServerWebResponse response) =>
+			{
+				if (success)
+				{
+					GoogleCompleteIapPurchaseGoogleResponse res = (GoogleCompleteIapPurchaseGoogleResponse)response;
+					if (Valletor.Scripts.Trackers.ValletorTrackingController.Instance != null)
+					{
+						Valletor.Scripts.Trackers.ValletorTrackingController.Instance.onTrackPurchaseSuccess(transaction, info, res.cp, res.cp_destination);
+					}
+				}
+				End(finished, success);
+			});
+	}
+
+	private static void End(Action<bool> finished, bool paid)
+	{
 		if (finished != null)
 		{
-			finished(false);
+			finished(paid);
 		}
 	}
 }

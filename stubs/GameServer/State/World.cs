@@ -61,6 +61,9 @@ public sealed class World
     /// <summary>The group chat channel the player is in; -1 none.</summary>
     public int ChatChannel { get; set; } = -1;
 
+    /// <summary>The gem purchases started and not yet completed: the product id by the purchase's uniq_id.</summary>
+    public Dictionary<string, string> StartedPurchases { get; } = new Dictionary<string, string>();
+
     public long Now
     {
         get { return Clock.NowMs; }
