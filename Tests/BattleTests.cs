@@ -269,6 +269,25 @@ public class BattleTests
         Assert.Equal(0, (int)state["Heroes"][0]["exp"]);
     }
 
+    // A quest battle reaches the analytics (the deltaDNA stand-in's log) where it reaches the server: its
+    // start with the quest, the stamina it cost, the helper and its hero and both fleets' strengths; its
+    // end, given up, as a quit with no continue, the rewards and the same strengths.
+    [Fact]
+    public void QuestBattlesStartAndEndReachTheAnalytics()
+    {
+        string data = GameDriver.Seeded(FirstTwoCleared);
+        string output = GameDriver.RunPlayer(ToBattle +
+            "tap " + Ui + "m_end_btn\nframes 10\ntap " + Ui + "m_giveup_dialog/m_giveup_yes\nframes 400\n", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        System.Text.RegularExpressions.Match start = System.Text.RegularExpressions.Regex.Match(output,
+            "game/StartQuestBattle\\(quest_id=103, .*\n.*DDNA.RecordEvent missionStarted \\{.*\"isTutorial\":false,\"missionName\":\"103\",.*" +
+            "\"battleFriendPirate\":\"1003\",\"battleFriendUserID\":\"200001\",\"energyUsed\":3,.*(\"teamStrength\":[1-9]\\d*,\"missionStrength\":[1-9]\\d*)\\}");
+        Assert.True(start.Success, output);
+        Assert.Matches("game/EndQuestBattle\\(quest_battle_id=10000, is_success=0, .*\n.*DDNA.RecordEvent missionCompleted \\{.*\"missionName\":\"103\",.*" +
+            "\"virtualCurrencyName\":\"gold\",.*\"battleResult\":\"QUIT\",\"extraLivesUsed\":0,.*" + System.Text.RegularExpressions.Regex.Escape(start.Groups[1].Value), output);
+    }
+
     // PvP from the island's button: the sortie spends a PvP cost and sends the fleet, the server finds
     // the opponent, the enemy shown is taken when the pick time runs out and the battle starts; won, the
     // end goes to the server (rank points, the opponent's from its own, the attack log) and the island
@@ -288,6 +307,8 @@ public class BattleTests
         Assert.Contains("game/ConsumePvPCost() -> 0\n[server] game/ReadyPvPBattle(defence_log_id=0", output);
         Assert.Contains("game/StartPvPBattle(user_id=200001) -> 0", output);
         Assert.Contains("game/EndPvPBattle(pvp_battle_id=1, is_success=1", output);
+        Assert.Matches("DDNA.RecordEvent arenaStarted \\{.*\"enemyID\":\"200001\",\"enemyStrength\":[1-9]\\d*,\"teamStrength\":[1-9]", output);
+        Assert.Matches("DDNA.RecordEvent arenaEnded \\{.*\"enemyID\":\"200001\",.*\"battleResult\":\"WIN\",\"newRanking\":[1-9]", output);
         Assert.Contains("m_result_label \"WIN\"", output);
         Assert.Contains("\nm_map_button *", output);
         JsonNode pvp = GameDriver.ServerState(data)["PvP"];

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Valletor.Scripts.Trackers;
 
 /// <summary>
 /// Starting a battle: the start request of a quest, an expedition or PvP, then GameWork's start
@@ -59,6 +60,7 @@ public static class BtlStart
 			SetQuestStage(start, quest);
 			start.player_data[1] = CreateEnemyData(res.enemy_ships, new Vector3(res.enemy_pos_x, 0f, res.enemy_pos_y), res.enemy_dir);
 			AddFriendHero(player, res.friend_hero);
+			TrackBattleStarted(quest_id, quest, player, res.friend_hero, ValletorUtils.getCurrentPveEnemyStrength());
 
 			SetMapStartData(false, 0, false);
 			CampaignUtil.StartBattle(QUEST_CAMPAIGNS, false);
@@ -92,6 +94,8 @@ public static class BtlStart
 			SetQuestStage(start, quest);
 			start.player_data[1] = CreateEnemyData(res.enemy_ships, BtlDef.PvP_ENEMY_INIT_POS, 0f);
 			AddFriendHero(player, res.friend_hero);
+			// No quest reply here: the enemy's strength is that of the start data's other side.
+			TrackBattleStarted(quest_id, quest, player, res.friend_hero, ValletorUtils.getCurrentPvpEnemyStrength());
 			if (save_data != null)
 			{
 				start.expedition_my_ship = ToShipTable(save_data.my_ships);
@@ -161,6 +165,7 @@ public static class BtlStart
 			{
 				// The end request reports this id as it does a quest battle's.
 				GameWork.s_btl_start_data.quest_battle_id = res.pvp_battle_id;
+				ValletorTrackingController.Instance.trackPvpBattleStarted(user_id.ToString(), ValletorUtils.getCurrentPvpEnemyStrength(), ValletorUtils.getCurrentBattleStrength());
 			}
 			if (callback != null)
 			{
@@ -249,6 +254,18 @@ public static class BtlStart
 		teams.Add(friend_hero);
 		ship.soldiers = teams.ToArray();
 		player.ship_data[0].ship_all_data = ship;
+	}
+
+	/// <summary>
+	/// The start reaches the analytics: the quest, the stamina it cost, the helper and its hero, both
+	/// fleets' strengths (the helper's hero counted in the player's).
+	/// </summary>
+	private static void TrackBattleStarted(int quest_id, SvQuestData quest, BtlStartPlayerData player, SvSoldierTeamObj friend_hero, int mission_strength)
+	{
+		int cost = (quest != null) ? CampaignUtil.GetCost(quest.stamina_cost, CampaignTypeDef.QUEST_REQ_STAMINA_RATE, quest.area_id) : 0;
+		string friend_hero_id = (friend_hero != null && friend_hero.hero != null) ? friend_hero.hero.hero_id.ToString() : "0";
+		ValletorTrackingController.Instance.trackBattleStarted(quest_id.ToString(), cost, GetHelperUserId(player).ToString(), friend_hero_id,
+			ValletorUtils.getCurrentBattleStrength(), mission_strength);
 	}
 
 	private static string GetUserShipIds(BtlStartPlayerData player)

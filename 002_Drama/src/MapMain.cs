@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Valletor.Scripts.Trackers;
 
 /// <summary>
 /// Root of the quest map scenes ("map", "hard_map", "event_map", "expedition_map"): the areas of a
@@ -474,6 +475,12 @@ public class MapMain : SingletonBase<MapMain>
 				return;
 			}
 			GameStartQuestBattleResponse start = (GameStartQuestBattleResponse)response;
+			// Tracked as a battle; the skip sets no start data in GameWork, so the strengths are summed as
+			// ValletorUtils sums them, from the ships sent and the enemy's.
+			int cost = (quest != null) ? CampaignUtil.GetCost(quest.stamina_cost, CampaignTypeDef.QUEST_REQ_STAMINA_RATE, quest.area_id) : 0;
+			int strength = FightingPower.CalcFightingPowerShipAll(ships.ToArray());
+			int enemy_strength = FightingPower.CalcFightingPowerShipAll(start.enemy_ships);
+			ValletorTrackingController.Instance.trackBattleStarted(quest_id.ToString(), cost, "0", "0", strength, enemy_strength);
 			GameEndQuestBattleRequest end_request = GameEndQuestBattleRequest.Create(start.quest_battle_id, 1, 0, 0, 0, user_ship_ids,
 				string.Join("_", pos_x.ToArray()), string.Join("_", pos_y.ToArray()),
 				string.Join("_", ship_ids.ToArray()), string.Join("_", ship_levels.ToArray()),
@@ -486,6 +493,7 @@ public class MapMain : SingletonBase<MapMain>
 					return;
 				}
 				GameEndQuestBattleResponse end = (GameEndQuestBattleResponse)end_response;
+				ValletorTrackingController.Instance.trackBattleEnded(quest_id.ToString(), true, false, 0, end.result, strength, enemy_strength, hero_ids.Count, ships.Count, 0f);
 				QuestUtil.SetLastQuest(quest_id);
 				if (GameWork.s_btl_result_data == null)
 				{

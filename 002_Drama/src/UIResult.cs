@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using Valletor.Scripts.Trackers;
 
 /// <summary>
 /// Result window of a battle (Battle/result_window): it reports the battle to the server (end of a
@@ -145,6 +146,8 @@ public class UIResult : MonoBehaviour
 				{
 					GameWork.s_btl_result_data.pvp_result = res.result;
 					GameWork.s_btl_result_data.levelup = res.levelup;
+					ValletorTrackingController.Instance.trackPvpBattleEnded(GameWork.s_map_start_data.m_is_pvp_user_id.ToString(), ValletorUtils.getCurrentPvpEnemyStrength(),
+						ValletorUtils.getCurrentBattleStrength(), m_is_win, btl_main.m_game_param.m_is_give_up, res.result.my_rank);
 				}
 				SetRequestEnd();
 			});
@@ -161,6 +164,7 @@ public class UIResult : MonoBehaviour
 				if (success && res != null)
 				{
 					GameWork.s_btl_result_data.result_data = res.result;
+					TrackBattleEnded(res.result, ValletorUtils.getCurrentPvpEnemyStrength());
 				}
 				SetRequestEnd();
 			});
@@ -204,10 +208,35 @@ public class UIResult : MonoBehaviour
 				{
 					GameWork.s_btl_result_data.result_data = res.result;
 					GameWork.s_btl_result_data.levelup = res.levelup;
+					TrackBattleEnded(res.result, ValletorUtils.getCurrentPveEnemyStrength());
 				}
 				SetRequestEnd();
 			});
 		}
+	}
+
+	/// <summary>
+	/// A quest's or expedition's end reaches the analytics: win or give-up, continues, rewards, both
+	/// strengths (an expedition's enemy is the start data's other side: it has no quest reply), the heroes
+	/// and ships left and the seconds the battle ran.
+	/// </summary>
+	private void TrackBattleEnded(SvQuestResultData rewards, int mission_strength)
+	{
+		BtlMain btl_main = BtlMain.GetBtlMain();
+		GameParam param = btl_main.m_game_param;
+		BtlPlayer my = btl_main.GetBtlPlayer(PLAYER_TYPE.PLAYER);
+		int heroes = 0;
+		foreach (CharaHero hero in my.m_hero)
+		{
+			if (hero != null && hero.IsLive()) { ++heroes; }
+		}
+		int ships = 0;
+		foreach (Ship ship in my.m_ship)
+		{
+			if (ship != null && ship.IsLive()) { ++ships; }
+		}
+		ValletorTrackingController.Instance.trackBattleEnded(QuestUtil.GetLastQuestId().ToString(), m_is_win, param.m_is_give_up, param.m_continue, rewards,
+			ValletorUtils.getCurrentBattleStrength(), mission_strength, heroes, ships, param.GetFrame() * BtlDef.FRAME_TIME_CONST);
 	}
 
 	private static long GetBattleId(BtlStartData start_data)
