@@ -121,6 +121,19 @@ public class SocialTests
         Assert.DoesNotContain("\"Bart\"", list);
     }
 
+    // "Visit" on a friend's row leaves the friend list behind: the friend's island shows with no list over it.
+    [Fact]
+    public void FriendListClosesForTheVisitedFriendsIsland()
+    {
+        string output = GameDriver.RunPlayer(Island +
+            "tap " + Main + "m_tab/m_friend_button\nframes 60\n" +
+            "tap " + Friends + "m_ui_grid/cell_0/button_1\nframes 900\nscreen start/ui", PlayerWith());
+
+        string screen = output.Substring(output.LastIndexOf("> screen start/ui"));
+        Assert.Contains("m_player_name \"Anne\"", screen);
+        Assert.DoesNotContain("common_tab_list", screen);
+    }
+
     // The friend code field takes nine digits only: letters typed into it are left out.
     [Fact]
     public void FriendCodeFieldTakesNineDigitsOnly()

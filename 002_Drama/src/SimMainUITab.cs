@@ -245,7 +245,10 @@ public class SimMainUITab : MonoBehaviour
         // Each menu entry closes the tab first so input fall-through returns to the sim camera
         // before the new window opens.
         CloseTab();
+        // The list is the island's: made in its group, it goes with the friend's island its "Visit" changes to.
+        UIManager.BeginGroup("sim");
         FriendWindow.CreateAndOpen();
+        UIManager.EndGroup();
     }
     /// <summary>
     /// オプションボタン押下時
