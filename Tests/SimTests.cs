@@ -377,6 +377,21 @@ public class SimTests
         Assert.Matches(@"stand_\d\n +SimCharaScript\(Clone\) \*\n +_chara_hero_02_", screens[2]);
     }
 
+    // On a friend's island a tap on one of her ships opens its info: Anne's sloop, at her level 3.
+    [Fact]
+    public void FriendsShipOpensItsInfoOnATap()
+    {
+        const string Friends = Dialogs + "common_tab_list*/m_bg_root/common_tab_list*/";
+        string data = GameDriver.Seeded(state => state["IngameTutorial"] = (long)state["IngameTutorial"] | 1L << 14);
+        string output = GameDriver.RunPlayer(Boot + "tap " + Menu + "m_tab/m_friend_button\nframes 60\n" +
+            "tap " + Friends + "m_ui_grid/cell_0/button_1\nframes 900\n" +
+            "tap start/scene/sim_friend/m_fleet_set_manager/SimShipScript(Clone)[1]\nframes 30\nscreen " + Dialogs + "sim_ship_info_new(Clone)_full_window", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_name \"Sloop\"", output);
+        Assert.Contains("m_level_value \"3\"", output);
+    }
+
     // The client's record of the PvP season's end put in the past, as when a season has ended.
     static void SeasonEnded(string data)
     {
