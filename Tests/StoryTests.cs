@@ -120,6 +120,20 @@ public class StoryTests
         Assert.Contains("hero_caption \"The player's first captain.\"", output);
     }
 
+    // A tap on a hero not yet met shows "Someone's story" without the story list of the hero shown before.
+    [Fact]
+    public void ArchiveCharactersPageShowsNoStoryListForAHeroNotMet()
+    {
+        string output = GameDriver.RunPlayer(ToIsland +
+            "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
+            "tap " + Archive + "top_page/table/orig_button(Clone)[2]\nframes 30\n" +
+            "tap " + Archive + "chara_page/dynamic_grid/cell_1\nframes 30\nscreen " + Archive + "chara_page", GameDriver.NewData());
+
+        string page = output.Substring(output.LastIndexOf("> screen "));
+        Assert.Contains("dramaListTitle \"Someone's story\"", page);
+        Assert.DoesNotContain("play_button", page);
+    }
+
     // Winning an area's last quest opens the next area, and the hero it brings joins at the end of the area's
     // prologue: its narration, a screen shake, a voiced line, the picture help on heroes, then the join
     // message; the map comes back, where the hard sea opened with the area has its lesson. The server holds
