@@ -235,6 +235,21 @@ public class EditTests
         Assert.Contains("m_txt \"STORM_FLEET_2\"", screens[6]);
     }
 
+    // A new formation's name that a formation has in another case is refused (the editor keeps names upper-cased):
+    // "harbour_guard" makes no second HARBOUR_GUARD.
+    [Fact]
+    public void NewFormationNameTakenInAnotherCaseIsRefused()
+    {
+        const string Main = EditScene + "m_edit_ui/m_main/";
+        string output = GameDriver.RunPlayer(Start + OpenEditor + "tap " + Main + "m_new_button\nframes 10\n" +
+            "tap " + Main + "m_new_formation_input\ntype harbour_guard\nkey Return\nframes 5\nscreen " + EditScene + "m_edit_ui/m_message\n" +
+            "tap " + Main + "m_bg/m_event\nframes 10\ntap " + Main + "m_load_button\nframes 10\nscreen " + Main + "m_formation_list\n", null, "--editor");
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_message \"既に同じフォーメーション名が存在します\"", output);
+        Assert.Single(Regex.Matches(output, "m_txt \"HARBOUR_GUARD\""));
+    }
+
     // Reload reads the tables again: the formation and the placement list are there as before. The formations
     // saved in the session are written to their files (the table's binary, the source) when the game stops.
     [Fact]

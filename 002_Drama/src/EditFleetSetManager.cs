@@ -1096,7 +1096,7 @@ public class EditFleetSetManager : MonoBehaviour
 					}
 	
                     var existing_code_name = m_formation_data_list
-                        .Where(item => item.data.code_name == input_value)
+                        .Where(item => item.data.code_name == input_value.ToUpper())
                         .ToList();
 
                     if (existing_code_name.Count > 0) {
