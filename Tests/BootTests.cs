@@ -168,6 +168,20 @@ public class BootTests
         Assert.True(name > 0 && output.IndexOf("game/NotifyTutorialPhase(phase=13)") > name, output);
     }
 
+    // On a device's first start the optional dialog gives the size of what it offers (the story dramas), not that
+    // and the size of the forced download before it.
+    [Fact]
+    public void OptionalDownloadGivesTheSizeOfWhatItOffers()
+    {
+        const string Dialog = "start/ui/ui_root/ui_dialog/anc_center/dialog_*";
+        string output = GameDriver.RunPlayer("frames 1500\nwait " + Dialog + "/m_buttons/confirm\ntap " + Dialog + "/m_buttons/confirm\n" +
+            "wait " + Dialog + "/m_buttons/no_yes_deny\nscreen " + Dialog + "/m_text");
+
+        string chapter = System.IO.Path.Combine(GameDriver.ProjectRoot, "Assets/Download/Data/Drama/English/main/chapter01");
+        long size = new[] { "captain_joins", "ember_sea", "q105_end" }.Sum(name => new System.IO.FileInfo(System.IO.Path.Combine(chapter, name + ".txt")).Length);
+        Assert.Contains("m_text \"[282828]Download " + DownloadMain.ConvertFileSize(size) + " of data?", output);
+    }
+
     // The boot's downloads: the forced one (one button; its close button does not put it off) brings what the boot and the island need; on the
     // optional one, "Download now" fetches the rest, "Later" and the back key (the window's close) go on to the
     // island without it; "don't ask again" with "Later" skips the dialog from then on.

@@ -187,6 +187,18 @@ public class HeroesTests
         Assert.Equal(4980, (int)GameDriver.ServerState(data)["Param"]["food"]);
     }
 
+    // The release question names the crew and its hero, and its button the crew's cost in food.
+    [Fact]
+    public void CrewReleaseNamesTheCrewAndItsFood()
+    {
+        const string Crews = Dialogs + "crew_setting(Clone)_full_window/m_bg_root/crew_setting(Clone)/";
+        string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_attachment/m_crew_slot/m_slot_button\nframes 60\n" +
+            "tap " + Crews + "m_hero_part/m_grid/crew_icon*\nframes 90\ntap " + Crews + "m_hero_part/m_release_button\nframes 30\nscreen " + Crews + "m_confirm_dialog");
+
+        Assert.Contains("m_text_label \"[282828]Take Ned Rowe out of Grace's crew?[-]\"", output);
+        Assert.Contains("m_ok_label \"20 food\"", output);
+    }
+
     // In the crew setting the hero button opens the side list of the other heroes, sorted by rarity (the sort named, its
     // rows without the ship list's "not built" label); a row's info shows that hero (nothing to buy); a row picked, the
     // setting shows that hero.

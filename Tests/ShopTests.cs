@@ -123,6 +123,21 @@ public class ShopTests
         Assert.Equal(7, state["Heroes"].AsArray().Count); // the seed's two and the five drawn
     }
 
+    // The scout's info windows, made at its entry, stand on the screen only while open: none at first, the crew's
+    // (its crew named) once its cell is tapped, none once its close button closes it.
+    [Fact]
+    public void ScoutInfoWindowsShowOnlyWhileOpen()
+    {
+        string output = GameDriver.RunPlayer(ToGacha + "tap " + Gacha + "m_btn_scout\nframes 300\nscreen " + Dialogs + "\n" +
+            "tap " + Cells + "scout_cell(Clone)[2]/m_button\nframes 10\nscreen " + Dialogs + "\n" +
+            "tap " + Dialogs + "simple_crew_info/m_window/close\nframes 10\nscreen " + Dialogs);
+
+        string[] screens = output.Split("> screen " + Dialogs + "\n").Skip(1).Select(s => s.Substring(0, s.IndexOf("[GUI]"))).ToArray();
+        Assert.Equal(new[] { "anc_center\n", "anc_center\n" }, new[] { screens[0], screens[2] });
+        Assert.StartsWith("anc_center\n  simple_crew_info\n", screens[1]);
+        Assert.Contains("m_crew_name \"Salty Pete\"", screens[1]);
+    }
+
     // The scout shop (from the gacha): a hero bought for gold leaves its poster empty; the reset takes its
     // gems and puts the hero on offer again.
     [Fact]

@@ -260,14 +260,14 @@ public class SimTests
         Assert.DoesNotContain("[Exception]", output);
         Assert.Contains("m_title_label \"Market\"", output);
         Assert.Contains("m_level \"Lv.1\"", output);
-        Assert.Contains("m_effect \"Trade resources.\"", output);
+        Assert.Contains("m_effect \"Makes gems.\"", output);
         Assert.Contains("m_flavor \"Goods from every port.\"", output);
         Assert.DoesNotContain("sim_landmark_info_window", output.Substring(output.LastIndexOf("> screen " + Dialogs)));
     }
 
     // A landmark's action goes by its type: the training camp waits for its tutorial (a dialog says so,
-    // the scene stays), the market hands over the gems it made, the inn opens the hero list, the pub
-    // leads to the gacha. The inn and tavern of the island (types 9 and 11) have no action: no button.
+    // the scene stays), the market hands over the gems it made, the inn opens the hero list, the tavern (the
+    // pub) leads to the gacha. The mess hall and barracks of the island (types 9 and 11) have no action: no button.
     [Fact]
     public void LandmarkActionsGoByType()
     {
@@ -297,6 +297,49 @@ public class SimTests
         Assert.Equal(105, (int)GameDriver.ServerState(data)["Cp"]["cp_total"]);
         Assert.Contains("hero_info_content(Clone)", output);
         Assert.Contains("scene\n  gacha\n", output);
+    }
+
+    // A full window tells it opened, as dialogs do: the mail box's present list.
+    [Fact]
+    public void AFullWindowOpenedIsTold()
+    {
+        string output = GameDriver.RunPlayer(Boot + "tap " + Menu + "m_tab/m_mail_button\nframes 60");
+
+        Assert.Contains("\"UIName\":\"present_box_list\",\"UIAction\":\"View\"", output);
+    }
+
+    // With every mission of the day received the missions tab says none are left; an empty achievements tab says so.
+    [Fact]
+    public void EmptyMissionAndAchievementTabsSaySo()
+    {
+        const string Missions = Dialogs + "common_tab_list*/m_bg_root/common_tab_list*/";
+        string data = GameDriver.Seeded(state =>
+        {
+            foreach (JsonNode mission in state["DailyMissions"].AsArray()) mission["is_received"] = 1;
+            state["Achievements"] = new JsonArray();
+        });
+        string output = GameDriver.RunPlayer(Boot + "tap " + Menu + "m_mission_button\nframes 60\nscreen " + Missions + "m_center_label\n" +
+            "tap " + Missions + "tabs/two/tab_1\nframes 30\nscreen " + Missions + "m_center_label", data);
+
+        Assert.Contains("m_center_label \"No missions left today. New ones come tomorrow.\"", output);
+        Assert.Contains("m_center_label \"No achievements yet.\"", output);
+    }
+
+    // A landmark's name and action button say what its action does: the tavern recruits (the gacha), the inn
+    // shows the heroes (their list).
+    [Fact]
+    public void LandmarkNamesAndActionsSayWhatTheyDo()
+    {
+        const string SetUi = "start/ui/ui_root/ui_main/anc_center/SimBuildingSetUI";
+        string output = GameDriver.RunPlayer(Boot +
+            "tap " + Island + Landmarks + "landmark_1/_sim_headquarters_01_(Clone)\nframes 10\nscreen " + SetUi + "\ntap " + Island + Landmarks + "landmark_1/_sim_headquarters_01_(Clone)\nframes 10\n" +
+            "tap " + Island + Landmarks + "landmark_2/_sim_barracks_01_(Clone)\nframes 10\nscreen " + SetUi);
+
+        string[] screens = output.Split("> screen " + SetUi + "\n");
+        Assert.Contains("m_action_button_text \"Recruit\"", screens[1]);
+        Assert.Contains("m_name \"Tavern\"", screens[1]);
+        Assert.Contains("m_action_button_text \"Heroes\"", screens[2]);
+        Assert.Contains("m_name \"Inn\"", screens[2]);
     }
 
     // A crew's line on the island: the hero has reached the level a line of its crew waits for, so a

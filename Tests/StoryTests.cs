@@ -104,6 +104,32 @@ public class StoryTests
         Assert.Contains("label \"Main Story\"", output);
     }
 
+    // "Later" on the optional download puts off the story dramas; the archive's Ember Sea prologue fetches its
+    // drama when it plays (and nothing more), and the next start offers only the rest.
+    [Fact]
+    public void ADramaPutOffAtTheDownloadIsFetchedWhenItPlays()
+    {
+        string data = GameDriver.Seeded(state =>
+        {
+            state["Quests"] = JsonNode.Parse("[{\"quest_id\": 101, \"is_cleared\": 1}, {\"quest_id\": 102, \"is_cleared\": 1}, {\"quest_id\": 103, \"is_cleared\": 1}, {\"quest_id\": 104, \"is_cleared\": 1}, {\"quest_id\": 105, \"is_new\": 1}]");
+            state["Areas"] = JsonNode.Parse("[1, 2]");
+            state["IngameTutorial"] = 0x7FFFFFFFFFE;
+        });
+        string output = GameDriver.RunPlayer(ToIsland.Replace("no_yes_deny", "no_yes_accept") +
+            "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
+            "tap " + Archive + "top_page/table/orig_button(Clone)\nframes 30\ntap " + Archive + "second_page/areaList/grid/orig_button(Clone)[1]\nframes 30\n" +
+            "tap " + Archive + "second_page/dramaList/grid/drama_cell(Clone)/play_button\nframes 300\nscreen " + Drama + "m_narration", data);
+        string next = GameDriver.RunPlayer("frames 1500\nwait " + Dialog + "m_buttons/no_yes_deny\nscreen " + Dialog + "m_text", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("m_label \"Smoke hangs over the Ember Sea.", output);
+        string chapter = "Assets/Download/Data/Drama/English/main/chapter01/";
+        Assert.True(File.Exists(Path.Combine(data, "Downloads", chapter, "ember_sea.txt.unity3d")));
+        Assert.False(File.Exists(Path.Combine(data, "Downloads", chapter, "captain_joins.txt.unity3d")));
+        long rest = new FileInfo(Path.Combine(GameDriver.ProjectRoot, chapter, "captain_joins.txt")).Length + new FileInfo(Path.Combine(GameDriver.ProjectRoot, chapter, "q105_end.txt")).Length;
+        Assert.Contains("Download " + DownloadMain.ConvertFileSize(rest) + " of data?", next);
+    }
+
     // The archive's Characters page counts the heroes met (the seed's unlock rows) and opens on the first
     // one's story: her meeting drama to replay and her caption.
     [Fact]

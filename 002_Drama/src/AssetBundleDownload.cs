@@ -108,14 +108,7 @@ public class AssetBundleDownload : SingletonBase<AssetBundleDownload>
 		}
 		try
 		{
-			string path = ABD.GetAssetDownloadPath() + rel;
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
-			File.WriteAllBytes(path, m_www.bytes);
-			ABD.FileMD5[data.id] = data.md5;
-			ABD.FileRevision[data.id] = data.revision;
-			// The whole file is written again: the reader (AssetBundleData.CheckDataVersion) keeps an id's first line.
-			if (m_keep_versions)
-				File.WriteAllLines(ABD.GetAssetDownloadPath() + VERSION_FILE, ABD.FileMD5.Select(p => p.Key + ":" + p.Value + ":" + (ABD.FileRevision.ContainsKey(p.Key) ? ABD.FileRevision[p.Key] : 0)));
+			Store(data, m_www.bytes, m_keep_versions);
 		}
 		catch (IOException ex)
 		{
@@ -127,6 +120,21 @@ public class AssetBundleDownload : SingletonBase<AssetBundleDownload>
 		m_www.Dispose();
 		m_www = null;
 		m_index++;
+	}
+
+	/// <summary>
+	/// Stores an entry's downloaded file and its MD5, and writes the version file when keep_versions is set.
+	/// </summary>
+	public static void Store(DownloadData data, byte[] bytes, bool keep_versions)
+	{
+		string path = AssetBundleLoad.StoragePath(data);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllBytes(path, bytes);
+		ABD.FileMD5[data.id] = data.md5;
+		ABD.FileRevision[data.id] = data.revision;
+		// The whole file is written again: the reader (AssetBundleData.CheckDataVersion) keeps an id's first line.
+		if (keep_versions)
+			File.WriteAllLines(ABD.GetAssetDownloadPath() + VERSION_FILE, ABD.FileMD5.Select(p => p.Key + ":" + p.Value + ":" + (ABD.FileRevision.ContainsKey(p.Key) ? ABD.FileRevision[p.Key] : 0)));
 	}
 
 	void Fail(DownloadData data, Exception ex)
@@ -144,6 +152,8 @@ public class AssetBundleDownload : SingletonBase<AssetBundleDownload>
 		{
 			m_queue.Clear();
 			m_index = 0;
+			m_total_size = 0;
+			m_done_size = 0;
 		}
 		Action<Exception> cb = m_callback;
 		m_callback = null;

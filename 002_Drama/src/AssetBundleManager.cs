@@ -58,8 +58,9 @@ public static class AssetBundleManager
 		foreach (DownloadData data in entries)
 		{
 			group.Add(data);
-			AssetBundleLoad.Instance.Request(data);
+			Request(data);
 		}
+		LoadStorageOrDownloadStart();
 	}
 
 	public static void Unload(string key) { Unload(key, null); }
@@ -95,9 +96,10 @@ public static class AssetBundleManager
 			DownloadData data = ABD.GetDataFullPath(p);
 			if (data == null) continue;
 			data.immediate = immediate;
-			loading |= AssetBundleLoad.Instance.Request(data);
+			loading |= Request(data);
 			data.immediate = false;
 		}
+		LoadStorageOrDownloadStart();
 		return loading;
 	}
 
@@ -175,19 +177,26 @@ public static class AssetBundleManager
 	{
 		if (!ResourceLoader.NeedDownloadData) return;
 		DownloadData data = ABD.GetDataFullPath(path);
-		if (data == null) return;
-		if (data.pack != null) data = data.pack;
-		if (data.state == DownloadData.STATE.UNKNOWN) data.CheckState();
-		if (data.NeedDownload)
-		{
-			if (!s_fetch_queue.Contains(data)) s_fetch_queue.Add(data);
-		}
-		else AssetBundleLoad.Instance.Request(data);
+		if (data != null) Request(data);
+	}
+
+	/// <summary>
+	/// Loads an entry from storage, or queues it to be fetched first when the device lacks it (content put
+	/// off at the optional download); true when it still has to be loaded.
+	/// </summary>
+	private static bool Request(DownloadData data)
+	{
+		DownloadData target = data.pack ?? data;
+		if (target.state == DownloadData.STATE.UNKNOWN) target.CheckState();
+		if (!target.NeedDownload) return AssetBundleLoad.Instance.Request(data);
+		if (!s_fetch_queue.Contains(target)) s_fetch_queue.Add(target);
+		return true;
 	}
 
 	public static void LoadStorageOrDownloadStart()
 	{
-		if (s_fetch_queue.Count > 0 && AssetBundleLoad.Instance != null) AssetBundleLoad.Instance.StartCoroutine(Fetch());
+		// A running fetch holds s_fetch_www and takes what is queued meanwhile.
+		if (s_fetch_queue.Count > 0 && s_fetch_www == null && AssetBundleLoad.Instance != null) AssetBundleLoad.Instance.StartCoroutine(Fetch());
 	}
 
 	private static IEnumerator Fetch()
@@ -200,10 +209,7 @@ public static class AssetBundleManager
 			while (!s_fetch_www.isDone) yield return null;
 			if (s_fetch_www.error == null)
 			{
-				string path = ABD.GetAssetDownloadPath() + rel;
-				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
-				System.IO.File.WriteAllBytes(path, s_fetch_www.bytes);
-				ABD.FileMD5[data.id] = data.md5;
+				AssetBundleDownload.Store(data, s_fetch_www.bytes, true);
 				data.state = DownloadData.STATE.EXISTS;
 				AssetBundleLoad.Instance.Request(data);
 			}

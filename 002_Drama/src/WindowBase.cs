@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the window contents, and their maker: Create builds a content prefab on a UI layer, closed
-/// (Open shows it). The content is left active, so it can start its coroutines before it opens.
+/// (Open shows it). The content is left active until its Start, so it can start its coroutines before it opens.
 /// </summary>
 public abstract class WindowBase : MonoBehaviour
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 /// The content of a window (a dialog, an info window...): it sits in a WindowSystem frame (m_window),
 /// gives the frame its title, size and close-button setting (SetWindow), and hears it open and close
 /// through OnOpend and OnClosed. A content placed active in a scene opens by itself unless
-/// m_open_default is cleared; one made by Create waits for Open.
+/// m_open_default is cleared; one made by Create waits for Open, hidden from its Start on.
 /// </summary>
 public class WindowContentBase : WindowBase
 {
@@ -31,11 +31,15 @@ public class WindowContentBase : WindowBase
 
 	protected virtual void Start()
 	{
-		if (m_open_default && m_window != null && !m_window.IsOpen) Open();
+		if (m_window == null || m_window.IsOpen) return;
+		if (m_open_default) Open();
+		// Not opened in the frame it was made in: it waits for Open out of sight (Open shows it again).
+		else gameObject.SetActive(false);
 	}
 
 	/// <summary>
-	/// A content made by Create does not open by itself: it waits for Open.
+	/// A content made by Create does not open by itself: it waits for Open. Until its Start it stays
+	/// active, so what sets it up before Open can start its coroutines.
 	/// </summary>
 	public void WaitForOpen()
 	{
@@ -59,7 +63,6 @@ public class WindowContentBase : WindowBase
 
 	public virtual void Open()
 	{
-		ButtonClickTextFinder.setOpenWindow(gameObject.name);
 		m_window.Open();
 	}
 

@@ -2,11 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A window frame: title, frame sprite, close buttons, and the open/close cycle. Open shows it and
-/// calls OnOpen then OpenedDelegate; Close calls OnClose and, unless OnClose left a step running in
-/// m_Proc (an animation to wait for), Closing at once, which hides it and calls ClosedDelegate. Open
-/// windows take the device's back key, newest first: AndroidBackKeyDelegate if set, else the default
-/// action, a press of the close button.
+/// A window frame: title, frame sprite, close buttons, and the open/close cycle. Open shows it, reports
+/// it opened (by its content's name, else its own), and calls OnOpen then OpenedDelegate; Close calls
+/// OnClose and, unless OnClose left a step running in m_Proc (an animation to wait for), Closing at
+/// once, which hides it and calls ClosedDelegate. Open windows take the device's back key, newest first:
+/// AndroidBackKeyDelegate if set, else the default action, a press of the close button.
 /// </summary>
 public class WindowSystem : MonoBehaviour
 {
@@ -123,6 +123,7 @@ public class WindowSystem : MonoBehaviour
 		GameObject target = m_content != null ? m_content.gameObject : gameObject;
 		target.SetActive(true);
 		gameObject.SetActive(true);
+		ButtonClickTextFinder.setOpenWindow(target.name);
 		m_is_open = true;
 		s_open.Remove(this);
 		s_open.Add(this);

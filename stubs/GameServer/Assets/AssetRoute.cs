@@ -20,8 +20,9 @@ public sealed class AssetRoute
     const string kBundleSuffix = ".unity3d";
     static readonly string[] s_rawExtensions = { "acb", "awb", "acf" };
     // The story dramas that neither the boot, the island nor the intro plays (a hero's encounter, the second area's
-    // prologue, a later quest's end): offered by the optional download dialog only (tag "common_load"). All else comes
-    // with the forced download too (tag "tutorial", the download_tutorial scene).
+    // prologue, a later quest's end): offered by the optional download dialog only (tag "story" of the download scene;
+    // not "common_load", which the boot loads), else fetched when a drama plays them. All else comes with the forced
+    // download too (tag "tutorial", the download_tutorial scene).
     static readonly string[] s_optional = { "Data/Drama/English/main/chapter01/captain_joins.", "Data/Drama/English/main/chapter01/ember_sea.", "Data/Drama/English/main/chapter01/q105_end." };
 
     readonly string m_projectRoot;
@@ -80,8 +81,9 @@ public sealed class AssetRoute
             string top = TopFolder(under);
             string type = IsRaw(file) ? "rawdata" : "asset";
             // Sound is only downloaded (CriWare reads the stored files): the boot's common_load does not load it.
+            bool optional = s_optional.Any(under.StartsWith);
             string tags = IsRaw(file) ? "tutorial"
-                : (top.Length == 0 ? "common_load" : "common_load," + top.ToLowerInvariant()) + (s_optional.Any(under.StartsWith) ? "" : ",tutorial");
+                : (optional ? "story" : "common_load") + (top.Length == 0 ? "" : "," + top.ToLowerInvariant()) + (optional ? "" : ",tutorial");
             string category = top.Length == 0 ? "common" : top;
             long size = new FileInfo(file).Length;
             list.Append(string.Join("|", type, Path.GetFileNameWithoutExtension(file), ext, path, "-1", category, Md5(file), "0", tags, size)).Append('\n');

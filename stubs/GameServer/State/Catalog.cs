@@ -22,6 +22,8 @@ public sealed class Catalog
     public List<SvUserScoutItemData> ScoutItems = new();
     /// <summary>The crews offered by the scout lineup (the scout items of type crew point at them by param_id).</summary>
     public List<SvUserCrewData> ScoutCrews = new();
+    /// <summary>The names the server gives the crews it makes (by the crew's id, in turn).</summary>
+    public List<string> CrewNames = new();
     public List<SvUserPremiumItemData> PremiumItems = new();
     public List<SvUserDecoPointShopItem> DecoShopItems = new();
     public int ScoutResetCp = 10;

@@ -142,21 +142,30 @@ public sealed class Roster
         return State.Crews.Where(c => c.user_hero_id == userHeroId).ToList();
     }
 
-    /// <summary>A new crew of the master's crewList at level 1, not put on a hero, added to the player.</summary>
+    /// <summary>A new crew of the master's crewList at level 1, named, not put on a hero, added to the player.</summary>
     public SvUserCrewData NewCrew(int crewId, int rarity = 1)
     {
         Master.Crew(crewId);
+        long id = m_world.NewId();
         SvUserCrewData crew = new SvUserCrewData
         {
-            user_crew_id = m_world.NewId(),
+            user_crew_id = id,
             crew_id = crewId,
             level = 1,
             rarity = rarity,
+            name = CrewName(id),
             visual_id = crewId,
         };
         UpdateStats(crew);
         State.Crews.Add(crew);
         return crew;
+    }
+
+    /// <summary>The name a crew the server makes gets: one of the catalog's crew names, by its id.</summary>
+    string CrewName(long userCrewId)
+    {
+        List<string> names = m_world.Catalog.CrewNames;
+        return names[(int)(userCrewId % names.Count)];
     }
 
     /// <summary>Sets a crew's figures from its level: from init to max over CREW_MAX_LEVEL levels.</summary>
@@ -262,7 +271,7 @@ public sealed class Roster
             List<SvUserCrewData> crews = new List<SvUserCrewData>();
             if (crewId != 0 && Master.Find("crewList", "id", crewId) != null)
             {
-                SvUserCrewData crew = new SvUserCrewData { user_crew_id = key * 10 + 9, user_hero_id = hero.user_hero_id, crew_id = crewId, level = 1, rarity = 1, visual_id = crewId };
+                SvUserCrewData crew = new SvUserCrewData { user_crew_id = key * 10 + 9, user_hero_id = hero.user_hero_id, crew_id = crewId, level = 1, rarity = 1, name = CrewName(key * 10 + 9), visual_id = crewId };
                 UpdateStats(crew);
                 crews.Add(crew);
             }
