@@ -227,6 +227,30 @@ public class HeroesTests
         Assert.Matches("cell_1\\s+hero_icon\\(Clone\\) \\*(\\s+\\w+)*\\s+m_level \"Lv 5\"(.|\\n)*cell_2(\\s+\\S+)*\\s+m_level \"Lv 1\"\\s+m_leader", list);
     }
 
+    // A long training list scrolls: of seven heroes and the manuals it shows five cells; a drag up on a cell brings
+    // the last heroes (rarity 1, levels 8 and 9) in, and one of them tapped is the base.
+    [Fact]
+    public void TheTrainingListIsDraggedToItsLastHeroes()
+    {
+        string data = GameDriver.Seeded(seed =>
+        {
+            int[][] heroes = { new[] { 1001, 2, 1 }, new[] { 1001, 2, 1 }, new[] { 1001, 3, 1 }, new[] { 1002, 1, 8 }, new[] { 1002, 1, 9 } };
+            for (int i = 0; i < heroes.Length; i++)
+                seed["Heroes"].AsArray().Add(JsonNode.Parse("{\"user_hero_id\":" + (2003 + i) + ",\"user_ship_id\":0,\"hero_id\":" + heroes[i][0] + ",\"personal_id\":" +
+                    (heroes[i][0] - 1000) + ",\"rarity\":" + heroes[i][1] + ",\"level\":" + heroes[i][2] + ",\"slot_num\":1}"));
+        });
+        string output = GameDriver.RunPlayer(Boot + "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_7/_sim_training_01_(Clone)\n" + Action +
+            "frames 200\ntap " + Main + "compose_main/m_training_button\nframes 60\nscreen " + List + "\ndrag " + List + "cell_1/hero_icon* 0 400\nframes 30\n" +
+            "screen " + List + "\ntap " + List + "cell_0/hero_icon*\nframes 30\nscreen " + Main + "compose_select/m_base_hero_window/m_level_now", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        string[] screens = output.Split("> screen ");
+        Assert.DoesNotContain("\"Lv 9\"", screens[1]);
+        Assert.Contains("m_level \"Lv 8\"", screens[2]);
+        Assert.Matches("cell_0\\s+hero_icon\\(Clone\\) \\*(\\s+\\w+)*\\s+m_level \"Lv 9\"", screens[2]);
+        Assert.Contains("m_level_now \"Lv.9\"", screens[3]);
+    }
+
     // Evolution: the camp's keeper says her line; below its level cap the leader is no base; at its cap it
     // evolves with a hero of its rarity, once the warning is accepted (declined, nothing is sent).
     [Fact]

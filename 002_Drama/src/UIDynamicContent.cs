@@ -6,7 +6,11 @@ using UnityEngine;
 /// A long list drawn with a small pool of cells: itemLines rows of itemsParLine cells are made
 /// from prefab under this object and handed the item indexes in view. When an index leaves the
 /// view its cell is passed to the scroll-out callback, then reused for an index coming into view
-/// through the scroll-in callback. The scroll bar's value picks the first row in view.
+/// through the scroll-in callback. Under a scroll view the list follows it: a drag on the cells
+/// (their UIDragScrollView) moves the content, the line at the view's top (or left side, for a view
+/// that moves sideways, whose lines are columns) is the first in view, and the scroll bar shows it;
+/// the view is to be at most one line shorter than the cells, so they always fill it. Without a
+/// scroll view the scroll bar's value picks the first row in view.
 /// </summary>
 public class UIDynamicContent : MonoBehaviour
 {
@@ -24,6 +28,7 @@ public class UIDynamicContent : MonoBehaviour
 	private Action<int, Transform>		m_scroll_in		= null;
 	private Action<int, Transform>		m_scroll_out	= null;
 	private Action<int, Transform>		m_preset		= null;
+	private UIScrollView				m_scroll_view	= null;
 
 	/// <summary>
 	/// Starts the list with count items, startIndex in view. preSetEvent (or else scrollIn) is what
@@ -46,6 +51,10 @@ public class UIDynamicContent : MonoBehaviour
 	{
 		BuildPool();
 		m_count = Mathf.Max(0, count);
+		if (m_scroll_view == null)
+		{
+			m_scroll_view = NGUITools.FindInParents<UIScrollView>(gameObject);
+		}
 
 		// Cells are taken back before any is handed out again.
 		foreach (Transform cell in m_children)
@@ -67,6 +76,14 @@ public class UIDynamicContent : MonoBehaviour
 			AssignCell(m_children[i], m_first_line * PerLine + i);
 		}
 		SetScrollBarValue();
+
+		// The scroll view is moved so that the first line in view starts at its edge.
+		if (m_scroll_view != null)
+		{
+			float move = m_first_line * LineSize - GetScrolled();
+			m_scroll_view.DisableSpring();
+			m_scroll_view.MoveAbsolute(transform.TransformVector(Horizontal ? new Vector3(-move, 0.0f, 0.0f) : new Vector3(0.0f, move, 0.0f)));
+		}
 	}
 
 	/// <summary>
@@ -99,16 +116,56 @@ public class UIDynamicContent : MonoBehaviour
 
 	private void Update()
 	{
-		if (mScrollBar == null || m_children.Count == 0)
+		if (m_children.Count == 0)
 		{
 			return;
 		}
-		int line = Mathf.RoundToInt(Mathf.Clamp01(mScrollBar.value) * GetMaxFirstLine());
+		int line;
+		if (m_scroll_view != null)
+		{
+			line = Mathf.Clamp(Mathf.FloorToInt(GetScrolled() / Mathf.Max(1, LineSize)), 0, GetMaxFirstLine());
+		}
+		else if (mScrollBar != null)
+		{
+			line = Mathf.RoundToInt(Mathf.Clamp01(mScrollBar.value) * GetMaxFirstLine());
+		}
+		else
+		{
+			return;
+		}
 		if (line != m_first_line)
 		{
 			ScrollTo(line);
+			if (m_scroll_view != null)
+			{
+				SetScrollBarValue();
+			}
 		}
 	}
+
+	/// <summary>
+	/// How far the scroll view's leading edge (its top, or its left side when it moves sideways) has
+	/// passed the first line's, in the list's units.
+	/// </summary>
+	private float GetScrolled()
+	{
+		UIPanel panel = m_scroll_view.panel;
+		Vector4 clip = panel.finalClipRegion;
+		if (Horizontal)
+		{
+			Vector3 left = panel.transform.TransformPoint(new Vector3(clip.x - clip.z * 0.5f, clip.y, 0.0f));
+			return transform.InverseTransformPoint(left).x + itemWidth * 0.5f;
+		}
+		Vector3 top = panel.transform.TransformPoint(new Vector3(clip.x, clip.y + clip.w * 0.5f, 0.0f));
+		return itemHeight * 0.5f - transform.InverseTransformPoint(top).y;
+	}
+
+	/// <summary>
+	/// Under a scroll view that moves sideways the lines are columns, side by side.
+	/// </summary>
+	private bool Horizontal { get { return m_scroll_view != null && m_scroll_view.movement == UIScrollView.Movement.Horizontal; } }
+
+	private int LineSize { get { return Horizontal ? itemWidth : itemHeight; } }
 
 	private int PerLine { get { return Mathf.Max(1, itemsParLine); } }
 
@@ -170,7 +227,10 @@ public class UIDynamicContent : MonoBehaviour
 		}
 		m_cell_index[cell] = index;
 		cell.gameObject.SetActive(true);
-		cell.localPosition = new Vector3((index % PerLine) * itemWidth, -(index / PerLine) * itemHeight, 0.0f);
+		int line = index / PerLine;
+		int column = index % PerLine;
+		cell.localPosition = Horizontal ? new Vector3(line * itemWidth, -column * itemHeight, 0.0f)
+										: new Vector3(column * itemWidth, -line * itemHeight, 0.0f);
 		if (m_scroll_in != null)
 		{
 			m_scroll_in(index, cell);

@@ -270,11 +270,12 @@ namespace UnityEngine
             if (type == typeof(bool)) return bool.Parse(value);
             if (type == typeof(LayerMask)) return (LayerMask)int.Parse(value, CultureInfo.InvariantCulture);
             if (type.IsPrimitive) return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
-            if (type == typeof(Vector3) || type == typeof(Vector2) || type == typeof(Color))
+            if (type == typeof(Vector3) || type == typeof(Vector2) || type == typeof(Vector4) || type == typeof(Color))
             {
                 float[] n = value.Trim('(', ')').Split(',').Select(s => float.Parse(s.Trim(), CultureInfo.InvariantCulture)).ToArray();
                 if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);
                 if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0f);
+                if (type == typeof(Vector4)) return new Vector4(n[0], n[1], n[2], n[3]);
                 return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1f);
             }
             if (typeof(Object).IsAssignableFrom(type))
