@@ -187,6 +187,24 @@ public class HeroesTests
         Assert.Equal(4980, (int)GameDriver.ServerState(data)["Param"]["food"]);
     }
 
+    // With three crews free, the third in the list (lowest level) is on the screen: picked, it is set on the second hero.
+    [Fact]
+    public void TheThirdCrewIsPickedAndSet()
+    {
+        const string Crews = Dialogs + "crew_setting(Clone)_full_window/m_bg_root/crew_setting(Clone)/";
+        string data = GameDriver.Seeded(seed =>
+        {
+            seed["Crews"].AsArray().Add(JsonNode.Parse("{\"user_crew_id\":3004,\"user_hero_id\":0,\"crew_id\":1,\"level\":2,\"rarity\":1,\"visual_id\":1}"));
+            seed["Crews"].AsArray().Add(JsonNode.Parse("{\"user_crew_id\":3005,\"user_hero_id\":0,\"crew_id\":2,\"level\":3,\"rarity\":1,\"visual_id\":2}"));
+        });
+        string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_arrow_right\nframes 10\ntap " + Info + "m_attachment/m_crew_slot/m_slot_button\nframes 60\n" +
+            "tap " + Crews + "m_crew_part/m_crew_list/m_grid/crew_icon*[2]\nframes 10\ntap " + Crews + "m_crew_part/m_set_button\nframes 30\n" +
+            "tap " + Crews + "m_confirm_dialog/m_ok_button\nframes 60", data);
+
+        Assert.Contains("game/PutUserCrews(user_hero_id=2002, user_crew_ids=3003) -> 0", output);
+        Assert.Equal(2002, (long)GameDriver.ServerState(data)["Crews"].AsArray().First(c => (long)c["user_crew_id"] == 3003)["user_hero_id"]);
+    }
+
     // In the crew setting the hero button opens the side list of the other heroes, sorted by rarity (the sort named, its
     // rows without the ship list's "not built" label); a row's info shows that hero (nothing to buy); a row picked, the
     // setting shows that hero.
