@@ -415,18 +415,22 @@ public class HeroesTests
         Assert.DoesNotContain("item_box_list", screen);
     }
 
-    // The awakening quest open (the hero at the person's awaken level or not), the first quests cleared, the
-    // leader strong enough, tutorials done.
-    static string AwakeningSeed(int level)
+    // The awakening quest open (Morgan's 105 or the captain's 107; Morgan at the person's awaken level or not), the
+    // first quests cleared, the leader strong enough, tutorials done.
+    static string AwakeningSeed(int level, int quest = 105)
     {
         return GameDriver.Seeded(seed =>
         {
-            seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":105,\"is_new\":1}]");
+            seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":" + quest + ",\"is_new\":1}]");
             seed["Heroes"][0]["level"] = 30;
             seed["Heroes"][1]["level"] = level;
             seed["IngameTutorial"] = 0x7FFFFFFFFFE & ~(1L << 23 | 1L << 42);
         });
     }
+
+    // From the island to the awakening quest's window on the map.
+    const string ToBattle = Boot + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+        "tap " + Main + "map_ui/m_map_camera/hub_1_5/m_icon_button_object\nframes 20\ntap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n";
 
     // From the sortie on the map's quest window: the battle won, the result passed, the end drama's line tapped.
     const string Ui = Main + "BattleUIRoot/";
@@ -467,8 +471,6 @@ public class HeroesTests
     [Fact]
     public void AwakeningNeedsTheLevelAndIsNotSkipped()
     {
-        const string ToBattle = Boot + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
-            "tap " + Main + "map_ui/m_map_camera/hub_1_5/m_icon_button_object\nframes 20\ntap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n";
         string data = AwakeningSeed(19);
         string output = GameDriver.RunPlayer(ToBattle + BattleToDrama + "screen start/ui/ui_root/ui_drama", data);
 
@@ -482,6 +484,21 @@ public class HeroesTests
         output = GameDriver.RunPlayer(ToBattle + BattleToDrama.Replace("m_scaling_node/m_tap", "m_buttons/m_skip_btn") +
             "screen start/ui/ui_root/ui_drama/anc_right", AwakeningSeed(20));
         Assert.Contains("Awakening Get Skill Steady Hand", output);
+    }
+
+    // The captain's awakening quest won, its end drama has the captain's line, then the awakening scene names the
+    // captain; the server keeps the captain awakened.
+    [Fact]
+    public void TheCaptainsAwakeningQuestShowsTheAwakeningScene()
+    {
+        string data = AwakeningSeed(20, 107);
+        string output = GameDriver.RunPlayer(ToBattle + BattleToDrama + "screen start/ui/ui_root/ui_drama/anc_right", data);
+
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Contains("m_name \"Grace\"", output);
+        Assert.Contains("Something wakes in me, stronger than before!", output);
+        Assert.Contains("Awakening Who Grace", output);
+        Assert.Equal(2, (int)GameDriver.ServerState(data)["Heroes"].AsArray().First(h => (long)h["user_hero_id"] == 2001)["awakening_type"]);
     }
 
     // In the crew list a free crew is reinforced for the food shown; auto-selection picks only the crews below

@@ -22,7 +22,7 @@ public sealed class AssetRoute
     // The story dramas that neither the boot, the island nor the intro plays (a hero's encounter, the second area's
     // prologue, a later quest's end): offered by the optional download dialog only (tag "common_load"). All else comes
     // with the forced download too (tag "tutorial", the download_tutorial scene).
-    static readonly string[] s_optional = { "Data/Drama/English/main/chapter01/captain_joins.", "Data/Drama/English/main/chapter01/ember_sea.", "Data/Drama/English/main/chapter01/q105_end." };
+    static readonly string[] s_optional = { "Data/Drama/English/main/chapter01/captain_joins.", "Data/Drama/English/main/chapter01/ember_sea.", "Data/Drama/English/main/chapter01/q105_end.", "Data/Drama/English/main/chapter01/q107_end." };
 
     readonly string m_projectRoot;
     readonly string m_version;
