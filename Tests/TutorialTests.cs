@@ -130,6 +130,43 @@ public class TutorialTests
         Assert.Equal((1L << 6) | (1L << 36), (long)GameDriver.ServerState(data)["IngameTutorial"]);
     }
 
+    // A player whose intro frigate is built wins quest 104 on the sea chart: its frigate comes not built, as the
+    // intro's does, and at the next start the scout lesson builds it and goes on to the scout shop.
+    [Fact]
+    public void AFrigateWonInQuest104IsBuiltInTheScoutLesson()
+    {
+        const string Dialogs = "start/ui/ui_root/ui_dialog/anc_center/";
+        const string Main = "start/ui/ui_root/ui_main/anc_center/";
+        string data = NewAccount(15);
+        JsonNode state = GameDriver.ServerState(data);
+        state["Quests"] = JsonNode.Parse("[{\"quest_id\": 101, \"is_cleared\": 1}, {\"quest_id\": 104, \"is_new\": 1}]");
+        state["Ships"][2]["level"] = 1;
+        File.WriteAllText(Path.Combine(data, "server_state.json"), state.ToJsonString());
+        string output = GameDriver.RunPlayer(Boot + "wait " + Dialogs + "login_bonus_got_window/m_ok_button\ntap " + Dialogs + "login_bonus_got_window/m_ok_button\nframes 30\n" +
+            "tap " + Dialogs + "login_bonus_window/m_window/close\nframes 30\ntap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+            "tap " + Main + "map_ui/m_map_camera/hub_1_4/m_icon_button_object\nframes 20\ntap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n" +
+            "tap " + Dialogs + "map_quest_window/m_grid/quest_cell_00/m_detail_root/m_button_start\nframes 30\ntap " + Dialogs + "sortie_select_window/m_start_button\nframes 30\n" +
+            "tap " + Dialogs + "dialog_*/m_buttons/yes_no_accept\nframes 30\ntap " + Dialogs + "sortie_select_window/m_helper_root/m_helper_grid/helper_00\nframes 5\ntap " + Dialogs + "sortie_select_window/m_start_button\nframes 300\n" +
+            "tap " + Main + "BattleUIRoot/m_start_btn\nframes 150\ntap " + Main + "BattleUIRoot/shipSelector/m_all_attack_btn\nframes 30\n" +
+            "tap " + Main + "BattleUIRoot/shipCommand/cannon_btn_0\nframes 1500\ntap " + Main + "result_window/m_next_button\nframes 400\n" +
+            "tap " + Main + "result_friend/m_close_button\nframes 100\ntap " + Dialogs + "map_quest_clear_direction/m_tap_area\nframes 60\nscreen " + Dialogs + "map_ship_got_window/m_message", data, "--new-account");
+
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Contains("m_message \"Map Ship Got Message Frigate\"", output);
+        JsonNode won = GameDriver.ServerState(data)["Ships"].AsArray().Last();
+        Assert.Equal(2, (int)won["ship_id"]);
+        Assert.Equal(0, (int)won["level"]);
+
+        output = GameDriver.RunPlayer("frames 2100\nscreen start/ui/ui_root/ui_drama/anc_center/drama*/m_bottom_node\n" + Talk + TapRing(Ring) + TapRing(Ring) + TapRing(Ring) + "frames 30\n" + Talk + "frames 30\n" +
+            TapRing(Ring3D) + "frames 100\n" + TapRing(Ring) + "frames 100", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("Tap Build to build it.", output);
+        int built = output.IndexOf("game/UpgradeUserShip(user_ship_id=" + (long)won["key"]);
+        Assert.True(built > 0 && output.IndexOf("game/NotifyIngameTutorial(phase=6)") > built, output);
+        Assert.Contains("game/NotifyIngameTutorial(phase=36)", output);
+    }
+
     // Once quest 202 is won, the island's lesson rings the gold building's icon: the tap collects its gold.
     [Fact]
     public void EarnResourceLessonCollectsTheIslandsGold()

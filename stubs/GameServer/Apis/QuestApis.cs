@@ -240,7 +240,7 @@ static class QuestApis
         }
         foreach (int shipId in ships)
         {
-            world.Roster.NewShip(shipId, 0, 0, 0);
+            world.Roster.NewShip(shipId, 0, 0, 0, 0);
         }
         return new SvQuestResultData
         {

@@ -184,21 +184,26 @@ public sealed class Roster
             ?? throw ResCodes.Fail(ResCodes.DATA_NOT_EXIST, "no ship " + userShipId);
     }
 
-    /// <summary>A new ship of the master's shipList at level 1 with the objects its level lists.</summary>
-    public SvShipAllData NewShip(int shipId, float posX, float posY, int placementId)
+    /// <summary>A new ship of the master's shipList at level 1 with the objects its level lists, or at level 0 (not
+    /// built yet, as a ship won from a quest comes) with none.</summary>
+    public SvShipAllData NewShip(int shipId, float posX, float posY, int placementId, int shipLevel = 1)
     {
         JsonNode level = Master.ShipLevel(shipId, 1) ?? throw ResCodes.Fail(ResCodes.BASE_DATA_NOT_EXIST, "ship " + shipId + " has no level 1");
         SvShipAllData ship = new SvShipAllData
         {
             key = m_world.NewId(),
             ship_id = shipId,
-            level = 1,
+            level = shipLevel,
             pos_x = posX,
             pos_y = posY,
             placement_id = placementId,
             is_new = 1,
         };
         State.Ships.Add(ship);
+        if (shipLevel == 0)
+        {
+            return ship;
+        }
         int index = 0;
         foreach (JsonNode objId in level.Arr("obj_list"))
         {
