@@ -178,7 +178,7 @@ public class BootTests
             "wait " + Dialog + "/m_buttons/no_yes_deny\nscreen " + Dialog + "/m_text");
 
         string chapter = System.IO.Path.Combine(GameDriver.ProjectRoot, "Assets/Download/Data/Drama/English/main/chapter01");
-        long size = new[] { "captain_joins", "ember_sea", "q105_end" }.Sum(name => new System.IO.FileInfo(System.IO.Path.Combine(chapter, name + ".txt")).Length);
+        long size = new[] { "captain_joins", "ember_sea", "q105_end", "q107_end" }.Sum(name => new System.IO.FileInfo(System.IO.Path.Combine(chapter, name + ".txt")).Length);
         Assert.Contains("m_text \"[282828]Download " + DownloadMain.ConvertFileSize(size) + " of data?", output);
     }
 

@@ -199,6 +199,24 @@ public class HeroesTests
         Assert.Contains("m_ok_label \"20 food\"", output);
     }
 
+    // With three crews free, the third in the list (lowest level) is on the screen: picked, it is set on the second hero.
+    [Fact]
+    public void TheThirdCrewIsPickedAndSet()
+    {
+        const string Crews = Dialogs + "crew_setting(Clone)_full_window/m_bg_root/crew_setting(Clone)/";
+        string data = GameDriver.Seeded(seed =>
+        {
+            seed["Crews"].AsArray().Add(JsonNode.Parse("{\"user_crew_id\":3004,\"user_hero_id\":0,\"crew_id\":1,\"level\":2,\"rarity\":1,\"visual_id\":1}"));
+            seed["Crews"].AsArray().Add(JsonNode.Parse("{\"user_crew_id\":3005,\"user_hero_id\":0,\"crew_id\":2,\"level\":3,\"rarity\":1,\"visual_id\":2}"));
+        });
+        string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_arrow_right\nframes 10\ntap " + Info + "m_attachment/m_crew_slot/m_slot_button\nframes 60\n" +
+            "tap " + Crews + "m_crew_part/m_crew_list/m_grid/crew_icon*[2]\nframes 10\ntap " + Crews + "m_crew_part/m_set_button\nframes 30\n" +
+            "tap " + Crews + "m_confirm_dialog/m_ok_button\nframes 60", data);
+
+        Assert.Contains("game/PutUserCrews(user_hero_id=2002, user_crew_ids=3003) -> 0", output);
+        Assert.Equal(2002, (long)GameDriver.ServerState(data)["Crews"].AsArray().First(c => (long)c["user_crew_id"] == 3003)["user_hero_id"]);
+    }
+
     // In the crew setting the hero button opens the side list of the other heroes, sorted by rarity (the sort named, its
     // rows without the ship list's "not built" label); a row's info shows that hero (nothing to buy); a row picked, the
     // setting shows that hero.
@@ -237,6 +255,30 @@ public class HeroesTests
         Assert.Contains("m_sort_title \"Level\"", output);
         string list = output.Substring(output.LastIndexOf("> screen "));
         Assert.Matches("cell_1\\s+hero_icon\\(Clone\\) \\*(\\s+\\w+)*\\s+m_level \"Lv 5\"(.|\\n)*cell_2(\\s+\\S+)*\\s+m_level \"Lv 1\"\\s+m_leader", list);
+    }
+
+    // A long training list scrolls: of seven heroes and the manuals it shows five cells; a drag up on a cell brings
+    // the last heroes (rarity 1, levels 8 and 9) in, and one of them tapped is the base.
+    [Fact]
+    public void TheTrainingListIsDraggedToItsLastHeroes()
+    {
+        string data = GameDriver.Seeded(seed =>
+        {
+            int[][] heroes = { new[] { 1001, 2, 1 }, new[] { 1001, 2, 1 }, new[] { 1001, 3, 1 }, new[] { 1002, 1, 8 }, new[] { 1002, 1, 9 } };
+            for (int i = 0; i < heroes.Length; i++)
+                seed["Heroes"].AsArray().Add(JsonNode.Parse("{\"user_hero_id\":" + (2003 + i) + ",\"user_ship_id\":0,\"hero_id\":" + heroes[i][0] + ",\"personal_id\":" +
+                    (heroes[i][0] - 1000) + ",\"rarity\":" + heroes[i][1] + ",\"level\":" + heroes[i][2] + ",\"slot_num\":1}"));
+        });
+        string output = GameDriver.RunPlayer(Boot + "tap start/scene/sim/_sim_homeport_islandbase_01_(Clone)/*/landmark_7/_sim_training_01_(Clone)\n" + Action +
+            "frames 200\ntap " + Main + "compose_main/m_training_button\nframes 60\nscreen " + List + "\ndrag " + List + "cell_1/hero_icon* 0 400\nframes 30\n" +
+            "screen " + List + "\ntap " + List + "cell_0/hero_icon*\nframes 30\nscreen " + Main + "compose_select/m_base_hero_window/m_level_now", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        string[] screens = output.Split("> screen ");
+        Assert.DoesNotContain("\"Lv 9\"", screens[1]);
+        Assert.Contains("m_level \"Lv 8\"", screens[2]);
+        Assert.Matches("cell_0\\s+hero_icon\\(Clone\\) \\*(\\s+\\w+)*\\s+m_level \"Lv 9\"", screens[2]);
+        Assert.Contains("m_level_now \"Lv.9\"", screens[3]);
     }
 
     // Evolution: the camp's keeper says her line; below its level cap the leader is no base; at its cap it
@@ -385,18 +427,22 @@ public class HeroesTests
         Assert.DoesNotContain("item_box_list", screen);
     }
 
-    // The awakening quest open (the hero at the person's awaken level or not), the first quests cleared, the
-    // leader strong enough, tutorials done.
-    static string AwakeningSeed(int level)
+    // The awakening quest open (Morgan's 105 or the captain's 107; Morgan at the person's awaken level or not), the
+    // first quests cleared, the leader strong enough, tutorials done.
+    static string AwakeningSeed(int level, int quest = 105)
     {
         return GameDriver.Seeded(seed =>
         {
-            seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":105,\"is_new\":1}]");
+            seed["Quests"] = JsonNode.Parse("[{\"quest_id\":101,\"is_cleared\":1},{\"quest_id\":102,\"is_cleared\":1},{\"quest_id\":" + quest + ",\"is_new\":1}]");
             seed["Heroes"][0]["level"] = 30;
             seed["Heroes"][1]["level"] = level;
             seed["IngameTutorial"] = 0x7FFFFFFFFFE & ~(1L << 23 | 1L << 42);
         });
     }
+
+    // From the island to the awakening quest's window on the map.
+    const string ToBattle = Boot + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
+        "tap " + Main + "map_ui/m_map_camera/hub_1_5/m_icon_button_object\nframes 20\ntap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n";
 
     // From the sortie on the map's quest window: the battle won, the result passed, the end drama's line tapped.
     const string Ui = Main + "BattleUIRoot/";
@@ -437,8 +483,6 @@ public class HeroesTests
     [Fact]
     public void AwakeningNeedsTheLevelAndIsNotSkipped()
     {
-        const string ToBattle = Boot + "tap " + Main + "sim_main_ui/m_map_button\nframes 400\n" +
-            "tap " + Main + "map_ui/m_map_camera/hub_1_5/m_icon_button_object\nframes 20\ntap " + Dialogs + "map_quest_window/m_grid/quest_cell_00\nframes 10\n";
         string data = AwakeningSeed(19);
         string output = GameDriver.RunPlayer(ToBattle + BattleToDrama + "screen start/ui/ui_root/ui_drama", data);
 
@@ -452,6 +496,21 @@ public class HeroesTests
         output = GameDriver.RunPlayer(ToBattle + BattleToDrama.Replace("m_scaling_node/m_tap", "m_buttons/m_skip_btn") +
             "screen start/ui/ui_root/ui_drama/anc_right", AwakeningSeed(20));
         Assert.Contains("Awakening Get Skill Steady Hand", output);
+    }
+
+    // The captain's awakening quest won, its end drama has the captain's line, then the awakening scene names the
+    // captain; the server keeps the captain awakened.
+    [Fact]
+    public void TheCaptainsAwakeningQuestShowsTheAwakeningScene()
+    {
+        string data = AwakeningSeed(20, 107);
+        string output = GameDriver.RunPlayer(ToBattle + BattleToDrama + "screen start/ui/ui_root/ui_drama/anc_right", data);
+
+        Assert.Contains("game/EndQuestBattle(quest_battle_id=10000, is_success=1", output);
+        Assert.Contains("m_name \"Grace\"", output);
+        Assert.Contains("Something wakes in me, stronger than before!", output);
+        Assert.Contains("Awakening Who Grace", output);
+        Assert.Equal(2, (int)GameDriver.ServerState(data)["Heroes"].AsArray().First(h => (long)h["user_hero_id"] == 2001)["awakening_type"]);
     }
 
     // In the crew list a free crew is reinforced for the food shown; auto-selection picks only the crews below

@@ -126,7 +126,7 @@ public class StoryTests
         string chapter = "Assets/Download/Data/Drama/English/main/chapter01/";
         Assert.True(File.Exists(Path.Combine(data, "Downloads", chapter, "ember_sea.txt.unity3d")));
         Assert.False(File.Exists(Path.Combine(data, "Downloads", chapter, "captain_joins.txt.unity3d")));
-        long rest = new FileInfo(Path.Combine(GameDriver.ProjectRoot, chapter, "captain_joins.txt")).Length + new FileInfo(Path.Combine(GameDriver.ProjectRoot, chapter, "q105_end.txt")).Length;
+        long rest = new[] { "captain_joins", "q105_end", "q107_end" }.Sum(name => new FileInfo(Path.Combine(GameDriver.ProjectRoot, chapter, name + ".txt")).Length);
         Assert.Contains("Download " + DownloadMain.ConvertFileSize(rest) + " of data?", next);
     }
 

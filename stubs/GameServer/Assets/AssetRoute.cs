@@ -23,7 +23,7 @@ public sealed class AssetRoute
     // prologue, a later quest's end): offered by the optional download dialog only (tag "story" of the download scene;
     // not "common_load", which the boot loads), else fetched when a drama plays them. All else comes with the forced
     // download too (tag "tutorial", the download_tutorial scene).
-    static readonly string[] s_optional = { "Data/Drama/English/main/chapter01/captain_joins.", "Data/Drama/English/main/chapter01/ember_sea.", "Data/Drama/English/main/chapter01/q105_end." };
+    static readonly string[] s_optional = { "Data/Drama/English/main/chapter01/captain_joins.", "Data/Drama/English/main/chapter01/ember_sea.", "Data/Drama/English/main/chapter01/q105_end.", "Data/Drama/English/main/chapter01/q107_end." };
 
     readonly string m_projectRoot;
     readonly string m_version;
