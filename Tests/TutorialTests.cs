@@ -131,7 +131,7 @@ public class TutorialTests
     }
 
     // A player whose intro frigate is built wins quest 104 on the sea chart: its frigate comes not built, as the
-    // intro's does, and at the next start the scout lesson builds it and goes on to the scout shop.
+    // intro's does, and at the next start the scout lesson builds it, with its objects, and goes on to the scout shop.
     [Fact]
     public void AFrigateWonInQuest104IsBuiltInTheScoutLesson()
     {
@@ -165,6 +165,8 @@ public class TutorialTests
         int built = output.IndexOf("game/UpgradeUserShip(user_ship_id=" + (long)won["key"]);
         Assert.True(built > 0 && output.IndexOf("game/NotifyIngameTutorial(phase=6)") > built, output);
         Assert.Contains("game/NotifyIngameTutorial(phase=36)", output);
+        // Built, it holds the objects its level lists (the frigate's two).
+        Assert.Equal(2, GameDriver.ServerState(data)["ShipObjs"].AsArray().Count(o => (long)o["user_ship_id"] == (long)won["key"]));
     }
 
     // Once quest 202 is won, the island's lesson rings the gold building's icon: the tap collects its gold.

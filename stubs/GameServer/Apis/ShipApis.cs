@@ -74,9 +74,10 @@ static class ShipApis
         }
         SetPosition(call.Request, ship);
         ship.level++;
+        world.Roster.AddLevelObjects(ship);
         StartBuilding(world, ship, next.Int("time"));
         call.Set("ships", new[] { world.Roster.ShipView(ship) });
-        call.Changes(UserSection.Ships | UserSection.Param);
+        call.Changes(UserSection.Ships | UserSection.ShipObjs | UserSection.Param);
     }
 
     /// <summary>Stops an upgrade: the level goes back (a new ship's to 0, not built) and half its gold comes back (as the client counts it).</summary>

@@ -209,16 +209,22 @@ public sealed class Roster
             is_new = 1,
         };
         State.Ships.Add(ship);
-        if (shipLevel == 0)
+        if (shipLevel > 0)
         {
-            return ship;
-        }
-        int index = 0;
-        foreach (JsonNode objId in level.Arr("obj_list"))
-        {
-            NewShipObject(ship.key, (int)objId.GetValue<double>(), index++);
+            AddLevelObjects(ship);
         }
         return ship;
+    }
+
+    /// <summary>Gives a ship the objects its level lists that it does not hold yet (a new ship's, or those of a ship
+    /// built from level 0).</summary>
+    public void AddLevelObjects(SvShipAllData ship)
+    {
+        JsonArray list = Master.ShipLevel(ship.ship_id, ship.level).Arr("obj_list");
+        for (int index = State.ShipObjs.Count(o => o.user_ship_id == ship.key); index < list.Count; index++)
+        {
+            NewShipObject(ship.key, (int)list[index].GetValue<double>(), index);
+        }
     }
 
     public SvShipObjectOne ShipObject(long userShipObjId)
