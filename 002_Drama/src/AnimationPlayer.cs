@@ -68,7 +68,7 @@ public class AnimationPlayer : MonoBehaviour
 			else if( crntDir == PlayDirection.Rewind )
 			{
 				// 速度を合わせておく
-				animation[ clipName[0] ].speed *= -1.0f;
+				animation[ clipName[0] ].speed = -Mathf.Abs( animation[ clipName[0] ].speed );
 
 				animation.Play( clipName[0] );
 			}
