@@ -38,9 +38,9 @@ public class AspectRatio : MonoBehaviour {
 			height = Screen.height;
 		}
 
-		// Portrait swaps the stored width and height before the aspect is computed.
-		float baseWidth = isPortrait ? this.height : this.width;
-		float baseHeight = isPortrait ? this.width : this.height;
+		// Portrait swaps the entered width and height (not the screen size) before the aspect is computed.
+		float baseWidth = ( isPortrait && !isUseScreenSize ) ? this.height : this.width;
+		float baseHeight = ( isPortrait && !isUseScreenSize ) ? this.width : this.height;
 		
 		this.camera.rect = CalcAspect( baseWidth, baseHeight );
 	}
