@@ -71,7 +71,11 @@ public class AssetBundleData : MonoBehaviour {
 	}
 
 	private void DownloadInit(){
-		if(ABD.PATCH_SERVER_URL.StartsWith("http://") == false) return;
+		if(ABD.PATCH_SERVER_URL.StartsWith("http://") == false && ABD.PATCH_SERVER_URL.StartsWith("https://") == false){
+			m_Exception = new ArgumentException("Invalid patch server url: " + ABD.PATCH_SERVER_URL);
+			CheckNextSequece(null);
+			return;
+		}
 
 		try{
 			//create request
