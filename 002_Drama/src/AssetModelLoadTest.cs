@@ -152,15 +152,14 @@ public class AssetModelLoadTest : MonoBehaviour {
 
 		foreach (var svHeroPersonalData in heroPersonalList.Values){
 			if (svHeroPersonalData.encount_drama != "NONE") {
-				// Drama checks are started without waiting, so next_sequence runs before they
-				// finish. Their failures can still clear TestSuccess after later checks have
-				// started.
-				StartCoroutine (CheckDramaLoad(
+				// Drama checks are awaited one at a time, so each finishes before the next load
+				// starts and before next_sequence runs.
+				yield return StartCoroutine (CheckDramaLoad(
 					svHeroPersonalData.encount_drama,
 					"encount_drama", "SvHeroPersonalData", svHeroPersonalData.id));
 			}
 			if (svHeroPersonalData.awaken_drama != "NONE") {
-				StartCoroutine (CheckDramaLoad (
+				yield return StartCoroutine (CheckDramaLoad (
 					svHeroPersonalData.awaken_drama,
 					"awaken_drama", "SvHeroPersonalData", svHeroPersonalData.id));
 			}
@@ -270,11 +269,11 @@ public class AssetModelLoadTest : MonoBehaviour {
 
 			// ドラマ
 			if (!string.IsNullOrEmpty(svQuestData.start_drama_name) && svQuestData.start_drama_name != string.Empty) {
-				StartCoroutine (CheckDramaLoad(svQuestData.start_drama_name, "start_drama_name" ,"SvQuestData", svQuestData.id));
+				yield return StartCoroutine (CheckDramaLoad(svQuestData.start_drama_name, "start_drama_name" ,"SvQuestData", svQuestData.id));
 			}
 
 			if (!string.IsNullOrEmpty(svQuestData.end_drama_name) && svQuestData.end_drama_name != string.Empty) {
-				StartCoroutine (CheckDramaLoad(svQuestData.end_drama_name, "end_drama_name" ,"SvQuestData", svQuestData.id));
+				yield return StartCoroutine (CheckDramaLoad(svQuestData.end_drama_name, "end_drama_name" ,"SvQuestData", svQuestData.id));
 			}
 
 			if( svQuestData.cultivate_map_id != 0) {
@@ -375,9 +374,10 @@ public class AssetModelLoadTest : MonoBehaviour {
 	IEnumerator CheckDramaLoad(string drama_name, string drama_property_name, string dataClassName, int dataClassKey) {
 
 		Debug.Log ("drama file :" + drama_name + " => dataClassName:" + dataClassName);
+		TestUtil.SetValue<DramaDataManager> (SingletonBase<DramaDataManager>.Instance, "m_parser", null);
 		SingletonBase<DramaDataManager>.Instance.Load (drama_name, true);
-		// Only one 0.2 s wait is made, so a load that takes longer is reported as a failure.
-		if (DramaDataManager.IsLoading){
+		// Waits in 0.2 s steps until the load has finished.
+		while (DramaDataManager.IsLoading){
 			yield return new WaitForSeconds (0.2f);
 		}
 
