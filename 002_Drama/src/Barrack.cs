@@ -48,7 +48,10 @@ public class Barrack : MonoBehaviour
 
 				// Register hero character to ship's assign heroes dictionary.
 				CharaHero chara_hero = chara as CharaHero;
-				m_owner.AssignHeroes.Add( m_index, chara_hero );
+				if( chara_hero != null && !m_owner.AssignHeroes.ContainsKey( m_index ) )
+				{
+					m_owner.AssignHeroes.Add( m_index, chara_hero );
+				}
 			}
 		}
 	}
