@@ -206,6 +206,13 @@ public class BgmManager : MonoBehaviour
 
     m_attenuate_flag = b;
     m_attenuate_continuous = continuous;
+    // A track still fading out is stopped now so ducking can take over the current one.
+    if (m_fade_flag)
+    {
+      m_bgm_source[m_fade_source].Stop();
+      m_fade_flag = false;
+      m_fade_volume = 1.0f;
+    }
     // If no fade is active, duck from full volume rather than from zero.
     if (m_fade_volume == 0.0f)
     {
