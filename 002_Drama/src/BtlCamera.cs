@@ -807,8 +807,13 @@ public class BtlCamera : GameCamera
 				{
 					// ピンチ操作されたら通常カメラモードに戻す
 					
-					Action<Vector2, Vector2, float> initial_camera_finish = delegate( Vector2 finger_pos1, Vector2 finger_pos2, float delta )
+					Action<Vector2, Vector2, float> initial_camera_finish = null;
+					initial_camera_finish = delegate( Vector2 finger_pos1, Vector2 finger_pos2, float delta )
 					{
+						eventPinchMove -= initial_camera_finish;
+						if( m_mode != BTL_CAMERA.BATTLE_START && m_mode != BTL_CAMERA.BATTLE_START_FORT ) {
+							return;
+						}
 						m_mode = BTL_CAMERA.BATTLE_NORMAL;
 						m_inverse_next_mode = BTL_CAMERA.BATTLE_NORMAL;
 					};
