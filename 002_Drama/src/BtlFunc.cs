@@ -488,7 +488,7 @@ public class BtlFunc
 		}
 		else
 		{
-			float tgt_deg = CalcTargetDeg( target_pos, source_pos );
+			float tgt_deg = CalcTargetDeg( source_pos, target_pos );
 			float kakudo = CalcKakudoGap( tgt_deg, my_rot_y );
 			if ( BtlAbsF( kakudo ) < deg / 2 ) is_hit_deg = true;
 		}
@@ -873,7 +873,7 @@ public class BtlFunc
 		{
 			pos_attack_coli = pos_attack_coli + rot_vector * axis_len;
 
-			float attack_radius = radius_coli + BtlDebugParam.DBGPRM.HIT_ADD_RADIUS * hit_rate;
+			float attack_radius = radius_coli * hit_rate + BtlDebugParam.DBGPRM.HIT_ADD_RADIUS;
 
 			float dx = my_pos.x - pos_attack_coli.x;
 			float dy = my_pos.y - pos_attack_coli.y;
