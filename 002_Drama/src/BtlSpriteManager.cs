@@ -279,7 +279,7 @@ public class BtlSpriteManager : MonoBehaviour
 			btlSpriteBase.CalcBillboard();
 			this.ProcessEachSprite(btl_obj, sprite_id, btlSpriteBase);
 			sprite_stock.state = SPRITE_DISP_STATE.PLAY;
-			BtlGauge btlGauge = (BtlGauge)((object)btlSpriteBase);
+			BtlGauge btlGauge = btlSpriteBase as BtlGauge;
 			if (btlGauge != null)
 			{
 				CharaHero charaHero = btl_obj as CharaHero;
