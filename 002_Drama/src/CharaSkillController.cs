@@ -528,6 +528,7 @@ public class CharaSkillController
 			if( CheckSkillRestrictOK( i ) == false )	continue;
 			if( skill_data.psv_ship_weapon_idx == -1 )	continue;
 			// アクティブ戦艦のコアオブジェクトから
+			if( basic_ship_obj == null )	continue;
 			int wepn_id = basic_ship_obj.m_cl_ship_obj_data.psv_skill_weapon_id[ skill_data.psv_ship_weapon_idx ];
 			if( wepn_id == 0 )	continue;
 			ShipObjectWeaponData weapon_data = DataTableManager.GetData<ShipObjectWeaponData>( wepn_id );
@@ -710,6 +711,7 @@ public class CharaSkillController
 		}
        
         Ship my_ship = m_owner.GetMyShip();
+        if (my_ship == null) return CHECK_SKILL_TARGET_TYPE.NO_SHIP_OBJ;
         BtlObject basic_fcl = my_ship.GetBasicFacility();
         ShipObject basic_ship_obj = basic_fcl as ShipObject;
         ClHeroSkillData skill_data = m_owner.m_skill_controller.GetActiveSkill();
