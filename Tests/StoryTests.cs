@@ -160,6 +160,20 @@ public class StoryTests
         Assert.DoesNotContain("play_button", page);
     }
 
+    // A player who has not met the first hero in the list: the page opens on it, as a hero not met.
+    [Fact]
+    public void ArchiveCharactersPageOpensOnAFirstHeroNotMet()
+    {
+        string data = GameDriver.Seeded(seed => seed["Unlocks"].AsArray().RemoveAt(0));
+        string output = GameDriver.RunPlayer(ToIsland +
+            "tap " + Menu + "m_tab_button\nframes 30\ntap " + Menu + "m_drama_collection_button\nframes 60\n" +
+            "tap " + Archive + "top_page/table/orig_button(Clone)[2]\nframes 30\nscreen " + Archive + "chara_page", data);
+
+        Assert.DoesNotContain("[Exception]", output);
+        Assert.Contains("totalCount \"Characters met: 1\"", output);
+        Assert.Contains("dramaListTitle \"Someone's story\"", output);
+    }
+
     // Winning an area's last quest opens the next area, and the hero it brings joins at the end of the area's
     // prologue: its narration, a screen shake, a voiced line, the picture help on heroes, then the join
     // message; the map comes back, where the hard sea opened with the area has its lesson. The server holds

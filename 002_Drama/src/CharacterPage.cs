@@ -57,9 +57,9 @@ public class CharacterPage : DramaCollectionPageBase {
     // Assumes at least one hero passed the filters, otherwise indexing element zero throws.
     m_heros[0].selecting = true;
 
-    // Passing a null icon is fine only while the first hero is recruited, since the unrecruited
-    // branch reads the icon's data.
-    SetRightDetail( m_heros[0], null );
+    // The first hero's icon may still be null here if its cell has not been filled yet; the
+    // unrecruited branch then leaves the poster panel hidden.
+    SetRightDetail( m_heros[0], m_heros[0].icon );
   }
 
   void ScrollInEvent( int index, Transform parent ) {
@@ -146,7 +146,9 @@ public class CharacterPage : DramaCollectionPageBase {
       // 誰かが遭遇する物語
       dramaListTitle.text = Localization.Get("DRAMA_COLLE_CHARA_SOMEONE_STORY");
       dramaList.scroll.gameObject.SetActive( false );
-      available_place.Activate( icon );
+      if ( icon != null ) {
+        available_place.Activate( icon );
+      }
       hero_caption.text = string.Empty;
     }
   }
