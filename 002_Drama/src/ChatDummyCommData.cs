@@ -269,8 +269,15 @@ public class ChatDummyCommData : MonoBehaviour
 	/// <returns></returns>
 	public bool RequestGroupRoomCreate(int channel, string title, string password, System.Action<bool> delg)
 	{
-		// Unlike the other requests this one goes to the server through m_Connector, which is
-		// never assigned here.
+		// Goes to the server through m_Connector when one is set; it is never assigned here, so
+		// otherwise this answers with sample rooms like the other requests.
+		if( m_Connector == null )
+		{
+			m_GroupRoomList = CreateGropuRoomList( 100 );
+			m_ResponseMessage = string.Empty;
+			StartCoroutine( WaitOneFrame(delg) );
+			return true;
+		}
 		return RequestComm( ChatGroupRoomCreateRequest.Create( channel, title, password ), (bool success, ServerWebResponse response) => {
 			ChatGroupRoomCreateResponse res = response as ChatGroupRoomCreateResponse;
 			m_GroupRoomList = res.group_room_array;
