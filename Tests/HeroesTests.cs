@@ -187,6 +187,34 @@ public class HeroesTests
         Assert.Equal(4980, (int)GameDriver.ServerState(data)["Param"]["food"]);
     }
 
+    // A crew set the server refuses: its message is shown, and the hero keeps its crews on the device too,
+    // with no word that the crew was set.
+    [Fact]
+    public void ACrewSetTheServerRefusesLeavesTheCrewsAsTheyWere()
+    {
+        const string Crews = Dialogs + "crew_setting(Clone)_full_window/m_bg_root/crew_setting(Clone)/";
+        GameServer.Server server = new GameServer.Server();
+        System.Threading.ThreadPool.SetMinThreads(32, 32);
+        System.Threading.Tasks.Task.Run(() => server.Start(0, GameDriver.ProjectRoot)).Wait();
+        try
+        {
+            server.FailApi("game/PutUserCrews", 10000, "crew refused", 1);
+            string output = GameDriver.RunPlayer(Boot + Inn + "tap " + Info + "m_attachment/m_crew_slot/m_slot_button\nframes 60\n" +
+                "tap " + Crews + "m_crew_part/m_crew_list/m_grid/crew_icon*\nframes 10\n" +
+                "tap " + Crews + "m_hero_part/m_grid/crew_icon*\nframes 30\ntap " + Crews + "m_crew_part/m_set_button\nframes 30\ntap " + Crews + "m_confirm_dialog/m_ok_button\nframes 30\n" +
+                "tap " + Dialogs + "dialog_*/m_buttons/confirm\nframes 60\nscreen " + Dialogs + "\ntap " + Dialogs + "dialog_*/m_buttons/*\nframes 30\nscreen", null, "--server", server.RootUrl);
+            string page = output.Substring(output.LastIndexOf("> screen"));
+            Assert.Contains("m_text \"[282828]crew refused[-]\"", output);
+            Assert.DoesNotContain("message \"Crew Set Conplete\"", page);
+            Assert.Contains("m_hero_skill_bonus \"Crew Set Hp +180\\nCrew Set Atk +50\"", page);
+            Assert.Contains("m_crew_count \"Crew Set Crew Count 1 100\"", page);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
     // The release question names the crew and its hero, and its button the crew's cost in food.
     [Fact]
     public void CrewReleaseNamesTheCrewAndItsFood()

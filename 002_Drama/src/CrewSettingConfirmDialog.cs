@@ -721,8 +721,9 @@ public class CrewSettingConfirmDialog : MonoBehaviour
 		m_Connector.Request ( GamePutUserCrewsRequest.Create(user_hero_id,crew_ids.ToArray())
 		                     , ( bool success, ServerWebResponse response )=>
 		             {
-						// Runs without checking success, so the local cache and the completion
-						// message are updated whatever the server reply.
+						// The local cache and the completion message are updated only when the
+						// server reply is a success.
+						if( !success ){ return; }
 						UpdateCrewData(user_hero_id,add_crew_id,remove_crew_id);
 			            CrewSettingWindow.Instance.ResetCrews();
 			            SingletonBase<UIInstantMessage>.Instance.Add(
