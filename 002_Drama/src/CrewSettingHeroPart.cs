@@ -243,15 +243,15 @@ public class CrewSettingHeroPart : MonoBehaviour
 	
 	/// <summary>
 	/// Sorts by higher level first, then higher rarity, then lower user_crew_id. The weights work
-	/// only while the rarity difference times 100 stays below 10000. The id term is never 0, so
-	/// even equal ids give a fixed order.
+	/// only while the rarity difference times 100 stays below 10000. The id term is 0 only when
+	/// the ids are equal.
 	/// </summary>
 	private int Sort(SvUserCrewData a, SvUserCrewData b)
 	{
 		int result					= 0;
 		result						+= (b.level - a.level) * 10000;
 		result						+= (b.rarity - a.rarity) * 100; // いらない気もする
-		result						+= (a.user_crew_id < b.user_crew_id) ? -1 : 1; // unityがリストの準存を保証してないので
+		result						+= (a.user_crew_id < b.user_crew_id) ? -1 : ((a.user_crew_id > b.user_crew_id) ? 1 : 0); // unityがリストの準存を保証してないので
 		return result;
 	}
 	
