@@ -44,9 +44,10 @@ public class CrewSettingWindow : FullWindowBase
 	
 	protected override void OnDestroy()
 	{
-		// This clears the instance even when a duplicate is destroyed, which leaves Instance null
-		// while the first window still exists.
-		instance = null;
+		// The instance is cleared only when the window that holds it is destroyed.
+		if (instance == this) {
+			instance = null;
+		}
 		
 		base.OnDestroy();
 	}
