@@ -170,13 +170,15 @@ public abstract class DataTextLoader : DataLoaderBase
 				// stops parsing and every entry after it is lost, while earlier ones are kept.
 				data.Add( comp, text );
 			}
-			catch( ArgumentException )
+			catch( ArgumentException e )
 			{
 				//（同じ値が重複していた場合や、キー参照が無かった場合の例外）
+				Debug.LogError( file_name + " : " + e );
 			}
-			catch( Exception )
+			catch( Exception e )
 			{
 				//予期しない例外
+				Debug.LogError( file_name + " : " + e );
 			}
 		}
 
