@@ -140,8 +140,7 @@ namespace Drama
 			
 			// A COMMAND name missing from s_cmd_types throws KeyNotFoundException.
 			ICommand cmd = (ICommand)Activator.CreateInstance(s_cmd_types[cmd_type]);
-			// A row that fails to parse is still returned and played with whatever fields were
-			// set.
+			// A row that fails to parse is logged and gives null, so it is left out.
 			try
 			{
 				cmd.Parse(datas);
@@ -149,6 +148,8 @@ namespace Drama
 			catch (Exception ex)
 			{
 				string error_msg = string.Format("コマンドのパラメータが不正\n{0}行目 {1} コマンド: {2}", row_num.ToString(), cmd_type.ToString(), ex.Message);
+				Debug.LogError(error_msg);
+				return null;
 			}
 			return cmd;
 		}
