@@ -75,7 +75,7 @@ namespace Drama
 					}
 				}
 			}
-			else
+			else if( m_looping_effect != null )
 			{ // 消滅させる。
 				// A command with no effect name turns looping off on the kept effect and then
 				// destroys it.
