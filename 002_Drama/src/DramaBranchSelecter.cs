@@ -48,6 +48,9 @@ public class DramaBranchSelecter : MonoBehaviour
 		if (cmd.selections.Length == 1)
 		{
 			InitializeButton(m_button_orig, 0);
+			m_two_buttons.gameObject.SetActive(false);
+			m_three_buttons.gameObject.SetActive(false);
+			m_four_buttons.gameObject.SetActive(false);
 		}
 		else if (cmd.selections.Length == 2)
 		{
@@ -104,7 +107,8 @@ public class DramaBranchSelecter : MonoBehaviour
 		go.SetActive(value: true);
 		UILabel componentInChildren = go.GetComponentInChildren<UILabel>();
 		UIEventListener listener = go.GetComponentInChildren<UIEventListener>();
-		// Adds to the existing delegate; a button set up twice fires OnClick twice.
+		// Removed first so a button set up twice still fires OnClick once.
+		listener.onClick -= OnClick;
 		listener.onClick += OnClick;
 		Drama.SelectionSetCommand selectionSetCommand = m_command.selections[sel_idx];
 		componentInChildren.text = m_text_data.texts[selectionSetCommand.id_text];
