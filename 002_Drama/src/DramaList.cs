@@ -100,7 +100,7 @@ public class DramaList : MonoBehaviour {
         && UserDataManager.Quests[quest.id].is_cleared != 0;
       if ( show_epilogue ) {
         int next_area_id = GetNextAreaId( area_id, MAP_SERIES.NORMAL );
-        // -2 means the last chapter or an area not in the series; both hide the epilogue.
+        // -2 means an area not in the series and hides the epilogue; -1 means the last chapter.
         if ( next_area_id == -2 ) {
           show_epilogue = false;
         } else if ( next_area_id != -1 ) {
@@ -128,8 +128,8 @@ public class DramaList : MonoBehaviour {
   }
 
   /// <summary>
-  /// Returns the id after area_id in the series, or -2 when area_id is last or absent; it never
-  /// returns -1.
+  /// Returns the id after area_id in the series, -1 when area_id is last, or -2 when area_id is
+  /// absent.
   /// </summary>
   int GetNextAreaId( int area_id, MAP_SERIES series ) {
     var areaIds = DataTableManager.GetData<MapSeries>( (int)series ).GetIds();
@@ -138,6 +138,8 @@ public class DramaList : MonoBehaviour {
       if ( area_id == areaIds[i] ) {
         if ( i + 1 < areaIds.Length ) {
           index_crnt = i + 1; // 次の章を見つけた
+        } else {
+          return -1;
         }
         break;
       }
