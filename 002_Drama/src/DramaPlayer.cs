@@ -481,6 +481,9 @@ public class DramaPlayer : MonoBehaviour
 
     private void OnSkipClicked(GameObject go)
     {
+        if (m_procceding_scene == null) {
+            return;
+        }
         SeManager.PlaySelect();
         m_fade.SetDoneDelegate(OnSkipFadeDone);
         m_fade.SetColor(new Color(0f, 0f, 0f, 0f));
@@ -489,8 +492,11 @@ public class DramaPlayer : MonoBehaviour
 
     private void OnSkipFadeDone()
     {
-        // Nothing is checked for null here; this depends on a scene coroutine still running when
-        // the skip fade ends.
+        // The skip is dropped when no scene coroutine is running when the skip fade ends.
+        if (m_procceding_scene == null) {
+            m_fade.SetDoneDelegate(null);
+            return;
+        }
         StopCoroutine(m_procceding_scene);
         m_procceding_scene = null;
         m_fade.SetDoneDelegate(null);
