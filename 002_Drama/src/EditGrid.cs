@@ -242,6 +242,10 @@ public class EditGrid : MonoBehaviour {
 			m_grid_data.CreateCell(10, 10, 1.0f);
 			m_grid_data.m_ship_id           = CurrentShipID;
 			m_grid_data.m_level             = 1;
+			m_numberOfRows                  = 10;
+			m_numberOfColumns               = 10;
+			m_cellSize                      = 1.0f;
+			m_level                         = 1;
 			
 			var key                         = GridDataManager.NextGridID();
 			
@@ -469,12 +473,16 @@ public class EditGrid : MonoBehaviour {
 
 
 	/// <summary>
-	/// Recomputes m_jump_up for every cell after a height change. It only ever sets m_jump_down to
-	/// true and never clears it, so lowering a cell again leaves its earlier step-down marks in
-	/// place. Every element must be non-null.
+	/// Recomputes m_jump_up and m_jump_down for every cell after a height change. Every element
+	/// must be non-null.
 	/// </summary>
 	void SetJumpPoint(ShipCell[] ship_cell)
 	{
+		for ( var n = 0; n < ship_cell.Length; n ++ )
+		{
+			ship_cell[n].m_jump_down    = false;
+		}
+
 		for ( var n = 0; n < ship_cell.Length; n ++ )
 		{
 			ship_cell[n].m_jump_up      = IsJumpUpPoint(ref ship_cell, n, ship_cell[n].m_height_level);
@@ -485,8 +493,7 @@ public class EditGrid : MonoBehaviour {
 	/// <summary>
 	/// Looks at the four neighbours of a cell. Any neighbour whose height level is higher gets
 	/// m_jump_down set, and the result says whether this cell needs a step up. The left and right
-	/// neighbours are found by index plus or minus one, so on a grid 10 columns wide index 9 sees
-	/// index 10, the first cell of the next row, as its right neighbour.
+	/// neighbours are found by index plus or minus one, within the same row only.
 	/// </summary>
 	bool IsJumpUpPoint(ref ShipCell[] ship_cells, int index, int hight_level)
 	{
@@ -517,7 +524,7 @@ public class EditGrid : MonoBehaviour {
 
 		/* 左 */
 		var left_index      = index - 1;
-		if ( IsValidIndexRange(left_index) )
+		if ( IsValidIndexRange(left_index) && 0 != index % m_ship.Grid.ColumnCount )
 		{
 			if ( ship_cells[left_index].m_height_level > hight_level )
 			{
@@ -528,7 +535,7 @@ public class EditGrid : MonoBehaviour {
 
 		/* 右 */
 		var right_index     = index + 1;
-		if ( IsValidIndexRange(right_index) )
+		if ( IsValidIndexRange(right_index) && 0 != right_index % m_ship.Grid.ColumnCount )
 		{
 			if ( ship_cells[right_index].m_height_level > hight_level )
 			{
@@ -1208,10 +1215,9 @@ public class EditGrid : MonoBehaviour {
 		GUI.color                   = Color.yellow;
 		GUI.Label( new Rect( start_pos_x + x_count * 140, start_pos_y + ( gap_size * y_count ), text_width, text_height), "Cell : ");
 		GUI.color                   = Color.white;
-		// The cell size field is parsed as an integer, so fractional cell sizes cannot be entered
-		// here.
-		m_cellSize                  = GUI.TextField( new Rect( start_pos_x + text_width + x_count * 140, start_pos_y + ( gap_size * y_count ), field_width, field_height), m_cellSize.ToString(), 2).ToInt();
-		if ( 1 > m_cellSize ) { m_cellSize = 1.0f; }
+		// The cell size field is parsed as a float, so fractional cell sizes are kept.
+		m_cellSize                  = ParseCellSize( GUI.TextField( new Rect( start_pos_x + text_width + x_count * 140, start_pos_y + ( gap_size * y_count ), field_width, field_height), m_cellSize.ToString()) );
+		if ( 0 >= m_cellSize ) { m_cellSize = 1.0f; }
 		x_count ++;
 		
 		if ( GUI.Button(new Rect( start_pos_x + x_count++ * 150, start_pos_y + ( gap_size * y_count ), 100, 25), "CalcAdjustSize") )
@@ -1337,6 +1343,13 @@ public class EditGrid : MonoBehaviour {
 		var result              = floor_value * Mathf.Pow(10, digit);
 		
 		return result;
+	}
+
+
+	static float ParseCellSize(string text)
+	{
+		float value;
+		return float.TryParse(text, out value) ? value : 0.0f;
 	}
 
 
