@@ -59,12 +59,12 @@ public class ErrorDialogManager {
 		System.Action closed,
 		System.Action okButton,
 		string okText) {
-		// The okButton argument is dropped here, so a simple dialog's OK runs no action.
+		// The okButton argument is passed on as the OK action of a simple dialog.
 		ErrorDialogManager.Request(
 			message,
 			opened,
 			closed,
-			null,
+			okButton,
 			null,
 			okText,
 			null);
