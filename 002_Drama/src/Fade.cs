@@ -145,12 +145,14 @@ public class Fade : SingletonBase<Fade>
     // fade adds its own.
     if (m_End == false){ StaticManager.UnlockBackKey(); }
 
-    // A zero or negative time snaps to the target. Here the done delegate is not called and the
-    // back key is not unlocked.
+    // A zero or negative time snaps to the target. Here the back key is unlocked and the done
+    // delegate is called at once.
     if (time <= 0.0f)
     {
       SetColor(destColor);
       m_End = true;
+      StaticManager.UnlockBackKey();
+      if (m_DoneDelegate != null) { m_DoneDelegate(); }
     }
     else
     {
