@@ -200,7 +200,7 @@ public class FleetSetUI : MonoBehaviour {
 	/// and skips repositioning for this frame.
 	/// </summary>
 	public void MoveShipItemObject(SimShip target_ship) {
-		if (m_ship_level != target_ship.m_ship_level) {
+		if (target_ship != null && m_ship_level != target_ship.m_ship_level) {
 			if (m_set_01.activeSelf || m_set_02.activeSelf) {
 				SetActiveShipItemObject(target_ship, true);
 			}
