@@ -91,8 +91,8 @@ public class FormationData
     {
         var placement = DataTableManager.GetLevelData<BtlShipPlacementData>(one.file_id,one.placement_id);
         var data = ConvertPlacementData(placement, one.x, one.y);
-        // Needs Initialize to have finished with a successful response, since the soldier lookup
-        // table is only built then.
+        // Needs Initialize to have finished; without a successful response the soldier lookup
+        // table is not built and the ship gets no soldiers.
         data.soldiers = s_soldier_holder.GetSoldierTeamObj(one.file_id, one.placement_id);
         return data;
     }
@@ -217,7 +217,7 @@ public class FormationData
         {
             // Returns an empty array instead of null when no team is stored for this area and
             // placement.
-            if (soldiers.ContainsKey(area_id) && soldiers[area_id].ContainsKey(placement_id))
+            if (soldiers != null && soldiers.ContainsKey(area_id) && soldiers[area_id].ContainsKey(placement_id))
             {
                 return soldiers[area_id][placement_id].soldiers;
             }
@@ -232,8 +232,8 @@ public class FormationData
 
         void Callback(bool success, ServerWebResponse response)
         {
-            // On failure the dictionary stays unset, and a later GetSoldierTeamObj call would fail
-            // on it, so callers should check isSuccess.
+            // On failure the dictionary stays unset, and a later GetSoldierTeamObj call returns
+            // an empty team.
             if(success){
                 soldiers = new Dictionary<int, Dictionary<int, SvSoldierFormation>>();
                 var team = (GameGetFormationTeamListResponse)response;
