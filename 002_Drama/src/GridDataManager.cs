@@ -261,7 +261,7 @@ public class GridDataManager : SingletonBase<GridDataManager>
 				if(lv != 1) {
 					// Example: grids at levels 1, 4 and 8 give ids for levels 1-3, 4-7 and 8-10
 					// respectively.
-					if(lv == next_lv) {
+					if(lv == next_lv && lv_index < temp_data.Count - 1) {
 						lv_index++;
 						grid_data = temp_data[lv_index];
 						next_lv = GetNextLv(lv_index, temp_data);
