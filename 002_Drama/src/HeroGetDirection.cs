@@ -52,13 +52,15 @@ public class HeroGetDirection : MonoBehaviour
 
 		IsPlaying = false;
 
+		m_fader = gameObject.AddComponent<UIComponentFader>();
+
 		Init();
 	}
 
 	void Start()
 	{
-		// The fader is added in Start, so Begin must not be called before Start has run.
-		m_fader = gameObject.AddComponent<UIComponentFader>();
+		// The fader is added in Awake, so Begin may be called before Start has run.
+		if ( m_fader == null ) m_fader = gameObject.AddComponent<UIComponentFader>();
 	}
 
 	void OnDestroy()
