@@ -34,7 +34,7 @@ public class Memory : SingletonBase<Memory>
 		AndroidJavaClass memoryChecker = new AndroidJavaClass("jp.co.dorbetor.lanvania.valletor.MemoryChecker");
 		m_AndroidPlugin = memoryChecker.CallStatic<AndroidJavaObject>("instance",new object[]{context});
 
-		m_JavaRuntime = new AndroidJavaObject("java.lang.Runtime");
+		m_JavaRuntime = new AndroidJavaClass("java.lang.Runtime").CallStatic<AndroidJavaObject>("getRuntime");
 	}
 
 	/// <summary>
