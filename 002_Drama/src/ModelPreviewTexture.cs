@@ -53,6 +53,14 @@ public class ModelPreviewTexture : UITexture
 	/// </summary>
 	public void Create(string model_name, Vector3 default_angle, Vector3 model_pos, float angle_y = 0.0f, float angle_y_min = -180.0f, float angle_y_max = +180.0f, float camera_size = 0)
 	{
+		if (m_preview_camera != null)
+		{
+			Destroy(m_preview_camera.gameObject);
+		}
+		if (m_model_name != null)
+		{
+			AssetBundleData.Unload(m_model_name, true);
+		}
 		m_model_name = model_name;
 		// Clearing the step chain stops any running fade or pose from a previous model while the
 		// new one loads.
@@ -86,6 +94,10 @@ public class ModelPreviewTexture : UITexture
 	/// </summary>
 	public void Create(GameObject preview_model, Vector3 default_angle, Vector3 model_pos, float angle_y = 0.0f, float angle_y_min = -180.0f, float angle_y_max = +180.0f, float camera_size = 0)
 	{
+		if (m_preview_camera != null)
+		{
+			Destroy(m_preview_camera.gameObject);
+		}
 		//表示用カメラを取得
 		if (m_camera_prefab)
 		{
