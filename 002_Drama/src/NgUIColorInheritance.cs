@@ -54,9 +54,14 @@ public class NGUIColorInheritance : MonoBehaviour
 
 		if( _children == null )
 		{
-			// The list is not cleared, so each OnEnable or ForceUpdateColor adds every descendant
-			// again as duplicate entries.
 			_children = new List<ChildWidget>( childCount );
+		}
+		else
+		{
+			// Earlier entries get their captured colours back and are cleared before every
+			// descendant is collected again.
+			OnDisable();
+			_children.Clear();
 		}
 
 		for( int i = 0; i < childCount; i++ )
