@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Starts a test battle, places the ship 1 soldier on cell 120 and asks for a path to cell 135; the
-/// path result is only logged, and the outcome depends on test_result.
+/// path result is logged and a failed or unfinished search sets test_result to false.
 /// </summary>
 public class PathFindCheck : MonoBehaviour 
 {
@@ -75,6 +75,10 @@ public class PathFindCheck : MonoBehaviour
             is_ok = chara_path_finding.IsCheckMove(out cell_idx);
             Debug.LogWarning(">>>>>>>>>> TEST_RESULT:" + is_ok);
             break;
+        }
+        if (!is_ok)
+        {
+            test_result = false;
         }
 
         yield return new WaitForSeconds(3);
