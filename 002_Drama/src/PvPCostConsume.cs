@@ -43,11 +43,13 @@ public class PvPCostConsume : ResourceConsumeBase
 				m_connecting.Request( GameUseItemRequest.Create(9,0), 
 				                     (bool success, ServerWebResponse res) => {
 					Valletor.Scripts.Trackers.ValletorTrackingController.Instance.trackRefillItemUse(stamina_potion.id,stamina_potion.category);
-					// 個数を手動で減らしておく
-					stamina_potion.num--;
-					// PvP cost is refilled to its max locally, unlike stamina, which is left for
-					// the server data to update.
-					UserDataManager.Param.pvp_cost = UserDataManager.Param.pvp_cost_max;
+					if (success) {
+						// 個数を手動で減らしておく
+						stamina_potion.num--;
+						// PvP cost is refilled to its max locally, unlike stamina, which is left for
+						// the server data to update.
+						UserDataManager.Param.pvp_cost = UserDataManager.Param.pvp_cost_max;
+					}
 					EndInstruction(success, 0);
 				});
 			}
