@@ -180,7 +180,7 @@ public class RankingWindow : MonoBehaviour
         m_select_ranking_list = GetSelectRankingList(BaseDataManager.GetBaseData().rankingList);
 
         //開始ランキングタイプを選択
-        m_select_ranking_index = m_select_ranking_list.Select((data, index) => new { data, index }).Where(pair => pair.data.ct_type == (int)start_ranking_type).Select(pair => pair.index).First();
+        m_select_ranking_index = m_select_ranking_list.Select((data, index) => new { data, index }).Where(pair => pair.data.ct_type == (int)start_ranking_type).Select(pair => pair.index).FirstOrDefault();
 
         // ウィンドウが開かれたことを保存する
         if (start_toggle_index < TabType.Max)
@@ -469,10 +469,10 @@ public class RankingWindow : MonoBehaviour
                 // localized end suffix.
                 m_reward_info.m_end_time.text = TimeUtil.GetDateTime(m_end_time).ToString("yyyy/M/d H:mm") + Localization.Get("RANKING_INFO_END_TIME");
 
-                if (m_near_players != null && m_near_players.Length > 0)
+                if (IsEntryRanking)
                 {
-                    // Array.Find returns null when the user is not in a non-empty near list, which
-                    // would throw here.
+                    // The local user is known to be in the near list here, so Array.Find finds
+                    // the record.
                     int rank = Array.Find(m_near_players, a => a.user_id == UserDataManager.UserID).rank;
                     m_reward_info.m_rank.text = string.Format(Localization.Get("RANKING_INFO_RANK"), rank);
                 }
