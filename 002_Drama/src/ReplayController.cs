@@ -189,14 +189,20 @@ public class ReplayController : MonoBehaviour
 	public void SaveReplayWork()
 	{
 		//コマンドをリプレイワークに保存
-		System.Array.Copy( m_command , 0 , s_command_work , 0 , m_command.Length );
+		for( int i = 0; i < m_command.Length; i++ )
+		{
+			s_command_work[ i ].Copy( m_command[ i ] );
+		}
 	}
 
 	//BtlReplayDataにあるReplayCommandに設定するワークから取得
 	public void LoadReplayWork()
 	{
 		//コマンドをリプレイワークからロード
-		System.Array.Copy( s_command_work , 0 , m_command , 0 , s_command_work.Length );
+		for( int i = 0; i < s_command_work.Length; i++ )
+		{
+			m_command[ i ].Copy( s_command_work[ i ] );
+		}
 	}
 
 	//リプレイコマンドを探索して取得する
