@@ -45,7 +45,7 @@ public class Sail : MonoBehaviour {
 			return m_min_alpha_offset;
 
 		float test = size - m_transparent_end;
-		return Mathf.Lerp( m_min_alpha_offset, m_max_alpha_offset, test / m_transparent_end );
+		return Mathf.Lerp( m_min_alpha_offset, m_max_alpha_offset, test / ( m_transparent_start - m_transparent_end ) );
 	}
 
 	//AlphaOffsetの設定
