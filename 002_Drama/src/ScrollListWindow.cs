@@ -151,8 +151,7 @@ public class ScrollListWindow : FullWindowBase {
   protected override void OnClosed()
   {
 
-    // Calls base.OnClose, not base.OnClosed, so the close fade restarts and the delegates are not
-    // cleared here.
-    base.OnClose();
+    // Calls base.OnClosed so the base class finishes the close sequence.
+    base.OnClosed();
   }
 }
