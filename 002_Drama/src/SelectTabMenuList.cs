@@ -144,6 +144,7 @@ public class SelectTabMenuList : MonoBehaviour
 
     public void SetShipList()
     {
+        m_sort_list_hero = null;
         m_items = new List<SelectTabMenuListItem>();
 
         foreach (var ship in UserDataManager.Ships.Values)
