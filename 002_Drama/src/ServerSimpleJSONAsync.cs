@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -201,7 +202,20 @@ public class ServerSimpleJSONAsync {
 				}
 			);
 
-			while( en.MoveNext() ) {
+			bool boolNext;
+			while( true ) {
+				try {
+					boolNext = en.MoveNext();
+				}
+				catch (Exception oException) {
+					this.oException = oException;
+					yield break;
+				}
+
+				if( !boolNext ) {
+					break;
+				}
+
 				yield return en;
 			}
 
@@ -339,7 +353,7 @@ public class ServerSimpleJSONAsync {
 		Int64 iNumber = 0;
 		float fNumber = 0;
 		if( stNumber.IndexOf('.') >= 0 ) { // 浮動小数点として解析する場合
-			if( !float.TryParse( stNumber, out fNumber ) ) {
+			if( !float.TryParse( stNumber, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fNumber ) ) {
 				throw new JSONFormatException( 33, iIndex, iIndex.ToString() + ": 値（浮動小数点）の取得に失敗しました、構文解析を中止します" );
 			}
 
