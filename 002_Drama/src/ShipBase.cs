@@ -225,7 +225,7 @@ public class ShipBase : MonoBehaviour
             if ( node.name.Contains ( BtlFunc.s_btl_flag ) ) { m_flag_node_trans = node; }
 
             // 衝角ノード取得
-            if ( node.name == BtlFunc.s_btl_ram ) { m_grid_center_node = node; }
+            if ( node.name == BtlFunc.s_btl_ram ) { m_ram_node_trans[0] = node; }
             
             // グリッド中心ノード取得
             if ( node.name == BtlFunc.s_btl_grid ) { m_grid_center_node = node; }
