@@ -132,9 +132,9 @@ public class ShipCannon : BtlObject {
 		float				rot_y			= GetRotY();
 		BtlMain				btl_main		= BtlMain.GetBtlMain();
         
-		// The list is read later by _Shoot. A new Shoot before that coroutine runs replaces the
-		// attacks queued by the earlier call.
-		m_fly_attacks.Clear();
+		// Each call queues into its own list, which _Shoot takes when it starts.
+		m_fly_attacks = new List <Action>( BtlDef.ATTACK_FLY_ONE_MAX );
+		List<Action>		fly_attacks		= m_fly_attacks;
         
         // 飛ぶヤツ発車
         // インスペクタでセットした数だけ弾を発射する
@@ -163,12 +163,12 @@ public class ShipCannon : BtlObject {
                 
                 // オフセットを設定したら方向を計算
                 rot_y	= BtlFunc.CalcTargetAngleXZ( GetPosition() + fly_ofsset_pos, pos );
-                // The closures capture the variable rot_y itself. Each one sees whatever value it
-                // holds when it runs, not its value at this point.
+                // Each closure keeps its own copy of the angle computed at this point.
+                float fly_rot_y = rot_y;
                 m_fly_attacks.Add( () => { btl_main.m_fly_manager.SetFlyObject( 
                     owner_pl_idx,
                     this, attack_id, fly_id,
-                    pos,	rot_y,
+                    pos,	fly_rot_y,
                     IsNoTimeStop(),
                     null, null,
                     Vector3.zero, Vector3.zero, 0f
@@ -179,10 +179,11 @@ public class ShipCannon : BtlObject {
             // ターゲットした位置に弾を投下する場合
             else if ( fly_data.fly_type == FLY_TYPE.TARGET_BOM ) {
                 rot_y = BtlFunc.CalcTargetAngleXZ( tgt_pos, pos );
+                float fly_rot_y = rot_y;
                 m_fly_attacks.Add( () => { btl_main.m_fly_manager.SetFlyObject(
                     owner_pl_idx,
                     this, attack_id, fly_id,
-                    pos, rot_y,		
+                    pos, fly_rot_y,		
                     IsNoTimeStop(),
                     null, enemy_ship,
                     tgt_pos, offset_pos, offset_rot_y
@@ -193,10 +194,11 @@ public class ShipCannon : BtlObject {
             // ターゲットした位置に弾を発射する場合
             else if ( fly_data.fly_type == FLY_TYPE.TARGET_TAP ) {
                 rot_y = BtlFunc.CalcTargetAngleXZ( tgt_pos, pos );
+                float fly_rot_y = rot_y;
                 m_fly_attacks.Add( () => { btl_main.m_fly_manager.SetFlyObject(
                     owner_pl_idx,
                     this, attack_id, fly_id,
-                    pos, rot_y,		
+                    pos, fly_rot_y,		
                     IsNoTimeStop(),
                     null, enemy_ship,
                     tgt_pos, offset_pos, offset_rot_y
@@ -213,7 +215,7 @@ public class ShipCannon : BtlObject {
 		if ( shoot ) {
 			// If a rotation is already running, the shot is queued behind it. Otherwise the turret
 			// turns from the current muzzle angle to rot_y and then fires.
-			Action shoot_action = () => { StartCoroutine ( _Shoot( rot_y, wait_time ) ); };
+			Action shoot_action = () => { m_fly_attacks = fly_attacks; StartCoroutine ( _Shoot( rot_y, wait_time ) ); };
 			if ( m_weapon_rotation.IsUsing() ) {
 				m_weapon_rotation.AddAttack ( shoot_action );
 			} else {
@@ -223,10 +225,11 @@ public class ShipCannon : BtlObject {
     }
 
 	private IEnumerator _Shoot ( float rot_y, float wait_time ) {
+		List<Action> fly_attacks = m_fly_attacks;
         // A wait_time of 0 still yields, so firing happens on a later frame, not inside Shoot.
         yield return new WaitForSeconds ( wait_time );
 		
-		foreach ( var fly_attack in m_fly_attacks ) {
+		foreach ( var fly_attack in fly_attacks ) {
 			fly_attack ();
 		}
 
