@@ -41,7 +41,7 @@ public class ShipCannonManager : MonoBehaviour {
 
         // IDの種類数分、大砲操作クラスを作成し、その中に実体を登録する
         var cannon_kind = new HashSet<int>();
-        foreach ( int id in cannon_id ) {
+        foreach ( int id in list.Select( n => n.CannonID ) ) {
             // 無しはパス
             if ( id <= -1 ) {	continue; 	}
 
