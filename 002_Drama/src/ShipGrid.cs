@@ -151,9 +151,8 @@ public class ShipGrid : SimpleAI.Grid
 		if	(( ShipCells.Length > index)
 		 &&	(ShipCells[index] != null))
 		{
-			// The column index is passed as the width argument, but the formula uses the Width
-			// property instead.
-			return CalcPostionY( GetColumn( index ), ShipCells[index].m_height );
+			// The column's distance from the grid origin is passed as the width argument.
+			return CalcPostionY( GetColumn( index ) * m_cellSize, ShipCells[index].m_height );
 		}
 		//失敗したら0を返す
 		return 0.0f;
@@ -175,7 +174,7 @@ public class ShipGrid : SimpleAI.Grid
 		var cosZ = BtlFunc.BtlCos(radwZ);
 		
 		//高さ当たり判定を計算する
-		return height * cosZ + Width *sinZ;
+		return height * cosZ + width *sinZ;
 	}
 
 	/// <summary>
@@ -625,14 +624,14 @@ public class ShipGrid : SimpleAI.Grid
 		int [] off_set = new int[NEIGHBOR_CELL_COUNT]
 		{
 			
-			center_cell_idx - ColumnCount - 1,							// 左上
+			(GetColumn(center_cell_idx) > 0) ? center_cell_idx - ColumnCount - 1 : -1,							// 左上
 			center_cell_idx - ColumnCount,								// 上
-			center_cell_idx - ColumnCount + 1, 							// 右上
-			center_cell_idx - 1,										// 左
-			center_cell_idx + 1,										// 右
-			center_cell_idx + ColumnCount - 1,							// 左下
+			(GetColumn(center_cell_idx) < ColumnCount - 1) ? center_cell_idx - ColumnCount + 1 : -1, 							// 右上
+			(GetColumn(center_cell_idx) > 0) ? center_cell_idx - 1 : -1,										// 左
+			(GetColumn(center_cell_idx) < ColumnCount - 1) ? center_cell_idx + 1 : -1,										// 右
+			(GetColumn(center_cell_idx) > 0) ? center_cell_idx + ColumnCount - 1 : -1,							// 左下
 			center_cell_idx + ColumnCount,								// 下
-			center_cell_idx + ColumnCount + 1,							// 右下
+			(GetColumn(center_cell_idx) < ColumnCount - 1) ? center_cell_idx + ColumnCount + 1 : -1,							// 右下
 		};
 		
 		// Slots follow the offset order, so a caller can tell direction from position; -1 marks a
