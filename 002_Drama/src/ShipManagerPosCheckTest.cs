@@ -75,9 +75,11 @@ public class ShipManagerPosCheckTest : ShipManagerTestBase
 		}
 		else
 		{
+			var is_moved = false;
 			// 救助船が動き始めたのイベントが来たら失敗通知してもらえるように
 			src_ship.eventMoveStart += (pos) =>
 				{
+					is_moved = true;
 					this.is_success = false;
 					this.end_test();
 				};
@@ -85,6 +87,11 @@ public class ShipManagerPosCheckTest : ShipManagerTestBase
 			//一定時間待って問題なかったら終了する
 
 			yield return new WaitForSeconds(3);
+
+			if(is_moved)
+			{
+				yield break;
+			}
 
 			this.is_success = true;
 			this.end_test();
