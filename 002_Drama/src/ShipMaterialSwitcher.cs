@@ -227,7 +227,7 @@ public class ShipMaterialSwitcherForMother : ShipMaterialSwitcher
 		{
 			// Only the first node whose name contains BASE_OBJ_01 is recolored, including inactive
 			// children.
-			if (tr.name.IndexOf(BASE_OBJ_01) > -1)
+			if (tr != null && tr.name.IndexOf(BASE_OBJ_01) > -1)
 			{
 				foreach (MeshRenderer m in tr.GetComponentsInChildren<MeshRenderer>(true))
 				{
