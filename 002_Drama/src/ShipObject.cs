@@ -354,7 +354,10 @@ public class ShipObject : BtlObject
         m_has_weapon = HasWeapon();
 
         //弾を追加
-        AddCannonShot(m_sv_level_data.add_ammo);
+        if (m_sv_level_data != null)
+        {
+            AddCannonShot(m_sv_level_data.add_ammo);
+        }
 
         // m_ShipMotion is looked up on the owner. Init therefore expects a non-null owner, unlike
         // Load.
@@ -1543,7 +1546,7 @@ public class ShipObject : BtlObject
 
             // The table value is scaled by the level coefficient. For example, 10 * 1.5 gives 15,
             // and the same 15 is written to the target, the sprite and the text.
-            float passive_val = opd.passive_value * m_sv_level_data.pasivCoeff;
+            float passive_val = opd.passive_value * ((m_sv_level_data != null) ? m_sv_level_data.pasivCoeff : 1.0f);
             //パッシブスキルの効果係数を適用
             
             BtlObject[] target_object = BtlTargetSearch.SearchPassiveSkillBtlObject(opd.passive_tgt, this);
@@ -1913,6 +1916,10 @@ public class ShipObject : BtlObject
      */
     public override float GetStatusChangeCoef()
     {
+        if (m_sv_level_data == null)
+        {
+            return 1.0f;
+        }
         return m_sv_level_data.spportCoeff;
     }
     #endregion
