@@ -702,6 +702,8 @@ public class ShipObjectWeapon : ShipObjectComponent
 	//------------------------------------------------------
 	private void StopEffect()
 	{
+		if( m_wepn_data.attack == 0 )				{ return; }
+
 		for( int i=0; i<(int)BtlDef.ATTACK_EFF_ONE_MAX; i++ )
 		{
 			int eff_id = m_atk_data.eff_play[i];
