@@ -108,7 +108,8 @@ public class DebugTests
     // The ship upgrade scene, on a device that has the game's content (as in the editor, where it is
     // local): each test logs in with a debug account (on the stand-in, never the test server address
     // the code names), accepts the new account's terms and reaches the island; the upgrade test's
-    // request upgrades the player's ship on the server and passes.
+    // request upgrades the player's ship on the server and passes, as does the immediate build's, at the level
+    // the upgrade gave.
     [Fact]
     public void RunnerRunsATestSceneAndReportsEachTest()
     {
@@ -118,6 +119,7 @@ public class DebugTests
         Assert.True(regist >= 0 && output.IndexOf("[server] game/ConcentToKiyaku() -> 0") > regist, output);
         Assert.Contains("[server] game/UpgradeUserShip(", output);
         Assert.Contains("TestRunner: PASS ShipUpgradeTest", output);
+        Assert.Contains("TestRunner: PASS ShipUpgradeImmediateTest", output);
         Assert.Contains("TestRunner: done: 6 tests,", output);
     }
 

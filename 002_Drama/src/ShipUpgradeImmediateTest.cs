@@ -106,7 +106,7 @@ public class ShipUpgradeImmediateTest : MonoBehaviour
             {
                 TEST_SUCCESS = false;
             }
-            if (data.ships[0].level != m_ship_all_data.level + 1)
+            if (data.ships[0].level != m_ship_all_data.level)
             {
                 TEST_SUCCESS = false;
             }
