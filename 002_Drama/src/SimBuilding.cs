@@ -257,6 +257,9 @@ public class SimBuilding : SimTapObject
         this.SetIcon();
         this.m_building_effect_index = -1;
         this.m_building_effect_uniq = -1;
+        this.m_build_time = 0f;
+        this.m_last_build_start_time = 0L;
+        this.m_last_build_end_time = 0L;
         SvLandmarkAllData data = UserDataManager.Landmarks[this.m_landmark_user_id];
         if (data.is_building == 1)
         {
