@@ -164,11 +164,22 @@ public class SimBuildingManager : SingletonBase<SimBuildingManager>
         {
             // The reuse path expects the same landmarks in the same order as when the array was
             // filled.
+            if (m_sim_building.Length < LoadList().Count)
+            {
+                Array.Resize(ref m_sim_building, LoadList().Count);
+            }
             foreach (SvLandmarkAllData data3 in UserDataManager.Landmarks.Values)
             {
                 SvLandmarkData data4 = BaseDataManager.GetBaseData().landmarkList[data3.landmark_id];
                 if (this.IsResourceShipSkip(data4))
                 {
+                    index++;
+                }
+                else if (m_sim_building[index] == null)
+                {
+                    ClLandmarkData landmarkData = DataTableManager.GetData<ClLandmarkData>(data3.landmark_id);
+                    UnityEngine.Object prefab = ResourceLoader.Load(LoadList()[index]);
+                    this.LoadLandmarkOne(index, data3, landmarkData, prefab);
                     index++;
                 }
                 else
