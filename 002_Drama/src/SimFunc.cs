@@ -348,9 +348,9 @@ public class SimFunc
 			per_hour = per_hour/100.0f;
 		}
 		
-		// The next full time is set to a whole fill-up from now, e.g. cap 1000 at 100/h is 10
-		// hours, even if some value was left behind.
-		now = now.AddHours(product_all_data.max/per_hour);
+		// The next full time is set to the remaining fill-up from now, counting any value left
+		// behind, e.g. cap 1000 at 100/h with 200 left is 8 hours.
+		now = now.AddHours((product_all_data.max - product_all_data.value)/per_hour);
 		
 		DateTime target = new DateTime(1970, 1, 1, 0, 0, 0);
 		
