@@ -180,10 +180,10 @@ public class SimMainUITab : MonoBehaviour
         StaticManager.Pop(gameObject);
 
         //アニメが動いてない場合
-        if (!m_tab_obj.animation.isPlaying)
+        if (!m_tab_obj.animation.isPlaying || m_tab_obj.animation.IsPlaying(m_open_anim.name))
         {
-            // As with opening, the state changes only if no animation is running, so a close
-            // during the open animation leaves m_is_open true.
+            // A close during the open animation turns it round, so the tab ends closed, as the
+            // popped stack and the input handed back below say.
             m_tab_obj.animation.Play(m_close_anim.name);
             m_is_open = false;
         }
