@@ -96,8 +96,7 @@ public partial class SimNewBadgeManager : SingletonBase<SimNewBadgeManager>
                 }
 
                 m_tab_mail_badge.SetActive(is_mail);
-                // The tab badge lights when mail or a friend invite is pending; a mask covering
-                // neither leaves it off.
+                // The tab badge lights when mail or a friend invite is pending.
                 updated |= is_mail;
             }
             else if (mask == GmDefBadge.LOG)
@@ -131,7 +130,7 @@ public partial class SimNewBadgeManager : SingletonBase<SimNewBadgeManager>
             }
         }
 
-        m_tab_badge.SetActive( updated );
+        m_tab_badge.SetActive( updated || m_tab_mail_badge.activeSelf || m_tab_friend_badge.activeSelf );
     }
 
 	private void OnClickMailBoxButton( GameObject go  )
