@@ -34,7 +34,7 @@ public class SimSerifBalloon : TalkBox
 
     private void CalcDepth()
     {
-        if( s_prev_balloon != null )
+        if( s_prev_balloon != null && s_prev_balloon != gameObject )
         {
             // Each new balloon is pushed above the previously shown one so overlapping lines do
             // not mix.
