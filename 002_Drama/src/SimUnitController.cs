@@ -103,14 +103,16 @@ public class SimUnitController : MonoBehaviour
     void Walk ()
     {
         Vector3 dir = dest.position - transform.position;
+        dir.y = 0.0f;
         
-        // 0.01 is a squared distance, so a waypoint counts as reached within 0.1 units.
-        if (dir.sqrMagnitude < 0.01f) {
+        // 0.01 is a squared horizontal distance, so a waypoint counts as reached within 0.1 units,
+        // or within this frame's step.
+        if (dir.sqrMagnitude < 0.01f || dir.magnitude <= moveSpeed * Time.deltaTime) {
+            transform.position += dir;
             StartIdle();
             return;
         }
 
-        dir.y = 0.0f;
         dir.Normalize();
 
         _Move( dir );
