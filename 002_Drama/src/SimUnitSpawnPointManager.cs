@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// 移動可能なキャラが立ち止まる座標や、通り道を解放条件とともに管理するクラスです
@@ -121,15 +122,10 @@ public class SimUnitSpawnPointManager : MonoBehaviour
 		// シャッフルして先頭から取り出す
 		Random.seed = System.DateTime.Now.Second;
 		
-		// A random comparer acts as a rough shuffle; the ordering is inconsistent, so the result
-		// is not a uniform shuffle.
-		m_valid_cources.Sort( (a, b)=>{
-			return Random.Range( -100, 100 );
-		} );
+		// Ordering by a random key drawn once per element acts as the shuffle.
+		m_valid_cources = m_valid_cources.OrderBy( c => Random.value ).ToList();
 		
-		m_valid_stable_nodes.Sort( (a, b)=>{
-			return Random.Range( -100, 100) ; 
-		} );
+		m_valid_stable_nodes = m_valid_stable_nodes.OrderBy( n => Random.value ).ToList();
 		
 		// Enumerators are taken after sorting and advance once per spawn, so each node or course
 		// is used at most once until Initialize runs again.
