@@ -11,6 +11,8 @@ public class SimpleHeroInfoWindow : DataContainerWindowBase
 	[SerializeField] private HeroStatus m_hero_status;
 	#endregion
 
+	private bool m_awoken;
+
 	protected override void Awake()
 	{
 		//エディタから Windowが加えられた時対策
@@ -34,6 +36,7 @@ public class SimpleHeroInfoWindow : DataContainerWindowBase
 		if(hero_data == null)	return;
 		DetachChildren();
 		m_hero_status.SetHero(hero_data.id, rarity, level, evo_num, awoken, crew, crew_slot);
+		m_awoken = awoken;
 		SetSkillList(hero_data);
     }
 
@@ -43,6 +46,7 @@ public class SimpleHeroInfoWindow : DataContainerWindowBase
 		if(hero_data == null)	return;
 		DetachChildren();
 		m_hero_status.SetHero(user_hero_data, awoken, crew);
+		m_awoken = awoken;
 		SetSkillList(hero_data);
     }
 
@@ -62,7 +66,7 @@ public class SimpleHeroInfoWindow : DataContainerWindowBase
 	private void SetSkillList(SvHeroData hero_data)
 	{
 		int tokusei_index = 0;
-		bool awakened = HeroUtil.IsAwoken(hero_data.id);
+		bool awakened = m_awoken;
 		// Slot 0 holds the tokusei entry, followed by the regular skills. The loop always skips
 		// slot 0, so only the regular skills get plates.
 		SkillOneData[] skills = new SkillOneData[hero_data.skill_data.Length + 1];
