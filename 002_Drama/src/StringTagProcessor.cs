@@ -98,6 +98,7 @@ public class StringTagProcessor {
 
 		if( str.Length <= ignore_length ) {
 			//ちょっと少なすぎるならREGEX解析をスキップして速度アップ
+			icon_names.Clear();
 			return str;
 		}
 
@@ -233,8 +234,8 @@ public class StringTagProcessor {
 		label.m_placer = new IconPlace[icon_names.Count];
 		IconPlace[] placers = label.m_placer;
 
-		// The existing icon array is kept unless it is null or empty.
-		if( label.m_icons == null || label.m_icons.Length == 0 ) {
+		// The existing icon array is kept unless it is null or too short.
+		if( label.m_icons == null || label.m_icons.Length < icon_names.Count ) {
 			label.m_icons = new GameObject[icon_names.Count];
 		}
 
@@ -283,6 +284,9 @@ public class StringTagProcessor {
 			Vector3 pos = Vector3.zero;
 			if( -1 < placers[i].start_idx && 0 < tempIndices.size ) {
 				int index = System.Array.BinarySearch( tempIndices.ToArray(), placers[i].start_idx );
+				if( index < 0 ) {
+					index = Mathf.Min( ~index, tempIndices.size - 1 );
+				}
 				pos = tempVerts[index];
 			}
 
