@@ -107,6 +107,7 @@ public class TalkBalloon : TalkBox
 	
     public void Open(BALLOON_TYPE balloon_type)
     {
+        m_is_closing = false;
         Animate(balloon_type);
     }
 
