@@ -28,6 +28,7 @@ public class TestLandmarkUpgradeUtil : UnityEngine.MonoBehaviour
 		// upgradeの内部に、研究、アップグレードの二つが存在するみたいなので、
 		// レベル上げが出来る場合は、余計なことはする必要なし。
 		connect_ok = false;
+		target_landmark_all_data = null;
 
 
 		// The first user landmark matching landmark_id is picked; later duplicates are ignored.
