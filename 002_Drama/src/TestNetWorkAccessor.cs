@@ -213,7 +213,7 @@ public class TestNetWorkAccessor : MonoBehaviour
 		Debug.Log("== UserAccountID :" + PlayerPrefs.GetString("account_id") + " ==");
 
 		// テスト開始にかかった時間分時間延長
-		ExtendTime((float)(DateTime.Now - start_system_time).Minutes);
+		ExtendTime((float)(DateTime.Now - start_system_time).TotalSeconds);
 		// 次のテスト開始までに適度な間隔を開ける
 		yield return new WaitForSeconds(2.0f);
 	}
