@@ -167,8 +167,11 @@ public class TutorialSortieSelect3 : TutorialPhaseSequenceBase
 	public override void End()
 	{
 		// The focus built by the m104 step stays on screen until the phase ends and is destroyed
-		// here; this assumes that step has run.
-		UnityEngine.Object.Destroy(m_focus.gameObject);
+		// here, if that step has run.
+		if(m_focus != null)
+		{
+			UnityEngine.Object.Destroy(m_focus.gameObject);
+		}
 
 		base.End();
 	}
