@@ -82,7 +82,7 @@ public class TutorialEarnResourceSim : TutorialPhaseSequenceBase
                 return;
             }
 
-            var main_ui_pane = m_gold_ship.m_sim_icon.gameObject;
+            var main_ui_pane = (m_gold_ship.m_sim_icon != null) ? m_gold_ship.m_sim_icon.gameObject : null;
 
             if (main_ui_pane != null)
             {
