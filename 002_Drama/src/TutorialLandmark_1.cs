@@ -326,6 +326,14 @@ public class TutorialSimResourceShip : TutorialPhaseSequenceBase
             CreateTutorial();
 
             SelectTabItemPart item_part = GetGoldShipButton();
+            if (item_part == null)
+            {
+                GameObject.Destroy(m_tutorial.m_arrow.gameObject);
+                GameObject.Destroy(m_tutorial.m_focus.gameObject);
+                m_proc.Func = null;
+                m_done = true;
+                return;
+            }
 
             UISprite sprite = item_part.BG;
 
