@@ -520,17 +520,15 @@ public class TutorialManager : SingletonBase<TutorialManager>
 	 */
 	public static void SetProgress_Ingame(TutorialIngameDef[] phase)
 	{
-		var progress = TutorialIngameDef.None;
+		long progress = TutorialManager.Instance.ingame_progress;
 		foreach (var ingame_def in phase)
 		{
-			// TutorialIngameDef is combined with bitwise OR here, so each value is used as a mask.
-			// Elsewhere a value is used as a shift count (1 << phase). These two uses only agree
-			// if the values stored through this overload already hold the same bit layout as the
-			// shift-based checks.
-			progress |= ingame_def;
+			// Each value is used as a shift count (1 << phase), matching the checks elsewhere,
+			// and its bit is added to the existing progress.
+			progress |= INGAME_INVALID_BIT << (int)ingame_def;
 		}
 
-		SetProgress_Ingame((long)progress);
+		SetProgress_Ingame(progress);
 	}
 
 	//! 進行度を保存
