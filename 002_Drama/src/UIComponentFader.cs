@@ -110,7 +110,10 @@ public class UIComponentFader : MonoBehaviour
 		// A coroutine cannot start on an inactive object, so on an inactive object the call only
 		// stores the duration.
 		if(gameObject.activeSelf)
+		{
+			StopAllCoroutines();
 			StartCoroutine(Fade(dir));
+		}
     }
 
 	/// <summary>
