@@ -65,6 +65,7 @@ public class UICustomLabel : UILabel
 		}
 		else
 		{
+			this.updatableTagText = string.Empty;
 			base.text = str;
 		}
 		return str;
