@@ -473,6 +473,7 @@ public class UIManager : SingletonBase<UIManager>
         foreach( var itr in m_UiList.Values ) {
             // Entries are collected first because Unmanage removes them from the dictionary, and
             // removing during enumeration would throw.
+            if( itr == null ) { continue; }
             if( itr.name == name ) {
                 //こっちはそのままリストを回してるとRemove()でバグるのでリストに溜める
                 list__.Add(itr);
