@@ -206,7 +206,7 @@ public class UISelectButton : MonoBehaviour
 		if(group==null)return null;
 		// Returns the selected button in the given group, or null if there is no group or nothing
 		// in it is selected.
-		UISelectButton btn = s_list.FirstOrDefault(i=>i.IsSelected&&i.group.Equals(group));
+		UISelectButton btn = s_list.FirstOrDefault(i=>i.IsSelected&&object.Equals(i.group, group));
 		return btn;
 	}
 
@@ -214,7 +214,7 @@ public class UISelectButton : MonoBehaviour
 	{
 		if(selectedBtn.group==null)return;
 
-		var others=s_list.Where(i=>i!=null&&i.group.Equals(selectedBtn.group));
+		var others=s_list.Where(i=>i!=null&&object.Equals(i.group, selectedBtn.group));
 		foreach(var i in others)
 		{
 			if(i==null){}
