@@ -170,11 +170,12 @@ namespace Valletor.Scripts.Trackers
                                                             DEFAULT_EMPTY_PREF_VALUE);
                     if(lastDate != DEFAULT_EMPTY_PREF_VALUE) {
                         DateTime last = DateTime.Parse(lastDate);
-                        // The stored login time is compared against creation plus 3 days. Any run
-                        // whose stored login is at or past the threshold sends the retention event
-                        // again, since nothing here records that it was already sent.
-                        if(last >= thresholdDate) {
+                        // The stored login time is compared against creation plus 3 days. The
+                        // retention event is sent once, and a pref records that it was sent.
+                        if(last >= thresholdDate && PlayerPrefs.GetInt("RETENTION_EVENT_SENT", 0) == 0) {
                             onRetentionLogin();
+                            PlayerPrefs.SetInt("RETENTION_EVENT_SENT", 1);
+                            PlayerPrefs.Save();
                         }
                     }
                 }
