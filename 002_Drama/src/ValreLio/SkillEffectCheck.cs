@@ -63,9 +63,13 @@ namespace ValreLio
 			button = GUI.Button(new Rect(10f, 30f, 100f, 50f), "Activate");
 			if (button)
 			{
-				// An unknown name yields an empty SkillEffects whose clip is null, so AddClip
-				// below fails on it.
+				// An unknown name yields an empty SkillEffects whose clip is null, so nothing
+				// is played for it.
 				SkillEffectCheck.SkillEffects skill = GetEffectWithName(skillEffects, effectName);
+				if (skill.clip == null)
+				{
+					return;
+				}
 				if (skill.isSkill && effectSkillActivate != null)
 				{
 					Transform hip = GetNodeWithName(chara.transform, "hip");
