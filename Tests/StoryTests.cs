@@ -309,6 +309,25 @@ public class StoryTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // A fade of no time (0 ms) goes straight on to the next line, out and in alike.
+    [Fact]
+    public void AFadeOfNoTimeGoesStraightOn()
+    {
+        string root = GameDriver.TempProject(
+            Real("Assets/Resources/Prefabs/Interfaces/drama.prefab"), Real("Assets/Resources/Prefabs/System/ui_root.prefab"),
+            ("Assets/Download/Data/Drama/English/s/c_txt/t.txt", "1\nFirst line\n"));
+        GameDriver.Start(root);
+        new GameObject("scene").AddComponent<SceneManager>();
+        Object.Instantiate(Resources.Load("Prefabs/System/ui_root"));
+        DramaDataManager.s_Story = "s";
+        DramaDataManager.s_Chapter = "c";
+
+        Play(",INIT,t,,,,,,,,\n,FADE,OUT,BLACK,0,,,,,,\n,FADE,IN,BLACK,0,,,,,,\n,NARRATION,1,,,,,,,,\n");
+        EngineHost.Frames(30);
+        Assert.Contains("First line", EngineHost.ReadScreen());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     // On the island the first in-game lesson (in the request's order) whose condition holds starts; a lesson
     // the server has recorded as done is passed over, and none starts while one is running.
     [Fact]

@@ -149,11 +149,15 @@ public class DramaFade : MonoBehaviour
 		yield return new WaitForSeconds(delay);
 
 		m_DestColor = destColor;
-		// Zero or negative time jumps straight to the colour and never calls the done delegate.
+		// Zero or negative time jumps straight to the colour and calls the done delegate at once.
 		if (time <= 0)
 		{
 			SetColor(destColor);
 			m_End = true;
+			if (m_DoneDelegate != null)
+			{
+				m_DoneDelegate.Invoke();
+			}
 		}
 		else
 		{
