@@ -49,10 +49,10 @@ public class StaminaConsume : ResourceConsumeBase
 				m_connecting.Request( GameUseItemRequest.Create(8,0), 
 				                     (bool success, ServerWebResponse res) => {
 					Valletor.Scripts.Trackers.ValletorTrackingController.Instance.trackRefillItemUse(stamina_potion.id,stamina_potion.category);
-					// 個数を手動で減らしておく
-					stamina_potion.num--;
-					// The item count is lowered locally even when the request fails, while the
-					// result still reports the failure.
+					if (success) {
+						// 個数を手動で減らしておく
+						stamina_potion.num--;
+					}
 					EndInstruction(success, 0);
 				});
 			}
