@@ -263,8 +263,8 @@ public class ScrollListWithTabWindow : ScrollListWindow
 
   protected override void OnClosed()
   {
-    // Uses base.OnClose, in the same way as ScrollListWindow.OnClosed.
-    base.OnClose();
+    // Calls base.OnClosed so the base class finishes the close sequence.
+    base.OnClosed();
   }
 
   protected override void OnOpened()
