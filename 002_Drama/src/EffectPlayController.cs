@@ -65,7 +65,7 @@ public class EffectPlayController{
 
 		// A full pool only logs a warning; callers must handle the -1 return.
 		if (set_idx == -1) {
-			BtlFunc.DEBUG_WARNING ("エフェクトプレイがいっぱいです : " + _eff_play.ToString () );	//#539
+			BtlFunc.DEBUG_WARNING ("エフェクトプレイがいっぱいです : " + _eff_play.ToString () );
 		} else {
 			// Table data is looked up with the play id, which must be non-zero or the slot will
 			// look free.

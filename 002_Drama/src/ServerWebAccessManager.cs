@@ -337,7 +337,7 @@ public class ServerWebAccessManager : MonoBehaviour
 						GetResponseData();
 		
 						//===============================
-						// 再リクエスト対応 redmine.813
+						// 再リクエスト対応
 						//===============================
 						// リトライを可能とする
 						m_CurrentWebRequest.ResetForRetry();
