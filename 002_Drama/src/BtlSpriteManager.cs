@@ -318,9 +318,9 @@ public class BtlSpriteManager : MonoBehaviour
 		case BTL_SPRITE.HP_BAR_ATTACK:
 		case BTL_SPRITE.HP_BAR_DEFENSE:
 		{
-			BtlGauge btlGauge = (BtlGauge)((object)sprite);
+			BtlGauge btlGauge = (BtlGauge)sprite;
 			// A ratio of zero or below clamps the gauge to empty.
-			float num = (float)(btl_obj.GetHP() / btl_obj.GetMaxHP());
+			float num = btl_obj.GetHP() / btl_obj.GetMaxHP();
 			if (num <= 0f)
 			{
 				btlGauge.SetAmount(0f);
@@ -335,8 +335,8 @@ public class BtlSpriteManager : MonoBehaviour
 		case BTL_SPRITE.HP_BAR_LEADER_ATTACK:
 		case BTL_SPRITE.HP_BAR_LEADER_DEFENSE:
 		{
-			BtlGauge btlGauge2 = (BtlGauge)((object)sprite);
-			float num2 = (float)(btl_obj.GetHP() / btl_obj.GetMaxHP());
+			BtlGauge btlGauge2 = (BtlGauge)sprite;
+			float num2 = btl_obj.GetHP() / btl_obj.GetMaxHP();
 			if (num2 <= 0f)
 			{
 				btlGauge2.SetAmount(0f);
