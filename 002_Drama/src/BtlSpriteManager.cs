@@ -194,25 +194,25 @@ public class BtlSpriteManager : MonoBehaviour
 				return btlSpriteBase;
 			}
 		}
-		int num = -1;
-		float num2 = 3.40282347E+38f;
+		int shortest_idx = -1;
+		float shortest_time = float.MaxValue;
 		for (int j = 0; j < array.Length; j++)
 		{
-			BtlSpriteBase btlSpriteBase2 = array[j];
-			float dispTime = btlSpriteBase2.GetDispTime();
-			if (dispTime > 0f && num2 > dispTime)
+			BtlSpriteBase candidate = array[j];
+			float dispTime = candidate.GetDispTime();
+			if (dispTime > 0f && shortest_time > dispTime)
 			{
-				num2 = dispTime;
-				num = j;
+				shortest_time = dispTime;
+				shortest_idx = j;
 			}
 		}
-		if (num > -1)
+		if (shortest_idx > -1)
 		{
-			BtlSpriteBase btlSpriteBase3 = array[num];
-			btlSpriteBase3.Stop();
-			p_out_stock.sprite_idx = num;
-			btlSpriteBase3.SetSpriteDispStock(p_out_stock);
-			return btlSpriteBase3;
+			BtlSpriteBase taken = array[shortest_idx];
+			taken.Stop();
+			p_out_stock.sprite_idx = shortest_idx;
+			taken.SetSpriteDispStock(p_out_stock);
+			return taken;
 		}
 		return null;
 	}
@@ -318,39 +318,39 @@ public class BtlSpriteManager : MonoBehaviour
 		case BTL_SPRITE.HP_BAR_ATTACK:
 		case BTL_SPRITE.HP_BAR_DEFENSE:
 		{
-			BtlGauge btlGauge = (BtlGauge)sprite;
+			BtlGauge gauge = (BtlGauge)sprite;
 			// A ratio of zero or below clamps the gauge to empty.
-			float num = btl_obj.GetHP() / btl_obj.GetMaxHP();
-			if (num <= 0f)
+			float hp_rate = btl_obj.GetHP() / btl_obj.GetMaxHP();
+			if (hp_rate <= 0f)
 			{
-				btlGauge.SetAmount(0f);
+				gauge.SetAmount(0f);
 			}
 			else
 			{
-				btlGauge.SetAmount(num);
+				gauge.SetAmount(hp_rate);
 			}
-			btlGauge.SetPos(btl_obj.GetPosition());
+			gauge.SetPos(btl_obj.GetPosition());
 			break;
 		}
 		case BTL_SPRITE.HP_BAR_LEADER_ATTACK:
 		case BTL_SPRITE.HP_BAR_LEADER_DEFENSE:
 		{
-			BtlGauge btlGauge2 = (BtlGauge)sprite;
-			float num2 = btl_obj.GetHP() / btl_obj.GetMaxHP();
-			if (num2 <= 0f)
+			BtlGauge gauge = (BtlGauge)sprite;
+			float hp_rate = btl_obj.GetHP() / btl_obj.GetMaxHP();
+			if (hp_rate <= 0f)
 			{
-				btlGauge2.SetAmount(0f);
+				gauge.SetAmount(0f);
 			}
 			else
 			{
 				// The leader name is only refreshed while HP is above zero.
-				btlGauge2.SetLeaderName(btl_obj.m_name);
-				btlGauge2.SetAmount(num2);
+				gauge.SetLeaderName(btl_obj.m_name);
+				gauge.SetAmount(hp_rate);
 			}
 			Vector3 position = btl_obj.GetPosition();
 			// Leader gauges sit 10 units above the object's position.
 			position.y += 10f;
-			btlGauge2.SetPos(position);
+			gauge.SetPos(position);
 			break;
 		}
 		}
