@@ -168,24 +168,24 @@ public class SimBuildingManager : SingletonBase<SimBuildingManager>
             {
                 Array.Resize(ref m_sim_building, LoadList().Count);
             }
-            foreach (SvLandmarkAllData data3 in UserDataManager.Landmarks.Values)
+            foreach (SvLandmarkAllData data in UserDataManager.Landmarks.Values)
             {
-                SvLandmarkData data4 = BaseDataManager.GetBaseData().landmarkList[data3.landmark_id];
-                if (this.IsResourceShipSkip(data4))
+                SvLandmarkData landmark = BaseDataManager.GetBaseData().landmarkList[data.landmark_id];
+                if (this.IsResourceShipSkip(landmark))
                 {
                     index++;
                 }
                 else if (m_sim_building[index] == null)
                 {
-                    ClLandmarkData landmarkData = DataTableManager.GetData<ClLandmarkData>(data3.landmark_id);
+                    ClLandmarkData landmarkData = DataTableManager.GetData<ClLandmarkData>(data.landmark_id);
                     UnityEngine.Object prefab = ResourceLoader.Load(LoadList()[index]);
-                    this.LoadLandmarkOne(index, data3, landmarkData, prefab);
+                    this.LoadLandmarkOne(index, data, landmarkData, prefab);
                     index++;
                 }
                 else
                 {
-                    SingletonBase<SimBuildingNameTagManager>.Instance.InstantiateName(m_sim_building[index].gameObject, data3.landmark_id);
-                    m_sim_building[index].Load(index, data4.type, data3.landmark_id, data3.user_landmark_id, this);
+                    SingletonBase<SimBuildingNameTagManager>.Instance.InstantiateName(m_sim_building[index].gameObject, data.landmark_id);
+                    m_sim_building[index].Load(index, landmark.type, data.landmark_id, data.user_landmark_id, this);
                     index++;
                 }
             }
@@ -195,10 +195,10 @@ public class SimBuildingManager : SingletonBase<SimBuildingManager>
     private void LoadLandmarkOne(int index, SvLandmarkAllData landmark, ClLandmarkData ld, UnityEngine.Object prefab)
     {
         SvLandmarkData data = BaseDataManager.GetBaseData().landmarkList[landmark.landmark_id];
-        GameObject obj2 = SceneManager.Instantiate(prefab) as GameObject;
+        GameObject building_obj = SceneManager.Instantiate(prefab) as GameObject;
         if (SingletonBase<SimBuildingNameTagManager>.Instance != null)
         {
-            SingletonBase<SimBuildingNameTagManager>.Instance.InstantiateName(obj2, landmark.landmark_id);
+            SingletonBase<SimBuildingNameTagManager>.Instance.InstantiateName(building_obj, landmark.landmark_id);
         }
         Transform root = SingletonBase<SimGround>.Instance.GetLandmarkRoot().Find(ld.parent_object);
         // Adds the "tapped" animation once per root, because several loads or level-ups can share
@@ -210,21 +210,21 @@ public class SimBuildingManager : SingletonBase<SimBuildingManager>
             animation.AddClip(this.m_tapped_animation, "tapped");
             animation.clip = this.m_tapped_animation;
         }
-        Transform transform = obj2.transform;
+        Transform transform = building_obj.transform;
         // Keeps the prefab's own scale when moving it under the root.
         Vector3 localScale = transform.localScale;
         transform.parent = root;
         transform.localPosition = Vector3.zero;
         transform.localRotation = Quaternion.identity;
         transform.localScale = localScale;
-        m_sim_building[index] = obj2.AddComponent<SimBuilding>();
+        m_sim_building[index] = building_obj.AddComponent<SimBuilding>();
         m_sim_building[index].Load(index, data.type, landmark.landmark_id, landmark.user_landmark_id, this);
         m_sim_building[index].SetTapEffect();
         // Hides the tree placed at this building's spot; "NONE" means there is none.
         if (ld.tree_object != "NONE")
         {
-            Transform transform3 = SingletonBase<SimGround>.Instance.GetTreeRoot().Find(ld.tree_object);
-            transform3.gameObject.SetActive(false);
+            Transform tree_trans = SingletonBase<SimGround>.Instance.GetTreeRoot().Find(ld.tree_object);
+            tree_trans.gameObject.SetActive(false);
         }
     }
 
