@@ -146,18 +146,18 @@ public class SimBuilding : SimTapObject
 
     private void OnTapResourceShip(int resource_type)
     {
-        bool flag = CampaignUtil.IsCampaignValid(CampaignTypeDef.SIM_RESOURCE_SHIP_RATE);
+        bool is_rate_campaign = CampaignUtil.IsCampaignValid(CampaignTypeDef.SIM_RESOURCE_SHIP_RATE);
         SvCampaignData data = null;
         int bonus_rate = 1;
         // While the ship-rate campaign runs, the bonus comes from campaign slot 6; otherwise the
         // rate stays 1.
-        if (flag)
+        if (is_rate_campaign)
         {
             data = UserDataManager.Campaign[6];
             bonus_rate = data.param1;
         }
         int totalValue = SimFunc.CorrectUserResource(resource_type, bonus_rate);
-        int num3 = totalValue;
+        int collected_total = totalValue;
         // An empty ship shows the "nothing to collect" message, except during the earn-resource
         // tutorial, which carries on with a zero amount. Markets and jewelry stores (types 3 and
         // 4) get no message.
@@ -175,17 +175,17 @@ public class SimBuilding : SimTapObject
             }
             return;
         }
-        int num4 = UserDataManager.Products[resource_type].per_hour;
+        int product_per_hour = UserDataManager.Products[resource_type].per_hour;
         // Only the effect length is capped at two hours' worth; the label and tracking still
-        // report the full uncapped amount held in num3.
-        if (totalValue > (num4 * 2))
+        // report the full uncapped amount held in collected_total.
+        if (totalValue > (product_per_hour * 2))
         {
-            totalValue = num4 * 2;
+            totalValue = product_per_hour * 2;
         }
         // Collection time in hours of production plus a 0.3 s tail, e.g. per_hour 100 and 150
         // collected gives 1.8 s. A per_hour of zero with a nonzero total gives an infinite
         // duration.
-        float duraration = (((float)totalValue) / ((float)num4)) + 0.3f;
+        float duraration = (float)totalValue / product_per_hour + 0.3f;
         if (this.m_tap_effect != null)
         {
             this.m_tap_effect.StartWithDuraration(duraration, null);
@@ -194,24 +194,24 @@ public class SimBuilding : SimTapObject
         // collect effect has started.
         this.ResetIcon();
         SingletonBase<UIPlayerParameter>.Instance.PlayResourceEffect(resource_type);
-        RESOURCE_TYPE gold = RESOURCE_TYPE.GOLD;
+        RESOURCE_TYPE currency_type = RESOURCE_TYPE.GOLD;
         switch (resource_type)
         {
             case 2:
-                gold = RESOURCE_TYPE.FOOD;
+                currency_type = RESOURCE_TYPE.FOOD;
                 break;
 
             case 3:
             case 4:
-                gold = RESOURCE_TYPE.CP;
+                currency_type = RESOURCE_TYPE.CP;
                 break;
 
             default:
-                gold = RESOURCE_TYPE.GOLD;
+                currency_type = RESOURCE_TYPE.GOLD;
                 break;
         }
-        CollectResourceValueLabel.Create(gold, num3, base.gameObject, Vector3.zero, flag);
-        ValletorTrackingController.Instance.trackCurrencyRecived("resource collected", gold, num3);
+        CollectResourceValueLabel.Create(currency_type, collected_total, base.gameObject, Vector3.zero, is_rate_campaign);
+        ValletorTrackingController.Instance.trackCurrencyRecived("resource collected", currency_type, collected_total);
     }
 
     private void ChangeScene()
@@ -412,13 +412,13 @@ public class SimBuilding : SimTapObject
     private ParticleManager LoadEffect(string effect_name)
     {
         UnityEngine.Object source = ResourceLoader.Load("Assets/Download/Prefabs/Effects/" + effect_name + ".prefab");
-        GameObject obj3 = SceneManager.Instantiate(source) as GameObject;
-        Transform transform = obj3.transform;
+        GameObject effect_obj = SceneManager.Instantiate(source) as GameObject;
+        Transform transform = effect_obj.transform;
         transform.parent = base.gameObject.transform;
         transform.localPosition = Vector3.zero;
         transform.localRotation = Quaternion.identity;
         transform.localScale = Vector3.one;
-        return obj3.GetComponent<ParticleManager>();
+        return effect_obj.GetComponent<ParticleManager>();
     }
 
     public void ResetIcon()
@@ -574,10 +574,10 @@ public class SimBuilding : SimTapObject
     {
         SeManager.PlaySE("SIM_03");
         SvLandmarkData data = BaseDataManager.GetBaseData().landmarkList[this.m_landmark_id];
-        SvLandmarkAllData data2 = UserDataManager.Landmarks[this.m_landmark_user_id];
-        this.m_build_time = data.level[data2.level].time;
-        this.m_last_build_start_time = data2.last_build_start_time;
-        this.m_last_build_end_time = data2.last_build_end_time;
+        SvLandmarkAllData user_landmark = UserDataManager.Landmarks[this.m_landmark_user_id];
+        this.m_build_time = data.level[user_landmark.level].time;
+        this.m_last_build_start_time = user_landmark.last_build_start_time;
+        this.m_last_build_end_time = user_landmark.last_build_end_time;
     }
 
     private void ExecLandmarkTime()
@@ -603,8 +603,8 @@ public class SimBuilding : SimTapObject
                     {
                         return;
                     }
-                    SvLandmarkAllData data2 = UserDataManager.Landmarks[this.m_landmark_user_id];
-                    SimMain.GetSimMain().GetSimUI.m_sim_build_product.SetBuildGauge(base.gameObject, data.level[data2.level].time, this.m_build_time);
+                    SvLandmarkAllData user_landmark = UserDataManager.Landmarks[this.m_landmark_user_id];
+                    SimMain.GetSimMain().GetSimUI.m_sim_build_product.SetBuildGauge(base.gameObject, data.level[user_landmark.level].time, this.m_build_time);
                     SimMain.GetSimMain().GetEffectManager.SetPos(0x70, this.m_building_effect_index, this.m_building_effect_uniq, base.transform.position);
                 }
                 else
@@ -662,18 +662,18 @@ public class SimBuilding : SimTapObject
             {
                 SimMain.GetSimMain().m_sim_com.CancelUserLandmark(this.m_landmark_user_id);
                 SvLandmarkData data = BaseDataManager.GetBaseData().landmarkList[this.m_landmark_id];
-                SvLandmarkAllData data2 = UserDataManager.Landmarks[this.m_landmark_user_id];
-                SvLandmarkLevelData data3 = data.level[data2.level];
+                SvLandmarkAllData user_landmark = UserDataManager.Landmarks[this.m_landmark_user_id];
+                SvLandmarkLevelData level_data = data.level[user_landmark.level];
                 SimMain.GetSimMain().GetEffectManager.EndEffect(0x70, this.m_building_effect_index, this.m_building_effect_uniq, 0.2f);
                 this.m_building_effect_index = -1;
                 this.m_building_effect_uniq = -1;
-                if (data3 != null)
+                if (level_data != null)
                 {
-                    UserDataManager.Param.gold += data3.gold / 2;
-                    ValletorTrackingController.Instance.trackCurrencyRecived("construction_cancel", RESOURCE_TYPE.GOLD, data3.gold / 2);
+                    UserDataManager.Param.gold += level_data.gold / 2;
+                    ValletorTrackingController.Instance.trackCurrencyRecived("construction_cancel", RESOURCE_TYPE.GOLD, level_data.gold / 2);
                 }
                 this.m_build_time = 0f;
-                data2.is_building = 0;
+                user_landmark.is_building = 0;
                 SimMain.GetSimMain().GetSimUI.m_sim_build_product.SetBuildGauge(base.gameObject, 0f, 0f);
             }
         });
