@@ -14,21 +14,21 @@ public class SortWorkHeroCompose : SortWorkHero
 	/// </summary>
 	protected override int CompareFunc(Transform a, Transform b)
 	{
-		ItemIcon component = a.GetComponent<ItemIcon>();
-		ItemIcon component2 = b.GetComponent<ItemIcon>();
-		if (component && component2)
+		ItemIcon icon_a = a.GetComponent<ItemIcon>();
+		ItemIcon icon_b = b.GetComponent<ItemIcon>();
+		if (icon_a && icon_b)
 		{
-			if (component.SvData.category == component2.SvData.category)
+			if (icon_a.SvData.category == icon_b.SvData.category)
 			{
-				return component.SvData.id - component2.SvData.id;
+				return icon_a.SvData.id - icon_b.SvData.id;
 			}
-			return component.SvData.category - component2.SvData.category;
+			return icon_a.SvData.category - icon_b.SvData.category;
 		}
-		else if (component && !component2)
+		else if (icon_a && !icon_b)
 		{
 			return -1;
 		}
-		else if (!component && component2)
+		else if (!icon_a && icon_b)
 		{
 			return 1;
 		}
@@ -53,16 +53,16 @@ public class SortWorkHeroSortieSelect : SortWorkHero
 	{
 		if (this.m_ship_color != 4)
 		{
-			SvUserHeroData userHeroData = base.GetUserHeroData(a);
-			SvUserHeroData userHeroData2 = base.GetUserHeroData(b);
+			SvUserHeroData hero_a = base.GetUserHeroData(a);
+			SvUserHeroData hero_b = base.GetUserHeroData(b);
 			// A hero whose colour matches the ship scores 1, so it sorts ahead of non-matching
 			// heroes; ship colour 4 skips this and uses the base order.
-			int num = (BaseDataManager.GetBaseData().heroList[userHeroData.hero_id].color != this.m_ship_color) ? 0 : 1;
-			int num2 = (BaseDataManager.GetBaseData().heroList[userHeroData2.hero_id].color != this.m_ship_color) ? 0 : 1;
-			if (num != num2)
+			int a_matches = (BaseDataManager.GetBaseData().heroList[hero_a.hero_id].color != this.m_ship_color) ? 0 : 1;
+			int b_matches = (BaseDataManager.GetBaseData().heroList[hero_b.hero_id].color != this.m_ship_color) ? 0 : 1;
+			if (a_matches != b_matches)
 			{
 				// Reversed subtraction puts the matching hero first.
-				return num2 - num;
+				return b_matches - a_matches;
 			}
 		}
 		return base.CompareFunc(a, b);
@@ -312,29 +312,29 @@ public class ComposeBaseHero : MonoBehaviour
 		int hp = this.m_sv_user_hero.hp;
 		// With ready set, the preview uses the next rarity; rarity values outside 1 to 6 show
 		// nothing.
-		int num = (!ready) ? this.m_sv_user_hero.rarity : (this.m_sv_user_hero.rarity + 1);
-		if (num < 1 || num >= 7)
+		int next_rarity = (!ready) ? this.m_sv_user_hero.rarity : (this.m_sv_user_hero.rarity + 1);
+		if (next_rarity < 1 || next_rarity >= 7)
 		{
 			return;
 		}
-		this.m_parameter.SetHp(this.m_sv_user_hero.hero_id, num, hp, (!ready) ? 0 : (HeroUtil.GetMaxHP(this.m_sv_user_hero.hero_id, num) - hp), Localization.Get("EVOLUTION_MAX"));
+		this.m_parameter.SetHp(this.m_sv_user_hero.hero_id, next_rarity, hp, (!ready) ? 0 : (HeroUtil.GetMaxHP(this.m_sv_user_hero.hero_id, next_rarity) - hp), Localization.Get("EVOLUTION_MAX"));
 		int atk = this.m_sv_user_hero.atk;
-		this.m_parameter.SetAtk(this.m_sv_user_hero.hero_id, num, atk, (!ready) ? 0 : (HeroUtil.GetMaxATK(this.m_sv_user_hero.hero_id, num) - atk), Localization.Get("EVOLUTION_MAX"));
+		this.m_parameter.SetAtk(this.m_sv_user_hero.hero_id, next_rarity, atk, (!ready) ? 0 : (HeroUtil.GetMaxATK(this.m_sv_user_hero.hero_id, next_rarity) - atk), Localization.Get("EVOLUTION_MAX"));
 		SvHeroRarityData svHeroRarityData = BaseDataManager.GetBaseData().heroRarityList[this.m_sv_user_hero.rarity];
-		SvHeroRarityData svHeroRarityData2 = BaseDataManager.GetBaseData().heroRarityList[num];
+		SvHeroRarityData next_rarity_data = BaseDataManager.GetBaseData().heroRarityList[next_rarity];
 		int cannon_skill = this.m_sv_user_hero.cannon_skill;
 		// The gain is measured at the next rarity's level cap but with the current rarity and
 		// evolve count passed in.
-		int num2 = (!ready) ? 0 : (HeroUtil.GetHeroCannonSkillValue(this.m_sv_user_hero.hero_id, svHeroRarityData2.levelcap, this.m_sv_user_hero.rarity, this.m_sv_user_hero.evolve_count) - cannon_skill);
+		int cannon_skill_add = (!ready) ? 0 : (HeroUtil.GetHeroCannonSkillValue(this.m_sv_user_hero.hero_id, next_rarity_data.levelcap, this.m_sv_user_hero.rarity, this.m_sv_user_hero.evolve_count) - cannon_skill);
 		this.m_canon_skill.text = Localization.Get("EVOLUTION_MAX") + HeroUtil.GetHeroCannonSkillText(cannon_skill, 0);
 		// Only positive gains are shown, with a plus sign; zero or losses leave the label empty.
-		this.m_canon_skill_add.text = ((num2 <= 0) ? string.Empty : ("+" + num2));
+		this.m_canon_skill_add.text = ((cannon_skill_add <= 0) ? string.Empty : ("+" + cannon_skill_add));
 		int cannon_interval = this.m_sv_user_hero.cannon_interval;
-		int num3 = (!ready) ? 0 : (HeroUtil.GetHeroCannonIntervalValue(this.m_sv_user_hero.hero_id, svHeroRarityData2.levelcap, this.m_sv_user_hero.rarity, this.m_sv_user_hero.evolve_count) - cannon_interval);
+		int cannon_interval_add = (!ready) ? 0 : (HeroUtil.GetHeroCannonIntervalValue(this.m_sv_user_hero.hero_id, next_rarity_data.levelcap, this.m_sv_user_hero.rarity, this.m_sv_user_hero.evolve_count) - cannon_interval);
 		this.m_canon_interval.text = Localization.Get("EVOLUTION_MAX") + HeroUtil.GetHeroCannonIntervalText(this.m_sv_user_hero.cannon_interval, 0);
-		this.m_canon_interval_add.text = ((num3 <= 0) ? string.Empty : ("+" + num3));
+		this.m_canon_interval_add.text = ((cannon_interval_add <= 0) ? string.Empty : ("+" + cannon_interval_add));
 		this.m_level_max_now.text = "Lv." + svHeroRarityData.levelcap;
-		this.m_level_max_next.text = ((!ready) ? string.Empty : ("Lv." + svHeroRarityData2.levelcap));
+		this.m_level_max_next.text = ((!ready) ? string.Empty : ("Lv." + next_rarity_data.levelcap));
 		this.m_level_max_cursor.SetActive(ready);
 		this.m_crew_slot.SetHero(this.m_sv_user_hero, true);
 		this.AddCrewSlot(add_crew_slot);
@@ -347,56 +347,56 @@ public class ComposeBaseHero : MonoBehaviour
 			return;
 		}
 		// Total exp is the hero's stored exp plus the exp the chosen materials would add.
-		int num = this.m_sv_user_hero.exp + exp;
+		int total_exp = this.m_sv_user_hero.exp + exp;
 		SvHeroRarityData svHeroRarityData = BaseDataManager.GetBaseData().heroRarityList[this.m_sv_user_hero.rarity];
 		SvHeroData svHeroData = BaseDataManager.GetBaseData().heroList[this.m_sv_user_hero.hero_id];
 		// Stays at the current level when the hero is already at the cap and the loop never runs.
-		int num2 = this.m_sv_user_hero.level;
+		int next_level = this.m_sv_user_hero.level;
 		Dictionary<int, SvHeroLevelData> heroLevelDataList = BaseDataManager.GetHeroLevelDataList(svHeroData.growth_type);
 		// Walks from the next level up to the rarity's level cap and stops at the first level
 		// whose req_exp the summed exp does not reach. Example: level 5, req_exp for 6 is 100 and
 		// for 7 is 250, total 180 gives preview level 6.
 		for (int i = this.m_sv_user_hero.level + 1; i <= svHeroRarityData.levelcap; i++)
 		{
-			if (num < heroLevelDataList[i].req_exp)
+			if (total_exp < heroLevelDataList[i].req_exp)
 			{
-				num2 = i - 1;
+				next_level = i - 1;
 				break;
 			}
 			// Reaching the cap means the exp covers every level, so the preview is clamped to the
 			// cap.
 			if (i == svHeroRarityData.levelcap)
 			{
-				num2 = svHeroRarityData.levelcap;
+				next_level = svHeroRarityData.levelcap;
 				break;
 			}
 		}
 		this.m_exp_gauge.gameObject.SetActive(true);
 		this.m_level_now.text = "Lv." + this.m_sv_user_hero.level;
-		if (num2 > this.m_sv_user_hero.level)
+		if (next_level > this.m_sv_user_hero.level)
 		{
 			this.m_next_cursor.SetActive(true);
 			this.m_level_next.gameObject.SetActive(true);
-			this.m_level_next.text = "Lv." + num2;
+			this.m_level_next.text = "Lv." + next_level;
 		}
 		else
 		{
 			this.m_next_cursor.SetActive(false);
 			this.m_level_next.gameObject.SetActive(false);
 		}
-		this.m_exp_gauge.SetExp(this.m_sv_user_hero.hero_id, num2, this.m_sv_user_hero.rarity, num);
+		this.m_exp_gauge.SetExp(this.m_sv_user_hero.hero_id, next_level, this.m_sv_user_hero.rarity, total_exp);
 		int hp = this.m_sv_user_hero.hp;
-		this.m_parameter.SetHp(this.m_sv_user_hero.hero_id, this.m_sv_user_hero.rarity, hp, HeroUtil.GetHP(this.m_sv_user_hero.user_hero_id, num2) - hp, string.Empty);
+		this.m_parameter.SetHp(this.m_sv_user_hero.hero_id, this.m_sv_user_hero.rarity, hp, HeroUtil.GetHP(this.m_sv_user_hero.user_hero_id, next_level) - hp, string.Empty);
 		int atk = this.m_sv_user_hero.atk;
-		this.m_parameter.SetAtk(this.m_sv_user_hero.hero_id, this.m_sv_user_hero.rarity, atk, HeroUtil.GetATK(this.m_sv_user_hero.user_hero_id, num2) - atk, string.Empty);
+		this.m_parameter.SetAtk(this.m_sv_user_hero.hero_id, this.m_sv_user_hero.rarity, atk, HeroUtil.GetATK(this.m_sv_user_hero.user_hero_id, next_level) - atk, string.Empty);
 		int cannon_skill = this.m_sv_user_hero.cannon_skill;
-		int num3 = HeroUtil.GetHeroCannonSkillValue(this.m_sv_user_hero.hero_id, num2, this.m_sv_user_hero.rarity, this.m_sv_user_hero.evolve_count) - cannon_skill;
+		int cannon_skill_add = HeroUtil.GetHeroCannonSkillValue(this.m_sv_user_hero.hero_id, next_level, this.m_sv_user_hero.rarity, this.m_sv_user_hero.evolve_count) - cannon_skill;
 		this.m_canon_skill.text = HeroUtil.GetHeroCannonSkillText(cannon_skill, 0);
-		this.m_canon_skill_add.text = ((num3 <= 0) ? string.Empty : ("+" + num3));
+		this.m_canon_skill_add.text = ((cannon_skill_add <= 0) ? string.Empty : ("+" + cannon_skill_add));
 		int cannon_interval = this.m_sv_user_hero.cannon_interval;
-		int num4 = HeroUtil.GetHeroCannonIntervalValue(this.m_sv_user_hero.hero_id, num2, this.m_sv_user_hero.rarity, this.m_sv_user_hero.evolve_count) - cannon_interval;
+		int cannon_interval_add = HeroUtil.GetHeroCannonIntervalValue(this.m_sv_user_hero.hero_id, next_level, this.m_sv_user_hero.rarity, this.m_sv_user_hero.evolve_count) - cannon_interval;
 		this.m_canon_interval.text = HeroUtil.GetHeroCannonIntervalText(this.m_sv_user_hero.cannon_interval, 0);
-		this.m_canon_interval_add.text = ((num4 <= 0) ? string.Empty : ("+" + num4));
+		this.m_canon_interval_add.text = ((cannon_interval_add <= 0) ? string.Empty : ("+" + cannon_interval_add));
 		this.AddCrewSlot(add_crew_slot);
 	}
 
@@ -412,8 +412,8 @@ public class ComposeBaseHero : MonoBehaviour
 		this.m_crew_slot.SetHero(this.m_sv_user_hero, true);
 		this.m_sv_user_hero.slot_num -= add_crew_slot;
 		// The slot limit is read for rarity minus evolve_count, not the current rarity.
-		int num = this.m_sv_user_hero.rarity - this.m_sv_user_hero.evolve_count;
-		SvHeroRarityData svHeroRarityData = BaseDataManager.GetBaseData().heroRarityList[num];
+		int first_rarity = this.m_sv_user_hero.rarity - this.m_sv_user_hero.evolve_count;
+		SvHeroRarityData svHeroRarityData = BaseDataManager.GetBaseData().heroRarityList[first_rarity];
 		for (int i = 0; i < svHeroRarityData.max_slot_num; i++)
 		{
 			if (i >= crewIcons.Count)
