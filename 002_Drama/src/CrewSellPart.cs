@@ -244,7 +244,7 @@ public class CrewSellPart : MonoBehaviour
             text = string.Format(format, user_crew_ids.Length, sell_price);
         }
 
-        UIDialogData data2 = new UIDialogData(string.Empty, text, DialogBase.Type.Confirm, Localization.Get("CREW_SELL_DISMISSAL"), Localization.Get("CREW_SELL_DISMISSAL"));
+        UIDialogData dialog_data = new UIDialogData(string.Empty, text, DialogBase.Type.Confirm, Localization.Get("CREW_SELL_DISMISSAL"), Localization.Get("CREW_SELL_DISMISSAL"));
 
         System.Action<WindowResponse.Reply> c = (rep) =>
         {
@@ -257,7 +257,7 @@ public class CrewSellPart : MonoBehaviour
             }
         };
 
-        DialogBase dialog = DialogMessage.Open(data2, null, c);
+        DialogBase dialog = DialogMessage.Open(dialog_data, null, c);
 
         UIButton button = dialog.m_confirm.m_button_confirm.GetComponentInChildren<UIButton>();
         // Both confirm dialogs restyle their confirm button the same way to mark the destructive
@@ -286,17 +286,17 @@ public class CrewSellPart : MonoBehaviour
         if (isHighRare)
         {
             // 確認ダイアログ2を表示
-            string text2 = string.Empty;
+            string rare_text = string.Empty;
             if (user_crew_ids.Length == 1)
             {
-                text2 = Localization.Get("CREW_SELL_CONFIRM_HIGH_RARE_TEXT");
+                rare_text = Localization.Get("CREW_SELL_CONFIRM_HIGH_RARE_TEXT");
             }
             else if (user_crew_ids.Length > 1)
             {
-                text2 = Localization.Get("CREW_SELL_MULTI_SELL_CONFIRM_HIGH_RARE_TEXT");
+                rare_text = Localization.Get("CREW_SELL_MULTI_SELL_CONFIRM_HIGH_RARE_TEXT");
             }
 
-            UIDialogData data2 = new UIDialogData(string.Empty, text2, DialogBase.Type.Confirm, Localization.Get("CREW_SELL_DISMISSAL"), Localization.Get("CREW_SELL_DISMISSAL"));
+            UIDialogData dialog_data = new UIDialogData(string.Empty, rare_text, DialogBase.Type.Confirm, Localization.Get("CREW_SELL_DISMISSAL"), Localization.Get("CREW_SELL_DISMISSAL"));
 
             System.Action<WindowResponse.Reply> c = (rep) =>
             {
@@ -309,7 +309,7 @@ public class CrewSellPart : MonoBehaviour
                 }
             };
 
-            DialogBase dialog = DialogMessage.Open(data2, null, c);
+            DialogBase dialog = DialogMessage.Open(dialog_data, null, c);
 
             UIButton button = dialog.m_confirm.m_button_confirm.GetComponentInChildren<UIButton>();
             button.normalSprite = "common_button_05";
@@ -373,7 +373,7 @@ public class CrewSellPart : MonoBehaviour
             text = string.Format(format, user_crew_ids.Length, price);
         }
 
-        UIDialogData data2 = new UIDialogData(string.Empty, text, DialogBase.Type.Confirm, Localization.Get("DIALOG_BUTTON_OK"), Localization.Get("DIALOG_BUTTON_OK"));
+        UIDialogData dialog_data = new UIDialogData(string.Empty, text, DialogBase.Type.Confirm, Localization.Get("DIALOG_BUTTON_OK"), Localization.Get("DIALOG_BUTTON_OK"));
 
         // Whatever reply closes the dialog, the part returns to Set mode.
         System.Action<WindowResponse.Reply> c = (rep) =>
@@ -382,7 +382,7 @@ public class CrewSellPart : MonoBehaviour
             this.ChangeMode(SelectMode.Set);
         };
 
-        DialogBase dialog = DialogMessage.Open(data2, null, c);
+        DialogBase dialog = DialogMessage.Open(dialog_data, null, c);
 
         // 売却した艦装を削除
         foreach (long user_crew_id in user_crew_ids)
