@@ -92,8 +92,7 @@ public class BtlLineManager
 		{
 			array[i] = 0;
 		}
-		Ship[] array2 = ships;
-		foreach (Ship ship in array2)
+		foreach (Ship ship in ships)
 		{
 			switch (ship.m_cl_ship_data.sortie_line_type)
 			{
