@@ -74,17 +74,17 @@ public class OpenAjustCell : MonoBehaviour
 
 	Bounds CalculateBounds (UIPanel panel, UISprite spr)
 	{
-		Vector3 vector3 = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-		Vector3 vector31 = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+		Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+		Vector3 max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
 		Vector3[] worldCorners = spr.worldCorners;
 		for (int v = 0; v < 4; v++)
 		{
-			Vector3 vector32 = panel.worldToLocal.MultiplyPoint3x4(worldCorners[v]);
-			vector31 = Vector3.Max(vector32, vector31);
-			vector3 = Vector3.Min(vector32, vector3);
+			Vector3 corner = panel.worldToLocal.MultiplyPoint3x4(worldCorners[v]);
+			max = Vector3.Max(corner, max);
+			min = Vector3.Min(corner, min);
 		}
-		Bounds bound = new Bounds(vector3, Vector3.zero);
-		bound.Encapsulate(vector31);
+		Bounds bound = new Bounds(min, Vector3.zero);
+		bound.Encapsulate(max);
 		return bound;
 	}
 
