@@ -270,14 +270,7 @@ public class StoryTests
     [Fact]
     public void ChoicesPickTheirBranchAndSkipStopsAtAChoice()
     {
-        string root = GameDriver.TempProject(
-            Real("Assets/Resources/Prefabs/Interfaces/drama.prefab"), Real("Assets/Resources/Prefabs/System/ui_root.prefab"),
-            ("Assets/Download/Data/Drama/English/s/c_txt/t.txt", "1\nFirst line\n2\nWhich way?\n3\nLeft\n4\nRight\n5\nWent left\n6\nWent right\n7\nThe end\n"));
-        GameDriver.Start(root);
-        new GameObject("scene").AddComponent<SceneManager>();
-        Object.Instantiate(Resources.Load("Prefabs/System/ui_root"));
-        DramaDataManager.s_Story = "s";
-        DramaDataManager.s_Chapter = "c";
+        StartDramaProject("1\nFirst line\n2\nWhich way?\n3\nLeft\n4\nRight\n5\nWent left\n6\nWent right\n7\nThe end\n");
         string script = ",INIT,t,,,,,,,,\n,NARRATION,1,,,,,,,,\n,SELECTION_SET,l,3,,,,,,,\n,SELECTION_SET,r,4,,,,,,,\n,SELECTION,0,2,,,,,,,\n"
             + "l,NARRATION,5,,,,,,,,\nr,NARRATION,6,,,,,,,,\n,NARRATION,7,,,,,,,,\n";
 
@@ -313,14 +306,7 @@ public class StoryTests
     [Fact]
     public void AFadeOfNoTimeGoesStraightOn()
     {
-        string root = GameDriver.TempProject(
-            Real("Assets/Resources/Prefabs/Interfaces/drama.prefab"), Real("Assets/Resources/Prefabs/System/ui_root.prefab"),
-            ("Assets/Download/Data/Drama/English/s/c_txt/t.txt", "1\nFirst line\n"));
-        GameDriver.Start(root);
-        new GameObject("scene").AddComponent<SceneManager>();
-        Object.Instantiate(Resources.Load("Prefabs/System/ui_root"));
-        DramaDataManager.s_Story = "s";
-        DramaDataManager.s_Chapter = "c";
+        StartDramaProject("1\nFirst line\n");
 
         Play(",INIT,t,,,,,,,,\n,FADE,OUT,BLACK,0,,,,,,\n,FADE,IN,BLACK,0,,,,,,\n,NARRATION,1,,,,,,,,\n");
         EngineHost.Frames(30);
@@ -357,6 +343,19 @@ public class StoryTests
     static (string, string) Real(string path)
     {
         return (path, File.ReadAllText(Path.Combine(GameDriver.ProjectRoot, path)));
+    }
+
+    // A project of the drama's prefabs and one text table (story s, chapter c, table t), started with a scene
+    // and the UI root, as a drama is played in the game.
+    static void StartDramaProject(string table)
+    {
+        GameDriver.Start(GameDriver.TempProject(
+            Real("Assets/Resources/Prefabs/Interfaces/drama.prefab"), Real("Assets/Resources/Prefabs/System/ui_root.prefab"),
+            ("Assets/Download/Data/Drama/English/s/c_txt/t.txt", table)));
+        new GameObject("scene").AddComponent<SceneManager>();
+        Object.Instantiate(Resources.Load("Prefabs/System/ui_root"));
+        DramaDataManager.s_Story = "s";
+        DramaDataManager.s_Chapter = "c";
     }
 
     static DramaPlayer Play(string script)
