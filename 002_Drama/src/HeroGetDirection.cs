@@ -52,15 +52,10 @@ public class HeroGetDirection : MonoBehaviour
 
 		IsPlaying = false;
 
+		// The fader is added here, not in Start, so Begin may be called before Start has run.
 		m_fader = gameObject.AddComponent<UIComponentFader>();
 
 		Init();
-	}
-
-	void Start()
-	{
-		// The fader is added in Awake, so Begin may be called before Start has run.
-		if ( m_fader == null ) m_fader = gameObject.AddComponent<UIComponentFader>();
 	}
 
 	void OnDestroy()
