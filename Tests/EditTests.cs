@@ -250,6 +250,30 @@ public class EditTests
         Assert.Single(Regex.Matches(output, "m_txt \"HARBOUR_GUARD\""));
     }
 
+    // Deleting a formation keeps the attack and defence marks on formations that are there (the marked one
+    // deleted, its mark goes to the first), and the last formation left is not deleted.
+    [Fact]
+    public void DeletedFormationsMarksStayOnTheFormationsLeftAndTheLastIsKept()
+    {
+        const string Main = EditScene + "m_edit_ui/m_main/";
+        const string Delete = "tap " + Main + "m_delete_button\nframes 10\n";
+        string output;
+        try
+        {
+            output = GameDriver.RunPlayer(Start + OpenEditor + "tap " + Main + "m_load_button\nframes 10\ntap " + Main + "m_search_input\ntype guard\nkey Return\nframes 10\n" +
+                "tap " + Main + "m_formation_list/m_grid/edit_formation_part(Clone)/m_button\nframes 10\ntap " + Main + "m_mark_atk_button\nframes 5\n" +
+                Delete + "tap " + Main + "m_dialog/m_ok_button\nframes 10\nscreen " + Main + "m_current_formation\n" +
+                Delete + "screen " + EditScene + "m_edit_ui/m_message\nscreen " + Main + "m_current_formation\n", null, "--editor");
+        }
+        finally { RemoveWrittenOnStop(); }
+
+        Assert.DoesNotContain("[Exception]", output);
+        string[] screens = output.Split("> screen ");
+        Assert.Matches("m_mark_atk\\s+m_mark_def\\s+m_txt \"CORAL_RAIDERS\"", screens[1]);
+        Assert.Contains("m_message \"最後のフォーメーションは削除できません\"", screens[2]);
+        Assert.Contains("m_txt \"CORAL_RAIDERS\"", screens[3]);
+    }
+
     // Reload reads the tables again: the formation and the placement list are there as before. The formations
     // saved in the session are written to their files (the table's binary, the source) when the game stops.
     [Fact]

@@ -1384,6 +1384,12 @@ public class EditFleetSetManager : MonoBehaviour
 
 	private void Init_DELETE()
 	{
+		if (m_formation_data_list.Count < 2)
+		{
+			ShowWarn("最後のフォーメーションは削除できません");
+			ChangeMode(EditFormationSetMode.WAIT);
+			return;
+		}
 		var message = string.Format("{0}を削除しますか？", m_formation_data_list[m_current_formation_index].data.code_name);
 		m_main_ui.ShowDialog(message, DeleteFormation, ()=>{
 			ChangeMode(EditFormationSetMode.WAIT);
@@ -1397,7 +1403,8 @@ public class EditFleetSetManager : MonoBehaviour
 	/// <summary>
 	/// After RemoveAt, the indexes are renumbered so that each wrapper's index again equals its
 	/// list position. Init_LOAD and ChangeFormation depend on that, and new formations use Count as
-	/// their index.
+	/// their index. The attack and defence marks move with their formations; a mark on the deleted
+	/// one goes back to the first.
 	/// </summary>
 	private void DeleteFormation()
 	{
@@ -1407,6 +1414,10 @@ public class EditFleetSetManager : MonoBehaviour
 		{
 			m_formation_data_list[i].index = i;
 		}
+		if (m_atk_formation_index > m_current_formation_index) m_atk_formation_index--;
+		else if (m_atk_formation_index == m_current_formation_index) m_atk_formation_index = 0;
+		if (m_def_formation_index > m_current_formation_index) m_def_formation_index--;
+		else if (m_def_formation_index == m_current_formation_index) m_def_formation_index = 0;
 		ChangeFormation(0);
 		ShowInfo(string.Format("{0}を削除しました", del_name));
 		m_modified = true;
