@@ -71,18 +71,20 @@ public class HeroesTests
         Assert.Equal(4, (int)state["Heroes"][0]["level"]);
     }
 
-    // Short of food, training offers to make up the food missing for gems and sends nothing.
+    // Short of food, training offers to make up the food missing for gems (a shortfall below the rate table's
+    // first row costs that row's gems) and sends nothing.
     [Fact]
     public void TrainingWithoutTheFoodIsNotSent()
     {
         string data = GameDriver.NewData();
         GameDriver.RunPlayer(Boot, data);
-        SetState(data, state => state["Param"]["food"] = 50);
+        SetState(data, state => state["Param"]["food"] = 200);
 
         string output = GameDriver.RunPlayer("frames 900\n" + Train + "screen " + Dialogs + "dialog_*", data);
 
         Assert.Contains("textResource", output);
-        Assert.Contains("m_text \"[282828]You are 180 food short. Make up the difference with gems?[-]\"", output);
+        Assert.Contains("m_text \"[282828]You are 30 food short. Make up the difference with gems?[-]\"", output);
+        Assert.Matches("confirm \\*\\s+label \" +1\"", output); // up to the table's first row, its gem
         Assert.DoesNotContain("game/Combine(", output);
         Assert.Equal(2, GameDriver.ServerState(data)["Heroes"].AsArray().Count);
     }

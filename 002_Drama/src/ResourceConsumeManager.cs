@@ -231,8 +231,8 @@ public class ResourceConsumeManager
 
 		int resultCp = 0; 
 		int			lastIndex		= rcrbList.Length - 1;
-		// If no row is below the amount, the last row's cp is returned unchanged.
-		SvResourceCpRateData convertBefore	= rcrbList[lastIndex];
+		// If no row is below the amount, the first (smallest) row's cp is returned unchanged.
+		SvResourceCpRateData convertBefore	= rcrbList[0];
 
 		// 小さい方から検証
 		resultCp = convertBefore.cp;

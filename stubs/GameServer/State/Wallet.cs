@@ -71,7 +71,7 @@ public sealed class Wallet
     /// <summary>
     /// The gems for an amount of gold or food, counted as the client counts them (ResourceConsumeManager): from the
     /// highest cpRateList row below the amount, interpolated towards the next row and rounded up; the last row's gems
-    /// when no row is below it or it is the last.
+    /// when it is the last, the first row's when no row is below the amount.
     /// </summary>
     public int CpForResource(int amount)
     {
@@ -86,13 +86,13 @@ public sealed class Wallet
             {
                 if (i == rows.Length - 1)
                 {
-                    break;
+                    return rows[i].Int("cp");
                 }
                 double ratio = (double)(rows[i + 1].Int("resource") - rows[i].Int("resource")) / (rows[i + 1].Int("cp") - rows[i].Int("cp"));
                 return (int)Math.Ceiling((amount - rows[i].Int("resource")) / ratio + rows[i].Int("cp"));
             }
         }
-        return rows.Length == 0 ? 0 : rows[rows.Length - 1].Int("cp");
+        return rows.Length == 0 ? 0 : rows[0].Int("cp");
     }
 
     /// <summary>Spends gems, the free ones first.</summary>
