@@ -40,8 +40,8 @@ public class ComposeItemWindow : WindowContentBase
     }
 
     /// <summary>
-    /// The callback is attached only when it is not null; Close notifies and closes only when a
-    /// callback is set.
+    /// The callback is attached only when it is not null; Close notifies it when it is set and
+    /// always closes.
     /// </summary>
     public static ComposeItemWindow Open(int item_category, int item_id, Action<WindowResponse.Reply> closed)
     {
@@ -58,15 +58,15 @@ public class ComposeItemWindow : WindowContentBase
     }
 
     /// <summary>
-    /// With no response callback, this override does nothing and the window stays open.
+    /// With no response callback, this override only closes the window.
     /// </summary>
     public override void Close()
     {
         if (eventWindowResponce != null)
         {
             eventWindowResponce(WindowResponse.Reply.Deny);
-            m_window.Close();
         }
+        m_window.Close();
     }
 
     public void SetupInfo(int item_category, int item_id)
