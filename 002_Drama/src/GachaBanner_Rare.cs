@@ -268,11 +268,9 @@ public class GachaBanner_Rare : GachaBanner {
 		// BG
 		if (!string.IsNullOrEmpty(banner_data.img_bg))
 		{
-			// The files are only requested when there is a background, so hero textures rely on
-			// this branch.
 			loaded_textures[loaded_textures.Length - 1] = this.GetBgName(banner_data.img_bg);
-			AssetBundleManager.LoadFile(loaded_textures);
 		}
+		AssetBundleManager.LoadFile(loaded_textures);
 
 		// TOPバナー
 		if (!string.IsNullOrEmpty(banner_data.img_top))

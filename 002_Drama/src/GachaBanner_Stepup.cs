@@ -95,7 +95,7 @@ public class GachaBanner_Stepup : GachaBanner {
 	void OnEnable()
 	{
 		//isInitializedでprefabを直接編集したときのエラー対策
-		if ( is_initialized ) PlayFromBegining();
+		if ( is_initialized && m_proc.Func != this.WaitForDL ) PlayFromBegining();
 	}
 
 	private void WaitForDL()
