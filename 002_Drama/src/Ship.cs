@@ -1883,8 +1883,8 @@ public class Ship : ShipBase
 			}
 
 			// Each wake animation runs forward when it is the active one and in reverse otherwise.
-			PlayEffectAnimation(moveWakeEffect, isOneEffect);
-			PlayEffectAnimation(stopWakeEffect, isTwoEffect);
+			PlayEffectAnimation(moveWakeEffect, !isOneEffect);
+			PlayEffectAnimation(stopWakeEffect, !isTwoEffect);
 		}
 	}
 
