@@ -658,11 +658,11 @@ public class SimCharaManager : MonoBehaviour
 	{
 		SvUserHeroData user_hero = UserDataManager.Heroes[user_hero_id];
 
-		SimUnitCommunicationManager.EvaluateHero( user_hero );
-
-		// Snapshot taken after EvaluateHero, so the count compare loads crew assets only when
+		// Snapshot taken before EvaluateHero, so the count compare loads crew assets only when
 		// evaluation added crews.
 		var pre_crew_list = new List<int>( SimUnitCommunicationManager.m_crew_list );
+
+		SimUnitCommunicationManager.EvaluateHero( user_hero );
 		var load_assets = new List<string>();
 
 		load_assets.AddRange( HeroModel.GetAssetList( user_hero.hero_id ) );
