@@ -515,7 +515,7 @@ namespace Valletor.Scripts.Trackers
                     country = "FO";
                     break;
                 case SystemLanguage.Finnish:
-                    country = "SE";
+                    country = "FI";
                     break;
                 case SystemLanguage.French:
                     country = "FR";
@@ -581,7 +581,7 @@ namespace Valletor.Scripts.Trackers
                     country = "ES";
                     break;
                 case SystemLanguage.Swedish:
-                    country = "FI";
+                    country = "SE";
                     break;
                 case SystemLanguage.Thai:
                     country = "TH";
