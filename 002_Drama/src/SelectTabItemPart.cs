@@ -227,7 +227,7 @@ public class SelectTabItemPart : MonoBehaviour
         if (path.Equals(m_crnt_pict_path) == false)
         {
             // 前のアイコンを破棄
-            if (m_item_icon.mainTexture != null)
+            if (!string.IsNullOrEmpty(m_crnt_pict_path))
             {
                 m_item_icon.mainTexture = null;
                 AssetBundleData.Unload(m_crnt_pict_path, true);
