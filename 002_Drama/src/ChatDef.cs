@@ -69,9 +69,7 @@ public class ChatRoomData
 	public bool IsDispOK( string catrgory )
 	{
 		foreach( string s in disp_cats ) {
-			// Substring test, not equality, so a disp_cats entry of "wg" also accepts category "w"
-			// or "g".
-			if( s.Contains( catrgory ) ) return true;
+			if( s == catrgory ) return true;
 		}
 		return false;
 	}
