@@ -268,11 +268,11 @@ public class AssetModelLoadTest : MonoBehaviour {
 			BtlFunc.CreateOcean(svQuestData.bg_model);
 
 			// ドラマ
-			if (!string.IsNullOrEmpty(svQuestData.start_drama_name) && svQuestData.start_drama_name != "NONE") {
+			if (SortieSelect.IsDrama(svQuestData.start_drama_name)) {
 				yield return StartCoroutine (CheckDramaLoad(svQuestData.start_drama_name, "start_drama_name" ,"SvQuestData", svQuestData.id));
 			}
 
-			if (!string.IsNullOrEmpty(svQuestData.end_drama_name) && svQuestData.end_drama_name != "NONE") {
+			if (SortieSelect.IsDrama(svQuestData.end_drama_name)) {
 				yield return StartCoroutine (CheckDramaLoad(svQuestData.end_drama_name, "end_drama_name" ,"SvQuestData", svQuestData.id));
 			}
 

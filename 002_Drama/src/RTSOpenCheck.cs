@@ -146,7 +146,7 @@ public class RTSOpenCheck : RTSOpenCheckUtil
 			ButtonClickUtil.OnClickSortieSelectFriend ();
 		
 			// オープニングドラマがあれば待つ.			
-			if (quest.start_drama_name != string.Empty && quest.start_drama_name != "NONE") {
+			if (SortieSelect.IsDrama(quest.start_drama_name)) {
 				// BGM LOAD時に乗る部分がスキップ可能になるまでにかかる場合があるため
 				// もう一回スキップ判定を下せるようにした.
 				yield return StartCoroutine (DramaSkip(target_quest_id));
@@ -265,7 +265,7 @@ public class RTSOpenCheck : RTSOpenCheckUtil
 			ButtonClickUtil.OnClickBattleResultFriendNo ();
 			
 			// エンドドラマがあれば待つ.
-			if (quest.end_drama_name != string.Empty && quest.end_drama_name != "NONE") {
+			if (SortieSelect.IsDrama(quest.end_drama_name)) {
 				// BGM LOAD時に乗る部分がスキップ可能になるまでにかかる場合があるため
 				// もう一回スキップ判定を下せるようにした.
 				yield return StartCoroutine (DramaSkip(target_quest_id));

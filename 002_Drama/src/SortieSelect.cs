@@ -218,7 +218,7 @@ public static class SortieSelect
 		}
 	}
 
-	private static bool IsDrama(string drama_name)
+	public static bool IsDrama(string drama_name)
 	{
 		return !string.IsNullOrEmpty(drama_name) && drama_name != "NONE";
 	}
